@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TileAttribs : MonoBehaviour {
+
+	public int _y;
+	public int _x;
+
+}

@@ -1,0 +1,848 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+public partial class BoardScript : MonoBehaviour 
+{
+	private void UpdateSpecialBalloons()
+	{
+		if (_iGameMode == 2)
+		{
+			if (assessmentState(_iGameMode)) return;
+			if (swapEscape)
+            {
+            	addEscaper();
+            	swapEscape = false;
+
+			    if (!UpdateCombo()) return;
+            }
+		}
+
+		if (_iGameMode == 5)
+		{
+			if (_bFallObjectWasdefine)
+			{
+				if (_bAddFallBalloon)
+				{
+					if (LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus)>0)
+					{
+						if (generatedCroissant < LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus))
+						{
+							setAddCroisant(true);
+							_bAddFallBalloon = false;
+						}
+						else if (generatedSandwich < LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) && LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus)>0)
+						{
+							setAddSandwich(true);
+							_bAddFallBalloon = false;
+						}
+					}
+					else if (LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus)>0)
+					{
+						if (generatedSandwich < LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus))
+						{
+							setAddSandwich(true);
+							_bAddFallBalloon = false;
+						}
+						else if (generatedCroissant < LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) && LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus)>0)
+						{
+							setAddCroisant(true);
+							_bAddFallBalloon = false;
+						}
+					}
+				}
+			}
+			else
+			{
+				if (_bAddFallBalloon && (_iMoveC-_iMoveCount)!=_iMoveC)
+				{
+					if (LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus)>0)
+					{
+						if (generatedCroissant < LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus))
+						{
+							setAddCroisant(true);
+							_bAddFallBalloon = false;
+						}
+						else if (generatedSandwich < LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) && LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus)>0)
+						{
+							setAddSandwich(true);
+							_bAddFallBalloon = false;
+						}
+					}
+					else if (LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus)>0)
+					{
+						if (generatedSandwich < LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus))
+						{
+							setAddSandwich(true);
+							_bAddFallBalloon = false;
+						}
+						else if (generatedCroissant < LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) && LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus)>0)
+						{
+							setAddCroisant(true);
+							_bAddFallBalloon = false;
+						}
+					}
+				}
+			}
+		}
+	}
+	
+	public bool ShowHappyMomemt()
+	{
+		if (updateBalloonsMovements()) return false;
+		
+		if (!someBalloonAnimatedFall())
+		{
+			_bComboCheckNeeded = true;
+			return false;
+		}
+		
+		if (!UpdateCombo()) return false;
+		
+		if (_happyMomentsDelay < 9)
+		{
+			_happyMomentsDelay++;
+			return false;
+		}
+		
+		if (_bHappyMomentShow)
+		{
+			Destroy((GameObject)Instantiate(_messageHappyMomemts,_boardGame.transform.position,transform.rotation),3);
+			_bHappyMomentShow = false;
+		}
+		return true;
+	}
+	
+	public void ShowMessage()
+	{
+		if (_iShowMessageID==2 && _bComboCheckNeeded)
+		{
+			if (!_bAwesomeShow)
+			{
+				Destroy((GameObject)Instantiate(_messageGreat,new Vector3(_boardGame.transform.position.x,_boardGame.transform.position.y,1.0f),transform.rotation),3);
+				_audioEffectsManager._playMessageSound(_audioEffectsManager._SFX_MESSAGE_GREAT);
+				_bAwesomeShow = true;
+			}
+		}
+		else if (_iShowMessageID==4 && _bComboCheckNeeded)
+		{
+			if (!_bGreatShow)
+			{
+				Destroy((GameObject)Instantiate(_messageExcelent,new Vector3(_boardGame.transform.position.x,_boardGame.transform.position.y,1.0f),transform.rotation),3);
+				_audioEffectsManager._playMessageSound(_audioEffectsManager._SFX_MESSAGE_EXCELENT);
+				_bGreatShow = true;
+			}
+		}
+		else if (_iShowMessageID>6 && _bComboCheckNeeded)
+		{
+			if (!_bPerfectShow)
+			{
+				Destroy((GameObject)Instantiate(_messagePerfect,new Vector3(_boardGame.transform.position.x,_boardGame.transform.position.y,1.0f),transform.rotation),3);
+				_audioEffectsManager._playMessageSound(_audioEffectsManager._SFX_MESSAGE_PERFECT);
+				_bPerfectShow = true;
+			}
+			
+			_iShowMessageID = 0; 
+		    _iMultiplicatorCombo = 1;
+		    _bAwesomeShow = false;
+		    _bGreatShow = false;
+		    _bPerfectShow = false;
+		}
+	}
+	
+	public bool UpdateMexicanWave()
+	{
+		if (!someBalloonAnimated() && !mexicanWasStart)
+		{
+			if (autoplay()) return false;
+			_audioEffectsManager._playOtherSound(_audioEffectsManager._SFX_MEXICAN_WAVE);
+			mexicanWasStart = true;
+		}
+		
+		if (updateBalloonsMovements()) return false;
+		
+		if (_mexicanWaveDelay < 9)
+		{
+			_mexicanWaveDelay++;
+			return false;
+		}
+		
+		for (int xxx=x; xxx<_TOTAL_COLS; xxx++)
+		{
+		    for (int yyy=y; yyy<_TOTAL_ROWS; yyy++)
+		    {
+				if (updateBalloonsMovements()) return false;
+		    	if (agoFruit[yyy, xxx] != null) 
+		    	{
+		    		if (balloonsAttribs[yyy,xxx]._bonus!=9 && balloonsAttribs[yyy,xxx]._bonus!=BoardScript.STATE_HAPPY_MOMENTS && 
+		    		    balloonsAttribs[yyy,xxx]._bonus!=BoardScript.STATE_USE_BONUS && 
+		    		    balloonsAttribs[yyy,xxx]._extra!=1 && balloonsAttribs[yyy,xxx]._extra!=2)
+		    		{
+						agoFruit[yyy, xxx].animation.wrapMode = WrapMode.Once;
+						agoFruit[yyy, xxx].animation.Play(AnimationController.getAnimationName(9));		    			
+		    		}
+					
+					if (x==_TOTAL_COLS && y==0)
+					{
+						_bmexicanWaveCheck = true;
+					}
+		    	}
+				
+		    }
+		    
+		    if (!spectrumTimer()) return false;
+		    x++;
+		}
+		_bmexicanWaveCheck = true;
+		return _bmexicanWaveCheck;		
+	}
+	
+	public bool mexicanWave()
+	{
+		int x = 0;
+		int y = 0;
+		
+		for (int i=0; i<_TOTAL_ROWS; i++)
+		{
+			x = 0;
+			y = 0;
+			
+			if (i<=0)
+			{
+				agoFruit[this.y,this.y].animation.Play(AnimationController.getAnimationName(9));
+			}
+			else
+			{
+				agoFruit[i,x].animation.Play(AnimationController.getAnimationName(9));
+				
+				x = 0;
+				y = 0;
+				y = i;
+				y = i;
+				
+				while (y>=0)
+				{
+					x++;
+					
+					if (y<0) 
+					{
+						y = 0;
+						agoFruit[y, x].animation.Play(AnimationController.getAnimationName(9));
+						break;
+					}
+					
+					agoFruit[y, x].animation.Play(AnimationController.getAnimationName(9));
+					y--;
+				}		
+			}
+		}
+		return false;
+	}
+	
+	private void startShuffle()
+	{
+		_disableControls = true;
+		resetSelectedFruit();
+		shuffleAnimTime();
+		_bComboCheckNeeded = true;
+	}
+	
+	private void resetShuffle()
+	{
+		shuffleTime = 1f;
+		checkShuff = true;
+		showNoMoreMoves = false;
+	}	
+	
+	public void incDownfallAnim(int _count)
+	{
+		downfallAnimationIsPlaying += _count;
+	}
+	
+	public bool updateDownfallAnim()
+	{
+		return (downfallAnimationIsPlaying==0) ? false : true;
+	}
+	
+	public void incCreatedLantern(int _count)
+	{
+		createdLantern += _count;
+	}
+	
+	public bool updateCreateLantern()
+	{
+		return (createdLantern==0) ? false : true;
+	}
+	
+	public void incUpdateCounter(int c)
+	{
+		updateCounter += c;
+	}
+	
+	public void incExplosionCounter(int c)
+	{
+		explosionCounter += c;
+	}
+	
+	public int getUpdateCounter()
+	{
+		return updateCounter;
+	}	
+	
+	public bool updateBalloonsMovements()
+	{
+		update = (updateCounter==0) ? false : true;
+		return (updateCounter==0) ? false : true;
+	}
+	
+	public bool updateBalloonExplosion()
+	{
+		return (explosionCounter==0) ? false : true;
+	}	
+	
+	public ArrayList AlFruitsToDestroy
+	{
+		get
+		{
+			return alFruitsToDestroy;
+		}
+	}
+
+	public void shuffleBalloons()
+	{
+		resetAutoHint();
+		int[,] validArea = prepareSpecialObjectPosition();
+		GameObject[,] newAgoBalloons = new GameObject[_TOTAL_ROWS, _TOTAL_COLS];
+		FruitAttribs[,] newBalloonsAttribs = new FruitAttribs[_TOTAL_ROWS, _TOTAL_COLS];
+		
+		int xPos = 0;
+		int yPos = 0;
+		bool allowRandPosMove = false;
+		
+		//allow on reshufle the specific objects
+		//!!! if dont't diserved balloon is in balloons them skip him position
+		for (int y=0; y<_TOTAL_ROWS; y++)
+		{
+			for (int x=0; x<_TOTAL_COLS; x++)
+			{
+				if (gameWorld[y,x] == null) validArea[y,x] = 1;
+				else
+				{
+					if ((agoFruit[y,x]!=null) && !balloonsAttribs[y,x]._RendererBalloon.enabled) validArea[y,x] = 1;
+				}
+			}
+		}		
+		
+		for (int y=0; y<_TOTAL_ROWS; y++)
+		{
+			for (int x=0; x<_TOTAL_COLS; x++)
+			{
+				if (gameWorld[y,x] == null) validArea[y,x] = 1;
+				else
+				{
+					if ((agoFruit[y,x]!=null) && !balloonsAttribs[y,x]._RendererBalloon.enabled) validArea[y,x] = 1;
+					else
+					{
+					allowRandPosMove = false;
+							
+					xPos = UnityEngine.Random.Range(0,_TOTAL_COLS);
+					yPos = UnityEngine.Random.Range(0, _TOTAL_ROWS);
+						
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._extra==1))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+						
+					}
+						
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+					}
+					
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._bonus==9))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+					}
+					
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_USE_BONUS))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+					}
+						
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._bonus==7))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+					}	
+					
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._bonus==8))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+					}
+					
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._bonus==6))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+					}		
+
+				    if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._type>(_iColor-1)))
+					{
+						validArea[y,x] = 1;
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+					}						
+					if (!allowRandPosMove)
+					{
+						//search random object position on matrix!
+						while ((validArea[yPos, xPos]==1) || (gameWorld[yPos,xPos]==null|| agoFruit[yPos,xPos]==null))
+						{
+							xPos = UnityEngine.Random.Range(0,_TOTAL_COLS);
+							yPos = UnityEngine.Random.Range(0, _TOTAL_ROWS);
+						}
+						
+						if ((gameWorld[y,x]!=null) && 
+						    (agoFruit[y,x]!=null) && 
+						    (agoFruit[yPos, xPos]!=null) &&
+						    balloonsAttribs[y,x]._RendererBalloon.enabled && 
+						    balloonsAttribs[yPos,xPos]._RendererBalloon.enabled
+						    )
+						{
+							validArea[yPos, xPos] = 1;
+							
+							//start move on new position
+							BalloonsUpdateMove lScript = balloonsAttribs[y,x]._MoveScript;
+							lScript.startPos = agoFruit[y,x].transform.localPosition;
+							lScript.endPos = agoFruit[yPos, xPos].transform.localPosition;
+							lScript.startMove();
+							lScript._enable = true;
+							lScript._ActualBalloonAttribs = balloonsAttribs[y,x];
+							balloonsAttribs[y,x]._MoveableComponent = true;
+							newAgoBalloons[yPos, xPos] = agoFruit[y,x];
+							
+							FruitAttribs f = getBalloonComponent(y,x);
+							f._row = yPos;
+							f._col = xPos;
+						}
+					}
+					}
+				}
+			}
+		}
+		reloadMatrix(newAgoBalloons, newBalloonsAttribs);
+		resetAutoHint();
+		_bComboCheckNeeded = true;
+		hintTime = 3f;
+		_disableControls = false;
+		_controllerGame.EnableUIInput();
+		_bShuffleInProgress = false;
+		
+		//GameStat
+		GameStat.incReshuffles(1);
+	}	
+	
+	public void bonusShuffle()
+	{
+		resetAutoHint();
+		int[,] validArea = prepareSpecialObjectPositionBonus();
+		GameObject[,] newAgoBalloons = new GameObject[_TOTAL_ROWS, _TOTAL_COLS];
+		FruitAttribs[,] newBalloonsAttribs = new FruitAttribs[_TOTAL_ROWS, _TOTAL_COLS];
+		
+		int xPos = 0;
+		int yPos = 0;
+		bool allowRandPosMove = false;
+		
+		//allow on reshufle the specific objects
+		//!!! if dont't diserved balloon is in balloons them skip him position
+		for (int y=0; y<_TOTAL_ROWS; y++)
+		{
+			for (int x=0; x<_TOTAL_COLS; x++)
+			{
+				if (gameWorld[y,x] == null) validArea[y,x] = 1;
+				else
+				{
+					if ((agoFruit[y,x]!=null) && !balloonsAttribs[y,x]._RendererBalloon.enabled) validArea[y,x] = 1;
+				}
+			}
+		}		
+		
+		for (int y=0; y<_TOTAL_ROWS; y++)
+		{
+			for (int x=0; x<_TOTAL_COLS; x++)
+			{
+				if (gameWorld[y,x] == null) validArea[y,x] = 1;
+				else
+				{
+					if ((agoFruit[y,x]!=null) && !balloonsAttribs[y,x]._RendererBalloon.enabled) validArea[y,x] = 1;
+					else
+					{
+					allowRandPosMove = false;
+							
+					xPos = UnityEngine.Random.Range(0,_TOTAL_COLS);
+					yPos = UnityEngine.Random.Range(0, _TOTAL_ROWS);
+						
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._extra==1))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+						
+					}
+						
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+					}
+					
+					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
+					    && (balloonsAttribs[y,x]._bonus==9))
+					{
+						validArea[y,x] = 1; 
+						newAgoBalloons[y,x] = agoFruit[y,x];
+						allowRandPosMove = true;
+					}
+						
+					if (!allowRandPosMove)
+					{
+						//search random object position on matrix!
+						while ((validArea[yPos, xPos]==1) || (gameWorld[yPos,xPos]==null|| agoFruit[yPos,xPos]==null))
+						{
+							xPos = UnityEngine.Random.Range(0,_TOTAL_COLS);
+							yPos = UnityEngine.Random.Range(0, _TOTAL_ROWS);
+						}
+						
+						if ((gameWorld[y,x]!=null) && 
+						    (agoFruit[y,x]!=null) && 
+						    (agoFruit[yPos, xPos]!=null) &&
+						    balloonsAttribs[y,x]._RendererBalloon.enabled && 
+						    balloonsAttribs[yPos,xPos]._RendererBalloon.enabled
+						    )
+						{
+							validArea[yPos, xPos] = 1;
+							
+							//start move on new position
+							BalloonsUpdateMove lScript = balloonsAttribs[y,x]._MoveScript;
+							lScript.startPos = agoFruit[y,x].transform.localPosition;
+							lScript.endPos = agoFruit[yPos, xPos].transform.localPosition;
+							lScript.startMove();
+							lScript._enable = true;
+							lScript._ActualBalloonAttribs = balloonsAttribs[y,x];
+							balloonsAttribs[y,x]._MoveableComponent = true;
+							newAgoBalloons[yPos, xPos] = agoFruit[y,x];
+							
+							FruitAttribs f = getBalloonComponent(y,x);
+							f._row = yPos;
+							f._col = xPos;
+						}
+					}
+					}
+				}
+			}
+		}
+		reloadMatrix(newAgoBalloons, newBalloonsAttribs);
+		resetAutoHint();
+		_bComboCheckNeeded = true;
+		hintTime = 3f;
+		_disableControls = false;
+		_controllerGame.EnableUIInput();
+	}	
+	
+	private bool bonusSwap(int _iRow1, int _iCol1, int _iRow2, int _iCol2)
+	{
+		if (updateBalloonsMovements()) return false;
+		
+		if (agoFruit[_iRow1, _iCol1]==null || agoFruit[_iRow2, _iCol2]==null)
+			return false;
+		
+		if (Mathf.Abs(_iRow1-_iRow2)>1 || Mathf.Abs(_iCol1-_iCol2)>1)
+			return false;
+			
+		if (balloonsAttribs[_iRow1,_iCol1]._bonus==9 || balloonsAttribs[_iRow2,_iCol2]._bonus==9)
+			return false;
+		
+		if (balloonsAttribs[_iRow1,_iCol1]._bonus==BoardScript.STATE_HAPPY_MOMENTS || balloonsAttribs[_iRow2,_iCol2]._bonus==BoardScript.STATE_HAPPY_MOMENTS)
+			return false;			
+		
+		if (balloonsAttribs[_iRow1,_iCol1]._extra==1 || balloonsAttribs[_iRow2,_iCol2]._extra==1) 
+			return false;
+		
+		if (!balloonsAttribs[_iRow1,_iCol1]._RendererBalloon.enabled) return false;
+		if (!balloonsAttribs[_iRow2,_iCol2]._RendererBalloon.enabled) return false;
+		
+		BalloonsUpdateMove lObjMv1 = balloonsAttribs[_iRow1, _iCol1]._MoveScript;
+		BalloonsUpdateMove lObjMv2 = balloonsAttribs[_iRow2, _iCol2]._MoveScript;
+		
+		lObjMv1._enable = false;
+		lObjMv2._enable = false;
+		
+		lObjMv1.startPos = agoFruit[_iRow1, _iCol1].transform.position;
+		lObjMv2.startPos = agoFruit[_iRow2, _iCol2].transform.position;
+		
+		lObjMv1.endPos = new Vector3(getWorldColPosX(_iCol2, true), getWorldRowPosY(_iRow2, true), 85.0f);
+		lObjMv2.endPos = new Vector3(getWorldColPosX(_iCol1, true), getWorldRowPosY(_iRow1, true), 85.0f);
+		
+		lObjMv1.startMove();
+		lObjMv2.startMove();
+		
+		lObjMv1._enable = true;
+		lObjMv2._enable = true;
+		
+		lObjMv1._ActualBalloonAttribs = balloonsAttribs[_iRow1, _iCol1];
+		balloonsAttribs[_iRow1, _iCol1]._MoveableComponent = true;
+
+		lObjMv2._ActualBalloonAttribs = balloonsAttribs[_iRow2, _iCol2];
+		balloonsAttribs[_iRow2, _iCol2]._MoveableComponent = true;
+
+		GameObject gameObj				  	  = agoFruit[_iRow1, _iCol1];
+		agoFruit[_iRow1, _iCol1] = agoFruit[_iRow2, _iCol2];
+		agoFruit[_iRow2, _iCol2] = gameObj;
+
+		FruitAttribs fa1 			= null;
+		FruitAttribs fa2 			= null;
+		fa1 = balloonsAttribs[_iRow1, _iCol1];
+		fa1._col 	= _iCol1;
+		fa1._row 	= _iRow1;
+		balloonsAttribs[_iRow1, _iCol1] = null;
+		balloonsAttribs[_iRow1, _iCol1] = fa1;
+				
+		fa2 = balloonsAttribs[_iRow2, _iCol2];
+		fa2._col 	= _iCol2;
+		fa2._row 	= _iRow2;
+		balloonsAttribs[_iRow2, _iCol2] = null;
+		balloonsAttribs[_iRow2, _iCol2] = fa2;
+		
+		_bComboCheckNeeded = true;
+		
+		return true;
+	}	
+	
+	private void showBonusTarget()
+	{
+		clearAllTargetArrays();
+		
+		for (int y=0; y<_TOTAL_ROWS; y++)
+		{
+			for (int x=0; x<_TOTAL_COLS; x++)
+			{
+				if (agoFruit[y, x] != null)
+				{
+					if (!agoFruit[y, x].transform.FindChild("target").transform.FindChild("_targetBackground").GetComponent<MeshRenderer>().enabled)
+					{ 
+						if (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS)
+						{
+							_targetPaper.Add(agoFruit[y, x]);
+							showTarget(agoFruit[y, x], BoardScript.STATE_HAPPY_MOMENTS);
+						}
+						else if (balloonsAttribs[y,x]._bonus==9)
+						{
+							_targetBox.Add(agoFruit[y, x]);
+							showTarget(agoFruit[y, x], 9);
+						}
+						else if (balloonsAttribs[y,x]._bonus==BoardScript.STATE_USE_BONUS)
+						{
+							_targetPropeller.Add(agoFruit[y, x]);
+							showTarget(agoFruit[y, x], BoardScript.STATE_USE_BONUS);
+						}
+						else if (balloonsAttribs[y,x]._extra==1)
+						{
+							_targetGrid.Add(agoFruit[y, x]);
+							showTarget(agoFruit[y, x], 1);
+						}
+					}
+				}
+			}
+		}
+	}
+	
+	private void clearAllTargetArrays()
+	{
+		_targetBox.Clear();
+		_targetGrid.Clear();
+		_targetPaper.Clear();
+		_targetPropeller.Clear();
+	}
+	
+	private void showTarget(GameObject _balloon, int _type)
+	{
+ 		_balloon.transform.FindChild("target").transform.FindChild("_targetBackground").GetComponent<MeshRenderer>().enabled = true;
+		_balloon.transform.FindChild("target").transform.FindChild("_targetForeground").GetComponent<MeshRenderer>().enabled = true;
+		_balloon.transform.FindChild("target").transform.FindChild("_targetForeground").GetComponent<tk2dSprite>().color = getTargetColor(_type);
+	}		
+	
+	private Color getTargetColor(int _type)
+	{
+		switch (_type)
+		{
+			case 1 :  return new Color(1.0f, 1.0f, 0.0f); //denided fo moveable, yellow
+			case BoardScript.STATE_USE_BONUS : return new Color(1.0f, 0.0f, 0.0f); //red
+			case 9 :  return new Color(1.0f, 0.0f, 0.0f); //red
+			case BoardScript.STATE_HAPPY_MOMENTS : return new Color(1.0f, 1.0f, 1.0f); //white
+			default : return new Color(1.0f, 1.0f, 1.0f); //white
+		}		
+	}
+	
+	public void hideTarget()
+	{
+		for (int y=0; y<_TOTAL_ROWS; y++)
+		{
+			for (int x=0; x<_TOTAL_COLS; x++)
+			{
+				if (agoFruit[y, x] != null)
+				if (agoFruit[y, x].transform.FindChild("target").transform.FindChild("_targetBackground").GetComponent<MeshRenderer>().enabled)
+				{
+					agoFruit[y, x].transform.FindChild("target").transform.FindChild("_targetBackground").GetComponent<MeshRenderer>().enabled = false;
+					agoFruit[y, x].transform.FindChild("target").transform.FindChild("_targetForeground").GetComponent<MeshRenderer>().enabled = false;
+				}
+			}
+		}	
+		
+		clearAllTargetArrays();
+	}	
+	
+	private void useBonusTarget(int _y, int _x)
+	{
+		if (balloonsAttribs[_y, _x]._bonus==9)
+		{
+			destroyGroupedBalloons(_targetBox);
+			clearAllTargetArrays();
+		}
+		else if (balloonsAttribs[_y, _x]._bonus==BoardScript.STATE_HAPPY_MOMENTS)
+		{
+			destroyGroupedBalloons(_targetPaper);
+			clearAllTargetArrays();
+		}
+		else if (balloonsAttribs[_y, _x]._bonus==BoardScript.STATE_USE_BONUS)
+		{
+			destroyGroupedBalloons(_targetPropeller);
+			clearAllTargetArrays();
+		}
+		else if (balloonsAttribs[_y, _x]._extra==1)
+		{
+			destroyGroupedBalloons(_targetGrid);
+			clearAllTargetArrays();
+		}		
+		
+		hideTarget();
+	}
+	
+	private void editTotalColors()
+	{
+		if (_iColor>=6) return;
+		
+		for (int y=0; y<_TOTAL_ROWS; y++)
+		{
+			for (int x=0; x<_TOTAL_COLS; x++)
+			{
+				if (agoFruit[y, x]!=null && balloonsAttribs[y, x]!=null)
+				{
+					if (UnityEngine.Random.Range(0,2)%2==0)
+					{
+						balloonsAttribs[y, x].edit_TOTAL_COLORS++;
+					}
+				}
+			}
+		}
+	}
+	
+	private int[,] prepareSpecialObjectPosition()
+	{
+		int[,] _tempObjectPos = new int[_TOTAL_ROWS,_TOTAL_COLS];
+		
+		//allow on reshufle the specific objects
+		for (int y=0; y<_TOTAL_ROWS; y++)
+		{
+			for (int x=0; x<_TOTAL_COLS; x++)
+			{
+		    	if ((gameWorld[y,x]!=null) && 
+				    (agoFruit[y,x]!=null) 
+				    && (balloonsAttribs[y,x]._extra==1))
+				{
+						_tempObjectPos[y,x] = 1;
+				}
+				
+		    	if ((gameWorld[y,x]!=null) && 
+				    (agoFruit[y,x]!=null) 
+				    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS))
+				{
+						_tempObjectPos[y,x] = 1;
+				}
+				
+		    	if ((gameWorld[y,x]!=null) && 
+				    (agoFruit[y,x]!=null) 
+				    && (balloonsAttribs[y,x]._bonus==9))
+				{
+						_tempObjectPos[y,x] = 1;
+				}
+				
+				if ((gameWorld[y,x]!=null) && 
+				    (agoFruit[y,x]!=null) 
+				    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_USE_BONUS))
+				{
+						_tempObjectPos[y,x] = 1;
+				}
+					
+		    	if ((gameWorld[y,x]!=null) && 
+				    (agoFruit[y,x]!=null) 
+				    && (balloonsAttribs[y,x]._bonus==7))
+				{
+						_tempObjectPos[y,x] = 1;
+				}			
+				
+		    	if ((gameWorld[y,x]!=null) && 
+				    (agoFruit[y,x]!=null) 
+				    && (balloonsAttribs[y,x]._bonus==8))
+				{
+						_tempObjectPos[y,x] = 1;
+				}
+				
+		    	if ((gameWorld[y,x]!=null) && 
+				    (agoFruit[y,x]!=null) 
+				    && (balloonsAttribs[y,x]._bonus==6))
+				{
+						_tempObjectPos[y,x] = 1;
+				}
+						
+		    	if ((gameWorld[y,x]!=null) && 
+				    (agoFruit[y,x]!=null) 
+				    && (balloonsAttribs[y,x]._bonus==6))
+				{
+						_tempObjectPos[y,x] = 1;
+				}
+				
+		    	
+			    if ((gameWorld[y,x]!=null) && 
+				    (agoFruit[y,x]!=null) 
+				    && (balloonsAttribs[y,x]._type>(_iColor-1)))
+				{
+						_tempObjectPos[y,x] = 1;
+				}						
+			}
+		}
+		
+		return _tempObjectPos;
+	}
+}

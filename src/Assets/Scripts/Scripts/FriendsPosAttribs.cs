@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FriendsPosAttribs : MonoBehaviour {
+
+	public bool Left;
+}

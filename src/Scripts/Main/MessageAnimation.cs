@@ -1,0 +1,58 @@
+using UnityEngine;
+using System.Collections;
+
+public class MessageAnimation : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+        Hashtable hashtable = null;
+
+        hashtable = new Hashtable();
+        hashtable.Add("from", -180f);
+        hashtable.Add("to", 0f);
+        hashtable.Add("time", 0.7f);
+        hashtable.Add("easetype", iTween.EaseType.spring);
+        hashtable.Add("looptype", iTween.LoopType.none);
+        hashtable.Add("onupdate", "OnUpdateRotation");
+        iTween.ValueTo(this.gameObject, hashtable);
+
+
+        hashtable = new Hashtable();
+        hashtable.Add("amount", new Vector3(0f, 100f, 0f));
+        hashtable.Add("delay", 0.6f);
+        hashtable.Add("time", 1f);
+        hashtable.Add("easetype", iTween.EaseType.easeOutSine);
+        hashtable.Add("looptype", iTween.LoopType.none);
+
+        iTween.MoveBy(this.gameObject, hashtable);
+
+
+        // iTween.ValueTo() : Sets a from value and a to value to tween over.
+        hashtable = new Hashtable();
+        hashtable.Add("from", new Color(1f, 1f, 1f, 1f));
+        hashtable.Add("to", new Color(1f, 1f, 1f, 0f));
+        hashtable.Add("delay", 0.6f);
+        hashtable.Add("time", 0.9f);
+        hashtable.Add("easetype", iTween.EaseType.easeOutSine);
+        hashtable.Add("looptype", iTween.LoopType.none);
+        hashtable.Add("onupdate", "OnUpdateAlpha");
+        iTween.ValueTo(this.gameObject, hashtable);
+
+        Destroy(this.gameObject, 2f);
+
+
+    }
+
+    void OnUpdateRotation(float updatedValue)
+    {
+        this.gameObject.transform.eulerAngles = new Vector3(0f, 0f, updatedValue);
+    }
+
+    void OnUpdateAlpha(Color updatedColor)
+    {
+        this.transform.GetChild(0).GetComponent<tk2dSprite>().color = updatedColor;
+    }
+
+}
