@@ -375,7 +375,7 @@ public partial class BoardScript : MonoBehaviour
 
 	private void prepareTutorialText(int level, int order)
 	{
-        Texts.useLocalisedStringInEasyFontTextMesh(_tutorialLabel, (string)this.level.tutorialTxt[order], 21, 0); //Use localised string in text mesh.
+        Texts.useLocalisedStringInEasyFontTextMesh(_tutorialLabel, this.level.tutorialTxt[order], 21, 0); //Use localised string in text mesh.
 	}
 	
    

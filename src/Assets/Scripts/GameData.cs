@@ -7,6 +7,11 @@ using SimpleJSON;
 public class GameData : MonoBehaviour {
 	
 	public delegate void CallbackFunction(string data);
+
+	// SKELETON values: the data issue fixes them against BoosterData's ids
+	public enum ItemType { COINS = 0, LIFE = 1, EXTRAMOVES = 2, EXTRATIME = 3, UNLOCK = 4 }
+	public enum GameMode { STOP = 0 }
+	public static class inventoryItemTypes { public const int Compass = 0; }
 	
 	public const int VersionMajor = 1;
 	public const int VersionMinor = 19;

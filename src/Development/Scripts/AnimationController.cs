@@ -13,6 +13,20 @@ public class AnimationController : MonoBehaviour {
 	public const int _SPECTRUM_ANIMATION = 8;
 	public const int _MEXICAN_WAVE_ANIMATION = 9;
 	public const int _TARGET_ICON_ANIMATION = 10;
+	public const int IDLE_ANIM = 11;
+	public const int BUILD_ANIM = 12;
+	public const int BOMB_ANIM = 13;
+	public const int BOMB_SPECTRUM_ANIM = 14;
+	public const int PAPER_ANIM = 15;
+	public const int _MOVE = 16;
+	public const int _DROP_DOWN = 17;
+	public const int _DROP_UP = 18;
+
+	//Tipos de bonus de un globo (FruitAttribs._bonus)
+	public const int _NONE = 0;
+	public const int _BOMB = 1;
+	public const int _BOMB_H = 2;
+	public const int _BOMB_V = 3;
 
 	
 	private static string _animationWeb = "Web";
@@ -33,6 +47,14 @@ public class AnimationController : MonoBehaviour {
 			case _SPECTRUM_ANIMATION: _resultAnimationName="spectrumAnim"; break;
 			case _MEXICAN_WAVE_ANIMATION: _resultAnimationName="mexicanWave"; break;
 			case _TARGET_ICON_ANIMATION: _resultAnimationName="jumpTarget"; break;
+			case IDLE_ANIM: _resultAnimationName="idle"; break;
+			case BUILD_ANIM: _resultAnimationName="buildBalloon"; break;
+			case BOMB_ANIM: _resultAnimationName="bombAnim"; break;
+			case BOMB_SPECTRUM_ANIM: _resultAnimationName="bombSpectrumAnim"; break;
+			case PAPER_ANIM: _resultAnimationName="paperAnim"; break;
+			case _MOVE: _resultAnimationName="move"; break;
+			case _DROP_DOWN: _resultAnimationName="dropDown"; break;
+			case _DROP_UP: _resultAnimationName="dropUp"; break;
 		}
 		return _resultAnimationName;
 	}

@@ -10,6 +10,7 @@ public class LevelData
     public static int MaxBonusLevel = 10;   //El numero maximo de niveles bonus 
     private static int LoadedLevelNum = -1; //El indice del nivel actual que se carga
     public const int MODE_MOVES = 0;        //Modo movimientos
+    public const int MODE_NORMAL = MODE_MOVES; //Modo normal (movimientos)
     public const int MODE_TIME = 1;         //Modo Tiempo
     public const int MODE_ESCAPE = 2;       //Modo Escape
     public const int MODE_BLOCK = 3;        //Modo Bloqueo
@@ -472,7 +473,7 @@ public class LevelData
 
     }
 
-    public static int GetLevelStars(int Level, int Score, bool IsBonusLevel)
+    public static int GetLevelStars(int Level, int Score, bool IsBonusLevel = false)
     {
         if (Score >= GetScoreForStars(Level, 3, IsBonusLevel))
         {
@@ -490,7 +491,7 @@ public class LevelData
         return 0;
     }
 
-    public static int GetScoreForStars(int Level, int Stars, bool IsBonusLevel)
+    public static int GetScoreForStars(int Level, int Stars, bool IsBonusLevel = false)
     {
         InitializeStarsForScore();
 
@@ -551,7 +552,7 @@ public class LevelData
         return LoadedLevel.blocksMode ? LoadedLevel.blocksCount : 0;
     }
 
-    public static int GetEscOrFallObj(int Level, bool IsBonusLevel)
+    public static int GetEscOrFallObj(int Level, bool IsBonusLevel = false)
     {
         PrepareLevelData(Level, IsBonusLevel);
 
@@ -575,7 +576,7 @@ public class LevelData
         return 0;
     }
 
-    public static int getAllFallItems(int Level, bool IsBonusLevel)
+    public static int getAllFallItems(int Level, bool IsBonusLevel = false)
     {
         PrepareLevelData(Level, IsBonusLevel);
 
@@ -614,7 +615,7 @@ public class LevelData
         return LoadedLevel.sandwich;
     }
 
-    public static int GetMode(int Level, bool IsBonusLevel)
+    public static int GetMode(int Level, bool IsBonusLevel = false)
     {
         PrepareLevelData(Level, IsBonusLevel);
 

@@ -1,0 +1,13 @@
+// SKELETON (generated from the catalogue): replace every body with the real behaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Facebook;
+using Unibill;
+
+public enum LevelStars
+{
+	OneStar = 1,
+}

@@ -1,0 +1,15 @@
+// SKELETON (generated from the catalogue): replace every body with the real behaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Facebook;
+using Unibill;
+
+public class FirstBuyBooster : MonoBehaviour
+{
+	public void Show(Transform parent, int boosterID) { throw new System.NotImplementedException(); }
+	public void Hide() { throw new System.NotImplementedException(); }
+	public bool IsActive() { throw new System.NotImplementedException(); }
+}

@@ -1,0 +1,14 @@
+// SKELETON (generated from the catalogue): replace every body with the real behaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Facebook;
+using Unibill;
+
+public class LoadingScript : MonoBehaviour
+{
+	public static string LevelName;
+	public static string PrevLevelName;
+}
