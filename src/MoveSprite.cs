@@ -1,17 +1,31 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
-public class MoveSprite : MonoBehaviour
-{
+// Slides a sprite (a star of the score bar) from FromPos to its place ToPos in Duration seconds when enabled
+public class MoveSprite : MonoBehaviour {
+
 	public Vector3 FromPos;
 	public Vector3 ToPos;
 	public float Duration;
-	public void Enable() { throw new System.NotImplementedException(); }
-	public void Disable() { throw new System.NotImplementedException(); }
+
+	private float Elapsed;
+
+	public void Enable()
+	{
+		Elapsed = 0;
+		enabled = true;
+	}
+
+	public void Disable()
+	{
+		enabled = false;
+		transform.localPosition = FromPos;
+	}
+
+	void Update()
+	{
+		Elapsed += Time.deltaTime;
+		transform.localPosition = Vector3.Lerp(FromPos, ToPos, Mathf.Clamp01(Elapsed / Duration));
+		if (Elapsed >= Duration)
+			enabled = false;
+	}
 }

@@ -1,18 +1,56 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
+using System;
 
-public class TimedObjective : MonoBehaviour
-{
-	public int Value;
+// Countdown of a timed level, on the "ScoreBoardTimer" object: Value seconds from the restart, shown in "LblTimeValue#".
+public class TimedObjective : MonoBehaviour {
+
+	public int Value;			// seconds the timer runs from its restart
 	public bool TimeIsUp;
-	public void StartTimer() { throw new System.NotImplementedException(); }
-	public void StopTimer() { throw new System.NotImplementedException(); }
-	public void RestartTimer() { throw new System.NotImplementedException(); }
-	public void intElapsedTime(float seconds) { throw new System.NotImplementedException(); }
+
+	private float ElapsedTime = 0;
+	private bool Running = false;
+	private int ShownSeconds = -1;
+
+	public void StartTimer()
+	{
+		Running = true;
+	}
+
+	public void StopTimer()
+	{
+		Running = false;
+	}
+
+	public void RestartTimer()
+	{
+		ElapsedTime = 0;
+		TimeIsUp = false;
+	}
+
+	// the time balloon gives Seconds more to play
+	public void intElapsedTime(float Seconds)
+	{
+		ElapsedTime -= Seconds;
+		TimeIsUp = ElapsedTime >= Value;
+	}
+
+	void Update()
+	{
+		if (Running && !TimeIsUp)
+		{
+			ElapsedTime += Time.deltaTime;
+			if (ElapsedTime >= Value)
+			{
+				ElapsedTime = Value;
+				TimeIsUp = true;
+				Util.WriteLog("TimedObjective: time is up");
+			}
+		}
+
+		int Seconds = (int) Math.Ceiling(Value - ElapsedTime);
+		if (Seconds == ShownSeconds)
+			return;
+		ShownSeconds = Seconds;
+		Util.SetTextMeshText("LblTimeValue#", (Seconds / 60) + ":" + (Seconds % 60).ToString("00"));
+	}
 }

@@ -1,13 +1,4 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
-
-public enum Boosters
-{
-	extramoves = 0,
+// Booster ids as BoosterData numbers them (only extra moves is named by the code)
+public enum Boosters {
+	extramoves = BoosterData.D_EXTRA_MOVE
 }

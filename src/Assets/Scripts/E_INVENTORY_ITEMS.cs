@@ -1,13 +1,4 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
-
-public enum E_INVENTORY_ITEMS
-{
-	I_REMOVE_ADS = 0,
+// Inventory item ids (GameData inventory "b<id>"): 18 is the remove_ads purchase
+public enum E_INVENTORY_ITEMS {
+	I_REMOVE_ADS = BoosterData.D_NO_ADS
 }

@@ -8,10 +8,10 @@ public class GameData : MonoBehaviour {
 	
 	public delegate void CallbackFunction(string data);
 
-	// SKELETON values: the data issue fixes them against BoosterData's ids
-	public enum ItemType { COINS = 0, LIFE = 1, EXTRAMOVES = 2, EXTRATIME = 3, UNLOCK = 4 }
-	public enum GameMode { STOP = 0 }
-	public static class inventoryItemTypes { public const int Compass = 0; }
+	// Booster ids (extra time: the extra moves of a timed level; coins: no booster), STOP: the timed level, friends send extra moves
+	public enum ItemType { EXTRAMOVES = BoosterData.D_EXTRA_MOVE, EXTRATIME = BoosterData.D_EXTRA_MOVE, UNLOCK = 19, LIFE = 20, COINS = 21 }
+	public enum GameMode { STOP = LevelData.MODE_TIME }
+	public static class inventoryItemTypes { public const int Compass = BoosterData.D_EXTRA_MOVE; }
 	
 	public const int VersionMajor = 1;
 	public const int VersionMinor = 19;

@@ -1,14 +1,10 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
-public class GirlStanding : MonoBehaviour
-{
-	public void Show(Transform parent) { throw new System.NotImplementedException(); }
-	public void Hide() { throw new System.NotImplementedException(); }
+// The girl standing beside the level window (a pop-out character: the map hides her as one)
+public class GirlStanding : PopOutCharacter {
+
+	public void Show(Transform ParentTransform)
+	{
+		Show(ParentTransform, 61.0f, -5.0f);
+	}
 }

@@ -1,17 +1,10 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
-
-public enum LevelMode
-{
-	Moves = 0,
-	Score = 1,
-	Escape = 2,
-	Blocks = 3,
-	Fall = 5,
+// Level goal modes, as LevelData.GetMode returns them.
+// Score: reach the score within the moves (MODE_MOVES); Moves: the timed level (MODE_TIME), whose last chance
+// gives +10 / +5 (seconds) and stops the ScoreBoardTimer, where a moves level gets +5 / +3 moves.
+public enum LevelMode {
+	Score = LevelData.MODE_MOVES,
+	Moves = LevelData.MODE_TIME,
+	Escape = LevelData.MODE_ESCAPE,
+	Blocks = LevelData.MODE_BLOCK,
+	Fall = LevelData.MODE_FALL
 }

@@ -1,13 +1,4 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
-
-public enum LevelStars
-{
-	OneStar = 1,
+// Star counts of a level score (LevelData.GetLevelStars)
+public enum LevelStars {
+	OneStar = 1
 }

@@ -1,13 +1,24 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
+using System.Collections;
 
-public class PostponedAnimation : MonoBehaviour
-{
-	public void PlanAnimation(float delay, string animationName) { throw new System.NotImplementedException(); }
+// Plays an animation clip of its object after a delay (the speech / info bubbles fade in and out).
+// A fade-out leaves the bubble as the scenes start it: inactive, ready to be shown again.
+public class PostponedAnimation : MonoBehaviour {
+
+	public void PlanAnimation(float Delay, string AnimationName)
+	{
+		StartCoroutine(PlayAnimation(Delay, AnimationName));
+	}
+
+	IEnumerator PlayAnimation(float Delay, string AnimationName)
+	{
+		yield return new WaitForSeconds(Delay);
+		animation.Play(AnimationName);
+		if (!AnimationName.EndsWith("FadeOut"))
+			yield break;
+
+		while (animation.isPlaying)
+			yield return null;
+		gameObject.SetActive(false);
+	}
 }

@@ -1,14 +1,9 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
-public class RequestData : MonoBehaviour
-{
+// A request between friends, kept on GameData's "Requests#" objects and on the windows' rows.
+// Type: 1 invite, 2 asks a life, 3 sends a life, 4 asks an episode unlock, 5 sends an unlock,
+// 6 unlocked level (Reserved = the level), 7 sends extra moves.
+public class RequestData : MonoBehaviour {
 	public string PlayerUID;
 	public string FriendUID;
 	public int Type;

@@ -1,12 +1,15 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
-public class FadeOutInactiveMapObject : MonoBehaviour
-{
+// Added when a map object gets activated: fades out its locked look (its own sprite), which an active object hides
+public class FadeOutInactiveMapObject : FadeOutDestroy {
+
+	protected override void FadedOut()
+	{
+		GetComponent<MeshRenderer>().enabled = false;
+		tk2dSprite Sprite = GetComponent<tk2dSprite>();
+		Color SpriteColor = Sprite.color;
+		SpriteColor.a = 1.0f;
+		Sprite.color = SpriteColor;
+		Destroy(this);
+	}
 }

@@ -1,13 +1,22 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
+using System;
 
-public static class DialogData
-{
-	public static void CreateEpisodeDialog(int episode, bool opening, Action onClose) { throw new System.NotImplementedException(); }
+// The episode dialogs of the map: one opens each episode of 20 levels, one closes it (texts 560-563, %s = episode).
+public static class DialogData {
+
+	private const int TEXT_OPENING_TITLE = 560;
+	private const int TEXT_OPENING = 561;
+	private const int TEXT_CLOSING_TITLE = 562;
+	private const int TEXT_CLOSING = 563;
+
+	public static void CreateEpisodeDialog(int Episode, bool Opening, Action OnClose)
+	{
+		Util.WriteLog("DialogData.CreateEpisodeDialog(" + Episode + ", " + Opening + ")");
+
+		string Title = Texts.getText(Opening ? TEXT_OPENING_TITLE : TEXT_CLOSING_TITLE).Replace("%s", "" + Episode);
+		string Text = Texts.getText(Opening ? TEXT_OPENING : TEXT_CLOSING);
+
+		GameObject Dialog = new GameObject("WinEpisodeDialog#");
+		Dialog.AddComponent<DialogController>().Show(Title, Text, OnClose);
+	}
 }

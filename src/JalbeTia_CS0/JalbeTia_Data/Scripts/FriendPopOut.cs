@@ -1,14 +1,12 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
-public class FriendPopOut : MonoBehaviour
-{
+// A friend's avatar on the map pops out (from scale 0) after Delay seconds
+public class FriendPopOut : MonoBehaviour {
+
 	public float Delay;
-	public void PopOut() { throw new System.NotImplementedException(); }
+
+	public void PopOut()
+	{
+		Util.StartScaleTween(gameObject, new Vector3(0, 0, 1), new Vector3(1, 1, 1), 0.5f, Delay, iTween.EaseType.spring);
+	}
 }
