@@ -111,6 +111,9 @@ namespace UnityEngine
 {
 	public struct Color
 	{
+		public float r;
+		public float g;
+		public float b;
 		public float a;
 		public Color(float r, float g, float b, float a) { }
 		public Color(float r, float g, float b) { }
@@ -201,6 +204,13 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType) { throw new System.NotImplementedException(); }
 		public Component AddComponent(string className) { throw new System.NotImplementedException(); }
 		public static GameObject Find(string name) { throw new System.NotImplementedException(); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { throw new System.NotImplementedException(); }
+	}
+
+	public enum SendMessageOptions
+	{
+		RequireReceiver = 0,
+		DontRequireReceiver = 1,
 	}
 }
 
@@ -517,6 +527,7 @@ namespace UnityEngine
 {
 	public struct Vector2
 	{
+		public float x;
 		public float y;
 		public Vector2(float x, float y) { }
 		public static implicit operator Vector3(Vector2 v) { throw new System.NotImplementedException(); }
