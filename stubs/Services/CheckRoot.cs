@@ -1,14 +1,9 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
-
-public class CheckRoot : MonoBehaviour
+// Stand-in for the rooted-device check: this device is not rooted, so the check passes.
+public class CheckRoot
 {
-	public static CheckRoot getSingleton() { throw new System.NotImplementedException(); }
-	public bool DeviceIsRooted() { throw new System.NotImplementedException(); }
+	private static readonly CheckRoot instance = new CheckRoot();
+
+	public static CheckRoot getSingleton() { return instance; }
+
+	public bool DeviceIsRooted() { return false; }
 }

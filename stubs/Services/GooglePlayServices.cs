@@ -1,17 +1,13 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
-
-public class GooglePlayServices : MonoBehaviour
+// Stand-in for Google Play Games services: there is no Google account here, so the player is never connected;
+// Connect (sign-in) fails quietly, and there is no achievements screen to show.
+public class GooglePlayServices
 {
-	public static GooglePlayServices getSingleton() { throw new System.NotImplementedException(); }
-	public bool IsConnected() { throw new System.NotImplementedException(); }
-	public void Connect() { throw new System.NotImplementedException(); }
-	public void SignOut() { throw new System.NotImplementedException(); }
-	public void DisplayAchievements() { throw new System.NotImplementedException(); }
+	private static readonly GooglePlayServices instance = new GooglePlayServices();
+
+	public static GooglePlayServices getSingleton() { return instance; }
+
+	public bool IsConnected() { return false; }
+	public void Connect() { }
+	public void SignOut() { }
+	public void DisplayAchievements() { }
 }

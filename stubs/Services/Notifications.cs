@@ -1,15 +1,24 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
+// Stand-in for the device's local (push) notifications: nothing is shown; what is scheduled or cancelled is recorded.
 using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
-public class Notifications : MonoBehaviour
+public class Notifications
 {
-	public static Notifications getSingleton() { throw new System.NotImplementedException(); }
-	public void SetNotification(int id, string title, string appName, string message, int delaySeconds) { throw new System.NotImplementedException(); }
-	public void CancelNotification(int id) { throw new System.NotImplementedException(); }
+	private static readonly Notifications instance = new Notifications();
+
+	// Pending notifications by id, and the ids cancelled, in order.
+	public readonly Dictionary<int, string> Scheduled = new Dictionary<int, string>();
+	public readonly List<int> Cancelled = new List<int>();
+
+	public static Notifications getSingleton() { return instance; }
+
+	public void SetNotification(int id, string title, string appName, string message, int delaySeconds)
+	{
+		Scheduled[id] = appName + ": " + title + " - " + message + " (in " + delaySeconds + " s)";
+	}
+
+	public void CancelNotification(int id)
+	{
+		Scheduled.Remove(id);
+		Cancelled.Add(id);
+	}
 }

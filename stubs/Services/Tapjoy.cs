@@ -1,18 +1,13 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for the game's Tapjoy wrapper (offer wall, tap points, ads): Tapjoy is never connected, so there are no
+// offers, no ads and no Tapjoy currency to report.
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
 public class Tapjoy : MonoBehaviour
 {
-	public void ReloadTapPoints() { throw new System.NotImplementedException(); }
-	public void ShowSpecialOffers() { throw new System.NotImplementedException(); }
-	public void GetFullScreenAd() { throw new System.NotImplementedException(); }
-	public void GetDailyReward() { throw new System.NotImplementedException(); }
-	public void GetDisplayAd() { throw new System.NotImplementedException(); }
-	public bool IsConnected() { throw new System.NotImplementedException(); }
+	public void ReloadTapPoints() { }
+	public void ShowSpecialOffers() { }
+	public void GetFullScreenAd() { }
+	public void GetDailyReward() { }
+	public void GetDisplayAd() { }
+	public bool IsConnected() { return false; }
 }
