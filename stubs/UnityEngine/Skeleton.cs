@@ -38,6 +38,33 @@ namespace UnityEngine
 		public static string persistentDataPath { get; }
 		public static void OpenURL(string url) { throw new System.NotImplementedException(); }
 		public static void Quit() { throw new System.NotImplementedException(); }
+		public static NetworkReachability internetReachability { get; }
+		public static void LoadLevel(string name) { throw new System.NotImplementedException(); }
+	}
+}
+namespace UnityEngine
+{
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2,
+	}
+}
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		public static string GetString(string key, string defaultValue) { throw new System.NotImplementedException(); }
+		public static void SetString(string key, string value) { throw new System.NotImplementedException(); }
+		public static void Save() { throw new System.NotImplementedException(); }
+	}
+}
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		public string text { get; }
 	}
 }
 
@@ -45,6 +72,7 @@ namespace UnityEngine
 {
 	public class AudioSource : Behaviour
 	{
+		public void Play() { throw new System.NotImplementedException(); }
 		public void Stop() { throw new System.NotImplementedException(); }
 	}
 }
@@ -225,6 +253,7 @@ namespace UnityEngine
 	{
 		B = 98,
 		E = 101,
+		Escape = 27,
 		S = 115,
 	}
 }
@@ -453,6 +482,8 @@ namespace UnityEngine
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 		public bool Resize(int width, int height) { throw new System.NotImplementedException(); }
 		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize) { throw new System.NotImplementedException(); }
+		public byte[] EncodeToPNG() { throw new System.NotImplementedException(); }
+		public bool LoadImage(byte[] data) { throw new System.NotImplementedException(); }
 	}
 }
 

@@ -43,6 +43,8 @@ public class tk2dSpriteCollectionSize
 public class tk2dTextMesh : MonoBehaviour
 {
 	public Vector3 scale { get; set; }
+	public string text { get; set; }
+	public void Commit() { throw new System.NotImplementedException(); }
 }
 
 public class tk2dTiledSprite : tk2dBaseSprite

@@ -1,35 +1,31 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
-
+////////////////////////////////////////////////////////////////////////////////
+// Texts2: text ids by name, for Texts.getText((int)Texts2.x).
+// The quit-level window shares its buttons' labels (LblYesQuit#, LblKeepPlaying#)
+// and their texts with the quit-game window.
+////////////////////////////////////////////////////////////////////////////////
 public enum Texts2
 {
-	again = 0,
-	booster_name_extramoves = 1,
-	help_booster7 = 2,
-	help_moves9 = 3,
-	last_chance_ad = 4,
-	last_chance_generic = 5,
-	last_chance_generic_fall = 6,
-	last_chance_objective_blocks = 7,
-	last_chance_objective_blocks_title = 8,
-	last_chance_objective_escape = 9,
-	last_chance_objective_escape_title = 10,
-	last_chance_objective_fall = 11,
-	last_chance_objective_score = 12,
-	last_chance_score = 13,
-	last_chance_title_1 = 14,
-	last_chance_title_3 = 15,
-	loc_moves = 16,
-	new_record = 17,
-	next = 18,
-	quit_accept = 19,
-	quit_cancel = 20,
-	quit_title = 21,
-	score = 22,
+	quit_accept = 29,
+	quit_cancel = 30,
+	quit_title = 900,
+	score = 901,
+	again = 902,
+	next = 903,
+	new_record = 904,
+	loc_moves = 905,
+	booster_name_extramoves = 906,
+	help_moves9 = 907,
+	help_booster7 = 908,
+	last_chance_ad = 909,
+	last_chance_title_1 = 910,
+	last_chance_title_3 = 911,
+	last_chance_objective_blocks_title = 912,
+	last_chance_objective_escape_title = 913,
+	last_chance_objective_blocks = 914,
+	last_chance_objective_escape = 915,
+	last_chance_objective_fall = 916,
+	last_chance_objective_score = 917,
+	last_chance_generic = 918,
+	last_chance_generic_fall = 919,
+	last_chance_score = 920,
 }

@@ -1,13 +1,21 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
+
+////////////////////////////////////////////////////////////////////////////////
+// Console: the debug console ("Console#", debug builds only), kept across the scenes.
+////////////////////////////////////////////////////////////////////////////////
 public class Console : MonoBehaviour
 {
-	public void ToggleShow() { throw new System.NotImplementedException(); }
+	private bool Visible = false;
+
+	void Awake()
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+
+	public void ToggleShow()
+	{
+		Visible = !Visible;
+		Util.WriteLog("Console.ToggleShow() visible: " + Visible);
+	}
 }

@@ -1,14 +1,12 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
+
+////////////////////////////////////////////////////////////////////////////////
+// LoadingScript: the scene being left and the scene to load, set before
+// LoadingScreen.Show(); the map reads where the player comes from.
+////////////////////////////////////////////////////////////////////////////////
 public class LoadingScript : MonoBehaviour
 {
-	public static string LevelName;
-	public static string PrevLevelName;
+	public static string LevelName = string.Empty;
+	public static string PrevLevelName = string.Empty;
 }

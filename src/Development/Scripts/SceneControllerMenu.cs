@@ -1,0 +1,93 @@
+using UnityEngine;
+
+
+////////////////////////////////////////////////////////////////////////////////
+// SceneControllerMenu.
+// The start menu: Play (to the map), the options window with the info and
+// language windows, and the quit-game window on the back key.
+////////////////////////////////////////////////////////////////////////////////
+public class SceneControllerMenu : tk2dUIMyBaseController
+{
+	public GameObject LoadingScreenPrefab;
+
+	private LoadingScreen _LoadingScreen;
+
+	private GameObject WinOptionsMenu;
+	private GameObject WinInfo;
+	private GameObject WinLanguage;
+	private GameObject WinQuitGame;
+
+	void Awake()
+	{
+		Util.WriteLog("SceneControllerMenu.Awake() [" + Time.time + "]");
+
+		_LoadingScreen = (LoadingScreen) GameObject.FindObjectOfType(typeof(LoadingScreen));
+		if (_LoadingScreen == null)
+		{
+			// the game starts here: the loading screen comes from the Assets
+			GameObject loadingScreenGO = GameObject.Instantiate(LoadingScreenPrefab) as GameObject;
+			loadingScreenGO.transform.localPosition = new Vector3(3000, 0, -100);
+
+			_LoadingScreen = loadingScreenGO.GetComponent<LoadingScreen>();
+		}
+		else
+		{
+			_LoadingScreen.Hide();
+		}
+
+		WinOptionsMenu	= GameObject.Find("WinOptionsMenu#");
+		WinInfo			= GameObject.Find("WinInfo#");
+		WinLanguage		= GameObject.Find("WinLanguage#");
+		WinQuitGame		= GameObject.Find("WinQuitGame#");
+
+		SetLocalisedLabels();
+
+		RegisterWindow(WinOptionsMenu.transform);
+		RegisterWindow(WinInfo.transform);
+		RegisterWindow(WinLanguage.transform);
+		RegisterWindow(WinQuitGame.transform);
+
+		Audio.getSingleton().PrecacheAudioResources(GameObject.Find("7.Sounds#"));
+		Audio.PlayMusic("MusicMenu", true);
+	}
+
+	void Update()
+	{
+		UpdateWindows();
+		HandleBackKey();
+	}
+
+	public void SetLocalisedLabels()
+	{
+		Util.WriteLog("SceneControllerMenu.SetLocalisedLabels()");
+
+		Texts.Init();
+
+		Util.SetEasyFontText("LblPlay#", Texts.getText(15), 0, 0);
+		WinOptionsMenu.GetComponent<WinOptionsMenuController>().SetLocalisedLabels();
+	}
+
+	public void ButtonPlay()
+	{
+		Audio.PlaySoundClip("SoundClick");
+
+		// the map keeps the music playing when the player comes from the menu
+		Audio.PlayMusic("MusicMap", true);
+
+		LoadingScript.PrevLevelName = "SceneMenu";
+		LoadingScript.LevelName  = "SceneMap";
+		_LoadingScreen.Show();
+	}
+
+	public void ShowOptionsWindow()
+	{
+		WinOptionsMenu.GetComponent<WinOptionsMenuController>().Show(this);
+	}
+
+	public override void BackKeyPressed()
+	{
+		Util.WriteLog("SceneControllerMenu.BackKeyPressed()");
+
+		WinQuitGame.GetComponent<WinQuitGameController>().Show(this);
+	}
+}
