@@ -14,7 +14,7 @@ public class tk2dUIMyBaseController : MonoBehaviour
 	public delegate void CallbackFunction();
 
 	private const float DefaultHiddenY = 800f;		// where a window waits above the screen until its first show
-	private const float HiddenLeftX = -800f;		// how far a window slides to the left
+	private const float HiddenLeftX = -800f;		// where a window slides to on the left
 	private const float ButtonsDelay = 0.3f;		// the animated buttons pop in after the window arrives
 	private const float ButtonDelay = 0.1f;			// one button after another
 	private const float ButtonTime = 0.2f;

@@ -5,13 +5,10 @@ using UnityEngine;
 // SceneControllerMenu.
 // The start menu: Play (to the map), the options window with the info and
 // language windows, and the quit-game window on the back key.
+// The scene's HideLoadingScene takes over (or makes) the loading screen.
 ////////////////////////////////////////////////////////////////////////////////
 public class SceneControllerMenu : tk2dUIMyBaseController
 {
-	public GameObject LoadingScreenPrefab;
-
-	private LoadingScreen _LoadingScreen;
-
 	private GameObject WinOptionsMenu;
 	private GameObject WinInfo;
 	private GameObject WinLanguage;
@@ -20,20 +17,6 @@ public class SceneControllerMenu : tk2dUIMyBaseController
 	void Awake()
 	{
 		Util.WriteLog("SceneControllerMenu.Awake() [" + Time.time + "]");
-
-		_LoadingScreen = (LoadingScreen) GameObject.FindObjectOfType(typeof(LoadingScreen));
-		if (_LoadingScreen == null)
-		{
-			// the game starts here: the loading screen comes from the Assets
-			GameObject loadingScreenGO = GameObject.Instantiate(LoadingScreenPrefab) as GameObject;
-			loadingScreenGO.transform.localPosition = new Vector3(3000, 0, -100);
-
-			_LoadingScreen = loadingScreenGO.GetComponent<LoadingScreen>();
-		}
-		else
-		{
-			_LoadingScreen.Hide();
-		}
 
 		WinOptionsMenu	= GameObject.Find("WinOptionsMenu#");
 		WinInfo			= GameObject.Find("WinInfo#");
@@ -76,7 +59,8 @@ public class SceneControllerMenu : tk2dUIMyBaseController
 
 		LoadingScript.PrevLevelName = "SceneMenu";
 		LoadingScript.LevelName  = "SceneMap";
-		_LoadingScreen.Show();
+		LoadingScreen loadingScreen = (LoadingScreen) GameObject.FindObjectOfType(typeof(LoadingScreen));
+		loadingScreen.Show();
 	}
 
 	public void ShowOptionsWindow()
