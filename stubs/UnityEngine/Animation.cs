@@ -1,0 +1,152 @@
+// Stands in for the Unity engine (UnityEngine): the legacy Animation component playing blank clips: a clip of any name
+// plays for ClipLength seconds of game time (forwards or backwards with its speed), or until Stop when it loops.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Animation : Behaviour
+	{
+		// Every clip is blank and lasts this long.
+		internal const float ClipLength = 0.3f;
+		// Play() without a name plays the default clip.
+		const string DefaultClip = "";
+
+		[NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		WrapMode m_WrapMode = WrapMode.Default;
+
+		public AnimationState this[string name] { get { return State(name); } }
+
+		AnimationState State(string name)
+		{
+			AnimationState s;
+			if (!states.TryGetValue(name ?? DefaultClip, out s))
+			{
+				s = new AnimationState();
+				s.wrapMode = m_WrapMode;
+				states[name ?? DefaultClip] = s;
+			}
+			return s;
+		}
+
+		// Setting it sets every clip's wrap mode, as Unity does.
+		public WrapMode wrapMode
+		{
+			get { return m_WrapMode; }
+			set
+			{
+				m_WrapMode = value;
+				foreach (AnimationState s in states.Values) s.wrapMode = value;
+			}
+		}
+
+		public bool isPlaying
+		{
+			get
+			{
+				foreach (AnimationState s in states.Values)
+					if (s.Playing) return true;
+				return false;
+			}
+		}
+
+		public bool IsPlaying(string name)
+		{
+			AnimationState s;
+			return states.TryGetValue(name ?? DefaultClip, out s) && s.Playing;
+		}
+
+		public bool Play() { return Play(DefaultClip); }
+
+		// Stops the other clips and plays this one from its current time.
+		public bool Play(string animation)
+		{
+			AnimationState target = State(animation);
+			foreach (AnimationState s in states.Values)
+				if (s != target) s.Stop();
+			target.Play();
+			return true;
+		}
+
+		public void Stop()
+		{
+			foreach (AnimationState s in states.Values) s.Stop();
+		}
+
+		public void Stop(string name)
+		{
+			AnimationState s;
+			if (states.TryGetValue(name ?? DefaultClip, out s)) s.Stop();
+		}
+	}
+
+	public class AnimationState
+	{
+		// Time at the game time "since"; it runs on at speed while playing.
+		double baseTime, since;
+		float m_Speed = 1f;
+		bool playing;
+		internal WrapMode wrapMode;
+
+		internal AnimationState() { }
+
+		public float length { get { return Animation.ClipLength; } }
+
+		bool Loops { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever; } }
+
+		double Current { get { return playing ? baseTime + (Player.now - since) * m_Speed : baseTime; } }
+
+		// A clip that does not loop stops (and rewinds) when its time runs out of 0..length.
+		internal bool Playing
+		{
+			get
+			{
+				if (!playing) return false;
+				double t = Current;
+				bool inside = m_Speed > 0 ? t >= 0 && t < length : m_Speed < 0 ? t > 0 && t <= length : true;
+				if (Loops || inside) return true;
+				Stop();
+				return false;
+			}
+		}
+
+		internal void Play()
+		{
+			if (Playing) return;
+			since = Player.now;
+			playing = true;
+		}
+
+		internal void Stop()
+		{
+			playing = false;
+			baseTime = 0;
+		}
+
+		public float time
+		{
+			get { return Playing ? (float)Current : (float)baseTime; }
+			set { baseTime = value; since = Player.now; }
+		}
+
+		public float speed
+		{
+			get { return m_Speed; }
+			set
+			{
+				baseTime = Current;
+				since = Player.now;
+				m_Speed = value;
+			}
+		}
+	}
+
+	public enum WrapMode
+	{
+		Default = 0,
+		Once = 1,
+		Loop = 2,
+		PingPong = 4,
+		ClampForever = 8,
+	}
+}

@@ -1,0 +1,216 @@
+// Stands in for the Unity engine (UnityEngine): renderers, materials, shaders, textures, sprites, particles and audio.
+// Nothing is drawn and nothing sounds: each keeps the state the game gives it; any asset name is accepted.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Renderer : Component
+	{
+		// Each renderer gets its own material on first use (renderer.material), as in Unity.
+		[NonSerialized] Material m_Material;
+
+		public bool enabled { get; set; } = true;
+
+		public Material material
+		{
+			get { return m_Material ?? (m_Material = new Material()); }
+			set { m_Material = value; }
+		}
+
+		public Material sharedMaterial { get { return material; } set { material = value; } }
+
+		// Size of the drawn mesh in local units; nothing is drawn, so it is empty unless a text or sprite stand-in sets it.
+		internal Vector3 localSize;
+
+		public Bounds bounds
+		{
+			get { return new Bounds(transform.position, Vector3.Scale(localSize, transform.lossyScale)); }
+		}
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite { get; set; }
+		public Color color { get; set; } = Color.white;
+	}
+
+	public class LineRenderer : Renderer
+	{
+		[NonSerialized] readonly List<Vector3> positions = new List<Vector3>();
+
+		public void SetVertexCount(int count)
+		{
+			while (positions.Count < count) positions.Add(Vector3.zero);
+			if (positions.Count > count) positions.RemoveRange(count, positions.Count - count);
+		}
+
+		public void SetPosition(int index, Vector3 position)
+		{
+			if (index >= positions.Count) SetVertexCount(index + 1);
+			positions[index] = position;
+		}
+	}
+
+	public class TrailRenderer : Renderer
+	{
+		public float time { get; set; } = 5f;
+	}
+
+	public class Material : Object
+	{
+		[NonSerialized] readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		[NonSerialized] readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+
+		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+
+		public Shader shader { get; set; }
+
+		public Color color
+		{
+			get { return GetColor("_Color"); }
+			set { SetColor("_Color", value); }
+		}
+
+		public void SetColor(string name, Color color) { colors[name] = color; }
+
+		public Color GetColor(string name)
+		{
+			Color c;
+			return colors.TryGetValue(name, out c) ? c : Color.white;
+		}
+
+		public Vector2 mainTextureOffset
+		{
+			get { return GetTextureOffset("_MainTex"); }
+			set { SetTextureOffset("_MainTex", value); }
+		}
+
+		public void SetTextureOffset(string name, Vector2 offset) { offsets[name] = offset; }
+
+		public Vector2 GetTextureOffset(string name)
+		{
+			Vector2 v;
+			return offsets.TryGetValue(name, out v) ? v : Vector2.zero;
+		}
+	}
+
+	public class Shader : Object
+	{
+		// Any shader name is accepted.
+		public static Shader Find(string name)
+		{
+			Shader s = new Shader();
+			s.name = name;
+			return s;
+		}
+	}
+
+	public class Texture : Object
+	{
+		internal int w, h;
+		public int width { get { return w; } }
+		public int height { get { return h; } }
+	}
+
+	public class Texture2D : Texture
+	{
+		internal Texture2D() : this(8, 8, TextureFormat.RGB24, false) { }
+
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; }
+
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, false) { }
+
+		public bool Resize(int width, int height)
+		{
+			w = width;
+			h = height;
+			return true;
+		}
+
+		// Lays the textures out side by side, as far as maximumAtlasSize allows per row; returns their rectangles in UV
+		// space (0..1) and gives this texture the atlas size.
+		public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize)
+		{
+			Rect[] px = new Rect[textures.Length];
+			int x = 0, y = 0, rowHeight = 0, aw = 0;
+			for (int i = 0; i < textures.Length; i++)
+			{
+				int tw = textures[i].width, th = textures[i].height;
+				if (x > 0 && x + tw > maximumAtlasSize) { x = 0; y += rowHeight + padding; rowHeight = 0; }
+				px[i] = new Rect(x, y, tw, th);
+				x += tw + padding;
+				aw = Math.Max(aw, x - padding);
+				rowHeight = Math.Max(rowHeight, th);
+			}
+			w = Math.Max(1, aw);
+			h = Math.Max(1, y + rowHeight);
+			for (int i = 0; i < px.Length; i++)
+				px[i] = new Rect(px[i].x / w, px[i].y / h, px[i].width / w, px[i].height / h);
+			return px;
+		}
+	}
+
+	public enum TextureFormat
+	{
+		RGB24 = 3,
+		RGBA32 = 4,
+	}
+
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector2 pivot { get; private set; }
+
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+		{
+			Sprite s = new Sprite();
+			s.texture = texture;
+			s.rect = rect;
+			s.pivot = pivot;
+			return s;
+		}
+	}
+
+	// Plays from Play until Stop.
+	public class ParticleSystem : Component
+	{
+		bool playing;
+
+		public bool isPlaying { get { return playing; } }
+		public bool isStopped { get { return !playing; } }
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+		public void Clear() { }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length { get { return 0f; } }
+	}
+
+	// Plays from Play until Stop.
+	public class AudioSource : Behaviour
+	{
+		bool playing;
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool isPlaying { get { return playing; } }
+
+		public void Play() { playing = true; }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+	}
+}
