@@ -103,7 +103,8 @@ namespace UnityEngine
 			{
 				if (!playing) return false;
 				double t = Current;
-				bool inside = m_Speed > 0 ? t >= 0 && t < length : m_Speed < 0 ? t > 0 && t <= length : true;
+				double e = Player.Epsilon;
+				bool inside = m_Speed > 0 ? t > -e && t < length - e : m_Speed < 0 ? t > e && t < length + e : true;
 				if (Loops || inside) return true;
 				Stop();
 				return false;

@@ -18,7 +18,6 @@ namespace UnityEngine
 		[NonSerialized] internal int placeholderDepth;
 		// A Resources asset: not in the scene, no lifecycle.
 		[NonSerialized] internal bool asset;
-		[NonSerialized] internal int order;
 		[NonSerialized] internal bool dying;
 
 		public GameObject() : this("New Game Object") { }
@@ -51,8 +50,8 @@ namespace UnityEngine
 			get
 			{
 				for (Transform t = m_Transform; t != null; t = t.parentRef)
-					if (!t.gameObject.m_ActiveSelf) return false;
-				return !asset;
+					if (!t.gameObject.m_ActiveSelf || t.gameObject.asset) return false;
+				return true;
 			}
 		}
 

@@ -8,7 +8,8 @@ namespace UnityEngine
 	internal static class Player
 	{
 		internal const double Step = 1.0 / 30.0;
-		internal const double Epsilon = 1e-7;
+		// Times compare with this slack, far below a frame, so that float delays end on the frame they name.
+		internal const double Epsilon = 1e-5;
 		internal static int frame;
 		internal static double now;
 		internal static bool inFrame;
@@ -79,7 +80,7 @@ namespace UnityEngine
 
 		public static void RunSeconds(float seconds)
 		{
-			int frames = (int)Math.Ceiling(seconds / Player.Step - 1e-6);
+			int frames = (int)Math.Ceiling(seconds / Player.Step - 1e-3);
 			for (int i = 0; i < frames; i++) Player.Frame();
 		}
 

@@ -85,12 +85,6 @@ namespace UnityEngine
 			return colors.TryGetValue(name, out c) ? c : Color.white;
 		}
 
-		public Vector2 mainTextureOffset
-		{
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
-		}
-
 		public void SetTextureOffset(string name, Vector2 offset) { offsets[name] = offset; }
 
 		public Vector2 GetTextureOffset(string name)

@@ -19,8 +19,6 @@ namespace UnityEngine
 		static readonly List<Component> pendingWake = new List<Component>();
 		static readonly List<MonoBehaviour> pendingFill = new List<MonoBehaviour>();
 		static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
-		static int nextOrder;
-		static int suspendWake;
 		static bool building;
 		static bool loading;
 		static string pendingLoad;
@@ -28,7 +26,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go)
 		{
-			go.order = nextOrder++;
 			go.sceneBuilt = building;
 			objects.Add(go);
 		}
@@ -68,7 +65,7 @@ namespace UnityEngine
 
 		internal static GameObject Placeholder(string name, Transform parent, int depth)
 		{
-			GameObject go = new GameObject(name);
+			GameObject go = new GameObject(name, parent != null && parent.gameObject.asset);
 			go.placeholder = true;
 			go.placeholderDepth = depth;
 			if (parent != null) go.transform.SetParent(parent, false);
@@ -106,7 +103,7 @@ namespace UnityEngine
 				if (building) pendingFill.Add(mb);
 				else Serialization.FillInspectorFields(mb, go.placeholderDepth + 1);
 			}
-			if (c != null && !go.asset && suspendWake == 0 && go.activeInHierarchy) Wake(c);
+			if (c != null && !go.asset && go.activeInHierarchy) Wake(c);
 			return c;
 		}
 
@@ -362,10 +359,7 @@ namespace UnityEngine
 			}
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<KeyValuePair<Component, Component>> pairs = new List<KeyValuePair<Component, Component>>();
-			GameObject clone;
-			suspendWake++;
-			try { clone = CloneTree(src.transform, null, map, pairs); }
-			finally { suspendWake--; }
+			GameObject clone = CloneTree(src.transform, null, map, pairs);
 			foreach (KeyValuePair<Component, Component> p in pairs) Serialization.Copy(p.Key, p.Value, map);
 			Transform t = clone.transform;
 			t.localPosition = position ?? src.transform.position;
@@ -478,7 +472,6 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			pendingLoad = null;
 			building = loading = false;
-			suspendWake = 0;
 			loadedLevelName = "";
 		}
 	}
