@@ -66,6 +66,10 @@ namespace UnityEngine
 		// Every URL Application.OpenURL was asked to open since the last Reset.
 		public static List<string> OpenedUrls { get { return openedUrls; } }
 
+		// Scripts that only a scene builder makes (the scenes' controllers): FindObjectOfType finds them or answers null,
+		// never a placeholder, as a scene without one has none.
+		public static readonly HashSet<Type> BuiltOnly = new HashSet<Type>();
+
 		// Set by Application.Quit.
 		public static bool QuitRequested { get; internal set; }
 

@@ -200,7 +200,7 @@ namespace UnityEngine
 		{
 			Component inactive;
 			Component c = FindExisting(type, out inactive);
-			if (c != null || inactive != null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract) return c;
+			if (c != null || inactive != null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract || EngineHost.BuiltOnly.Contains(type)) return c;
 			return AddComponent(Placeholder(type.Name, null, 0), type);
 		}
 
