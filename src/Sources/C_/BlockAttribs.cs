@@ -1,12 +1,8 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
 
+/// <summary>
+/// A block of the blocks mode under a balloon: its layers (more than 2: it takes one hit more).
+/// </summary>
 public class BlockAttribs : MonoBehaviour
 {
 	public int blockType;

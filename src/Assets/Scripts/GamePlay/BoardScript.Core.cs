@@ -1,113 +1,632 @@
-// SKELETON (from reference/BoardScript.Missing.spec.cs): the board issue writes the real fields, Awake/Start and the missing methods.
 using UnityEngine;
+using System;
 using System.Collections;
+using Random = UnityEngine.Random;
+
+/// <summary>
+/// BoardScript core: the board's state, the building of the board from the level data (Start, restartLevel)
+/// and the methods the other BoardScript files call.
+/// </summary>
 public partial class BoardScript : MonoBehaviour
 {
-    // ---- constants / statics ----
-    public const float WORLD_BLOCK_SIZE_X = 60f, WORLD_BLOCK_SIZE_Y = 60f;   // inferred (centring formula GP:22), not certain
-    public const float BLOCK_SIZE_X = 60f, BLOCK_SIZE_Y = 60f;               // swipe threshold / hand offset; value unknown
-    public const int STATE_HAPPY_MOMENTS = 10;
-    public const int STATE_USE_BONUS = 11;
-    public const int _WIN_LEVEL = 3;                    // only 'win' state Update knows; see risks
-    public const int _LEFT = 0, _RIGHT = 1, _UP = 2, _DOWN = 3;   // values free
-    public static Vector3 BoardScale;
-    public static bool _bShowTutorial;
+	#region constants
+	public const float WORLD_BLOCK_SIZE_X = 60f;	// a cell; W / 3 + 10 == W / 2 centres the even-column grid (getWorldColPosXTutorial)
+	public const float WORLD_BLOCK_SIZE_Y = 60f;
+	public const float BLOCK_SIZE_X = 60f;			// a swipe of one cell swaps (handleSelectedFruitSlide)
+	public const float BLOCK_SIZE_Y = 60f;
+	public const int STATE_HAPPY_MOMENTS = 10;		// also the bonus of a paper balloon
+	public const int STATE_USE_BONUS = 11;			// also the bonus of a propeller
+	public const int _WIN_LEVEL = 3;				// a lantern that reaches the top wins the level (FruitAttribs.escapeWrap)
+	public const int _LEFT = 0;
+	public const int _RIGHT = 1;
+	public const int _UP = 2;
+	public const int _DOWN = 3;
+	private const float BALLOON_SPRITE_SCALE = -0.35f;	// CreateLantern grows the sprite from here to 0 and back
+	private const float Z_TILE = 90f, Z_BLOCK = 88f, Z_GENERATOR = 87f, Z_TUTORIAL_TILE = 86f, Z_EXPLOSION = 80f;
 
-    // ---- geometry ----
-    private int _TOTAL_ROWS, _TOTAL_COLS;
-    public float _fShiftX, _fShiftY;
-    public float getWorldColPosX(int iCol, bool _bOffset = true) { return getWorldColPosXTutorial(iCol, _bOffset); }  // same family as GP:17
-    public float getWorldRowPosY(int iRow, bool _bOffset = true) { return getWorldRowPosYTutorial(iRow, _bOffset); }
+	public static Vector3 BoardScale = new Vector3( 1, 1, 1 );
+	public static bool _bShowTutorial;
+	#endregion
 
-    // ---- matrices ----
-    private GameObject[,] gameWorld, agoFruit, blankSpace, blocks;
-    private FruitAttribs[,] balloonsAttribs;
-    private xExplosionAir[,] _xExplosionAir;
-    private TutorialTileController[,] _tutorialTileController;
-    private int _iAddedTileRow, _iAddedTileCol;
+	#region geometry
+	private int _TOTAL_ROWS;
+	private int _TOTAL_COLS;
+	public float _fShiftX;
+	public float _fShiftY;
+	#endregion
 
-    // ---- lists ----
-    private ArrayList alFruitsToDestroy = new ArrayList(), alMarkedFruitsH = new ArrayList(), alMarkedFruitsV = new ArrayList(),
-        alMarkedFruitsSelected = new ArrayList(), alMarkedFruitsSwapped = new ArrayList(), alTestGroup = new ArrayList(),
-        testPossibleMove = new ArrayList(), hintBallons = new ArrayList(), spectrumBombList = new ArrayList(),
-        spectrumBombAnimationList = new ArrayList(), spectrumFlameAnim = new ArrayList(), allPaperBallon = new ArrayList(),
-        itemGeneratorList = new ArrayList(), blackTilesList = new ArrayList(),
-        _targetBox = new ArrayList(), _targetGrid = new ArrayList(), _targetPaper = new ArrayList(), _targetPropeller = new ArrayList();
-    private int[] backSwap = new int[4], balloon1 = { 99, 99 }, balloon2 = { 99, 99 }, _swapBoosterPosition = new int[4], _tutorialBalloonsPos = new int[4];
+	#region matrices [row, col]
+	private GameObject[,] gameWorld;
+	private GameObject[,] agoFruit;
+	private GameObject[,] blankSpace;
+	private GameObject[,] blocks;
+	private FruitAttribs[,] balloonsAttribs;
+	private xExplosionAir[,] _xExplosionAir;
+	private TutorialTileController[,] _tutorialTileController;
+	private int _iAddedTileRow;
+	private int _iAddedTileCol;
+	#endregion
 
-    // ---- prefabs ----
-    public GameObject _balloonGameObject, _balloonSwapWave, _spectrumFlame, _tileExplosion, _shufflePropeller,
-        _messageNoMoreMoves, _messageGreat, _messageExcelent, _messagePerfect, _messageHappyMomemts,
-        _tutorialBackground, _tutorialIndicator;
+	#region lists
+	private ArrayList alFruitsToDestroy = new ArrayList();
+	private ArrayList alMarkedFruitsH = new ArrayList();
+	private ArrayList alMarkedFruitsV = new ArrayList();
+	private ArrayList alMarkedFruitsSelected = new ArrayList();
+	private ArrayList alMarkedFruitsSwapped = new ArrayList();
+	private ArrayList alTestGroup = new ArrayList();
+	private ArrayList testPossibleMove = new ArrayList();
+	private ArrayList hintBallons = new ArrayList();
+	private ArrayList spectrumBombList = new ArrayList();
+	private ArrayList spectrumBombAnimationList = new ArrayList();
+	private ArrayList spectrumFlameAnim = new ArrayList();
+	private ArrayList allPaperBallon = new ArrayList();
+	private ArrayList itemGeneratorList = new ArrayList();
+	private ArrayList blackTilesList = new ArrayList();
+	private ArrayList _targetBox = new ArrayList();
+	private ArrayList _targetGrid = new ArrayList();
+	private ArrayList _targetPaper = new ArrayList();
+	private ArrayList _targetPropeller = new ArrayList();
+	private ArrayList _slingshots = new ArrayList();
+	private ArrayList _boardObjects = new ArrayList();	// everything the board was built of, for restartLevel
+	private int[] backSwap;
+	private int[] balloon1 = { 99, 99 };
+	private int[] balloon2 = { 99, 99 };
+	private int[] _swapBoosterPosition;
+	private int[] _tutorialBalloonsPos;
+	#endregion
 
-    // ---- scene references ----
-    public GameObject _boardGame;
-    public GameObject _tutorialBoosterPosition1, _tutorialBoosterPosition2, _tutorialBoosterPosition3;
-    private GameObject SprLockedBonusBubble;
-    private GameObject _disableQuad;
-    private SceneControllerGame _controllerGame;
-    private GameData pGameData;
-    public GameData PGameData { get { return pGameData; } }
-    private Level level;
-    public WorldMapping _WorldMappingScript;
-    private AudioEffects _audioEffectsManager;
-    public AudioEffects _AudioEffectsManager { get { return _audioEffectsManager; } }
-    private ExtraTimeScript _extraTimeScript;
-    public ExtraTimeScript _ExtraTimeScript { get { return _extraTimeScript; } }
-    private TimedObjective _timedObjective;
-    private ShakeCamera _shakeCamera;
-    private GameStatistics GameStat;
-    private EasyFontTextMesh _tutorialLabel;
-    private tk2dUIItem bonus;
+	#region prefabs
+	public GameObject _balloonGameObject;
+	public GameObject _balloonSwapWave;
+	public GameObject _spectrumFlame;
+	public GameObject _tileExplosion;
+	public GameObject _shufflePropeller;
+	public GameObject _messageNoMoreMoves;
+	public GameObject _messageGreat;
+	public GameObject _messageExcelent;
+	public GameObject _messagePerfect;
+	public GameObject _messageHappyMomemts;
+	public GameObject _tutorialBackground;
+	public GameObject _tutorialIndicator;
+	public GameObject _tileBackground;
+	public GameObject _tileBlank;
+	public GameObject _tileBlock;
+	public GameObject _itemGenerator;
+	public GameObject _explosionAir;
+	public GameObject _tutorialTile;
+	public GameObject _slingshot;
+	private GameObject _prefabs;
+	#endregion
 
-    // ---- runtime objects ----
-    private GameObject goSelectedFruit, goSwapedFruit, _tutorialBg, _tutorialInd, _shuffleProppelerTemp;
+	#region scene references
+	public GameObject _tutorialBoosterPosition1;
+	public GameObject _tutorialBoosterPosition2;
+	public GameObject _tutorialBoosterPosition3;
+	public GameObject SprLockedBonusBubble;
+	private GameObject _disableQuad;
+	private GameObject _boardGameObject;
+	private SceneControllerGame _controllerGame;
+	private GameData pGameData;
+	private Level level;
+	private AudioEffects _audioEffectsManager;
+	private ExtraTimeScript _extraTimeScript;
+	private TimedObjective _timedObjective;
+	private ShakeCamera _shakeCamera;
+	private GameStatistics GameStat;
+	private EasyFontTextMesh _tutorialLabel;
+	private tk2dUIItem bonus;
 
-    // ---- state machine ----
-    public int _iActualState = -1;                 // must not start at 0 (SCG.HideLevelGoal starts play)
-    private bool _bPaused, showBoard, _bMicroPauseCheck, _bMicropause, _bShakeNeeded, _bComboCheckNeeded, swapBack, downAnim, enableMoves,
-        _disableControls, _disableProtection, _bSpectrumWasStart, _bShuffleInProgress, showNoMoreMoves, checkShuff, callExplosion,
-        comboEscape, swapEscape, update, play, mexicanWasStart, _bmexicanWaveCheck, _autoPlay, _bHappyMomentShow, _bHappyMomentClose,
-        _bAwesomeShow, _bGreatShow, _bPerfectShow, _bWrapMode, _bAddProppeler, _bAddTimeBalloon, _bAddFallBalloon, _bFallObjectWasdefine,
-        _bAddNewPaperIsAvailable, addCroisant, addSandwich;
-    public bool SpectrumWasStart { get { return _bSpectrumWasStart; } }
-    public bool BComboCheckNeeded { get { return _bComboCheckNeeded; } set { _bComboCheckNeeded = value; } }
-    private float hintTime, shuffleTime, _fPauseTime, _fSpectrumTime;
-    private int levelDoneDelay, _mexicanWaveDelay, _happyMomentsDelay, x, y;
+	public WorldMapping _WorldMappingScript { get; private set; }
+	public GameData PGameData { get { return pGameData; } }
+	public AudioEffects _AudioEffectsManager { get { return _audioEffectsManager; } }
+	public ExtraTimeScript _ExtraTimeScript { get { return _extraTimeScript; } }
 
-    // ---- counters ----
-    private int updateCounter, explosionCounter, createdLantern, downfallAnimationIsPlaying, _destroyedBalloons,
-        _iNewRandomBomb, _iPlaySpectrumFlame, _spectrumFlameSound, _iSpectrumBonus, _iShowMessageID, _iAnimCounter,
-        _iMultiplicator, _iMultiplicatorCombo, _iNewMultiplicator;
-    public int _iDefaultHappyMomemtScore;
-    private int _iDefaultBalloonScore, _iDefaultBlockScore, _iDefaultEscapeScore, _iDefaultFallScore;
+	// The board object "Board#"; SceneControllerGame.Awake already shifts it, whichever Awake runs first.
+	private GameObject _boardGame
+	{
+		get
+		{
+			if ( _boardGameObject == null )
+				_boardGameObject = GameObject.Find( "Board#" );
+			return _boardGameObject;
+		}
+	}
+	#endregion
 
-    // ---- level mode data ----
-    private int _iGameMode, _iColor, _iMoveC, _iMoveCount, _iTimeBalloonCheck, addFallObjectAfterMoves, add,
-        generatedCroissant, generatedSandwich, _iAllBlocksToDestroy, _iAllEscaperToDestroy, _iAllFallCroissantToDestroy, _iAllFallSandwichToDestroy;
+	#region runtime objects
+	private GameObject goSelectedFruit;
+	private GameObject goSwapedFruit;
+	private GameObject _tutorialBg;
+	private GameObject _tutorialInd;
+	private GameObject _shuffleProppelerTemp;
+	#endregion
 
-    // ---- input ----
-    private bool _bMousePresent, _bTouchesPresent, _bSelectorPressed;
-    private Vector3 v3SelectedTouch, spectrumStartPos, _lastExplosionPosition;
-    private DeviceOrientation _defaultOrientation;
+	#region state, flags, timers
+	public int _iActualState = -1;	// no case of Update: the board waits for SceneControllerGame.HideLevelGoal
+	private bool _bPaused, showBoard, _bMicroPauseCheck, _bMicropause, _bShakeNeeded, _bComboCheckNeeded, swapBack, downAnim, enableMoves;
+	private bool _disableControls, _disableProtection, _bSpectrumWasStart, _bShuffleInProgress, showNoMoreMoves, checkShuff, callExplosion;
+	private bool comboEscape, swapEscape, update, play, mexicanWasStart, _bmexicanWaveCheck, _autoPlay, _bHappyMomentShow, _bHappyMomentClose;
+	private bool _bAwesomeShow, _bGreatShow, _bPerfectShow, _bWrapMode, _bAddProppeler, _bAddTimeBalloon, _bAddFallBalloon, _bFallObjectWasdefine;
+	private bool _bAddNewPaperIsAvailable, addCroisant, addSandwich;
+	public bool SpectrumWasStart { get { return _bSpectrumWasStart; } }
+	public bool BComboCheckNeeded { get { return _bComboCheckNeeded; } set { _bComboCheckNeeded = value; } }
+	private float hintTime, shuffleTime, _fPauseTime, _fSpectrumTime;
+	private int levelDoneDelay, _mexicanWaveDelay, _happyMomentsDelay, x, y;
+	#endregion
 
-    // ---- boosters ----
-    private int specialBonus;
-    private bool _bonusWasSelected;
-    private void generateSlingshot() {}
-    public void destroySlinshot() {}
-    public void slingshotDestroyRow(int row) {}
+	#region counters and scores
+	private int updateCounter, explosionCounter, createdLantern, downfallAnimationIsPlaying, _destroyedBalloons;
+	private int _iNewRandomBomb, _iPlaySpectrumFlame, _spectrumFlameSound, _iSpectrumBonus, _iShowMessageID, _iAnimCounter;
+	private int _iMultiplicator, _iMultiplicatorCombo, _iNewMultiplicator;
+	public int _iDefaultHappyMomemtScore = 100;
+	private int _iDefaultBalloonScore = 20;
+	private int _iDefaultBlockScore = 50;
+	private int _iDefaultEscapeScore = 100;
+	private int _iDefaultFallScore = 100;
+	#endregion
 
-    // ---- tutorial ----
-    private bool _bTutorial, _btutorialBooster, isTutorial;
-    private int _iActualTurorialState, _iTutorialShow, _tutBoosterWasShow, _iTutorialPositionX, _iTutorialPositionY, _HAND_DIRECTION, _HAND_DIRECTION_1;
-    private void generateTutorial() {}
+	#region level mode data, input, boosters, tutorial
+	private int _iGameMode, _iColor, _iMoveC, _iMoveCount, _iTimeBalloonCheck, addFallObjectAfterMoves, add;
+	private int generatedCroissant, generatedSandwich, _iAllBlocksToDestroy, _iAllEscaperToDestroy, _iAllFallCroissantToDestroy, _iAllFallSandwichToDestroy;
+	private bool _bMousePresent, _bTouchesPresent, _bSelectorPressed;
+	private Vector3 v3SelectedTouch, spectrumStartPos, _lastExplosionPosition;
+	private DeviceOrientation _defaultOrientation;
+	private int specialBonus;
+	private bool _bonusWasSelected;
+	private bool _bTutorial, _btutorialBooster, isTutorial;
+	private int _iActualTurorialState, _iTutorialShow, _tutBoosterWasShow, _iTutorialPositionX, _iTutorialPositionY, _HAND_DIRECTION, _HAND_DIRECTION_1;
+	#endregion
 
-    // ---- special balloons ----
-    private void setPaper(int y, int x) {}
-    public void setPropeller(int y, int x) {}
-    public void setTimeBalloon(int y, int x) {}
+	#region lifecycle
+	private void Awake()
+	{
+		pGameData = GameData.getSingleton();
+		_WorldMappingScript = gameObject.AddComponent<WorldMapping>();
+		GameStat = getOrAdd<GameStatistics>( gameObject );
+		_audioEffectsManager = getOrAdd<AudioEffects>( gameObject );
+		_extraTimeScript = getOrAdd<ExtraTimeScript>( gameObject );
+		_shakeCamera = getOrAdd<ShakeCamera>( Camera.main.gameObject );
+		preparePrefabs();
+		prepareSounds();
+	}
 
-    // ---- lifecycle ----
-    public void restartLevel() {}
+	private void Start()
+	{
+		_controllerGame = GetComponent<SceneControllerGame>();
+		buildLevel();
+	}
+
+	/// <summary>
+	/// Retry: the board is built again for the same level (SceneControllerGame.RetryLevel).
+	/// </summary>
+	public void restartLevel()
+	{
+		destroySlinshot();
+		foreach ( GameObject go in _boardObjects )
+		{
+			go.SetActive( false );
+			Destroy( go );
+		}
+		_boardObjects.Clear();
+		if ( _tutorialBg != null )
+			Destroy( _tutorialBg );
+		if ( _tutorialInd != null )
+			Destroy( _tutorialInd );
+		buildLevel();
+	}
+	#endregion
+
+	#region building the board
+	private void buildLevel()
+	{
+		int iLevel = pGameData.ActualLevel;
+		bool bIsBonus = pGameData.ActualLevelIsBonus;
+		level = LevelData.LoadLevelData( iLevel, bIsBonus );
+		Util.WriteLog( "BoardScript: level " + iLevel + ( bIsBonus ? " (bonus)" : "" ) + " " + level.maxRow + "x" + level.maxCol );
+
+		_TOTAL_ROWS = level.maxRow;
+		_TOTAL_COLS = level.maxCol;
+		_iColor = level.color;
+		_iGameMode = LevelData.GetMode( iLevel, bIsBonus );
+		_iMoveC = LevelData.GetMoves( iLevel, bIsBonus ) + pGameData.GetExtraMoves();
+		_iAllBlocksToDestroy = LevelData.GetBlocks( iLevel, bIsBonus );
+		_iAllEscaperToDestroy = _iGameMode == LevelData.MODE_ESCAPE ? LevelData.GetEscOrFallObj( iLevel, bIsBonus ) : 0;
+		_iAllFallCroissantToDestroy = LevelData.getFallCroissant( iLevel, bIsBonus );
+		_iAllFallSandwichToDestroy = LevelData.getFallSandwich( iLevel, bIsBonus );
+		add = level.escOrFallCount;
+		_bFallObjectWasdefine = level.defineFallObj;
+		_bWrapMode = level.wrap;
+		_bAddProppeler = level.addPropperler;
+		bool bFirstTime = !bIsBonus && pGameData.GetLevelScore( iLevel, pGameData.player_uid ) < LevelData.LEVEL_TUTORIAL_SHOWN;
+		_bTutorial = level.tutorial && bFirstTime;
+		_btutorialBooster = level.tutorialBooster && bFirstTime && !_bTutorial;
+		resetState();
+
+		gameWorld = new GameObject[_TOTAL_ROWS, _TOTAL_COLS];
+		agoFruit = new GameObject[_TOTAL_ROWS, _TOTAL_COLS];
+		blankSpace = new GameObject[_TOTAL_ROWS, _TOTAL_COLS];
+		blocks = new GameObject[_TOTAL_ROWS, _TOTAL_COLS];
+		balloonsAttribs = new FruitAttribs[_TOTAL_ROWS, _TOTAL_COLS];
+		_xExplosionAir = new xExplosionAir[_TOTAL_ROWS, _TOTAL_COLS];
+		_tutorialTileController = new TutorialTileController[_TOTAL_ROWS + _iAddedTileRow, _TOTAL_COLS + _iAddedTileCol];
+		_WorldMappingScript.init( this );
+
+		int i = 0;
+		for ( int r = 0; r < _TOTAL_ROWS; r++ )
+		{
+			for ( int c = 0; c < _TOTAL_COLS; c++, i++ )
+			{
+				if ( level.world[i] == 0 )
+				{
+					blankSpace[r, c] = create( _tileBlank, r, c, Z_TILE );
+					continue;
+				}
+				gameWorld[r, c] = create( _tileBackground, r, c, Z_TILE );
+				_xExplosionAir[r, c] = create( _explosionAir, r, c, Z_EXPLOSION ).GetComponent<xExplosionAir>();
+				_xExplosionAir[r, c]._boardScritp = this;
+				if ( level.block[i] > 0 )
+				{
+					blocks[r, c] = create( _tileBlock, r, c, Z_BLOCK );
+					blocks[r, c].GetComponent<BlockAttribs>().blockType = level.block[i];
+					blocks[r, c].GetComponentInChildren<tk2dSprite>().SetSprite( level.block[i] > 2 ? "SprSheetGameBoardBlock2/" + ( level.block[i] - 2 ) : "SprSheetGameBoardBlock" );
+				}
+				if ( level.vir[i] > 0 )
+				{
+					GameObject generator = create( _itemGenerator, r, c, Z_GENERATOR );
+					generator.GetComponent<TileAttribs>()._y = r;
+					generator.GetComponent<TileAttribs>()._x = c;
+					itemGeneratorList.Add( generator );
+				}
+				if ( level.tutorial || level.tutorialBooster )
+					_tutorialTileController[r, c] = create( _tutorialTile, r, c, Z_TUTORIAL_TILE ).GetComponent<TutorialTileController>();
+				createBalloon( r, c, i );
+			}
+		}
+		_WorldMappingScript._initGameWorld();
+
+		if ( _iGameMode == LevelData.MODE_TIME && _timedObjective == null )
+		{
+			_timedObjective = GameObject.Find( "ScoreBoardTimer" ).GetComponent<TimedObjective>();
+			_extraTimeScript.init();
+		}
+	}
+
+	private void createBalloon( int r, int c, int i )
+	{
+		GameObject balloon = create( _balloonGameObject, r, c, KeyParameters._K_BALLOON_Z_POSITION );
+		balloon.name = "Balloon#" + i;
+		agoFruit[r, c] = balloon;
+		FruitAttribs fa = balloon.GetComponent<FruitAttribs>();
+		balloonsAttribs[r, c] = fa;
+		fa.forceStart();
+		fa._row = r;
+		fa._col = c;
+		fa._multiplicator = 1;
+		fa._type = level.defineBalloons ? level.balloons[i] : randomColor( r, c );
+		setBallonSprite( fa._type, balloon );
+
+		switch ( level.balloonsBonus[i] )
+		{
+			case AnimationController._BOMB: fa.setClassicBomb( false ); break;
+			case AnimationController._BOMB_H: fa.setRowBomb( false ); break;
+			case AnimationController._BOMB_V: fa.setColBomb( false ); break;
+			case 5: fa.setSpectrumBomb( false ); break;
+			case KeyParameters._K_BONUS_ESCAPE_ID: fa.setEscapeBalloon(); break;
+			case KeyParameters._K_BONUS_CROISSANT:
+			case KeyParameters._K_BONUS_SANDUWITCH: setFall( r, c, level.balloonsBonus[i] ); break;
+			case 9:
+				fa._bonus = 9;
+				fa._type = Random.Range( 1000, 5000 );
+				fa._Sprite.SetSprite( "SprGameObjectBox" );
+				break;
+			case STATE_HAPPY_MOMENTS: setPaper( r, c ); break;
+			case STATE_USE_BONUS: setPropeller( r, c ); break;
+		}
+
+		if ( level.balloonsExtra[i] == KeyParameters._K_EXTRA_ID_BLACKWHITE )
+		{
+			fa._extra = KeyParameters._K_EXTRA_ID_BLACKWHITE;
+			fa._RendererRopeBg.enabled = true;
+			fa._RendererRopeFg.enabled = true;
+		}
+		else if ( level.balloonsExtra[i] == KeyParameters._K_EXTRA_ID_TIMEBALLOON )
+			setTimeBalloon( r, c );
+	}
+
+	// A colour that makes no three in a row with the balloons left of and above the cell.
+	private int randomColor( int r, int c )
+	{
+		int type;
+		do
+			type = Random.Range( 0, _iColor );
+		while ( ( c >= 2 && isType( r, c - 1, type ) && isType( r, c - 2, type ) ) || ( r >= 2 && isType( r - 1, c, type ) && isType( r - 2, c, type ) ) );
+		return type;
+	}
+
+	private bool isType( int r, int c, int type )
+	{
+		return balloonsAttribs[r, c] != null && balloonsAttribs[r, c]._type == type;
+	}
+
+	// A part of the board, at the centre of the cell.
+	private GameObject create( GameObject prefab, int r, int c, float z )
+	{
+		GameObject go = place( prefab, r, c, z );
+		_boardObjects.Add( go );
+		return go;
+	}
+
+	private GameObject place( GameObject prefab, int r, int c, float z )
+	{
+		GameObject go = (GameObject)Instantiate( prefab, new Vector3( getWorldColPosX( c ), getWorldRowPosY( r ), z ), Quaternion.identity );
+		go.transform.parent = null;
+		return go;
+	}
+
+	private void resetState()
+	{
+		_iActualState = -1;
+		showBoard = true;
+		callExplosion = true;
+		enableMoves = true;
+		checkShuff = true;
+		_bMousePresent = true;
+		_bTouchesPresent = false;
+		_bPaused = _bMicroPauseCheck = _bMicropause = _bShakeNeeded = _bComboCheckNeeded = swapBack = downAnim = false;
+		_disableControls = _disableProtection = _bSpectrumWasStart = _bShuffleInProgress = showNoMoreMoves = false;
+		comboEscape = swapEscape = update = play = mexicanWasStart = _bmexicanWaveCheck = _autoPlay = false;
+		_bHappyMomentShow = _bHappyMomentClose = _bAwesomeShow = _bGreatShow = _bPerfectShow = false;
+		_bAddTimeBalloon = _bAddFallBalloon = _bAddNewPaperIsAvailable = addCroisant = addSandwich = false;
+		_bSelectorPressed = _bonusWasSelected = isTutorial = false;
+		hintTime = 3f;
+		shuffleTime = 1f;
+		_fPauseTime = 0.25f;
+		_fSpectrumTime = 0.1f;
+		levelDoneDelay = _mexicanWaveDelay = _happyMomentsDelay = x = y = 0;
+		updateCounter = explosionCounter = createdLantern = downfallAnimationIsPlaying = _destroyedBalloons = 0;
+		_iNewRandomBomb = _iPlaySpectrumFlame = _spectrumFlameSound = _iSpectrumBonus = _iShowMessageID = _iAnimCounter = 0;
+		_iMultiplicator = _iMultiplicatorCombo = _iNewMultiplicator = 1;
+		_iMoveCount = _iTimeBalloonCheck = addFallObjectAfterMoves = generatedCroissant = generatedSandwich = specialBonus = 0;
+		_iActualTurorialState = _iTutorialShow = _tutBoosterWasShow = _iTutorialPositionX = _iTutorialPositionY = 0;
+		balloon1[0] = balloon1[1] = balloon2[0] = balloon2[1] = 99;
+		backSwap = new int[4];
+		_swapBoosterPosition = new int[4];
+		_tutorialBalloonsPos = new int[4];
+		goSelectedFruit = goSwapedFruit = null;
+		_defaultOrientation = Input.deviceOrientation;
+		ArrayList[] lists = { alFruitsToDestroy, alMarkedFruitsH, alMarkedFruitsV, alMarkedFruitsSelected, alMarkedFruitsSwapped, alTestGroup,
+			testPossibleMove, hintBallons, spectrumBombList, spectrumBombAnimationList, spectrumFlameAnim, allPaperBallon, itemGeneratorList,
+			blackTilesList, _targetBox, _targetGrid, _targetPaper, _targetPropeller };
+		foreach ( ArrayList list in lists )
+			list.Clear();
+	}
+	#endregion
+
+	#region prefabs
+	// The prefabs wait under an inactive object, as assets do: their clones, made at the root, are active.
+	// Each gets the parts the code finds on its clones by name and the components it asks of them.
+	private void preparePrefabs()
+	{
+		_prefabs = new GameObject( "_BoardPrefabs#" );
+		_prefabs.SetActive( false );
+		GameObject[] all = { _balloonGameObject, _balloonSwapWave, _spectrumFlame, _tileExplosion, _shufflePropeller, _messageNoMoreMoves,
+			_messageGreat, _messageExcelent, _messagePerfect, _messageHappyMomemts, _tutorialBackground, _tutorialIndicator, _tileBackground,
+			_tileBlank, _tileBlock, _itemGenerator, _explosionAir, _tutorialTile, _slingshot, _extraTimeScript._timePrefab };
+		foreach ( GameObject prefab in all )
+			prefab.transform.parent = _prefabs.transform;
+
+		GameObject b = _balloonGameObject;
+		FruitAttribs fa = getOrAdd<FruitAttribs>( b );
+		BalloonsUpdateMove move = getOrAdd<BalloonsUpdateMove>( b );
+		move._boardScript = this;
+		move._actualBalloonAttribs = fa;
+		equip( b, typeof( Animation ), typeof( CreateLantern ), typeof( SpectrumAnim ) );
+		GameObject spr = sprite( b, KeyParameters._K_PATH_BALLOON_SPRITE, true );
+		equip( spr, typeof( BoxCollider ) );
+		spr.GetComponent<BoxCollider>().size = new Vector3( BLOCK_SIZE_X / -BALLOON_SPRITE_SCALE, BLOCK_SIZE_Y / -BALLOON_SPRITE_SCALE, 1f );
+		spr.transform.localScale = new Vector3( BALLOON_SPRITE_SCALE, BALLOON_SPRITE_SCALE, 1f );
+		spr.transform.localEulerAngles = new Vector3( 0f, 0f, 180f );
+		fa._rendererBalloon = spr.GetComponent<MeshRenderer>();
+		sprite( b, KeyParameters._K_PATH_BALLOON_SPRITE_TIME, false );
+		sprite( b, KeyParameters._K_PATH_BALLOON_VERTICAL_BOMB, false );
+		sprite( b, KeyParameters._K_PATH_BALLOON_HORIZONTAL_BOMB, false );
+		equip( sprite( b, KeyParameters._K_PATH_BALLOON_GLOW, false ), typeof( CreateBombEffect ) );
+		part( b, KeyParameters._K_PATH_BALLOON_SPECTRUM_PARTICLES, typeof( ParticleSystem ) );
+		GameObject grid = part( b, "Grid" );
+		sprite( grid, "_sprGridBg", false );
+		sprite( grid, "_sprGridFg", false );
+		GameObject target = part( b, "target" );
+		sprite( target, "_targetBackground", false );
+		sprite( target, "_targetForeground", false );
+
+		GameObject e = _explosionAir;
+		getOrAdd<xExplosionAir>( e )._boardScritp = this;
+		sprite( e, "air", false );
+		part( e, "ShockFlame", typeof( ParticleSystem ) );
+		part( e, "ParticlesBalloonsStarBIG2", typeof( ParticleSystem ) );
+		part( e, "ParticlesBalloonsStarSmall", typeof( ParticleSystem ), typeof( MeshRenderer ) );
+		part( e, "ParticlesColor", typeof( ParticleSystem ) );
+		part( e, "_arroundExplosion", typeof( ParticleSystem ) );
+		sprite( part( e, "_rowExplosion", typeof( Animation ) ), "beam", false );
+		sprite( part( e, "_colExplosion", typeof( Animation ) ), "beam", false );
+		GameObject score = part( e, "BalloonScore", typeof( BalloonScore ), typeof( Animation ) );
+		for ( int i = 1; i <= 5; i++ )
+			sprite( score, "number" + i, false );
+
+		_spectrumFlame.name = "_balloonSpectrumFlame#";	// BoardScript.chceckSpectrum waits for its clones
+		equip( _spectrumFlame, typeof( LineRenderer ), typeof( TrailRenderer ) );
+		HappyMoments happy = getOrAdd<HappyMoments>( _messageHappyMomemts );
+		happy._boardScript = this;
+		happy.board = gameObject;
+		happy._audioEffectManager = _audioEffectsManager;
+		sprite( _messageHappyMomemts, "sprite", true );
+		foreach ( GameObject message in new GameObject[] { _messageGreat, _messageExcelent, _messagePerfect } )
+		{
+			equip( message, typeof( MessageAnimation ) );
+			sprite( message, "sprite", true );
+		}
+		equip( _messageNoMoreMoves, typeof( NoMoreMoves ) );
+		sprite( _messageNoMoreMoves, "sprite", true );
+		equip( _shufflePropeller, typeof( ShuffleScript ) );
+		sprite( _shufflePropeller, "sprite", true );
+		equip( _tutorialBackground, typeof( Animation ) );
+		equip( _tutorialIndicator, typeof( Animation ) );
+		equip( _extraTimeScript._timePrefab, typeof( tk2dSprite ), typeof( MeshRenderer ), typeof( TrailRenderer ), typeof( Animation ) );
+
+		sprite( _tileBackground, "sprite", true );
+		equip( _tileBlock, typeof( BlockAttribs ) );
+		sprite( _tileBlock, "sprite", true );
+		equip( _itemGenerator, typeof( TileAttribs ), typeof( ItemsGeneratorAnim ) );
+		sprite( _itemGenerator, "wheel0", true );
+		sprite( _itemGenerator, "wheel1", true );
+		equip( _tutorialTile, typeof( TutorialTileController ), typeof( Animation ), typeof( ScaleAimation ) );
+		sprite( _tutorialTile, "sprite", false );
+		equip( _slingshot, typeof( SlignhShotAttribs ) );
+		sprite( _slingshot, "sprite", true );
+	}
+
+	// The sound objects AudioEffects plays by name, where the scene gives none.
+	private void prepareSounds()
+	{
+		AudioEffects a = _audioEffectsManager;
+		if ( a._popBalloons != null )
+			return;
+		a._swapBalloons = sounds( "SoundSwap", 2 );
+		a._popBalloons = sounds( "SoundPop", 18 );
+		a._fallBalloons = sounds( "SoundFall", 1 );
+		a._createBombs = sounds( "SoundCreateBomb", 3 );
+		a._bombExplosion = sounds( "SoundBombExplosion", 1 );
+		a._spectrumFlame = sounds( "SoundSpectrumFlame", 6 );
+		a._messages = sounds( "SoundMessage", 4 );
+		a._other = sounds( "SoundOther", 3 );
+	}
+
+	private GameObject[] sounds( string name, int count )
+	{
+		GameObject[] result = new GameObject[count];
+		for ( int i = 0; i < count; i++ )
+			result[i] = part( _prefabs, name + i, typeof( AudioSource ) );
+		return result;
+	}
+
+	private static GameObject part( GameObject parent, string name, params Type[] components )
+	{
+		Transform child = parent.transform.FindChild( name );
+		GameObject go = child != null ? child.gameObject : new GameObject( name );
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		equip( go, components );
+		return go;
+	}
+
+	private static GameObject sprite( GameObject parent, string name, bool visible )
+	{
+		GameObject go = part( parent, name, typeof( tk2dSprite ), typeof( MeshRenderer ) );
+		go.GetComponent<MeshRenderer>().enabled = visible;
+		return go;
+	}
+
+	private static void equip( GameObject go, params Type[] components )
+	{
+		foreach ( Type type in components )
+		{
+			if ( go.GetComponent( type ) == null )
+				go.AddComponent( type );
+		}
+	}
+
+	private static T getOrAdd<T>( GameObject go ) where T : Component
+	{
+		T component = go.GetComponent<T>();
+		return component != null ? component : go.AddComponent<T>();
+	}
+	#endregion
+
+	#region positions
+	public float getWorldColPosX( int iCol, bool _bOffset = true )
+	{
+		return getWorldColPosXTutorial( iCol, _bOffset );
+	}
+
+	public float getWorldRowPosY( int iRow, bool _bOffset = true )
+	{
+		return getWorldRowPosYTutorial( iRow, _bOffset );
+	}
+	#endregion
+
+	#region special balloons
+	private void setPaper( int y, int x )
+	{
+		balloonsAttribs[y, x].setPaperBalloon();
+		allPaperBallon.Add( agoFruit[y, x] );
+		_WorldMappingScript._initGameWorld();
+	}
+
+	public void setPropeller( int y, int x )
+	{
+		FruitAttribs fa = balloonsAttribs[y, x];
+		fa._bonus = STATE_USE_BONUS;
+		fa._type = Random.Range( 1000, 5000 );
+		fa._Sprite.SetSprite( "SprGameObjectPropeller" );
+		fa.setBombsRenderer( false, false );
+	}
+
+	public void setTimeBalloon( int y, int x )
+	{
+		FruitAttribs fa = balloonsAttribs[y, x];
+		fa._extra = KeyParameters._K_EXTRA_ID_TIMEBALLOON;
+		fa._RendererTimeNumber.enabled = true;
+	}
+	#endregion
+
+	#region tutorial
+	// Dims the board for a tutorial step: no balloon takes a touch (the step enables its own) and the tiles
+	// of the step (level.tutorialBalloon == step + 1) light up.
+	private void generateTutorial()
+	{
+		int i = 0;
+		for ( int r = 0; r < _TOTAL_ROWS; r++ )
+		{
+			for ( int c = 0; c < _TOTAL_COLS; c++, i++ )
+			{
+				if ( agoFruit[r, c] != null )
+					balloonsAttribs[r, c]._ColiderBalloon.enabled = false;
+				if ( _tutorialTileController[r, c] != null && level.tutorialBalloon[i] == _iActualTurorialState + 1 )
+					_tutorialTileController[r, c].show();
+			}
+		}
+	}
+	#endregion
+
+	#region slingshot booster
+	// Booster 3 armed: a slingshot beside each row; the balloon the player then taps names the row.
+	private void generateSlingshot()
+	{
+		destroySlinshot();
+		for ( int r = 0; r < _TOTAL_ROWS; r++ )
+		{
+			GameObject sling = place( _slingshot, r, -1, KeyParameters._K_BALLOON_Z_POSITION );
+			sling.GetComponent<SlignhShotAttribs>()._row = r;
+			_slingshots.Add( sling );
+		}
+	}
+
+	public void destroySlinshot()
+	{
+		foreach ( GameObject sling in _slingshots )
+			Destroy( sling );
+		_slingshots.Clear();
+	}
+
+	public void slingshotDestroyRow( int row )
+	{
+		for ( int c = 0; c < _TOTAL_COLS; c++ )
+		{
+			if ( agoFruit[row, c] != null && balloonsAttribs[row, c]._RendererBalloon.enabled )
+				alFruitsToDestroy.Add( agoFruit[row, c] );
+		}
+		_bShakeNeeded = alFruitsToDestroy.Count > 0;
+		destroySlinshot();
+	}
+	#endregion
 }

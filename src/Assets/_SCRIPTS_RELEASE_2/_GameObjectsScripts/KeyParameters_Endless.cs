@@ -1,12 +1,6 @@
-// SKELETON (generated from the catalogue): replace every body with the real behaviour.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.SocialPlatforms;
-using Facebook;
-using Unibill;
-
+/// <summary>
+/// Parameters of the endless levels. No level needs the lantern to reach the top: 0 is no level.
+/// </summary>
 public static class KeyParameters_Endless
 {
 	public const int _K_MANDATORY_REACH_SPECTRUM_LEVEL = 0;
