@@ -1,0 +1,217 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+// Does the engine's part of starting the game: registers the scenes, loads SceneMenu, runs the frames and carries out
+// the typed commands (show, click, swap, tap, back, wait, quit). Each command is followed by one second of frames.
+public static class Host
+{
+	const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+	static bool quit;
+
+	public static bool Ended { get { return quit || EngineHost.QuitRequested; } }
+
+	public static void Start()
+	{
+		EngineHost.Reset();
+		Statics.Restore();
+		quit = false;
+		Scenes.Register();
+		Application.LoadLevel("SceneMenu");
+		EngineHost.RunSeconds(1);
+	}
+
+	// Carries out one command line and returns what it prints.
+	public static string Run(string line)
+	{
+		string[] a = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		if (a.Length == 0 || a[0].StartsWith("#")) return "";
+		string output = "";
+		try
+		{
+			switch (a[0])
+			{
+				case "show": return Show();
+				case "click": output = Click(a[1], a.Length > 2 ? a[2] : null); break;
+				case "swap": output = Swap(Int(a[1]), Int(a[2]), Int(a[3]), Int(a[4])); break;
+				case "tap": output = Tap(Int(a[1]), Int(a[2])); break;
+				case "back": EngineHost.PressKey(KeyCode.Escape); break;
+				case "wait": EngineHost.RunSeconds(float.Parse(a[1], CultureInfo.InvariantCulture)); break;
+				case "quit": quit = true; return "";
+				default: return "unknown command: " + a[0] + "\n";
+			}
+		}
+		catch (IndexOutOfRangeException)
+		{
+			return "missing argument: " + line + "\n";
+		}
+		catch (FormatException)
+		{
+			return "bad number: " + line + "\n";
+		}
+		EngineHost.RunSeconds(1);
+		return output;
+	}
+
+	static int Int(string s) { return int.Parse(s, CultureInfo.InvariantCulture); }
+
+	// The scene's controller: the menu's, the map's or the game's.
+	public static tk2dUIMyBaseController Controller
+	{
+		get { return Live<tk2dUIMyBaseController>().FirstOrDefault(); }
+	}
+
+	// Every live component of that type, without making one.
+	public static IEnumerable<T> Live<T>() where T : Component
+	{
+		foreach (GameObject go in EngineHost.AllObjects)
+		{
+			foreach (T c in go.GetComponents<T>()) yield return c;
+		}
+	}
+
+	// Taps a UI item: its own wiring where the code set one; else the handler (given, or the item's own method name) goes
+	// to the open windows, topmost first, then to the scene's controller, as the scene's button would send it.
+	static string Click(string name, string handler)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null) return name + " is not shown\n";
+		tk2dUIItem item = go.GetComponents<tk2dUIItem>().FirstOrDefault() ?? go.AddComponent<tk2dUIItem>();
+		bool wired = item.sendMessageTarget != null && !string.IsNullOrEmpty(item.SendMessageOnClickMethodName);
+		item.SimulateClick();
+		if (wired && handler == null) return "";
+		if (handler == null) handler = item.SendMessageOnClickMethodName;
+		if (string.IsNullOrEmpty(handler)) return "";
+		tk2dUIMyBaseController controller = Controller;
+		List<GameObject> receivers = new List<GameObject>();
+		if (controller != null)
+		{
+			for (int i = controller.OpenWindows.Count - 1; i >= 0; i--) receivers.Add(controller.OpenWindows[i].gameObject);
+			receivers.Add(controller.gameObject);
+		}
+		foreach (GameObject receiver in receivers)
+		{
+			foreach (MonoBehaviour script in receiver.GetComponents<MonoBehaviour>())
+			{
+				MethodInfo m = FindMethod(script.GetType(), handler);
+				if (m == null) continue;
+				ParameterInfo[] p = m.GetParameters();
+				if (p.Length == 1 && p[0].ParameterType.IsAssignableFrom(typeof(tk2dUIItem))) receiver.SendMessage(handler, item);
+				else receiver.SendMessage(handler);
+				return "";
+			}
+		}
+		return "no window takes " + handler + "\n";
+	}
+
+	static MethodInfo FindMethod(Type t, string name)
+	{
+		for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+		{
+			MethodInfo m = t.GetMethods(AnyInstance | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
+			if (m != null) return m;
+		}
+		return null;
+	}
+
+	// The balloon at a cell, as the board holds it.
+	static GameObject Balloon(int row, int col)
+	{
+		BoardScript board = Live<BoardScript>().FirstOrDefault();
+		if (board == null) return null;
+		GameObject[,] cells = (GameObject[,])typeof(BoardScript).GetField("agoFruit", AnyInstance).GetValue(board);
+		if (cells == null || row < 0 || col < 0 || row >= cells.GetLength(0) || col >= cells.GetLength(1)) return null;
+		return cells[row, col];
+	}
+
+	// Drags a balloon onto its neighbour with the mouse (the camera maps screen to world one to one).
+	static string Swap(int row, int col, int row2, int col2)
+	{
+		GameObject from = Balloon(row, col), to = Balloon(row2, col2);
+		if (from == null || to == null) return "no balloon there\n";
+		Vector3 a = from.transform.position, b = to.transform.position;
+		EngineHost.SetMouse(a, true);
+		EngineHost.Frame();
+		EngineHost.Frame();
+		for (int i = 1; i <= 4; i++)
+		{
+			EngineHost.SetMouse(Vector3.Lerp(a, b, i / 4f), true);
+			EngineHost.Frame();
+		}
+		EngineHost.SetMouse(b, false);
+		return "";
+	}
+
+	// Taps a cell (a booster's target).
+	static string Tap(int row, int col)
+	{
+		GameObject balloon = Balloon(row, col);
+		if (balloon == null) return "no balloon there\n";
+		EngineHost.SetMouse(balloon.transform.position, true);
+		EngineHost.Frame();
+		EngineHost.SetMouse(balloon.transform.position, false);
+		return "";
+	}
+
+	// The scene, the open windows, each active label, lives and gold; in SceneGame also moves or time, score, goal and board.
+	public static string Show()
+	{
+		StringBuilder s = new StringBuilder();
+		s.Append("scene: ").Append(Application.loadedLevelName).Append('\n');
+		tk2dUIMyBaseController controller = Controller;
+		if (controller != null)
+			s.Append("windows: ").Append(string.Join(", ", controller.OpenWindows.Select(w => w.name))).Append('\n');
+		foreach (GameObject go in EngineHost.AllObjects)
+		{
+			if (!go.activeInHierarchy) continue;
+			foreach (EasyFontTextMesh label in go.GetComponents<EasyFontTextMesh>())
+				if (label.enabled && !string.IsNullOrEmpty(label.Text))
+				s.Append(go.name).Append(": ").Append(label.Text.Replace("\n", " ")).Append('\n');
+		}
+		GameData data = Live<GameData>().FirstOrDefault();
+		if (data != null)
+			s.Append("lives: ").Append(data.GetPlayerLives()).Append("  gold: ").Append(data.GetGold()).Append('\n');
+		BoardScript board = Live<BoardScript>().FirstOrDefault();
+		if (board != null && data != null) ShowBoard(s, board, data);
+		return s.ToString();
+	}
+
+	static void ShowBoard(StringBuilder s, BoardScript board, GameData data)
+	{
+		int level = data.ActualLevel;
+		bool bonus = data.ActualLevelIsBonus;
+		int mode = LevelData.GetMode(level, bonus);
+		if (mode == LevelData.MODE_TIME) s.Append("time: ").Append(GameObject.Find("LblTimeValue#").GetComponent<EasyFontTextMesh>().Text);
+		else s.Append("moves: ").Append(data.ActualMoves);
+		s.Append("  score: ").Append(data.ActualScore).Append("  goal: ");
+		if (mode == LevelData.MODE_BLOCK) s.Append("blocks left ").Append(data.ActualBlocks);
+		else if (mode == LevelData.MODE_ESCAPE) s.Append("lanterns left ").Append(data.ActualEscaper);
+		else if (mode == LevelData.MODE_FALL) s.Append("fall objects left ").Append(data.ActualFall);
+		else s.Append("score ").Append(LevelData.GetScoreForStars(level, 1, bonus));
+		s.Append('\n');
+		FruitAttribs[,] cells = (FruitAttribs[,])typeof(BoardScript).GetField("balloonsAttribs", AnyInstance).GetValue(board);
+		if (cells == null) return;
+		for (int r = 0; r < cells.GetLength(0); r++)
+		{
+			for (int c = 0; c < cells.GetLength(1); c++)
+				s.Append(c == 0 ? "" : " ").Append(Cell(cells[r, c]));
+			s.Append('\n');
+		}
+	}
+
+	// A cell: "." empty, the colour's number, then a letter for its bonus (b bomb, h row bomb, v column bomb, s spectrum,
+	// l lantern, c croissant, w sandwich, x box, p paper, o propeller) and "r" for a rope, "t" for a time balloon.
+	static string Cell(FruitAttribs f)
+	{
+		if (f == null || !f.gameObject.activeInHierarchy) return ".";
+		string bonus = f._bonus >= 1 && f._bonus <= 11 ? "bhv-slcwxpo".Substring(f._bonus - 1, 1) : "";
+		string extra = f._extra == 1 ? "r" : f._extra == 2 ? "t" : "";
+		if (f._bonus >= 5) return bonus + extra;
+		return f._type + bonus + extra;
+	}
+}
