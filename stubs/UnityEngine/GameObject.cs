@@ -15,6 +15,8 @@ namespace UnityEngine
 		// Made by a scene builder, or a blank placeholder: both stand for scene content, see Scene.
 		[NonSerialized] internal bool sceneBuilt;
 		[NonSerialized] internal bool placeholder;
+		// A scene builder's object whose children the builder wrote, every one (EngineHost.ChildrenWritten).
+		[NonSerialized] internal bool childrenWritten;
 		[NonSerialized] internal int placeholderDepth;
 		// A Resources asset: not in the scene, no lifecycle.
 		[NonSerialized] internal bool asset;

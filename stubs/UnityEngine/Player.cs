@@ -131,6 +131,10 @@ namespace UnityEngine
 
 		public static IEnumerable<GameObject> AllObjects { get { return new List<GameObject>(Scene.Objects()); } }
 
+		// A scene builder's object whose children the builder wrote, every one: Find and GetChild answer null or throw for a
+		// child it lacks, as on a loaded scene's object, instead of making a placeholder.
+		public static void ChildrenWritten(GameObject go) { go.childrenWritten = true; }
+
 		// A blank object standing for scene content nobody wrote: it hands out any child and component asked of it.
 		public static bool IsPlaceholder(GameObject go) { return !Object.IsNull(go) && go.placeholder; }
 	}

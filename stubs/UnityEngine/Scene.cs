@@ -63,6 +63,9 @@ namespace UnityEngine
 
 		internal static bool MakesChildren(GameObject go) { return go.placeholder || go.sceneBuilt; }
 
+		// Find and GetChild make a missing child as a placeholder, unless the builder wrote every child of the object.
+		internal static bool MakesChildObjects(GameObject go) { return MakesChildren(go) && !go.childrenWritten; }
+
 		internal static GameObject Placeholder(string name, Transform parent, int depth)
 		{
 			GameObject go = new GameObject(name, parent != null && parent.gameObject.asset);

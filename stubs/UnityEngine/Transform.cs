@@ -159,7 +159,7 @@ namespace UnityEngine
 					if (c.gameObject.name == part) { next = c; break; }
 				if (next == null)
 				{
-					if (!Scene.MakesChildren(t.gameObject)) return null;
+					if (!Scene.MakesChildObjects(t.gameObject)) return null;
 					next = Scene.Placeholder(part, t, t.gameObject.placeholderDepth).transform;
 				}
 				t = next;
@@ -171,7 +171,7 @@ namespace UnityEngine
 
 		public Transform GetChild(int index)
 		{
-			if (index >= children.Count && index >= 0 && Scene.MakesChildren(gameObject))
+			if (index >= children.Count && index >= 0 && Scene.MakesChildObjects(gameObject))
 				while (children.Count <= index)
 					Scene.Placeholder("Child" + children.Count, this, gameObject.placeholderDepth);
 			if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
