@@ -39,33 +39,68 @@ public static class Scenes
 	{
 		SceneControllerMap map = Make<SceneControllerMap>("SceneController");
 		map.WayPoints = new GameObject("WayPoints");
+		// levels 1 to LevelData.MaxLevel (141: the last waypoint has no level file and opens WinMaxLevelReached), 20 a set
 		FieldInfo level = typeof(WayPointAttribs).GetField("_level", BindingFlags.Instance | BindingFlags.NonPublic);
-		for (int set = 0; set * 20 < LevelData.MaxLevel - 1; set++)
+		for (int set = 0; set * 20 < LevelData.MaxLevel; set++)
 		{
 			WayPointSetAttribs attribs = Make<WayPointSetAttribs>("WayPointSet" + (set + 1), map.WayPoints.transform);
 			attribs.Offset = set * 20;
-			for (int i = 1; i <= 20; i++)
+			for (int i = 1; i <= 20 && attribs.Offset + i <= LevelData.MaxLevel; i++)
 			{
 				WayPointAttribs waypoint = Make<WayPointAttribs>("WayPoint" + i, attribs.transform);
 				waypoint.TotalLevel = attribs.Offset + i;
 				level.SetValue(waypoint, i);
 				waypoint.transform.localPosition = new Vector3(0, waypoint.TotalLevel * 100, 0);
+				// its children: the button (its inspector field and the child the map finds by name), the avatars' places,
+				// and the lock on the first waypoint of each episode but the first
+				Transform t = waypoint.transform;
+				waypoint.PointActive = t.Find("PointActive#").gameObject;
+				t.Find("PlayerPos#");
+				t.Find("FriendsPos#");
+				if (waypoint.TotalLevel % 20 == 1 && waypoint.TotalLevel > 1) t.Find("Lock#");
+				EngineHost.ChildrenWritten(waypoint.gameObject);
 			}
 		}
-		GameObject objects = new GameObject("8.ActiveMapObjects#");
+		// the first player's tutorial points at the first waypoint's button
+		FirstWaypointClick tutorial = Make<FirstWaypointClick>("FirstWaypointClick");
+		tutorial.FirstPointActive = map.WayPoints.transform.GetChild(0).GetChild(0).GetComponent<WayPointAttribs>().PointActive;
+		// the landmarks: a bonus level (level 1 of the bonus levels, three rewards) and a reward (gold)
+		Transform objects = new GameObject("8.ActiveMapObjects#").transform;
+		BonusLevel bonusLevel = ActiveObject(map, objects, "BonusLevel1", 10).gameObject.AddComponent<BonusLevel>();
+		bonusLevel.LevelID = 1;
+		bonusLevel.Reward1 = Reward(bonusLevel.transform, "Reward1", RewardData.REWARD_GOLDBARS, 0, 3);
+		bonusLevel.Reward2 = Reward(bonusLevel.transform, "Reward2", RewardData.REWARD_BONUS, 1, 1);
+		bonusLevel.Reward3 = Reward(bonusLevel.transform, "Reward3", RewardData.REWARD_MOVES, 0, 3);
+		ActiveMapObject reward = ActiveObject(map, objects, "Reward1", 20);
+		Reward(reward.transform, null, RewardData.REWARD_GOLDBARS, 0, 5);
+		// the same window as the map's WinClaimReward#
+		reward.WinClaimReward = GameObject.Find("WinClaimReward#");
+	}
+
+	// A landmark that opens once the first two episodes hold that many stars, and recharges in a day.
+	static ActiveMapObject ActiveObject(SceneControllerMap map, Transform parent, string id, int stars)
+	{
 		WayPointSetAttribs[] sets = map.WayPoints.GetComponentsInChildren<WayPointSetAttribs>();
-		ActiveMapObject bonusLevel = Make<ActiveMapObject>("ActiveMapObjectBonusLevel#", objects.transform);
-		bonusLevel.ID = "BonusLevel1";
-		bonusLevel.WayPointSet1 = sets[0];
-		bonusLevel.WayPointSet2 = sets[1];
-		bonusLevel.StarsToUnlock = 10;
-		bonusLevel.HoursToRecharge = 24;
-		ActiveMapObject reward = Make<ActiveMapObject>("ActiveMapObjectReward#", objects.transform);
-		reward.ID = "Reward1";
-		reward.WayPointSet1 = sets[0];
-		reward.WayPointSet2 = sets[1];
-		reward.StarsToUnlock = 20;
-		reward.HoursToRecharge = 24;
+		ActiveMapObject o = Make<ActiveMapObject>("ActiveMapObject" + id + "#", parent);
+		o.gameObject.AddComponent<MeshRenderer>();
+		o.gameObject.AddComponent<tk2dUIItem>();
+		o.ID = id;
+		o.WayPointSet1 = sets[0];
+		o.WayPointSet2 = sets[1];
+		o.StarsToUnlock = stars;
+		o.HoursToRecharge = 24;
+		o.WindowsController = map;
+		return o;
+	}
+
+	// A reward on its own child object, or on the object itself when no name is given.
+	static RewardData Reward(Transform parent, string name, int type, int id, int count)
+	{
+		RewardData r = name == null ? parent.gameObject.AddComponent<RewardData>() : Make<RewardData>(name, parent);
+		r.RewardType = type;
+		r.RewardID = id;
+		r.Count = count;
+		return r;
 	}
 
 	static void BuildGame()
