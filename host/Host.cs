@@ -158,7 +158,7 @@ public static class Host
 		return "";
 	}
 
-	// The scene, the open windows, each active label, lives and gold; in SceneGame also moves or time, score, goal and board.
+	// The scene, the open windows, each active label, on the map the player's current level, lives and gold; in SceneGame also moves or time, score, goal and board.
 	public static string Show()
 	{
 		StringBuilder s = new StringBuilder();
@@ -173,6 +173,9 @@ public static class Host
 				if (label.enabled && !string.IsNullOrEmpty(label.Text))
 				s.Append(go.name).Append(": ").Append(label.Text.Replace("\n", " ")).Append('\n');
 		}
+		SceneControllerMap map = controller as SceneControllerMap;
+		if (map != null)
+			s.Append("level: ").Append(typeof(SceneControllerMap).GetField("ActualLevel", AnyInstance).GetValue(map)).Append('\n');
 		GameData data = Live<GameData>().FirstOrDefault();
 		if (data != null)
 			s.Append("lives: ").Append(data.GetPlayerLives()).Append("  gold: ").Append(data.GetGold()).Append('\n');
