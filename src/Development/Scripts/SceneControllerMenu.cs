@@ -54,9 +54,7 @@ public class SceneControllerMenu : tk2dUIMyBaseController
 	{
 		Audio.PlaySoundClip("SoundClick");
 
-		// the map keeps the music playing when the player comes from the menu
-		Audio.PlayMusic("MusicMap", true);
-
+		// the menu's music plays on: the map keeps it when the player comes from the menu
 		LoadingScript.PrevLevelName = "SceneMenu";
 		LoadingScript.LevelName  = "SceneMap";
 		LoadingScreen loadingScreen = (LoadingScreen) GameObject.FindObjectOfType(typeof(LoadingScreen));

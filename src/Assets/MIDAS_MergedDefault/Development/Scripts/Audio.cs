@@ -5,7 +5,7 @@ using System.Collections.Generic;
 ////////////////////////////////////////////////////////////////////////////////
 // Audio: plays the scene's sounds and music by the names of their objects
 // (the children of "7.Sounds#"), as far as the player's settings allow.
-// The music playing is kept across the scenes.
+// The music plays on the Audio object's own source, kept across the scenes.
 ////////////////////////////////////////////////////////////////////////////////
 public class Audio : MonoBehaviour
 {
@@ -22,6 +22,7 @@ public class Audio : MonoBehaviour
 			GameObject audioGO = new GameObject("Audio");
 			DontDestroyOnLoad(audioGO);
 			pSingleton = audioGO.AddComponent<Audio>();
+			pSingleton.MusicSource = audioGO.AddComponent<AudioSource>();
 		}
 		return pSingleton;
 	}
@@ -69,12 +70,11 @@ public class Audio : MonoBehaviour
 		Util.WriteLog("Audio.PlayMusic(" + musicName + ")");
 
 		Audio audio = getSingleton();
+		AudioSource music = audio.GetSource(musicName);
 		audio.MusicName = musicName;
-		audio.MusicSource = audio.GetSource(musicName);
-		if (audio.MusicSource != null)
-		{
-			audio.MusicSource.Play();
-		}
+		audio.MusicSource.clip = (music != null) ? music.clip : null;
+		audio.MusicSource.loop = loop;
+		audio.MusicSource.Play();
 	}
 
 	public static void StopMusic()
@@ -84,11 +84,7 @@ public class Audio : MonoBehaviour
 		{
 			Util.WriteLog("Audio.StopMusic(" + audio.MusicName + ")");
 		}
-		if (audio.MusicSource != null)
-		{
-			audio.MusicSource.Stop();
-		}
-		audio.MusicSource = null;
+		audio.MusicSource.Stop();
 		audio.MusicName = string.Empty;
 	}
 }
