@@ -26,6 +26,9 @@ public static class Scenes
 	static void BuildMenu()
 	{
 		Make<HideLoadingScene>("LoadingScene");
+		Transform sounds = new GameObject("7.Sounds#").transform;
+		Make<AudioSource>("SoundClick", sounds);
+		Make<AudioSource>("MusicMenu", sounds);
 		GameObject info = Make<WinInfoController>("WinInfo#").gameObject;
 		GameObject language = Make<WinLanguageController>("WinLanguage#").gameObject;
 		WinOptionsMenuController options = Make<WinOptionsMenuController>("WinOptionsMenu#");
