@@ -1,0 +1,104 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests : GameTest
+{
+	static AudioSource Music { get { return Host.Live<Audio>().Single().GetComponent<AudioSource>(); } }
+
+	static bool IsOn(string toggle) { return GameObject.Find(toggle).GetComponent<tk2dUIToggleButton>().IsOn; }
+
+	[Fact]
+	public void TheMenuOpensInEnglish()
+	{
+		Start();
+		string shown = Run("show");
+		Assert.Contains("scene: SceneMenu\nwindows: \n", shown);
+		Assert.Contains("LblPlay#: Play\n", shown);
+		Assert.Contains("LblOptionsTitle#: Options\n", shown);
+		Assert.True(Music.isPlaying);
+	}
+
+	[Fact]
+	public void SoundsAndMusicSwitchedOffStayOffAfterARestart()
+	{
+		Start();
+		Run("click BtnOptions# ShowOptionsWindow", "click CBCheckSounds# ButtonToggleSounds", "click CBCheckMusic# ButtonToggleMusic");
+		Assert.False(Music.isPlaying);
+		string saved = File.ReadAllText(Path.Combine(DataPath, "save.data"));
+		Assert.Contains("\"sounds\":{\"enabled\":false}", saved);
+		Assert.Contains("\"music\":{\"enabled\":false}", saved);
+
+		Start();
+		Assert.False(Music.isPlaying);
+		Run("click BtnOptions# ShowOptionsWindow");
+		Assert.False(GameObject.Find("SoundClick").GetComponent<AudioSource>().isPlaying);
+		Assert.False(IsOn("CBCheckSounds#"));
+		Assert.False(IsOn("CBCheckMusic#"));
+		Run("click CBCheckMusic# ButtonToggleMusic");
+		Assert.True(Music.isPlaying);
+	}
+
+	[Fact]
+	public void SpanishChosenInTheLanguageWindowStaysAfterARestart()
+	{
+		Start();
+		Run("click BtnOptions# ShowOptionsWindow", "click BtnLanguage# ShowLanguageWindow", "click BtnSpanish# SelectLanguageES");
+		string shown = Run("show");
+		Assert.Contains("windows: WinOptionsMenu#\n", shown);
+		Assert.Contains("LblPlay#: Jugar\n", shown);
+		Assert.Contains("LblOptionsTitle#: Opciones\n", shown);
+
+		Start();
+		Assert.Contains("LblPlay#: Jugar\n", Run("show"));
+	}
+
+	[Fact]
+	public void AnUnknownLocaleReadsEnglish()
+	{
+		PlayerPrefs.SetString("Locale", "xx_XX");
+		PlayerPrefs.Save();
+		Start();
+		Assert.Contains("LblPlay#: Play\n", Run("show"));
+	}
+
+	[Fact]
+	public void TheInfoWindowOpensAndCloses()
+	{
+		Start();
+		string shown = Run("click BtnOptions# ShowOptionsWindow", "click BtnInfo# ShowInfoWindow", "show");
+		Assert.Contains("windows: WinOptionsMenu#, WinInfo#\n", shown);
+		Assert.Contains("LblTermsOfService#: Terms of service\n", shown);
+		Assert.Contains("windows: WinOptionsMenu#\n", Run("click BtnCloseInfo# Hide", "show"));
+	}
+
+	[Fact]
+	public void TheBackKeyClosesTheTopWindowElseAsksToQuit()
+	{
+		Start();
+		Assert.Contains("windows: \n", Run("click BtnOptions# ShowOptionsWindow", "back", "show"));
+		string shown = Run("back", "show");
+		Assert.Contains("windows: WinQuitGame#\n", shown);
+		Assert.Contains("LblQuitGameTitle#: Quit game?\n", shown);
+		Assert.Contains("windows: \n", Run("click BtnKeepPlaying# Hide", "show"));
+		Assert.False(Host.Ended);
+
+		Run("back", "click BtnYesQuit# QuitGame");
+		Assert.True(Host.Ended);
+	}
+
+	[Fact]
+	public void PlayGoesToTheMapThroughTheLoadingScreen()
+	{
+		Start();
+		// the map's content is the map's own: here SceneMap only hides the loading screen, as a scene without controller does
+		EngineHost.RegisterScene("SceneMap", () => new GameObject("LoadingScene").AddComponent<HideLoadingScene>());
+		LoadingScreen loadingScreen = Host.Live<LoadingScreen>().Single();
+
+		Assert.Contains("scene: SceneMap\n", Run("click BtnPlay# ButtonPlay", "show"));
+		Assert.Same(loadingScreen, Host.Live<LoadingScreen>().Single());
+		Assert.Equal("SceneMenu", LoadingScript.PrevLevelName);
+		Assert.True(Music.isPlaying);
+	}
+}
