@@ -92,8 +92,6 @@ public class MenuTests : GameTest
 	public void PlayGoesToTheMapThroughTheLoadingScreen()
 	{
 		Start();
-		// the map's content is the map's own: here SceneMap only hides the loading screen, as a scene without controller does
-		EngineHost.RegisterScene("SceneMap", () => new GameObject("LoadingScene").AddComponent<HideLoadingScene>());
 		LoadingScreen loadingScreen = Host.Live<LoadingScreen>().Single();
 
 		Assert.Contains("scene: SceneMap\n", Run("click BtnPlay# ButtonPlay", "show"));
