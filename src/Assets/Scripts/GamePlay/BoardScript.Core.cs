@@ -489,7 +489,7 @@ public partial class BoardScript : MonoBehaviour
 	private void prepareSounds()
 	{
 		AudioEffects a = _audioEffectsManager;
-		if ( a._popBalloons != null )
+		if ( a._popBalloons != null && a._popBalloons.Length > 0 )
 			return;
 		a._swapBalloons = sounds( "SoundSwap", 2 );
 		a._popBalloons = sounds( "SoundPop", 18 );
