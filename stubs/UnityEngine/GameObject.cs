@@ -77,7 +77,7 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		// The active object of that name; a blank placeholder where no object of that name exists at all.
+		// The active object of that name; a blank placeholder where no object of that name exists at all (never for a clone's name).
 		public static GameObject Find(string name)
 		{
 			return Scene.Find(name);

@@ -58,7 +58,8 @@ namespace UnityEngine
 					if (go.activeInHierarchy) return go;
 					exists = true;
 				}
-			return exists || name == null ? null : Placeholder(name, null, 0);
+			// A clone's name is never scene content: where no clone is alive, there is none.
+			return exists || name == null || name.EndsWith("(Clone)") ? null : Placeholder(name, null, 0);
 		}
 
 		internal static bool MakesChildren(GameObject go) { return go.placeholder || go.sceneBuilt; }
