@@ -204,11 +204,11 @@ public static class Host
 		}
 	}
 
-	// A cell: "." empty, the colour's number, then a letter for its bonus (b bomb, h row bomb, v column bomb, s spectrum,
+	// A cell: "." empty (a hole, or a popped balloon waiting to fall in again), the colour's number, then a letter for its bonus (b bomb, h row bomb, v column bomb, s spectrum,
 	// l lantern, c croissant, w sandwich, x box, p paper, o propeller) and "r" for a rope, "t" for a time balloon.
 	static string Cell(FruitAttribs f)
 	{
-		if (f == null || !f.gameObject.activeInHierarchy) return ".";
+		if (f == null || !f.gameObject.activeInHierarchy || !f._RendererBalloon.enabled) return ".";
 		string bonus = f._bonus >= 1 && f._bonus <= 11 ? "bhv-slcwxpo".Substring(f._bonus - 1, 1) : "";
 		string extra = f._extra == 1 ? "r" : f._extra == 2 ? "t" : "";
 		if (f._bonus >= 5) return bonus + extra;

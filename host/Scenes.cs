@@ -73,6 +73,22 @@ public static class Scenes
 		new GameObject("Board#").AddComponent<Animation>();
 		GameObject controller = new GameObject("_GameController#");
 		controller.AddComponent<SceneControllerGame>();
-		controller.AddComponent<BoardScript>();
+		BoardScript board = controller.AddComponent<BoardScript>();
+		// The tutorial's bubble and the booster buttons, which the controller finds by name and the board by its fields.
+		GameObject bubble = GameObject.Find("SprLockedBonusBubble");
+		bubble.AddComponent<Animation>();
+		bubble.transform.Find("LblLockedBonusBubble#");
+		board.SprLockedBonusBubble = bubble;
+		Transform bar = GameObject.Find("StatusBarIngame#").transform;
+		board._tutorialBoosterPosition1 = BoosterButton(bar, 1);
+		board._tutorialBoosterPosition2 = BoosterButton(bar, 2);
+		board._tutorialBoosterPosition3 = BoosterButton(bar, 3);
+	}
+
+	static GameObject BoosterButton(Transform bar, int i)
+	{
+		GameObject button = bar.Find("BtnBooster" + i + "#").gameObject;
+		button.AddComponent<BoxCollider>();
+		return button;
 	}
 }
