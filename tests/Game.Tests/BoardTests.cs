@@ -1,0 +1,136 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The game scene: the board built from the level, the goal window, swaps, pops, falls and cascades.
+public class BoardTests : GameTest
+{
+	// Starts the game and opens the level as the map's level window does.
+	void Play(int level)
+	{
+		Start();
+		GameData.getSingleton().ActualLevel = level;
+		LoadingScript.PrevLevelName = "SceneMap";
+		LoadingScript.LevelName = "SceneGame";
+		((LoadingScreen)Object.FindObjectOfType(typeof(LoadingScreen))).Show();
+		EngineHost.RunSeconds(1);
+	}
+
+	// The board as `show` prints it: a row a line after the moves line, each cell split.
+	static string[][] Board(string show)
+	{
+		return show.Split('\n').SkipWhile(l => !l.StartsWith("moves:")).Skip(1)
+			.Where(l => l.Length > 0).Select(l => l.Split(' ')).ToArray();
+	}
+
+	static string Line(string show, string start)
+	{
+		return show.Split('\n').First(l => l.StartsWith(start));
+	}
+
+	// The colour of a cell ("2v" is a blue column bomb), -1 where empty.
+	static int Colour(string cell)
+	{
+		return char.IsDigit(cell[0]) ? cell[0] - '0' : -1;
+	}
+
+	static bool HasLineOfThree(string[][] b)
+	{
+		for (int r = 0; r < b.Length; r++)
+			for (int c = 0; c < b[r].Length; c++)
+			{
+				int k = Colour(b[r][c]);
+				if (k < 0) continue;
+				if (c + 2 < b[r].Length && Colour(b[r][c + 1]) == k && Colour(b[r][c + 2]) == k) return true;
+				if (r + 2 < b.Length && Colour(b[r + 1][c]) == k && Colour(b[r + 2][c]) == k) return true;
+			}
+		return false;
+	}
+
+	[Fact]
+	public void TheBoardHoldsABalloonOfTheLevelsColoursInEveryCellAndNoneInTheHoles()
+	{
+		Play(17);
+		string show = Run("wait 3", "show");
+
+		Level level = LevelData.LoadLevelData(17);
+		string[][] board = Board(show);
+		Assert.Contains("scene: SceneGame", show);
+		Assert.StartsWith("moves: 20  score: 0  goal: score 600", Line(show, "moves:"));
+		Assert.Equal(level.maxRow, board.Length);
+		Assert.Contains(0, level.world);
+		for (int r = 0, i = 0; r < level.maxRow; r++)
+			for (int c = 0; c < level.maxCol; c++, i++)
+			{
+				Assert.Equal(level.maxCol, board[r].Length);
+				if (level.world[i] == 0) Assert.Equal(".", board[r][c]);
+				else Assert.InRange(int.Parse(board[r][c]), 0, level.color - 1);
+			}
+		Assert.False(HasLineOfThree(board));
+	}
+
+	[Fact]
+	public void TheGoalWindowOpensFirstAndClosingItStartsTheTutorialsSwap()
+	{
+		Play(1);
+		string before = Run("show");
+		Assert.Contains("windows: WinLevelGoal#\n", before);
+		Assert.Contains("LblLevelGoal: Reach", before);
+
+		string shown = Run("swap 0 3 0 2", "show");
+		Assert.Equal(Board(before), Board(shown));
+		Assert.StartsWith("moves: 15  score: 0", Line(shown, "moves:"));
+
+		// Closed, the tutorial shows its swap; another swap that would make a line is not taken.
+		string playing = Run("click WinLevelGoal# HideLevelGoal", "swap 0 2 1 2", "show");
+		Assert.Contains("windows: \n", playing);
+		Assert.Contains("LblLockedBonusBubble#: Swap the two balloons to make a line of three!", playing);
+		Assert.Equal(Board(before), Board(playing));
+		Assert.StartsWith("moves: 15  score: 0", Line(playing, "moves:"));
+
+		string after = Run("swap 0 3 0 2", "show");
+		Assert.StartsWith("moves: 14  score: 60", Line(after, "moves:"));
+		Assert.Contains("LblLockedBonusBubble#: Great! Now make a line down a column.", after);
+	}
+
+	[Fact]
+	public void ALineOfThreePopsScoresCountsAMoveAndTheColumnsFallAndRefill()
+	{
+		Play(3);
+		string[][] before = Board(Run("click WinLevelGoal# HideLevelGoal", "show"));
+		Assert.Equal(new[] { "0", "0", "1" }, before[0].Take(3));
+		Assert.Equal("0", before[1][2]);
+
+		string show = Run("swap 0 2 1 2", "show");
+		string[][] after = Board(show);
+		Assert.StartsWith("moves: 17  score: 60", Line(show, "moves:"));
+		Assert.Equal("1", after[1][2]);
+		Assert.Equal(before.Skip(2), after.Skip(2));
+		Assert.All(after[0], cell => Assert.InRange(Colour(cell), 0, 3));
+		Assert.NotEqual(new[] { "0", "0", "0" }, after[0].Take(3));
+	}
+
+	[Fact]
+	public void APopThatLinesUpFallingBalloonsPopsThemTooInTheSameMove()
+	{
+		Play(3);
+		Run("click WinLevelGoal# HideLevelGoal");
+
+		string show = Run("swap 4 2 5 2", "wait 2", "show");
+		Assert.StartsWith("moves: 17  score: 180", Line(show, "moves:"));
+		string[][] board = Board(show);
+		Assert.All(board.SelectMany(row => row), cell => Assert.InRange(Colour(cell), 0, 3));
+		Assert.False(HasLineOfThree(board));
+	}
+
+	[Fact]
+	public void ASwapThatMakesNoLineGoesBackAndCostsNoMove()
+	{
+		Play(3);
+		string[][] before = Board(Run("click WinLevelGoal# HideLevelGoal", "show"));
+
+		string show = Run("swap 5 4 5 5", "show");
+		Assert.Equal(before, Board(show));
+		Assert.StartsWith("moves: 18  score: 0", Line(show, "moves:"));
+	}
+}
