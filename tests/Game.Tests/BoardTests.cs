@@ -9,7 +9,10 @@ public class BoardTests : GameTest
 	void Play(int level)
 	{
 		Start();
-		GameData.getSingleton().ActualLevel = level;
+		GameData data = GameData.getSingleton();
+		data.ActualLevelMaxScore = data.GetLevelScore(level, data.player_uid);
+		data.ActualLevel = level;
+		if (data.ActualMaxLevel < level) data.ActualMaxLevel = level;
 		LoadingScript.PrevLevelName = "SceneMap";
 		LoadingScript.LevelName = "SceneGame";
 		((LoadingScreen)Object.FindObjectOfType(typeof(LoadingScreen))).Show();
