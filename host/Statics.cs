@@ -9,6 +9,7 @@ using System.Reflection;
 public static class Statics
 {
 	static List<KeyValuePair<FieldInfo, object>> initial;
+	static readonly HashSet<FieldInfo> emptyCollections = new HashSet<FieldInfo>();
 
 	public static void Restore()
 	{
@@ -20,14 +21,19 @@ public static class Statics
 				{
 					if (type.Namespace == "UnityEngine" || type.ContainsGenericParameters) continue;
 					foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (!f.IsLiteral) initial.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
+					{
+						if (f.IsLiteral) continue;
+						object value = f.GetValue(null);
+						initial.Add(new KeyValuePair<FieldInfo, object>(f, value));
+						// a collection that starts empty is emptied again (the game may fill the same object)
+						if (value is ICollection && !(value is Array) && ((ICollection)value).Count == 0) emptyCollections.Add(f);
+					}
 				}
 			return;
 		}
 		foreach (KeyValuePair<FieldInfo, object> v in initial)
 		{
-			ICollection collection = v.Value as ICollection;
-			if (collection != null && !(v.Value is Array) && collection.Count == 0)
+			if (emptyCollections.Contains(v.Key))
 			{
 				if (v.Key.IsInitOnly) ((dynamic)v.Value).Clear();
 				else v.Key.SetValue(null, Activator.CreateInstance(v.Value.GetType()));
