@@ -380,6 +380,7 @@ namespace UnityEngine
 			GameObject g = new GameObject(s.name);
 			g.placeholder = s.placeholder;
 			g.placeholderDepth = s.placeholderDepth;
+			g.childrenWritten = s.childrenWritten;
 			g.tag = s.tag;
 			g.SetActiveRaw(s.activeSelf);
 			Transform t = g.transform;
