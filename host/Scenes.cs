@@ -75,6 +75,58 @@ public static class Scenes
 		Reward(reward.transform, null, RewardData.REWARD_GOLDBARS, 0, 5);
 		// the same window as the map's WinClaimReward#
 		reward.WinClaimReward = GameObject.Find("WinClaimReward#");
+		FriendsWindows();
+	}
+
+	// The sign-in and friends' windows. Their inspector references to the connecting, connection error, ask-friends and
+	// players windows are the map's own windows of those names; the lives and ask-friends windows sit in a scalable
+	// group; the friends' and messages' lists and their select-all checkboxes are inside their windows; the ask-friends
+	// window's invite panel is a prefab (an asset) of a button and its label, without a checkbox.
+	static void FriendsWindows()
+	{
+		WinAskFriendsController askFriends = Window<WinAskFriendsController>("WinAskFriends#");
+		Component[] windows = {
+			askFriends, Window<WinConnectingController>("WinConnecting#"), Window<WinConnectionErrorController>("WinConnectionError#"),
+			Window<WinLevelPlayersController>("WinLevelPlayers#"), Window<WinLevelController>("WinLevel#"),
+			Window<WinLivesController>("WinLivesA#"), Window<WinLivesController>("WinLivesB#"), Window<WinLivesController>("WinLivesFirstTime#"),
+			Window<WinUnlockController>("WinUnlockA#"), Window<WinUnlockController>("WinUnlockB#") };
+		foreach (Component w in windows)
+		{
+			foreach (FieldInfo f in w.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+				foreach (Component target in windows)
+					if (f.FieldType == typeof(GameObject) && target.name == f.Name + "#") f.SetValue(w, target.gameObject);
+			if (w is WinLivesController || w is WinAskFriendsController) w.transform.parent = GameObject.Find("ScalableWindows12#").transform;
+		}
+		Part("WinAskFriends#", "FriendsToAskQueue");
+		Part("WinMessages#", "MessagesQueue#");
+		Part("WinLevelPlayers#", "LevelFriendsList");
+		Checkbox("WinAskFriends#", "CBCheckAllFriendsToAsk");
+		Checkbox("WinMessages#", "CBCheckAllMessages#");
+		GameObject invite = Resources.Load<GameObject>("PnlInviteFriends");
+		invite.transform.Find("ButtonInvite");
+		invite.transform.Find("LblInviteMoreFriends#");
+		EngineHost.ChildrenWritten(invite);
+		askFriends.PnlInviteFriends = invite;
+	}
+
+	static T Window<T>(string name) where T : Component
+	{
+		return GameObject.Find(name).AddComponent<T>();
+	}
+
+	static GameObject Part(string window, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = GameObject.Find(window).transform;
+		return go;
+	}
+
+	// A tap on the checkbox's item flips it.
+	static void Checkbox(string window, string name)
+	{
+		GameObject go = Part(window, name);
+		go.AddComponent<tk2dUIItem>();
+		go.AddComponent<tk2dUIToggleControl>();
 	}
 
 	// A landmark that opens once the first two episodes hold that many stars, and recharges in a day.
