@@ -79,7 +79,8 @@ namespace UnityEngine
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		// The active object of that name; a blank placeholder where no object of that name exists at all.
+		// The active object of that name (or at the end of a path "A/B/C"); a blank placeholder where no object of that name
+		// exists at all.
 		public static GameObject Find(string name)
 		{
 			return Scene.Find(name);

@@ -51,6 +51,7 @@ namespace UnityEngine
 		{
 			List<GameObject> list;
 			bool exists = false;
+			if (name != null && name.IndexOf('/') >= 0) return FindPath(name);
 			if (name != null && byName.TryGetValue(name, out list))
 				foreach (GameObject go in list)
 				{
@@ -59,6 +60,24 @@ namespace UnityEngine
 					exists = true;
 				}
 			return exists || name == null ? null : Placeholder(name, null, 0);
+		}
+
+		// A path "A/B/C", as Unity's GameObject.Find takes it: the active C whose parent is B, whose parent is A ("/A/..." : A
+		// is a root). Nothing is made for a path that leads nowhere.
+		static GameObject FindPath(string path)
+		{
+			string[] parts = path.Trim('/').Split('/');
+			List<GameObject> list;
+			if (!byName.TryGetValue(parts[parts.Length - 1], out list)) return null;
+			foreach (GameObject go in list)
+			{
+				if (go.destroyed || !go.activeInHierarchy) continue;
+				Transform t = go.transform;
+				int i = parts.Length - 1;
+				for (; i > 0 && t.parentRef != null && t.parentRef.gameObject.name == parts[i - 1]; i--) t = t.parentRef;
+				if (i == 0 && (path[0] != '/' || t.parentRef == null)) return go;
+			}
+			return null;
 		}
 
 		internal static bool MakesChildren(GameObject go) { return go.placeholder || go.sceneBuilt; }
