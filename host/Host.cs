@@ -168,7 +168,7 @@ public static class Host
 			s.Append("windows: ").Append(string.Join(", ", controller.OpenWindows.Select(w => w.name))).Append('\n');
 		foreach (GameObject go in EngineHost.AllObjects)
 		{
-			if (!go.activeInHierarchy) continue;
+			if (!Shown(go)) continue;
 			foreach (EasyFontTextMesh label in go.GetComponents<EasyFontTextMesh>())
 				if (label.enabled && !string.IsNullOrEmpty(label.Text))
 				s.Append(go.name).Append(": ").Append(label.Text.Replace("\n", " ")).Append('\n');
@@ -182,6 +182,18 @@ public static class Host
 		BoardScript board = Live<BoardScript>().FirstOrDefault();
 		if (board != null && data != null) ShowBoard(s, board, data);
 		return s.ToString();
+	}
+
+	// On screen: active (not inside a closed window), its renderer on, and not inside something the code shrank to nothing
+	// (the game hides by scale 0); an object that plays animation clips is not judged by its scale, which its clips (blank
+	// here) would set.
+	static bool Shown(GameObject go)
+	{
+		if (!go.activeInHierarchy) return false;
+		foreach (Renderer r in go.GetComponents<Renderer>()) if (!r.enabled) return false;
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if ((t.localScale.x == 0 || t.localScale.y == 0) && t.GetComponents<Animation>().Length == 0) return false;
+		return true;
 	}
 
 	static void ShowBoard(StringBuilder s, BoardScript board, GameData data)
