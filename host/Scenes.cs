@@ -75,6 +75,62 @@ public static class Scenes
 		Reward(reward.transform, null, RewardData.REWARD_GOLDBARS, 0, 5);
 		// the same window as the map's WinClaimReward#
 		reward.WinClaimReward = GameObject.Find("WinClaimReward#");
+		MapWindows(tutorial);
+	}
+
+	// The map's windows where the code walks them: the lives windows under ScalableWindows12# (their code scales the
+	// window's parent), the labels each window finds by name inside it (they close with it, and a window without one finds
+	// none), the man's speech balloon inside the man; and the inspector fields that name a window or object the code also
+	// finds by name, pointed at that one.
+	static void MapWindows(FirstWaypointClick tutorial)
+	{
+		Transform scalable = new GameObject("ScalableWindows12#").transform;
+		new GameObject("ScalableWindows14#");
+		GameObject buyBooster = GameObject.Find("WinBuyBooster#");
+		foreach (string name in new[] { "WinLivesA#", "WinLivesB#", "WinLivesFirstTime#" })
+		{
+			WinLivesController lives = Make<WinLivesController>(name, scalable);
+			lives.WinBuyBonus = buyBooster;
+			Children(lives.transform, "LblGetMoreLives#", "LblNextLiveIn#", "LblMinutes#", "LblSeconds#", "LblLivesBig#", "LblLifeTimerMinutes#", "LblLifeTimerSeconds#");
+			if (name != "WinLivesFirstTime#") Children(lives.transform, "LblMoreLivesNow#", "LblAskFriendsForLives#");
+		}
+		// the lives button's timer shows while a life is missing
+		Children(GameObject.Find("BtnLives#").transform, "MoreLivesInTime#/LblLifeTimeM#", "MoreLivesInTime#/LblLifeTimeS#", "MoreLivesInTime#/LblLifeTimeDelim#");
+		foreach (string name in new[] { "WinUnlockA#", "WinUnlockB#" })
+		{
+			WinUnlockController unlock = Make<WinUnlockController>(name);
+			unlock.WinBuyBonus = buyBooster;
+			Children(unlock.transform, "LblAskFriendsForUnlock#", "BtnUnlockNow#/LblUnlockNow#", "BtnUnlockNow#/LblUnlockNowPrice#");
+			// its button buys the unlock (booster 19) with gold
+			unlock.transform.Find("BtnUnlockNow#").gameObject.AddComponent<BoosterData>().BoosterID = 19;
+		}
+		WinBuyBoosterController buy = buyBooster.GetComponent<WinBuyBoosterController>();
+		buy.WinGold = GameObject.Find("WinGold#");
+		buy.WinLives = GameObject.Find("WinLivesA#");
+		buy.WinLivesFirstTime = GameObject.Find("WinLivesFirstTime#");
+		buy.WinUnlock = GameObject.Find("WinUnlockA#");
+		WinLevelController level = Make<WinLevelController>("WinLevel#");
+		level.WinLevelInfo = GameObject.Find("WinLevelInfo#");
+		Children(level.transform, "LblLevel#", "LblLevelTarget#", "GoTargetMoves#/LblTargetMoves#", "GoTargetTime#/LblTargetTime#",
+			"GoTargetEscape#/LblTargetEscape#", "GoTargetBlock#/LblTargetBlock#", "GoTargetFall#/LblTargetFall#", "GoTargetEndless#");
+		Children(level.WinLevelInfo.transform, "LblLevelRules#", "RulesMoves/LblMovesLevelDesc1#", "RulesMoves/LblMovesLevelDesc2#",
+			"RulesTime/LblTimeLevelDesc1#", "RulesTime/LblTimeLevelDesc2#", "RulesEscape/LblEscapeLevelDesc1#", "RulesEscape/LblEscapeLevelDesc2#",
+			"RulesBlocks/LblBlocksLevelDesc1#", "RulesBlocks/LblBlocksLevelDesc2#", "RulesFall/LblFallLevelDesc1#", "RulesFall/LblFallLevelDesc2#");
+		WinOptionsMapController options = Make<WinOptionsMapController>("WinOptionsMap#");
+		options.WinLanguage = GameObject.Find("WinLanguage#");
+		Children(options.transform, "LblOptionsTitle#", "LblOptionsSounds#", "LblOptionsMusic#", "LblOptionsLanguage#", "LblOptionsRestoreTransactions#", "LblOptionsMainMenu#");
+		// the balloon shows with the man when the code turns its renderers on
+		tutorial.ManWithBalloons = Make<PopOutCharacter>("ManWithBalloons#").gameObject;
+		tutorial.SprManSpeechBalloon = tutorial.ManWithBalloons.transform.Find("SprManSpeechBalloon#").gameObject;
+		tutorial.LblManSpeechBalloon = tutorial.SprManSpeechBalloon.transform.Find("LblManSpeechBalloon#").gameObject;
+		tutorial.SprManSpeechBalloon.AddComponent<MeshRenderer>().enabled = false;
+		tutorial.LblManSpeechBalloon.AddComponent<MeshRenderer>().enabled = false;
+	}
+
+	// Children (paths "A/B") of a builder's object.
+	static void Children(Transform parent, params string[] paths)
+	{
+		foreach (string path in paths) parent.Find(path);
 	}
 
 	// A landmark that opens once the first two episodes hold that many stars, and recharges in a day.
