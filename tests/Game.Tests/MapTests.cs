@@ -1,7 +1,11 @@
+using System;
+using System.IO;
 using System.Linq;
+using SimpleJSON;
+using UnityEngine;
 using Xunit;
 
-// The map scene (SceneMap): opening it, the player's progress, the level window, lives and options.
+// The map scene (SceneMap): opening it, the player's progress, the level window, lives, options, episode locks, turning.
 public class MapTests : GameTest
 {
 	// Play on the menu opens the map: a new player stands on level 1 with 5 lives and no gold, and the first-waypoint
@@ -16,5 +20,207 @@ public class MapTests : GameTest
 		Assert.Contains("lives: 5  gold: 0\n", map);
 		Assert.Contains(": " + Texts.getText(700) + "\n", map);
 		Assert.True(Host.Live<FirstWaypointClick>().Single().IsActive());
+	}
+
+	// A waypoint opens its level window (goal, target score, boosters); the rules window opens and closes; Play loads that
+	// level in SceneGame.
+	[Fact]
+	public void AWaypointOpensItsLevelWindowAndPlayStartsTheLevel()
+	{
+		OpenMap(4, 1);
+		string window = Run("click WayPointSet1/WayPoint5/PointActive#", "show");
+		Assert.Contains("windows: WinLevel#\n", window);
+		Assert.Contains("LblLevel#: " + Texts.getText(10) + " 5\n", window);
+		Assert.Contains("LblLevelTarget#: " + Texts.getText(12) + "   500\n", window);
+		Assert.Contains("LblTargetTime#: " + Texts.getText(300).Replace("%s", "  500") + "\n", window);
+		Assert.Equal(new[] { 1, -1, -1 }, new[] { 1, 2, 3 }.Select(i => GameObject.Find("BtnBooster" + i + "#").GetComponent<BoosterData>().BoosterID));
+
+		string rules = Run("click BtnRules# ButtonShowWinRules", "show");
+		Assert.Contains("windows: WinLevel#, WinLevelInfo#\n", rules);
+		Assert.Contains(": " + Texts.getText(319) + "\n", rules);
+		Assert.DoesNotContain(": " + Texts.getText(311) + "\n", rules);
+		Assert.Contains("windows: WinLevel#\n", Run("click BtnClose# Hide", "show"));
+
+		Assert.Contains("scene: SceneGame\n", Run("click BtnPlayLevel# PlayLevel", "wait 2", "show"));
+		Assert.Equal(5, Data.ActualLevel);
+	}
+
+	// A new player's first level opens the episode dialog before its level window; the level after it does not open.
+	[Fact]
+	public void TheFirstLevelOpensTheEpisodeDialogFirstAndTheNextStaysShut()
+	{
+		OpenMap(0, 0);
+		Assert.Equal("WayPointSet1/WayPoint2/PointActive# is not shown\n", Run("click WayPointSet1/WayPoint2/PointActive#"));
+		string dialog = Run("click WayPointSet1/WayPoint1/PointActive#", "show");
+		Assert.Contains("windows: \n", dialog);
+		Assert.Contains("LblDialogTitle#: " + Texts.getText(560).Replace("%s", "1"), dialog);
+		Assert.Contains("windows: WinLevel#\n", Run("click BtnDialogContinue#", "show"));
+	}
+
+	// Back from a won level: its stars show on its waypoint, the next level opens and the avatar walks there; after a
+	// restart too.
+	[Fact]
+	public void AWonLevelShowsItsStarsAndTheAvatarMovesOn()
+	{
+		OpenMap(0, 0);
+		Run("click PointActive#", "click BtnDialogContinue#", "click BtnPlayLevel# PlayLevel", "wait 2");
+		Data.ActualScore = LevelData.GetScoreForStars(1, 3);
+		SceneControllerGame game = Host.Live<SceneControllerGame>().Single();
+		game.ShowLevelWin();
+		game.ButtonBackToMapWinLvl();
+		string map = Run("wait 3", "show");
+		Assert.Contains("scene: SceneMap\n", map);
+		Assert.Contains("level: 2\n", map);
+		Assert.Contains("LblLevel#: " + Texts.getText(10) + " 2\n", map);
+		Assert.Equal(3, StarsOn(1));
+		Assert.Equal(GameObject.Find("WayPointSet1/WayPoint2/PlayerPos#").transform.position, Host.Live<SceneControllerMap>().Single().Player.transform.position);
+
+		Start();
+		Assert.Contains("level: 2\n", Run("click BtnPlay# ButtonPlay", "wait 2", "show"));
+		Assert.Equal(3, StarsOn(1));
+	}
+
+	// A lost life: the lives window shows the lives and the time to the next one; the first refill is free, once.
+	[Fact]
+	public void TheLivesWindowShowsTheTimeToTheNextLifeAndTheFirstRefillIsFree()
+	{
+		OpenMap(1, 1);
+		Data.LevelFailed(2);
+		string window = Run("click BtnLives# ShowLivesWindow", "show");
+		Assert.Contains("windows: WinLivesFirstTime#\n", window);
+		Assert.Contains("LblLivesBig#: 4\n", window);
+		Assert.Matches("LblLifeTimerMinutes#: 14\nLblLifeTimerSeconds#: 5\\d\n", window);
+		Assert.Contains("lives: 5  gold: 0\n", Run("click 3.BtnMoreLivesNow# ShowBuyBonusWindow", "show"));
+
+		Data.LevelFailed(2);
+		string again = Run("click BtnLives# ShowLivesWindow", "click 3.BtnMoreLivesNow# ShowBuyBonusWindow", "show");
+		Assert.DoesNotContain("WinLivesFirstTime#", again);
+		Assert.Contains("lives: 4  gold: 0\n", again);
+	}
+
+	// A life lost 16 minutes ago (the saved time of the loss) has come back at the next start; the next comes 15 minutes later.
+	[Fact]
+	public void ALostLifeComesBackAfterTheRefillTimeAcrossARestart()
+	{
+		OpenMap(1, 1);
+		Data.LevelFailed(2);
+		Data.LevelFailed(2);
+		string save = Path.Combine(DataPath, "save.data");
+		JSONNode node = JSONNode.Parse(File.ReadAllText(save));
+		node["player"]["lifelosttime"] = DateTime.Now.AddMinutes(-Data.GetLivesRefillTime() - 1).ToString();
+		File.WriteAllText(save, node.ToString());
+
+		Start();
+		string map = Run("click BtnPlay# ButtonPlay", "wait 2", "show");
+		Assert.Contains("lives: 4  gold: 0\n", map);
+		Assert.Contains("LblLifeTimeM#: 13\n", map);
+	}
+
+	// With the gold refill (GetMoreLivesB off): too little gold offers the gold shop; enough buys a full refill.
+	[Fact]
+	public void ARefillWithGoldTakesItsPriceOrOffersTheShop()
+	{
+		OpenMap(1, 1, "GetMoreLivesB");
+		Data.SetMaxLives(5);
+		Data.LevelFailed(2);
+		Assert.Contains("windows: WinLivesA#, WinBuyBooster#\n", Run("click BtnLives# ShowLivesWindow", "click 3.BtnMoreLivesNow# ShowBuyBonusWindow", "show"));
+		string poor = Run("click 3.BtnBuyBooster# BuySelectedBonus", "show");
+		Assert.Matches("windows: WinLivesA#, WinBuyBooster#, (WinGold#|WinConnectionError)\n", poor);
+		Assert.Contains("lives: 4  gold: 0\n", poor);
+
+		Data.UpdateGold(100);
+		Run("back");
+		int price = BoosterPrice(20);
+		string bought = Run("click 3.BtnBuyBooster# BuySelectedBonus", "show");
+		Assert.Contains("windows: \n", bought);
+		Assert.Contains("lives: 5  gold: " + (100 - price) + "\n", bought);
+	}
+
+	// Options on the map: sounds and music off, German labels, restore finds nothing, back to the menu.
+	[Fact]
+	public void TheMapsOptionsToggleSoundsChangeTheLanguageRestoreAndGoToTheMenu()
+	{
+		OpenMap(1, 1);
+		Assert.Contains("windows: WinOptionsMap#\n", Run("back", "show"));
+		Run("click CBCheckSounds# ButtonToggleSounds", "click CBCheckMusic# ButtonToggleMusic");
+		Assert.False(Data.SoundsEnabled);
+		Assert.False(Data.MusicEnabled);
+
+		string english = Texts.getText(120);
+		string german = Run("click BtnLanguage# ShowLanguageWindow", "click BtnDE# SelectLanguageDE", "show");
+		Assert.Equal("de_DE", Texts.GetLocale());
+		Assert.NotEqual(english, Texts.getText(120));
+		Assert.Contains("LblMoreLevelsComingSoon#: " + Texts.getText(120) + "\n", german);
+
+		Run("click BtnRestore# ButtonRestoreTransactions");
+		Assert.Equal(0, Data.GetGold());
+		Assert.Equal(0, Data.GetInventoryItemCount(BoosterData.D_LIFE_REFILL));
+		Assert.Contains("scene: SceneMenu\n", Run("click BtnMainMenu# ButtonGotoMainMenu", "wait 2", "show"));
+	}
+
+	// Level 21 behind too few stars opens the unlock window; gold (booster 19) pays for it and the level opens.
+	[Fact]
+	public void AnEpisodeGateOpensForGold()
+	{
+		OpenMap(20, 1, "UnlockB");
+		Assert.Contains("windows: WinUnlockA#\n", Run("click WayPointSet2/WayPoint1/PointActive#", "show"));
+		Data.UpdateGold(100);
+		string bought = Run("click BtnUnlockNow# ButtonShowBuyBoosterWindow", "click 3.BtnBuyBooster# BuySelectedBonus", "show");
+		Assert.Contains("windows: \n", bought);
+		Assert.Contains("gold: " + (100 - BoosterPrice(19)) + "\n", bought);
+		Assert.Contains("LblDialogTitle#: " + Texts.getText(560).Replace("%s", "2"), Run("click WayPointSet2/WayPoint1/PointActive#", "show"));
+	}
+
+	// With 40 stars from the first episode, level 21 opens by itself.
+	[Fact]
+	public void AnEpisodeGateOpensForEnoughStars()
+	{
+		OpenMap(20, 2);
+		Assert.Contains("LblDialogTitle#: " + Texts.getText(560).Replace("%s", "2"), Run("click WayPointSet2/WayPoint1/PointActive#", "show"));
+	}
+
+	// Turning the device lays the map out for landscape and back for portrait.
+	[Fact]
+	public void TurningTheDeviceRelaysOutTheMap()
+	{
+		OpenMap(0, 0);
+		EngineHost.SetScreen(960, 640);
+		Run("wait 1");
+		Assert.Equal(new Vector3(1.4f, 1.4f, 1f), GameObject.Find("ScalableWindows14#").transform.localScale);
+		Assert.Equal(-6112f, GameObject.Find("MAP#").transform.localPosition.y);
+		EngineHost.SetScreen(640, 960);
+		Run("wait 1");
+		Assert.Equal(new Vector3(1f, 1f, 1f), GameObject.Find("ScalableWindows14#").transform.localScale);
+		Assert.Equal(-5912f, GameObject.Find("MAP#").transform.localPosition.y);
+	}
+
+	GameData Data { get { return GameData.getSingleton(); } }
+
+	// Starts a player who has won the first levels with that many stars each, with the remote settings named turned off
+	// (as the server may send them), and opens the map.
+	void OpenMap(int wonLevels, int stars, params string[] settingsOff)
+	{
+		Start();
+		for (int level = 1; level <= wonLevels; level++) Data.SetLevelScore(level, Data.player_uid, LevelData.GetScoreForStars(level, stars));
+		foreach (string setting in settingsOff) Data.SetRemoteParam(setting, 0);
+		Start();
+		Run("click BtnPlay# ButtonPlay", "wait 2");
+	}
+
+	// The stars lit on a waypoint of the first episode.
+	static int StarsOn(int level)
+	{
+		return new[] { 1, 2, 3 }.Count(i =>
+		{
+			tk2dSprite star = GameObject.Find("WayPointSet1/WayPoint" + level + "/PointActive#/Stars#/Star" + i + "#").GetComponent<tk2dSprite>();
+			return star.spriteId == star.Collection.GetSpriteIdByName("SprMapStarOn", -1);
+		});
+	}
+
+	static int BoosterPrice(int id)
+	{
+		BoosterData booster = new GameObject("Booster").AddComponent<BoosterData>();
+		booster.BoosterID = id;
+		return booster.GetBoosterPrice();
 	}
 }
