@@ -99,7 +99,7 @@ public class MapTests : GameTest
 	}
 
 	// A life lost 16 minutes ago (the saved time of the loss) has come back at the next start; the next comes 15 minutes later.
-	// (In the first 16 minutes of a day the game counts the loss from midnight, and no life is back yet.)
+	// (In the first 16 minutes of a day the game counts a loss from before midnight from midnight: no life is back yet.)
 	[Fact]
 	public void ALostLifeComesBackAfterTheRefillTimeAcrossARestart()
 	{
@@ -108,11 +108,17 @@ public class MapTests : GameTest
 		Data.LevelFailed(2);
 		string save = Path.Combine(DataPath, "save.data");
 		JSONNode node = JSONNode.Parse(File.ReadAllText(save));
-		node["player"]["lifelosttime"] = DateTime.Now.AddMinutes(-Data.GetLivesRefillTime() - 1).ToString();
+		DateTime lost = DateTime.Now.AddMinutes(-Data.GetLivesRefillTime() - 1);
+		node["player"]["lifelosttime"] = lost.ToString();
 		File.WriteAllText(save, node.ToString());
 
 		Start();
 		string map = Run("click BtnPlay# ButtonPlay", "wait 2", "show");
+		if (lost.Date < DateTime.Today)
+		{
+			Assert.Contains("lives: 3  gold: 0\n", map);
+			return;
+		}
 		Assert.Contains("lives: 4  gold: 0\n", map);
 		Assert.Contains("LblLifeTimeM#: 13\n", map);
 	}
