@@ -32,6 +32,9 @@ public class SceneControllerMenu : tk2dUIMyBaseController
 
 		Audio.getSingleton().PrecacheAudioResources(GameObject.Find("7.Sounds#"));
 		Audio.PlayMusic("MusicMenu", true);
+
+		// the server's time and the shop's items (and a signed-in player's own records) at each start
+		GameData.getSingleton().FullSynchronization();
 	}
 
 	void Update()
