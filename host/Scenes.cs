@@ -75,6 +75,43 @@ public static class Scenes
 		Reward(reward.transform, null, RewardData.REWARD_GOLDBARS, 0, 5);
 		// the same window as the map's WinClaimReward#
 		reward.WinClaimReward = GameObject.Find("WinClaimReward#");
+		ShopWindows();
+	}
+
+	// The shop's and the daily bonus's windows: their fields that name the map's own windows, the multi-buy window's
+	// packs of 3, 9 and 18 pieces (and no single buy button), and each day's reward on the daily bonus screen's clouds.
+	static void ShopWindows()
+	{
+		GameObject gold = GameObject.Find("WinGold#");
+		WinGoldController shop = gold.GetComponent<WinGoldController>();
+		shop.WinConnectionError = GameObject.Find("WinConnectionError#");
+		shop.WinRootedDeviceError = GameObject.Find("WinRootedDeviceError#");
+		shop.WinConnectionError.GetComponent<WinConnectionErrorController>().WinConnecting = GameObject.Find("WinConnecting#");
+		Transform multiple = GameObject.Find("WinBuyMultipleBooster#").transform;
+		foreach (int count in new[] { 3, 9, 18 })
+			multiple.Find("BoosterPacks#").Find("BtnPurchaseBoosterPack" + count + "x#").GetComponent<BoosterData>().Count = count;
+		foreach (string name in new[] { "LblBoosterName#", "LblBoosterDesc#", "BtnHideWindow#" }) multiple.Find(name);
+		EngineHost.ChildrenWritten(multiple.gameObject);
+		foreach (string name in new[] { "WinBuyBooster#", "WinBuyMultipleBooster#" })
+		{
+			WinBuyBoosterController buy = GameObject.Find(name).GetComponent<WinBuyBoosterController>();
+			buy.WinGold = gold;
+			buy.WinLives = GameObject.Find("WinLivesA#");
+			buy.WinLivesFirstTime = GameObject.Find("WinLivesFirstTime#");
+			buy.WinUnlock = GameObject.Find("WinUnlockA#");
+		}
+		DailyBonusScreenController daily = GameObject.Find("DailyBonusScreen#").GetComponent<DailyBonusScreenController>();
+		daily.WinDailyBonusRewardClaimed = GameObject.Find("WinDailyBonusRewardClaimed#");
+		daily.WinDailyBonusRewardClaimed.GetComponent<WinDailyBonusRewardClaimedController>().dailyBonusScreenController = daily;
+		// days 2 to 24 in turn: pin, gold, swap and scissors, slingshot and spectrum, extra moves, more each week; day 25 the jackpot
+		int[] rewards = { DailyBonusRewardData.DAILYBONUS_PIN, DailyBonusRewardData.DAILYBONUS_GOLD, DailyBonusRewardData.DAILYBONUS_SWAP_SCISSORS,
+			DailyBonusRewardData.DAILYBONUS_SLINGSHOT_SPECTRUM, DailyBonusRewardData.DAILYBONUS_EXTRAMOVES3 };
+		for (int day = 1; day <= 25; day++)
+		{
+			DailyBonusRewardData reward = daily.transform.Find("Cloud" + day + "#").Find("BtnClaim#").GetComponent<DailyBonusRewardData>();
+			reward.RewardType = day == 25 ? DailyBonusRewardData.DAILYBONUS_JACKPOT : rewards[(day - 2 + 5) % 5];
+			reward.Count = reward.RewardType == DailyBonusRewardData.DAILYBONUS_GOLD ? 10 * (1 + day / 7) : 1 + day / 7;
+		}
 	}
 
 	// A landmark that opens once the first two episodes hold that many stars, and recharges in a day.
