@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Linq;
+using SimpleJSON;
+using UnityEngine;
+using Xunit;
+
+// The map's shop and gifts: buying boosters with gold, the gold shop, the daily bonus, the landmarks, the episode
+// reward, the rate window, Google Play and Tapjoy; and the timer of a time level.
+public class ShopTests : GameTest
+{
+	// The game started again for a player who has done the first levels with three stars each.
+	void StartReturning(int levelsDone)
+	{
+		Start();
+		GameData data = GameData.getSingleton();
+		for (int level = 1; level <= levelsDone; level++)
+			data.SetLevelScore(level, data.player_uid, LevelData.GetScoreForStars(level, 3));
+		Start();
+	}
+
+	// Such a player has just won the next level with three stars and comes back to the map, as SceneGame leaves it.
+	void ReturnFromWinning(int level)
+	{
+		StartReturning(level - 1);
+		GameData data = GameData.getSingleton();
+		data.ActualLevel = level;
+		data.ActualLevelMaxScore = LevelData.GetScoreForStars(level, 3);
+		LoadingScript.PrevLevelName = "SceneGame";
+		LoadingScript.LevelName = "SceneMap";
+		((LoadingScreen)UnityEngine.Object.FindObjectOfType(typeof(LoadingScreen))).Show();
+		Run("wait 4");
+	}
+
+	// What the game logs while the commands run.
+	string Logged(params string[] commands)
+	{
+		TextWriter error = System.Console.Error;
+		StringWriter log = new StringWriter();
+		System.Console.SetError(log);
+		try { Run(commands); }
+		finally { System.Console.SetError(error); }
+		return log.ToString();
+	}
+
+	static GameData Data { get { return GameData.getSingleton(); } }
+
+	// The pin on level 5's window: 9 pins for 36 gold, shown on the level window and kept in the saves.
+	[Fact]
+	public void BuyingABoosterOnTheLevelWindowTakesItsPriceAndShowsItsCount()
+	{
+		StartReturning(4);
+		Data.UpdateGold(50);
+		string bought = Run("click BtnPlay# ButtonPlay", "wait 2", "click WayPoint5/PointActive#",
+			"click BtnBooster1# ButtonShowBuyBoosterWindow", "click BtnPurchaseBoosterPack9x# BuySelectedBonus", "show");
+
+		Assert.Contains("windows: WinLevel#\n", bought);
+		Assert.Contains("LblCount1#: 9\n", bought);
+		Assert.Contains("gold: 14\n", bought);
+		Start();
+		Assert.Equal(9, Data.GetInventoryItemCount(1));
+		Assert.Equal(14, Data.GetGold());
+	}
+
+	[Fact]
+	public void TooLittleGoldOpensTheGoldShopInsteadAndBuysNothing()
+	{
+		StartReturning(4);
+		Data.UpdateGold(11);
+		string refused = Run("click BtnPlay# ButtonPlay", "wait 2", "click WayPoint5/PointActive#",
+			"click BtnBooster1# ButtonShowBuyBoosterWindow", "show", "click BtnPurchaseBoosterPack3x# BuySelectedBonus", "show");
+
+		Assert.Contains("LblBoosterPrice#: 12\n", refused);
+		Assert.Contains("windows: WinLevel#, WinBuyMultipleBooster#, WinGold#\n", refused);
+		Assert.Contains("gold: 11\n", refused.Substring(refused.LastIndexOf("scene:")));
+		Assert.Equal(0, Data.GetInventoryItemCount(1));
+	}
+
+	// Level 5 gives 60 seconds; when they have run out the level is lost.
+	[Fact]
+	public void TheTimerOfATimeLevelRunsOutAndTheLevelIsLost()
+	{
+		StartReturning(4);
+		string playing = Run("click BtnPlay# ButtonPlay", "wait 2", "click WayPoint5/PointActive#", "click BtnPlay# PlayLevel",
+			"wait 2", "back", "wait 29", "show");
+		TimedObjective timer = Host.Live<TimedObjective>().Single();
+		Assert.Contains("time: 0:30  score: 0", playing);
+		Assert.False(timer.TimeIsUp);
+
+		string lost = Run("wait 30", "show");
+		Assert.True(timer.TimeIsUp);
+		Assert.Contains("windows: WinLevelFailed#\n", lost);
+		Assert.Contains(": " + Texts.getText(405) + "\n", lost);
+	}
+}
