@@ -120,6 +120,7 @@ public static class Scenes
 		WayPointSetAttribs[] sets = map.WayPoints.GetComponentsInChildren<WayPointSetAttribs>();
 		ActiveMapObject o = Make<ActiveMapObject>("ActiveMapObject" + id + "#", parent);
 		o.gameObject.AddComponent<MeshRenderer>();
+		o.gameObject.AddComponent<tk2dSprite>();
 		o.gameObject.AddComponent<tk2dUIItem>();
 		o.ID = id;
 		o.WayPointSet1 = sets[0];
