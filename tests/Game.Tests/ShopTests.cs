@@ -92,4 +92,46 @@ public class ShopTests : GameTest
 		Assert.Contains("windows: WinLevelFailed#\n", lost);
 		Assert.Contains(": " + Texts.getText(405) + "\n", lost);
 	}
+
+	// A new player's landmark asks for the stars it still needs.
+	[Fact]
+	public void ALockedLandmarkShowsTheStarsItStillNeeds()
+	{
+		Start();
+		string locked = Run("click BtnPlay# ButtonPlay", "wait 2", "click ActiveMapObjectBonusLevel1#", "show");
+
+		Assert.Contains("windows: WinActiveObjectLocked\n", locked);
+		Assert.Contains(": " + Texts.getText(39) + "\n", locked);
+		Assert.EndsWith("LblStarsToUnlock#: 10", locked.Substring(0, locked.IndexOf("\nlevel:")));
+	}
+
+	// The tenth star (level 4 won with three) opens the bonus-level landmark; its Play starts bonus level 1.
+	[Fact]
+	public void AnOpenBonusLevelLandmarkOffersItsLevelAndPlayStartsIt()
+	{
+		ReturnFromWinning(4);
+		string offered = Run("back", "click ActiveMapObjectBonusLevel1#", "show");
+		Assert.Contains("windows: WinBonusLevel\n", offered);
+		Assert.Contains("LblCount1#: 3x\n", offered);
+
+		string playing = Run("click BtnPlayBonusLevel# PlayBonusLevel", "wait 2", "show");
+		Assert.Contains("scene: SceneGame\n", playing);
+		Assert.True(Data.ActualLevelIsBonus);
+		Assert.Equal(1, Data.ActualLevel);
+	}
+
+	// The twentieth star opens the reward landmark: 5 gold, then it recharges for its 24 hours.
+	[Fact]
+	public void ARewardLandmarkGivesItsRewardThenRechargesShowingTheTimeLeft()
+	{
+		ReturnFromWinning(7);
+		string offered = Run("back", "click ActiveMapObjectReward1#", "show");
+		Assert.Contains("windows: WinClaimReward#\n", offered);
+		Assert.Contains("LblRewardName#: 5 " + Texts.getText(62) + "\n", offered);
+
+		string claimed = Run("click BtnClaimReward# Claim", "click ActiveMapObjectReward1#", "show");
+		Assert.Contains("gold: 5\n", claimed);
+		Assert.Contains("windows: WinActiveObjectRecharging\n", claimed);
+		Assert.Contains("LblLandmarkRechargingTime#: 23:59:5", claimed);
+	}
 }
