@@ -134,4 +134,20 @@ public class ShopTests : GameTest
 		Assert.Contains("windows: WinActiveObjectRecharging\n", claimed);
 		Assert.Contains("LblLandmarkRechargingTime#: 23:59:5", claimed);
 	}
+
+	// Level 60 won: the avatar walks to level 61, the dialog closing episode 3 opens, then its reward of 100 gold.
+	[Fact]
+	public void TheEpisodeRewardAfterTheEpisodeDialogGivesItsGold()
+	{
+		ReturnFromWinning(60);
+		string dialog = Run("show");
+		Assert.Contains("LblDialogTitle#: " + Texts.getText(562).Replace("%s", "3") + "\n", dialog);
+
+		string reward = Run("click BtnDialogContinue#", "show");
+		Assert.Contains("windows: WinClaimReward#\n", reward);
+		Assert.Contains(": " + Texts.getText(57) + "\n", reward);
+		Assert.Contains("LblRewardName#: 100 " + Texts.getText(62) + "\n", reward);
+
+		Assert.Contains("gold: 100\n", Run("click BtnClaimReward# Claim", "show"));
+	}
 }
