@@ -150,4 +150,55 @@ public class ShopTests : GameTest
 
 		Assert.Contains("gold: 100\n", Run("click BtnClaimReward# Claim", "show"));
 	}
+
+	// The server's item list: seven gold packs, three booster packs, three extra packs and no ads, at the store's prices.
+	// Billing refuses every purchase; the game logs the refusal and adds nothing.
+	[Fact]
+	public void TheGoldShopOffersTheServersPacksAndBillingRefusesEveryPurchase()
+	{
+		Start();
+		string gold = Run("click BtnPlay# ButtonPlay", "wait 2", "click BtnGold# ButtonShowGoldWindow", "show");
+		Assert.Contains("windows: WinGold#\n", gold);
+		Assert.Contains("LabelCount#: 6000\nLabelPrice#: $99.99\n", gold);
+		Assert.Contains("LabelCount#: 50\nLabelPrice#: $0.99\n", gold);
+		Assert.Equal(7, gold.Split('\n').Count(l => l.StartsWith("LabelCount#:")));
+		string boosters = Run("click BtnShopTabBoosters# ChangeActiveTab", "show");
+		Assert.Contains("LblBoosterPackPrice#: $2.99\nLblBoosterPackPrice#: $4.99\nLblBoosterPackPrice#: $4.99\n", boosters);
+		string extras = Run("click BtnShopTabExtras# ChangeActiveTab", "show");
+		foreach (int text in new[] { 584, 585, 586, 587 })
+			Assert.Contains("LblBoosterPackDesc#: " + Texts.getText(text) + "\n", extras);
+
+		string log = Logged("click BtnExtraPack1(Clone)", "click BtnRemoveAds(Clone)", "click BtnShopTabBoosters# ChangeActiveTab",
+			"click BtnBoosterPack1(Clone)", "click BtnShopTabGold# ChangeActiveTab", "click 7.BtnPurchaseGold(Clone)");
+		Assert.Equal(4, log.Split('\n').Count(l => l == "Unibill_onPurchaseFailed"));
+		Assert.Contains("windows: WinGold#\n", Run("show"));
+		Assert.Equal(0, Data.GetGold());
+		Assert.Equal(-5, Data.GetMaxLives());
+		foreach (int item in new[] { 2, 3, 10, 15, 18 }) Assert.Equal(0, Data.GetInventoryItemCount(item));
+	}
+
+	// A returning player signs in with the map's Facebook button; the server says he last played two days ago, on day 2
+	// of the daily bonus: the map opens again on the daily bonus screen, whose day 3 gives 10 gold. Once a day only.
+	[Fact]
+	public void TheDailyBonusOfASignedInPlayerWhoDidNotPlayYesterdayAddsTheDaysReward()
+	{
+		StartReturning(1);
+		Sync.Server["players"]["100001"] = JSONNode.Parse("{\"uid\": \"100001\", \"dailybonusdays\": 2, \"lastplaytime\": \""
+			+ DateTime.Now.AddDays(-2).ToString("s") + "\"}");
+		string screen = Run("click BtnPlay# ButtonPlay", "wait 2", "click BtnConnectFB# ButtonConnectFB", "wait 3", "show");
+		Assert.Contains("windows: DailyBonusScreen#\n", screen);
+		Assert.Contains("LblDailyBonusTitle#: " + Texts.getText(91) + "\n", screen);
+
+		string claimed = Run("click Cloud3#/BtnClaim# ClaimReward", "show");
+		Assert.Contains("windows: DailyBonusScreen#, WinDailyBonusRewardClaimed#\n", claimed);
+		Assert.Contains("LblRewardName#: 10x " + Texts.getText(62) + "\n", claimed);
+		Assert.Contains("gold: 10\n", claimed);
+		Assert.Equal(3, Data.GetDailyBonusDays());
+
+		string next = Run("click BtnHideClaimed# Hide", "show", "click BtnMainMenu# ButtonGotoMainMenu", "wait 2",
+			"click BtnPlay# ButtonPlay", "wait 2", "show");
+		Assert.StartsWith("scene: SceneMap\nwindows: \n", next);
+		Assert.StartsWith("scene: SceneMap\nwindows: \n", next.Substring(next.LastIndexOf("scene:")));
+		Assert.True(FB.IsLoggedIn);
+	}
 }
