@@ -201,4 +201,57 @@ public class ShopTests : GameTest
 		Assert.StartsWith("scene: SceneMap\nwindows: \n", next.Substring(next.LastIndexOf("scene:")));
 		Assert.True(FB.IsLoggedIn);
 	}
+
+	// Every tenth level (LevelsToRateApp) the level's waypoint first asks for a rating; Rate opens the store's page.
+	[Fact]
+	public void TheRateWindowAtTheTenthLevelOpensTheStoresPage()
+	{
+		StartReturning(9);
+		string asked = Run("click BtnPlay# ButtonPlay", "wait 2", "click WayPoint10/PointActive#", "show");
+		Assert.Contains("windows: WinLikeThisGame#\n", asked);
+		Assert.Contains("LblRateGame#: " + Texts.getText(85) + "\n", asked);
+
+		Assert.StartsWith("scene: SceneMap\nwindows: \n", Run("click BtnRateGame# BtnRateGame", "show"));
+		Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.ixrizo.popvoyage" }, EngineHost.OpenedUrls);
+		Assert.False(Data.RatingEnabled);
+	}
+
+	// Later (or the back key) closes it and asks again ten levels on; never stops asking; neither opens the store.
+	[Fact]
+	public void RateLaterAsksAgainTenLevelsOnAndNeverStopsAsking()
+	{
+		StartReturning(9);
+		Run("click BtnPlay# ButtonPlay", "wait 2", "click WayPoint10/PointActive#", "back");
+		Assert.True(Data.RatingEnabled);
+		Assert.Contains("windows: WinLevel#\n", Run("click WayPoint10/PointActive#", "show"));
+
+		StartReturning(19);
+		Assert.Contains("windows: WinLikeThisGame#\n", Run("click BtnPlay# ButtonPlay", "wait 2", "click WayPoint20/PointActive#", "show"));
+		Run("click BtnDontAskMeAgain# BtnDontAskMeAgain");
+		Assert.False(Data.RatingEnabled);
+		Assert.Empty(EngineHost.OpenedUrls);
+	}
+
+	// Google Play is not connected: its button tries to sign in, which fails quietly, and opens no window.
+	[Fact]
+	public void GooglePlayIsNotConnectedAndItsSignInFailsQuietly()
+	{
+		Start();
+		string after = Run("click BtnPlay# ButtonPlay", "wait 2", "click BtnGooglePlayServices# ShowGooglePlayServices", "show");
+		Assert.StartsWith("scene: SceneMap\nwindows: \n", after);
+	}
+
+	// Tapjoy is not connected: the map never shows its free-gold button, has no Tapjoy gold to claim, and the button's
+	// offers open nothing.
+	[Fact]
+	public void TapjoyShowsNoFreeGoldButtonAndHasNoGoldToClaim()
+	{
+		StartReturning(1);
+		string log = Logged("click BtnPlay# ButtonPlay", "wait 2");
+		Assert.Contains("C# ReloadTapjoyRewards", log);
+		Assert.DoesNotContain("ShowTapJoyButton", log);
+		string after = Run("click BtnGetFreeGold# ShowTapjoyOffers", "show");
+		Assert.StartsWith("scene: SceneMap\nwindows: \n", after);
+		Assert.Contains("gold: 0\n", after);
+	}
 }
