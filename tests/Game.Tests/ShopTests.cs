@@ -105,7 +105,8 @@ public class ShopTests : GameTest
 		Assert.EndsWith("LblStarsToUnlock#: 10", locked.Substring(0, locked.IndexOf("\nlevel:")));
 	}
 
-	// The tenth star (level 4 won with three) opens the bonus-level landmark; its Play starts bonus level 1.
+	// The tenth star (level 4 won with three) opens the bonus-level landmark; its Play starts bonus level 1 with its
+	// three rewards (gold, a pin, extra moves).
 	[Fact]
 	public void AnOpenBonusLevelLandmarkOffersItsLevelAndPlayStartsIt()
 	{
@@ -118,6 +119,7 @@ public class ShopTests : GameTest
 		Assert.Contains("scene: SceneGame\n", playing);
 		Assert.True(Data.ActualLevelIsBonus);
 		Assert.Equal(1, Data.ActualLevel);
+		Assert.Equal("SprIconBonus1", Data.ActualBonusLevelData.Reward2.GetSpriteName());
 	}
 
 	// The twentieth star opens the reward landmark: 5 gold, then it recharges for its 24 hours.

@@ -15,6 +15,7 @@ public class RewardData : MonoBehaviour {
 
 	public void Copy(RewardData CopyItem) {
 		RewardType 	= CopyItem.RewardType;
+		RewardID 	= CopyItem.RewardID;
 		Count 		= CopyItem.Count;
 	}
 
