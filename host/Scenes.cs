@@ -78,8 +78,9 @@ public static class Scenes
 		ShopWindows();
 	}
 
-	// The shop's and the daily bonus's windows: their fields that name the map's own windows, the multi-buy window's
-	// packs of 3, 9 and 18 pieces (and no single buy button), and each day's reward on the daily bonus screen's clouds.
+	// The shop's and the daily bonus's windows: their fields that name the map's own windows, the gold shop's list, tabs
+	// and labels, the multi-buy window's packs of 3, 9 and 18 pieces (and no single buy button), and each day's reward on
+	// the daily bonus screen's clouds.
 	static void ShopWindows()
 	{
 		GameObject gold = GameObject.Find("WinGold#");
@@ -87,6 +88,10 @@ public static class Scenes
 		shop.WinConnectionError = GameObject.Find("WinConnectionError#");
 		shop.WinRootedDeviceError = GameObject.Find("WinRootedDeviceError#");
 		shop.WinConnectionError.GetComponent<WinConnectionErrorController>().WinConnecting = GameObject.Find("WinConnecting#");
+		foreach (string name in new[] { "PurchaseGoldButtons#", "BtnShopTabGold#", "BtnShopTabBoosters#", "BtnShopTabExtras#",
+			"LblBuyMoreGold#", "LblShopTabGold#", "LblShopTabBoosters#", "LblShopTabExtras#", "LblBoosterHandyPack#", "LblBoosterShufflePack#",
+			"LblBoosterDestroyerPack#", "LblExtraRemoveAds#", "LblExtraKeymasterPack#", "LblExtraRechargerPack#", "LblExtraStaminaPack#" })
+			gold.transform.Find(name);
 		Transform multiple = GameObject.Find("WinBuyMultipleBooster#").transform;
 		foreach (int count in new[] { 3, 9, 18 })
 			multiple.Find("BoosterPacks#").Find("BtnPurchaseBoosterPack" + count + "x#").GetComponent<BoosterData>().Count = count;
