@@ -104,6 +104,10 @@ public static class Scenes
 			buy.WinLives = GameObject.Find("WinLivesA#");
 			buy.WinLivesFirstTime = GameObject.Find("WinLivesFirstTime#");
 			buy.WinUnlock = GameObject.Find("WinUnlockA#");
+			// its close button, which the back key clicks
+			tk2dUIItem hide = buy.transform.Find("BtnHideWindow#").GetComponent<tk2dUIItem>();
+			hide.sendMessageTarget = buy.gameObject;
+			hide.SendMessageOnClickMethodName = "Hide";
 		}
 		DailyBonusScreenController daily = GameObject.Find("DailyBonusScreen#").GetComponent<DailyBonusScreenController>();
 		daily.WinDailyBonusRewardClaimed = GameObject.Find("WinDailyBonusRewardClaimed#");
