@@ -62,6 +62,7 @@ public class ShopTests : GameTest
 		Assert.Equal(14, Data.GetGold());
 	}
 
+	// 11 gold for 3 pins at 12: the gold shop opens over the buy window; nothing is taken or added.
 	[Fact]
 	public void TooLittleGoldOpensTheGoldShopInsteadAndBuysNothing()
 	{
@@ -225,6 +226,7 @@ public class ShopTests : GameTest
 		StartReturning(9);
 		Run("click BtnPlay# ButtonPlay", "wait 2", "click WayPoint10/PointActive#", "back");
 		Assert.True(Data.RatingEnabled);
+		Assert.Empty(EngineHost.OpenedUrls);
 		Assert.Contains("windows: WinLevel#\n", Run("click WayPoint10/PointActive#", "show"));
 
 		StartReturning(19);
