@@ -81,6 +81,7 @@ public static class Scenes
 		reward.WinClaimReward = GameObject.Find("WinClaimReward#");
 		MapWindows(tutorial);
 		FriendsWindows();
+		ShopWindows();
 	}
 
 	// The map's windows where the code walks them: the lives windows under ScalableWindows12# (their code scales the
@@ -109,11 +110,6 @@ public static class Scenes
 			// its button buys the unlock (booster 19) with gold
 			unlock.transform.Find("BtnUnlockNow#").gameObject.AddComponent<BoosterData>().BoosterID = 19;
 		}
-		WinBuyBoosterController buy = buyBooster.GetComponent<WinBuyBoosterController>();
-		buy.WinGold = GameObject.Find("WinGold#");
-		buy.WinLives = GameObject.Find("WinLivesA#");
-		buy.WinLivesFirstTime = GameObject.Find("WinLivesFirstTime#");
-		buy.WinUnlock = GameObject.Find("WinUnlockA#");
 		WinLevelController level = Make<WinLevelController>("WinLevel#");
 		level.WinLevelInfo = GameObject.Find("WinLevelInfo#");
 		Children(level.transform, "LblLevel#", "LblLevelTarget#", "GoTargetMoves#/LblTargetMoves#", "GoTargetTime#/LblTargetTime#",
@@ -190,12 +186,58 @@ public static class Scenes
 		go.AddComponent<tk2dUIToggleControl>();
 	}
 
+	// The shop's and the daily bonus's windows: their fields that name the map's own windows, the gold shop's list, tabs
+	// and labels, the multi-buy window's packs of 3, 9 and 18 pieces (and no single buy button), and each day's reward on
+	// the daily bonus screen's clouds.
+	static void ShopWindows()
+	{
+		GameObject gold = GameObject.Find("WinGold#");
+		WinGoldController shop = gold.GetComponent<WinGoldController>();
+		shop.WinConnectionError = GameObject.Find("WinConnectionError#");
+		shop.WinRootedDeviceError = GameObject.Find("WinRootedDeviceError#");
+		shop.WinConnectionError.GetComponent<WinConnectionErrorController>().WinConnecting = GameObject.Find("WinConnecting#");
+		foreach (string name in new[] { "PurchaseGoldButtons#", "BtnShopTabGold#", "BtnShopTabBoosters#", "BtnShopTabExtras#",
+			"LblBuyMoreGold#", "LblShopTabGold#", "LblShopTabBoosters#", "LblShopTabExtras#", "LblBoosterHandyPack#", "LblBoosterShufflePack#",
+			"LblBoosterDestroyerPack#", "LblExtraRemoveAds#", "LblExtraKeymasterPack#", "LblExtraRechargerPack#", "LblExtraStaminaPack#" })
+			gold.transform.Find(name);
+		Transform multiple = GameObject.Find("WinBuyMultipleBooster#").transform;
+		foreach (int count in new[] { 3, 9, 18 })
+			multiple.Find("BoosterPacks#").Find("BtnPurchaseBoosterPack" + count + "x#").GetComponent<BoosterData>().Count = count;
+		foreach (string name in new[] { "LblBoosterName#", "LblBoosterDesc#", "BtnHideWindow#" }) multiple.Find(name);
+		EngineHost.ChildrenWritten(multiple.gameObject);
+		foreach (string name in new[] { "WinBuyBooster#", "WinBuyMultipleBooster#" })
+		{
+			WinBuyBoosterController buy = GameObject.Find(name).GetComponent<WinBuyBoosterController>();
+			buy.WinGold = gold;
+			buy.WinLives = GameObject.Find("WinLivesA#");
+			buy.WinLivesFirstTime = GameObject.Find("WinLivesFirstTime#");
+			buy.WinUnlock = GameObject.Find("WinUnlockA#");
+			// its close button, which the back key clicks
+			tk2dUIItem hide = buy.transform.Find("BtnHideWindow#").GetComponent<tk2dUIItem>();
+			hide.sendMessageTarget = buy.gameObject;
+			hide.SendMessageOnClickMethodName = "Hide";
+		}
+		DailyBonusScreenController daily = GameObject.Find("DailyBonusScreen#").GetComponent<DailyBonusScreenController>();
+		daily.WinDailyBonusRewardClaimed = GameObject.Find("WinDailyBonusRewardClaimed#");
+		daily.WinDailyBonusRewardClaimed.GetComponent<WinDailyBonusRewardClaimedController>().dailyBonusScreenController = daily;
+		// days 2 to 24 in turn: pin, gold, swap and scissors, slingshot and spectrum, extra moves, more each week; day 25 the jackpot
+		int[] rewards = { DailyBonusRewardData.DAILYBONUS_PIN, DailyBonusRewardData.DAILYBONUS_GOLD, DailyBonusRewardData.DAILYBONUS_SWAP_SCISSORS,
+			DailyBonusRewardData.DAILYBONUS_SLINGSHOT_SPECTRUM, DailyBonusRewardData.DAILYBONUS_EXTRAMOVES3 };
+		for (int day = 1; day <= 25; day++)
+		{
+			DailyBonusRewardData reward = daily.transform.Find("Cloud" + day + "#").Find("BtnClaim#").GetComponent<DailyBonusRewardData>();
+			reward.RewardType = day == 25 ? DailyBonusRewardData.DAILYBONUS_JACKPOT : rewards[(day - 2 + 5) % 5];
+			reward.Count = reward.RewardType == DailyBonusRewardData.DAILYBONUS_GOLD ? 10 * (1 + day / 7) : 1 + day / 7;
+		}
+	}
+
 	// A landmark that opens once the first two episodes hold that many stars, and recharges in a day.
 	static ActiveMapObject ActiveObject(SceneControllerMap map, Transform parent, string id, int stars)
 	{
 		WayPointSetAttribs[] sets = map.WayPoints.GetComponentsInChildren<WayPointSetAttribs>();
 		ActiveMapObject o = Make<ActiveMapObject>("ActiveMapObject" + id + "#", parent);
 		o.gameObject.AddComponent<MeshRenderer>();
+		o.gameObject.AddComponent<tk2dSprite>();
 		o.gameObject.AddComponent<tk2dUIItem>();
 		o.ID = id;
 		o.WayPointSet1 = sets[0];
