@@ -51,6 +51,7 @@ namespace UnityEngine
 		{
 			List<GameObject> list;
 			bool exists = false;
+			if (name != null && name.IndexOf('/') >= 0) return FindPath(name);
 			if (name != null && byName.TryGetValue(name, out list))
 				foreach (GameObject go in list)
 				{
@@ -60,6 +61,28 @@ namespace UnityEngine
 				}
 			// A clone's name is never scene content: where no clone is alive, there is none.
 			return exists || name == null || name.EndsWith("(Clone)") ? null : Placeholder(name, null, 0);
+		}
+
+		// As Unity: a name with '/' is a path ("Parent/Child", "/Root/Child"): the active object at its end whose parents
+		// carry the names before it; none is made where there is no such object.
+		static GameObject FindPath(string path)
+		{
+			string[] names = path.Split('/');
+			List<GameObject> list;
+			if (!byName.TryGetValue(names[names.Length - 1], out list)) return null;
+			foreach (GameObject go in list)
+			{
+				if (go.destroyed || !go.activeInHierarchy) continue;
+				Transform t = go.transform;
+				int i = names.Length - 2;
+				for (; i >= 0 && names[i].Length > 0; i--)
+				{
+					t = t.parent;
+					if (t == null || t.name != names[i]) break;
+				}
+				if (i < 0 || (names[i].Length == 0 && t.parent == null)) return go;
+			}
+			return null;
 		}
 
 		internal static bool MakesChildren(GameObject go) { return go.placeholder || go.sceneBuilt; }
