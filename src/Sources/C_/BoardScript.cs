@@ -657,7 +657,7 @@ public partial class BoardScript : MonoBehaviour
 
 		_controllerGame.updateTargetText(_iGameMode, _iAllEscaperToDestroy, 0);
 		
-		if(_iAllEscaperToDestroy >= 0)	pGameData.ActualEscaper--;
+		if(pGameData.ActualEscaper > 0)	pGameData.ActualEscaper--;
 
 		GameStat.incLanterns(1);
 		_controllerGame.IncScore(_iDefaultEscapeScore);
