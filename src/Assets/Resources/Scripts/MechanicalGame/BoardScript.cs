@@ -623,13 +623,13 @@ public partial class BoardScript : MonoBehaviour
 
 		FruitAttribs fa1 			= null;
 		FruitAttribs fa2 			= null;
-		fa1 = balloonsAttribs[_iRow1, _iCol1];
+		fa1 = agoFruit[_iRow1, _iCol1].GetComponent<FruitAttribs>();
 		fa1._col 	= _iCol1;
 		fa1._row 	= _iRow1;
 		balloonsAttribs[_iRow1, _iCol1] = null;
 		balloonsAttribs[_iRow1, _iCol1] = fa1;
 				
-		fa2 = balloonsAttribs[_iRow2, _iCol2];
+		fa2 = agoFruit[_iRow2, _iCol2].GetComponent<FruitAttribs>();
 		fa2._col 	= _iCol2;
 		fa2._row 	= _iRow2;
 		balloonsAttribs[_iRow2, _iCol2] = null;
