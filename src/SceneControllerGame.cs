@@ -1211,6 +1211,7 @@ public class SceneControllerGame : tk2dUIMyBaseController
 		HideBoosterInfo();
 
         _boardScript.resetBosterTutorial();
+        _boardScript._iActualState = 0;
     }
 
     private void DestroySligshotObjects()
