@@ -67,6 +67,12 @@ public static class Scenes
 		// the first player's tutorial points at the first waypoint's button
 		FirstWaypointClick tutorial = Make<FirstWaypointClick>("FirstWaypointClick");
 		tutorial.FirstPointActive = map.WayPoints.transform.GetChild(0).GetChild(0).GetComponent<WayPointAttribs>().PointActive;
+		// a booster tutorial level's tip points at the level window's own booster buttons
+		FirstBuyBoosterClick boosterTip = Make<FirstBuyBoosterClick>("FirstBuyBoosterClick");
+		Transform levelWindow = GameObject.Find("WinLevel#").transform;
+		boosterTip.BtnBooster1 = levelWindow.Find("BtnBooster1#").gameObject;
+		boosterTip.BtnBooster2 = levelWindow.Find("BtnBooster2#").gameObject;
+		boosterTip.BtnBooster3 = levelWindow.Find("BtnBooster3#").gameObject;
 		// the landmarks: a bonus level (level 1 of the bonus levels, three rewards) and a reward (gold)
 		Transform objects = new GameObject("8.ActiveMapObjects#").transform;
 		BonusLevel bonusLevel = ActiveObject(map, objects, "BonusLevel1", 10).gameObject.AddComponent<BonusLevel>();
