@@ -349,7 +349,6 @@ public partial class BoardScript : MonoBehaviour
 			_controllerGame.IncScore(tmpBoxScore);
 			_WorldMappingScript._initGameWorld();
 		}else if(_fa._bonus == 11){
-			_fa._bonus = 0;
 			_fa._extra = 0;
 			resetBalloonInMatrix(_bubbleGO, _fa);
 			GameStat.incPropeller(1);
