@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +24,32 @@ public abstract class GameTest : IDisposable
 	protected void Start()
 	{
 		Host.Start();
+	}
+
+	// Starts the game and opens the level as the map's level window does.
+	protected void Play(int level)
+	{
+		Start();
+		GameData data = GameData.getSingleton();
+		data.ActualLevelMaxScore = data.GetLevelScore(level, data.player_uid);
+		data.ActualLevel = level;
+		if (data.ActualMaxLevel < level) data.ActualMaxLevel = level;
+		LoadingScript.PrevLevelName = "SceneMap";
+		LoadingScript.LevelName = "SceneGame";
+		((LoadingScreen)UnityEngine.Object.FindObjectOfType(typeof(LoadingScreen))).Show();
+		EngineHost.RunSeconds(1);
+	}
+
+	// The board as `show` prints it: a row a line after the moves (or time) line, each cell split.
+	protected static string[][] Board(string show)
+	{
+		return show.Split('\n').SkipWhile(l => !l.StartsWith("moves:") && !l.StartsWith("time:")).Skip(1)
+			.Where(l => l.Length > 0).Select(l => l.Split(' ')).ToArray();
+	}
+
+	protected static string Line(string show, string start)
+	{
+		return show.Split('\n').First(l => l.StartsWith(start));
 	}
 
 	// Runs the commands in turn and returns what they print.
