@@ -630,7 +630,7 @@ public partial class BoardScript : MonoBehaviour
 						{
 							_controllerGame.DisableUIInput();
 							_disableControls = true;
-							if (!updateBalloonsMovements() && someBalloonAnimated()) 
+							if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
 							{
 								_iActualState = STATE_HAPPY_MOMENTS;
 								editTotalColors();
