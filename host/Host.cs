@@ -194,7 +194,7 @@ public static class Host
 		s.Append("  score: ").Append(data.ActualScore).Append("  goal: ");
 		if (mode == LevelData.MODE_BLOCK) s.Append("blocks left ").Append(data.ActualBlocks);
 		else if (mode == LevelData.MODE_ESCAPE) s.Append("lanterns left ").Append(data.ActualEscaper);
-		else if (mode == LevelData.MODE_FALL) s.Append("fall objects left ").Append(data.ActualFall);
+		else if (mode == LevelData.MODE_FALL) s.Append("fall objects left ").Append(data.ActualFallCroissant + data.ActualFallSandwich);
 		else s.Append("score ").Append(LevelData.GetScoreForStars(level, 1, bonus));
 		s.Append('\n');
 		FruitAttribs[,] cells = (FruitAttribs[,])typeof(BoardScript).GetField("balloonsAttribs", AnyInstance).GetValue(board);
