@@ -60,14 +60,10 @@ public class BombTests : GameTest
 		Assert.Equal(new[] { "1", "2", "4", "4", "3", "1" }, Board(show)[4].Take(6));
 	}
 
-	// Opens a booster's tutorial level, its tutorial seen, holding three of the booster (as a reward gives them).
-	void PlayHolding(int level, int booster)
+	// Opens a booster's tutorial level, its tutorial seen, holding three of the booster, and closes the goal window.
+	void PlayWithBooster(int level, int booster)
 	{
-		Start();
-		GameData data = GameData.getSingleton();
-		data.SetLevelScore(level, data.player_uid, LevelData.LEVEL_TUTORIAL_SHOWN);
-		data.UpdateInventoryItemCount(booster, 3);
-		Play(level);
+		PlayHolding(level, booster, 3);
 		Run("click WinLevelGoal# HideLevelGoal");
 	}
 
@@ -81,7 +77,7 @@ public class BombTests : GameTest
 	[Fact]
 	public void APinArmedFromItsButtonPopsTheTappedBalloonAndIsUsedUp()
 	{
-		PlayHolding(4, 1);
+		PlayWithBooster(4, 1);
 		string[][] before = Board(Run("show"));
 
 		string armed = Run("click BtnBooster1# ButtonShowBuyOrUseBooster", "show");
@@ -100,7 +96,7 @@ public class BombTests : GameTest
 	[Fact]
 	public void ABoosterCancelledFromItsButtonIsKeptAndTheBoardPlaysOn()
 	{
-		PlayHolding(4, 1);
+		PlayWithBooster(4, 1);
 		string before = Run("show");
 
 		string show = Run("click BtnBooster1# ButtonShowBuyOrUseBooster", "click BtnBooster1# ButtonShowBuyOrUseBooster", "tap 3 2", "show");
@@ -114,7 +110,7 @@ public class BombTests : GameTest
 	[Fact]
 	public void TheSpectrumBoosterMakesTheTappedBalloonASpectrumBomb()
 	{
-		PlayHolding(6, 2);
+		PlayWithBooster(6, 2);
 		string show = Run("click BtnBooster1# ButtonShowBuyOrUseBooster", "tap 3 2", "show");
 
 		Assert.Equal("s", Board(show)[3][2]);
@@ -125,7 +121,7 @@ public class BombTests : GameTest
 	[Fact]
 	public void TheSlingshotClearsTheTappedBalloonsRow()
 	{
-		PlayHolding(10, 3);
+		PlayWithBooster(10, 3);
 		string[][] before = Board(Run("show"));
 		string show = Run("click BtnBooster1# ButtonShowBuyOrUseBooster", "tap 3 2", "show");
 
@@ -138,7 +134,7 @@ public class BombTests : GameTest
 	[Fact]
 	public void TheSwapBoosterSwapsTwoBalloonsWithoutALine()
 	{
-		PlayHolding(8, 5);
+		PlayWithBooster(8, 5);
 		string[][] before = Board(Run("show"));
 		string show = Run("click BtnBooster1# ButtonShowBuyOrUseBooster", "swap 3 2 3 3", "show");
 		string[][] after = Board(show);
@@ -153,7 +149,7 @@ public class BombTests : GameTest
 	[Fact]
 	public void TheDynamiteTappedOnABoxBlowsUpEveryBox()
 	{
-		PlayHolding(14, 7);
+		PlayWithBooster(14, 7);
 		Assert.Equal(4, Board(Run("show")).SelectMany(r => r).Count(c => c == "x"));
 
 		string show = Run("click BtnBooster1# ButtonShowBuyOrUseBooster", "tap 1 2", "show");
@@ -165,7 +161,7 @@ public class BombTests : GameTest
 	[Fact]
 	public void TheScissorsCutAwayTheTappedObstacle()
 	{
-		PlayHolding(16, 10);
+		PlayWithBooster(16, 10);
 		string show = Run("click BtnBooster1# ButtonShowBuyOrUseBooster", "tap 2 4", "show");
 
 		Assert.Equal(3, Board(show).SelectMany(r => r).Count(c => c == "x"));
@@ -176,7 +172,7 @@ public class BombTests : GameTest
 	[Fact]
 	public void TheShuffleBoosterShufflesTheBoardAtNoMove()
 	{
-		PlayHolding(12, 9);
+		PlayWithBooster(12, 9);
 		string[][] before = Board(Run("show"));
 		string show = Run("click BtnBooster1# ButtonShowBuyOrUseBooster", "tap 3 2", "show");
 

@@ -40,6 +40,16 @@ public abstract class GameTest : IDisposable
 		EngineHost.RunSeconds(1);
 	}
 
+	// Opens the level holding that many of a booster, as a reward gives them; the level's tutorial seen unless asked for.
+	protected void PlayHolding(int level, int booster, int count, bool tutorial = false)
+	{
+		Start();
+		GameData data = GameData.getSingleton();
+		if (!tutorial) data.SetLevelScore(level, data.player_uid, LevelData.LEVEL_TUTORIAL_SHOWN);
+		data.UpdateInventoryItemCount(booster, count);
+		Play(level);
+	}
+
 	// The board as `show` prints it: a row a line after the moves (or time) line, each cell split.
 	protected static string[][] Board(string show)
 	{
