@@ -111,6 +111,11 @@ public static class Scenes
 			unlock.transform.Find("BtnUnlockNow#").gameObject.AddComponent<BoosterData>().BoosterID = 19;
 		}
 		WinLevelController level = Make<WinLevelController>("WinLevel#");
+		// a booster tutorial level's tip points at the level window's own booster buttons
+		FirstBuyBoosterClick boosterTip = Make<FirstBuyBoosterClick>("FirstBuyBoosterClick");
+		boosterTip.BtnBooster1 = level.transform.Find("BtnBooster1#").gameObject;
+		boosterTip.BtnBooster2 = level.transform.Find("BtnBooster2#").gameObject;
+		boosterTip.BtnBooster3 = level.transform.Find("BtnBooster3#").gameObject;
 		level.WinLevelInfo = GameObject.Find("WinLevelInfo#");
 		Children(level.transform, "LblLevel#", "LblLevelTarget#", "GoTargetMoves#/LblTargetMoves#", "GoTargetTime#/LblTargetTime#",
 			"GoTargetEscape#/LblTargetEscape#", "GoTargetBlock#/LblTargetBlock#", "GoTargetFall#/LblTargetFall#", "GoTargetEndless#");

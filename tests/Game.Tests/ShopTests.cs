@@ -20,10 +20,12 @@ public class ShopTests : GameTest
 	}
 
 	// Such a player has just won the next level with three stars and comes back to the map, as SceneGame leaves it.
-	void ReturnFromWinning(int level)
+	// (Boosters it owns are given too.)
+	void ReturnFromWinning(int level, params int[] boosters)
 	{
 		StartReturning(level - 1);
 		GameData data = GameData.getSingleton();
+		foreach (int booster in boosters) data.UpdateInventoryItemCount(booster, 1);
 		data.ActualLevel = level;
 		data.ActualLevelMaxScore = LevelData.GetScoreForStars(level, 3);
 		LoadingScript.PrevLevelName = "SceneGame";
@@ -127,7 +129,8 @@ public class ShopTests : GameTest
 	[Fact]
 	public void ARewardLandmarkGivesItsRewardThenRechargesShowingTheTimeLeft()
 	{
-		ReturnFromWinning(7);
+		// the swap booster of level 8's booster tutorial is owned, so no tip holds its level window
+		ReturnFromWinning(7, 5);
 		string offered = Run("back", "click ActiveMapObjectReward1#", "show");
 		Assert.Contains("windows: WinClaimReward#\n", offered);
 		Assert.Contains("LblRewardName#: 5 " + Texts.getText(62) + "\n", offered);

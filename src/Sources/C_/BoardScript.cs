@@ -349,7 +349,6 @@ public partial class BoardScript : MonoBehaviour
 			_controllerGame.IncScore(tmpBoxScore);
 			_WorldMappingScript._initGameWorld();
 		}else if(_fa._bonus == 11){
-			_fa._bonus = 0;
 			_fa._extra = 0;
 			resetBalloonInMatrix(_bubbleGO, _fa);
 			GameStat.incPropeller(1);
@@ -600,7 +599,6 @@ public partial class BoardScript : MonoBehaviour
 
 		if(balloonsAttribs[y,x]._bonus != 7 && balloonsAttribs[y,x]._bonus != 8)		return;
 		if(balloon == null)	return;
-		if(balloon.animation.isPlaying)	return;
 		
 		balloon.transform.animation.wrapMode = WrapMode.Loop;
 		balloon.transform.animation.Play(AnimationController.getAnimationName(3));
@@ -657,7 +655,7 @@ public partial class BoardScript : MonoBehaviour
 
 		_controllerGame.updateTargetText(_iGameMode, _iAllEscaperToDestroy, 0);
 		
-		if(_iAllEscaperToDestroy >= 0)	pGameData.ActualEscaper--;
+		if(pGameData.ActualEscaper > 0)	pGameData.ActualEscaper--;
 
 		GameStat.incLanterns(1);
 		_controllerGame.IncScore(_iDefaultEscapeScore);
