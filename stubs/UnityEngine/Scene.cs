@@ -49,6 +49,7 @@ namespace UnityEngine
 
 		internal static GameObject Find(string name)
 		{
+			if (name != null && name.IndexOf('/') >= 0) return FindPath(name);
 			List<GameObject> list;
 			bool exists = false;
 			if (name != null && byName.TryGetValue(name, out list))
@@ -60,6 +61,23 @@ namespace UnityEngine
 				}
 			// A clone's name is never scene content: where no clone is alive, there is none.
 			return exists || name == null || name.EndsWith("(Clone)") ? null : Placeholder(name, null, 0);
+		}
+
+		// A name with '/' is a path, as in Unity: the active object whose parents carry the names before it ("/" first: from a root).
+		static GameObject FindPath(string path)
+		{
+			string[] parts = path.TrimStart('/').Split('/');
+			List<GameObject> list;
+			if (!byName.TryGetValue(parts[parts.Length - 1], out list)) return null;
+			foreach (GameObject go in list)
+			{
+				if (go.destroyed || !go.activeInHierarchy) continue;
+				Transform t = go.transform;
+				int i = parts.Length - 2;
+				for (; i >= 0 && t.parent != null && t.parent.name == parts[i]; i--) t = t.parent;
+				if (i < 0 && (path[0] != '/' || t.parent == null)) return go;
+			}
+			return null;
 		}
 
 		internal static bool MakesChildren(GameObject go) { return go.placeholder || go.sceneBuilt; }
