@@ -14,6 +14,8 @@ namespace UnityEngine
 
 		[NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		WrapMode m_WrapMode = WrapMode.Default;
+		// The clips written as content (AddClip), with their own wrap modes; the clones share them.
+		Dictionary<string, AnimationClip> clips;
 
 		public AnimationState this[string name] { get { return State(name); } }
 
@@ -23,21 +25,35 @@ namespace UnityEngine
 			if (!states.TryGetValue(name ?? DefaultClip, out s))
 			{
 				s = new AnimationState();
-				s.wrapMode = m_WrapMode;
+				s.wrapMode = ClipMode(name) != WrapMode.Default ? ClipMode(name) : m_WrapMode;
 				states[name ?? DefaultClip] = s;
 			}
 			return s;
 		}
 
-		// Setting it sets every clip's wrap mode, as Unity does.
+		WrapMode ClipMode(string name)
+		{
+			AnimationClip clip;
+			return clips != null && clips.TryGetValue(name ?? DefaultClip, out clip) ? clip.wrapMode : WrapMode.Default;
+		}
+
+		// Setting it sets the wrap mode of every clip that has none of its own, as Unity does.
 		public WrapMode wrapMode
 		{
 			get { return m_WrapMode; }
 			set
 			{
 				m_WrapMode = value;
-				foreach (AnimationState s in states.Values) s.wrapMode = value;
+				foreach (KeyValuePair<string, AnimationState> s in states)
+					if (ClipMode(s.Key) == WrapMode.Default) s.Value.wrapMode = value;
 			}
+		}
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			if (clips == null) clips = new Dictionary<string, AnimationClip>();
+			clips[newName] = clip;
+			states.Remove(newName);
 		}
 
 		public bool isPlaying
@@ -140,6 +156,12 @@ namespace UnityEngine
 				m_Speed = value;
 			}
 		}
+	}
+
+	// A clip: blank, but for the wrap mode it was made with.
+	public class AnimationClip : Object
+	{
+		public WrapMode wrapMode;
 	}
 
 	public enum WrapMode

@@ -421,6 +421,10 @@ public partial class BoardScript : MonoBehaviour
 		move._boardScript = this;
 		move._actualBalloonAttribs = fa;
 		equip( b, typeof( Animation ), typeof( CreateLantern ), typeof( SpectrumAnim ) );
+		// the bounce of a balloon that lands (BalloonsUpdateMove) plays once, whatever the balloon's wrap mode: the board waits for it
+		AnimationClip bounce = new AnimationClip();
+		bounce.wrapMode = WrapMode.Once;
+		b.animation.AddClip( bounce, AnimationController.getAnimationName( AnimationController._BLUE_BAL_ANIMATION ) );
 		GameObject spr = sprite( b, KeyParameters._K_PATH_BALLOON_SPRITE, true );
 		equip( spr, typeof( BoxCollider ) );
 		spr.GetComponent<BoxCollider>().size = new Vector3( BLOCK_SIZE_X / -BALLOON_SPRITE_SCALE, BLOCK_SIZE_Y / -BALLOON_SPRITE_SCALE, 1f );
