@@ -189,8 +189,8 @@ public static class Host
 		int level = data.ActualLevel;
 		bool bonus = data.ActualLevelIsBonus;
 		int mode = LevelData.GetMode(level, bonus);
-		if (mode == LevelData.MODE_TIME) s.Append("time: ").Append(GameObject.Find("LblTimeValue#").GetComponent<EasyFontTextMesh>().Text);
-		else s.Append("moves: ").Append(data.ActualMoves);
+		if (mode == LevelData.MODE_TIME) s.Append("time: ").Append(GameObject.Find("LblTimeValue#").GetComponent<tk2dTextMesh>().text);
+		else s.Append("moves: ").Append(GameObject.Find("LblMovesValue#").GetComponent<tk2dTextMesh>().text);
 		s.Append("  score: ").Append(data.ActualScore).Append("  goal: ");
 		if (mode == LevelData.MODE_BLOCK) s.Append("blocks left ").Append(data.ActualBlocks);
 		else if (mode == LevelData.MODE_ESCAPE) s.Append("lanterns left ").Append(data.ActualEscaper);
