@@ -110,7 +110,7 @@ public static class Scenes
 	{
 		new GameObject("Board#").AddComponent<Animation>();
 		GameObject controller = new GameObject("_GameController#");
-		controller.AddComponent<SceneControllerGame>();
+		controller.AddComponent<SceneControllerGame>().PrefabDisableQuad = DisableQuad();
 		BoardScript board = controller.AddComponent<BoardScript>();
 		// The tutorial's bubble and the booster buttons, which the controller finds by name and the board by its fields.
 		GameObject bubble = GameObject.Find("SprLockedBonusBubble");
@@ -121,6 +121,17 @@ public static class Scenes
 		board._tutorialBoosterPosition1 = BoosterButton(bar, 1);
 		board._tutorialBoosterPosition2 = BoosterButton(bar, 2);
 		board._tutorialBoosterPosition3 = BoosterButton(bar, 3);
+	}
+
+	// The windows' modal quad, a prefab: its collider covers the screen in front of the board, so that a touch meant for
+	// the board under an open window lands on it.
+	static GameObject DisableQuad()
+	{
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		BoxCollider quad = Make<BoxCollider>("DisableQuad", prefabs.transform);
+		quad.size = new Vector3(Screen.width, Screen.height, 1);
+		return quad.gameObject;
 	}
 
 	static GameObject BoosterButton(Transform bar, int i)
