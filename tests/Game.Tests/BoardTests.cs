@@ -5,51 +5,6 @@ using Xunit;
 // The game scene: the board built from the level, the goal window, swaps, pops, falls and cascades.
 public class BoardTests : GameTest
 {
-	// Starts the game and opens the level as the map's level window does.
-	void Play(int level)
-	{
-		Start();
-		GameData data = GameData.getSingleton();
-		data.ActualLevelMaxScore = data.GetLevelScore(level, data.player_uid);
-		data.ActualLevel = level;
-		if (data.ActualMaxLevel < level) data.ActualMaxLevel = level;
-		LoadingScript.PrevLevelName = "SceneMap";
-		LoadingScript.LevelName = "SceneGame";
-		((LoadingScreen)Object.FindObjectOfType(typeof(LoadingScreen))).Show();
-		EngineHost.RunSeconds(1);
-	}
-
-	// The board as `show` prints it: a row a line after the moves line, each cell split.
-	static string[][] Board(string show)
-	{
-		return show.Split('\n').SkipWhile(l => !l.StartsWith("moves:")).Skip(1)
-			.Where(l => l.Length > 0).Select(l => l.Split(' ')).ToArray();
-	}
-
-	static string Line(string show, string start)
-	{
-		return show.Split('\n').First(l => l.StartsWith(start));
-	}
-
-	// The colour of a cell ("2v" is a blue column bomb), -1 where empty.
-	static int Colour(string cell)
-	{
-		return char.IsDigit(cell[0]) ? cell[0] - '0' : -1;
-	}
-
-	static bool HasLineOfThree(string[][] b)
-	{
-		for (int r = 0; r < b.Length; r++)
-			for (int c = 0; c < b[r].Length; c++)
-			{
-				int k = Colour(b[r][c]);
-				if (k < 0) continue;
-				if (c + 2 < b[r].Length && Colour(b[r][c + 1]) == k && Colour(b[r][c + 2]) == k) return true;
-				if (r + 2 < b.Length && Colour(b[r + 1][c]) == k && Colour(b[r + 2][c]) == k) return true;
-			}
-		return false;
-	}
-
 	[Fact]
 	public void TheBoardHoldsABalloonOfTheLevelsColoursInEveryCellAndNoneInTheHoles()
 	{
