@@ -121,6 +121,22 @@ public static class Scenes
 		board._tutorialBoosterPosition1 = BoosterButton(bar, 1);
 		board._tutorialBoosterPosition2 = BoosterButton(bar, 2);
 		board._tutorialBoosterPosition3 = BoosterButton(bar, 3);
+		// The buy windows' shop and its error windows are the scene's own, and the buy window closes with its button (and the back key).
+		GameObject gold = GameObject.Find("WinGold#");
+		foreach (string name in new[] { "WinBuyBooster#", "WinBuyMultipleBooster#" })
+		{
+			WinBuyBoosterController buy = GameObject.Find(name).GetComponent<WinBuyBoosterController>();
+			buy.WinGold = gold;
+			tk2dUIItem close = buy.transform.Find("BtnHideWindow#").gameObject.AddComponent<tk2dUIItem>();
+			close.sendMessageTarget = buy.gameObject;
+			close.SendMessageOnClickMethodName = "Hide";
+		}
+		// The lives windows sit in a scaled parent, which they set to scale 1 while they lay themselves out.
+		Transform scaled = GameObject.Find("ScalableWindows12#").transform;
+		foreach (string name in new[] { "WinLivesA#", "WinLivesB#", "WinLivesFirstTime#" })
+			GameObject.Find(name).transform.parent = scaled;
+		gold.GetComponent<WinGoldController>().WinConnectionError = GameObject.Find("WinConnectionError#");
+		GameObject.Find("WinConnectionError#").GetComponent<WinConnectionErrorController>().WinConnecting = GameObject.Find("WinConnecting#");
 	}
 
 	// The windows' modal quad, a prefab: its collider covers the screen in front of the board, so that a touch meant for
