@@ -121,16 +121,23 @@ public static class Scenes
 		board._tutorialBoosterPosition1 = BoosterButton(bar, 1);
 		board._tutorialBoosterPosition2 = BoosterButton(bar, 2);
 		board._tutorialBoosterPosition3 = BoosterButton(bar, 3);
-		// The buy windows' shop and its error windows are the scene's own, and the buy window closes with its button (and the back key).
+		// The buy windows' shop and its error windows are the scene's own, and a buy window closes with its button (and the back key).
+		// The booster window sells packs of 3, 9 or 18 pieces: its buttons under "BoosterPacks#", where it has no single buy button.
 		GameObject gold = GameObject.Find("WinGold#");
 		foreach (string name in new[] { "WinBuyBooster#", "WinBuyMultipleBooster#" })
 		{
 			WinBuyBoosterController buy = GameObject.Find(name).GetComponent<WinBuyBoosterController>();
 			buy.WinGold = gold;
-			tk2dUIItem close = buy.transform.Find("BtnHideWindow#").gameObject.AddComponent<tk2dUIItem>();
-			close.sendMessageTarget = buy.gameObject;
-			close.SendMessageOnClickMethodName = "Hide";
+			Button(buy.transform, "BtnHideWindow#", buy.transform, "Hide");
 		}
+		Transform multiple = GameObject.Find("WinBuyMultipleBooster#").transform;
+		Make<EasyFontTextMesh>("LblBoosterName#", multiple);
+		Make<EasyFontTextMesh>("LblBoosterDesc#", multiple);
+		Transform packs = new GameObject("BoosterPacks#").transform;
+		packs.parent = multiple;
+		foreach (int count in new[] { 3, 9, 18 })
+			Button(packs, "BtnPurchaseBoosterPack" + count + "x#", multiple, "BuySelectedBonus").gameObject.AddComponent<BoosterData>().Count = count;
+		EngineHost.ChildrenWritten(multiple.gameObject);
 		// The lives windows sit in a scaled parent, which they set to scale 1 while they lay themselves out.
 		Transform scaled = GameObject.Find("ScalableWindows12#").transform;
 		foreach (string name in new[] { "WinLivesA#", "WinLivesB#", "WinLivesFirstTime#" })
@@ -148,6 +155,15 @@ public static class Scenes
 		BoxCollider quad = Make<BoxCollider>("DisableQuad", prefabs.transform);
 		quad.size = new Vector3(Screen.width, Screen.height, 1);
 		return quad.gameObject;
+	}
+
+	// A window's button that sends its handler to the window.
+	static tk2dUIItem Button(Transform parent, string name, Transform window, string handler)
+	{
+		tk2dUIItem button = Make<tk2dUIItem>(name, parent);
+		button.sendMessageTarget = window.gameObject;
+		button.SendMessageOnClickMethodName = handler;
+		return button;
 	}
 
 	static GameObject BoosterButton(Transform bar, int i)
