@@ -40,10 +40,10 @@ public abstract class GameTest : IDisposable
 		EngineHost.RunSeconds(1);
 	}
 
-	// The board as `show` prints it: a row a line after the moves line, each cell split.
+	// The board as `show` prints it: a row a line after the moves (or time) line, each cell split.
 	protected static string[][] Board(string show)
 	{
-		return show.Split('\n').SkipWhile(l => !l.StartsWith("moves:")).Skip(1)
+		return show.Split('\n').SkipWhile(l => !l.StartsWith("moves:") && !l.StartsWith("time:")).Skip(1)
 			.Where(l => l.Length > 0).Select(l => l.Split(' ')).ToArray();
 	}
 
