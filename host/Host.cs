@@ -158,7 +158,8 @@ public static class Host
 		return "";
 	}
 
-	// The scene, the open windows, each active label, on the map the player's current level, lives and gold; in SceneGame also moves or time, score, goal and board.
+	// The scene, the open windows, each active label, on the map the player's current level, lives and gold; in SceneGame also
+	// the stars lit and the hint, moves or time, score, goal and board.
 	public static string Show()
 	{
 		StringBuilder s = new StringBuilder();
@@ -184,8 +185,20 @@ public static class Host
 		return s.ToString();
 	}
 
+	// The stars lit on the score bar, and the balloons that jump as a hint; then moves or time, score and goal; then the board.
 	static void ShowBoard(StringBuilder s, BoardScript board, GameData data)
 	{
+		FruitAttribs[,] cells = (FruitAttribs[,])typeof(BoardScript).GetField("balloonsAttribs", AnyInstance).GetValue(board);
+		s.Append("stars: ").Append(Enumerable.Range(1, 3).Count(StarLit));
+		if (cells != null && cells.Cast<FruitAttribs>().Any(Hint))
+		{
+			List<string> hint = new List<string>();
+			for (int r = 0; r < cells.GetLength(0); r++)
+				for (int c = 0; c < cells.GetLength(1); c++)
+					if (Hint(cells[r, c])) hint.Add(r + " " + c);
+			s.Append("  hint: ").Append(string.Join(", ", hint));
+		}
+		s.Append('\n');
 		int level = data.ActualLevel;
 		bool bonus = data.ActualLevelIsBonus;
 		int mode = LevelData.GetMode(level, bonus);
@@ -197,7 +210,6 @@ public static class Host
 		else if (mode == LevelData.MODE_FALL) s.Append("fall objects left ").Append(data.ActualFall);
 		else s.Append("score ").Append(LevelData.GetScoreForStars(level, 1, bonus));
 		s.Append('\n');
-		FruitAttribs[,] cells = (FruitAttribs[,])typeof(BoardScript).GetField("balloonsAttribs", AnyInstance).GetValue(board);
 		if (cells == null) return;
 		for (int r = 0; r < cells.GetLength(0); r++)
 		{
@@ -205,6 +217,17 @@ public static class Host
 				s.Append(c == 0 ? "" : " ").Append(Cell(cells[r, c]));
 			s.Append('\n');
 		}
+	}
+
+	static bool StarLit(int star)
+	{
+		tk2dSprite sprite = GameObject.Find("ProgressStar" + star).GetComponent<tk2dSprite>();
+		return sprite.spriteId == sprite.Collection.GetSpriteIdByName("SprScoreboardProgressStarOn", -1);
+	}
+
+	static bool Hint(FruitAttribs f)
+	{
+		return f != null && f.animation.IsPlaying(AnimationController.getAnimationName(AnimationController._AUTO_HINT_ANIMATION));
 	}
 
 	// A cell: "." empty (a hole, or a popped balloon waiting to fall in again), the colour's number, then a letter for its bonus (b bomb, h row bomb, v column bomb, s spectrum,
