@@ -138,6 +138,13 @@ public static class Scenes
 		foreach (int count in new[] { 3, 9, 18 })
 			Button(packs, "BtnPurchaseBoosterPack" + count + "x#", multiple, "BuySelectedBonus").gameObject.AddComponent<BoosterData>().Count = count;
 		EngineHost.ChildrenWritten(multiple.gameObject);
+		// The result windows' players panel, bonus rewards and happy girl are the scene's own, which the controller finds by name.
+		GameObject players = GameObject.Find("WinLevelPlayers#"), rewards = GameObject.Find("WinBonusLevelRewards#");
+		WinLevelWinController won = GameObject.Find("WinLevelWin#").GetComponent<WinLevelWinController>();
+		WinLevelFailedController failed = GameObject.Find("WinLevelFailed#").GetComponent<WinLevelFailedController>();
+		won.WinLevelPlayers = failed.WinLevelPlayers = players;
+		won.WinBonusLevelRewards = failed.WinBonusLevelRewards = rewards;
+		won.GirlHappyObj = GameObject.Find("GirlHappy#");
 		// The lives windows sit in a scaled parent, which they set to scale 1 while they lay themselves out.
 		Transform scaled = GameObject.Find("ScalableWindows12#").transform;
 		foreach (string name in new[] { "WinLivesA#", "WinLivesB#", "WinLivesFirstTime#" })
