@@ -81,8 +81,28 @@ namespace UnityEngine
 			foreach (AnimationState s in states.Values)
 				if (s != target) s.Stop();
 			target.Play();
+			AnimationClip clip;
+			if (clips != null && clips.TryGetValue(animation ?? DefaultClip, out clip) && clip.activeAtEnd.HasValue)
+				ending.Add(new Ending { animation = this, state = target, active = clip.activeAtEnd.Value });
 			return true;
 		}
+
+		// The clips playing that set their object's active state: one that runs to its end leaves the object so.
+		class Ending { public Animation animation; public AnimationState state; public bool active; }
+		static readonly List<Ending> ending = new List<Ending>();
+
+		internal static void Tick()
+		{
+			foreach (Ending e in ending.ToArray())
+			{
+				if (IsNull(e.animation)) { ending.Remove(e); continue; }
+				if (e.state.Playing) continue;
+				ending.Remove(e);
+				if (e.state.ranOut) e.animation.gameObject.SetActive(e.active);
+			}
+		}
+
+		internal static void Clear() { ending.Clear(); }
 
 		public void Stop()
 		{
@@ -103,6 +123,7 @@ namespace UnityEngine
 		float m_Speed = 1f;
 		bool playing;
 		internal WrapMode wrapMode;
+		internal bool ranOut;		// stopped at its end, not by Stop or another clip
 
 		internal AnimationState() { }
 
@@ -123,6 +144,7 @@ namespace UnityEngine
 				bool inside = m_Speed > 0 ? t > -e && t < length - e : m_Speed < 0 ? t > e && t < length + e : true;
 				if (Loops || inside) return true;
 				Stop();
+				ranOut = true;
 				return false;
 			}
 		}
@@ -132,6 +154,7 @@ namespace UnityEngine
 			if (Playing) return;
 			since = Player.now;
 			playing = true;
+			ranOut = false;
 		}
 
 		internal void Stop()
@@ -158,10 +181,31 @@ namespace UnityEngine
 		}
 	}
 
-	// A clip: blank, but for the wrap mode it was made with.
+	// A clip: blank, but for the wrap mode it was made with and the active state it may give its object (m_IsActive).
 	public class AnimationClip : Object
 	{
 		public WrapMode wrapMode;
+		internal bool? activeAtEnd;
+
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			if (relativePath == "" && type == typeof(GameObject) && propertyName == "m_IsActive")
+				activeAtEnd = curve.keys[curve.keys.Length - 1].value > 0.5f;
+		}
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+	}
+
+	public struct Keyframe
+	{
+		public float time, value;
+
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	public enum WrapMode

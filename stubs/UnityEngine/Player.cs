@@ -32,6 +32,7 @@ namespace UnityEngine
 					if (mb.started && mb.lifecycle.Update != null && Runs(mb)) Lifecycle.Call(mb, mb.lifecycle.Update);
 				Invokes.Tick();
 				Coroutines.Tick(false);
+				Animation.Tick();
 				foreach (MonoBehaviour mb in list)
 					if (mb.started && mb.lifecycle.LateUpdate != null && Runs(mb)) Lifecycle.Call(mb, mb.lifecycle.LateUpdate);
 				Coroutines.Tick(true);
@@ -98,6 +99,7 @@ namespace UnityEngine
 			Scene.Clear();
 			Coroutines.Clear();
 			Invokes.Clear();
+			Animation.Clear();
 			Player.frame = 0;
 			Player.now = 0;
 			Input.Clear();
