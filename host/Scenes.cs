@@ -114,7 +114,10 @@ public static class Scenes
 		BoardScript board = controller.AddComponent<BoardScript>();
 		// The tutorial's bubble and the booster buttons, which the controller finds by name and the board by its fields.
 		GameObject bubble = GameObject.Find("SprLockedBonusBubble");
-		bubble.AddComponent<Animation>();
+		// its fade-out clip leaves it inactive, ready to be shown again
+		AnimationClip fadeOut = new AnimationClip();
+		fadeOut.SetCurve("", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.3f, 0)));
+		bubble.AddComponent<Animation>().AddClip(fadeOut, "bonusLockedBubbleFadeOut");
 		bubble.transform.Find("LblLockedBonusBubble#");
 		board.SprLockedBonusBubble = bubble;
 		Transform bar = GameObject.Find("StatusBarIngame#").transform;
