@@ -1,5 +1,6 @@
 // Stands in for the Unity engine (UnityEngine): the legacy Animation component playing blank clips: a clip of any name
-// plays for ClipLength seconds of game time (forwards or backwards with its speed), or until Stop when it loops.
+// plays for ClipLength seconds of game time (forwards or backwards with its speed), or until Stop when it loops. A clip
+// the content adds (AddClip) keeps its own wrap mode, and one that animates its object's active state sets it at its end.
 using System;
 using System.Collections.Generic;
 
