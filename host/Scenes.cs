@@ -267,17 +267,70 @@ public static class Scenes
 	{
 		new GameObject("Board#").AddComponent<Animation>();
 		GameObject controller = new GameObject("_GameController#");
-		controller.AddComponent<SceneControllerGame>();
+		controller.AddComponent<SceneControllerGame>().PrefabDisableQuad = DisableQuad();
 		BoardScript board = controller.AddComponent<BoardScript>();
 		// The tutorial's bubble and the booster buttons, which the controller finds by name and the board by its fields.
 		GameObject bubble = GameObject.Find("SprLockedBonusBubble");
-		bubble.AddComponent<Animation>();
+		// its fade-out clip leaves it inactive, ready to be shown again
+		AnimationClip fadeOut = new AnimationClip();
+		fadeOut.SetCurve("", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.3f, 0)));
+		bubble.AddComponent<Animation>().AddClip(fadeOut, "bonusLockedBubbleFadeOut");
 		bubble.transform.Find("LblLockedBonusBubble#");
 		board.SprLockedBonusBubble = bubble;
 		Transform bar = GameObject.Find("StatusBarIngame#").transform;
 		board._tutorialBoosterPosition1 = BoosterButton(bar, 1);
 		board._tutorialBoosterPosition2 = BoosterButton(bar, 2);
 		board._tutorialBoosterPosition3 = BoosterButton(bar, 3);
+		// The buy windows' shop and its error windows are the scene's own, and a buy window closes with its button (and the back key).
+		// The booster window sells packs of 3, 9 or 18 pieces: its buttons under "BoosterPacks#", where it has no single buy button.
+		GameObject gold = GameObject.Find("WinGold#");
+		foreach (string name in new[] { "WinBuyBooster#", "WinBuyMultipleBooster#" })
+		{
+			WinBuyBoosterController buy = GameObject.Find(name).GetComponent<WinBuyBoosterController>();
+			buy.WinGold = gold;
+			Button(buy.transform, "BtnHideWindow#", buy.transform, "Hide");
+		}
+		Transform multiple = GameObject.Find("WinBuyMultipleBooster#").transform;
+		Make<EasyFontTextMesh>("LblBoosterName#", multiple);
+		Make<EasyFontTextMesh>("LblBoosterDesc#", multiple);
+		Transform packs = new GameObject("BoosterPacks#").transform;
+		packs.parent = multiple;
+		foreach (int count in new[] { 3, 9, 18 })
+			Button(packs, "BtnPurchaseBoosterPack" + count + "x#", multiple, "BuySelectedBonus").gameObject.AddComponent<BoosterData>().Count = count;
+		EngineHost.ChildrenWritten(multiple.gameObject);
+		// The result windows' players panel, bonus rewards and happy girl are the scene's own, which the controller finds by name.
+		GameObject players = GameObject.Find("WinLevelPlayers#"), rewards = GameObject.Find("WinBonusLevelRewards#");
+		WinLevelWinController won = GameObject.Find("WinLevelWin#").GetComponent<WinLevelWinController>();
+		WinLevelFailedController failed = GameObject.Find("WinLevelFailed#").GetComponent<WinLevelFailedController>();
+		won.WinLevelPlayers = failed.WinLevelPlayers = players;
+		won.WinBonusLevelRewards = failed.WinBonusLevelRewards = rewards;
+		won.GirlHappyObj = GameObject.Find("GirlHappy#");
+		// The lives windows sit in a scaled parent, which they set to scale 1 while they lay themselves out.
+		Transform scaled = GameObject.Find("ScalableWindows12#").transform;
+		foreach (string name in new[] { "WinLivesA#", "WinLivesB#", "WinLivesFirstTime#" })
+			GameObject.Find(name).transform.parent = scaled;
+		gold.GetComponent<WinGoldController>().WinConnectionError = GameObject.Find("WinConnectionError#");
+		GameObject.Find("WinConnectionError#").GetComponent<WinConnectionErrorController>().WinConnecting = GameObject.Find("WinConnecting#");
+	}
+
+	// The windows' modal quad, a prefab: its collider covers the screen in front of the board, so that a touch meant for
+	// the board under an open window lands on it.
+	static GameObject DisableQuad()
+	{
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		BoxCollider quad = Make<BoxCollider>("DisableQuad", prefabs.transform);
+		quad.size = new Vector3(Screen.width, Screen.height, 1);
+		return quad.gameObject;
+	}
+
+	// A window's button that sends its handler to the window.
+	static tk2dUIItem Button(Transform parent, string name, Transform window, string handler)
+	{
+		tk2dUIItem button = Make<tk2dUIItem>(name, parent);
+		button.sendMessageTarget = window.gameObject;
+		button.SendMessageOnClickMethodName = handler;
+		return button;
 	}
 
 	static GameObject BoosterButton(Transform bar, int i)

@@ -1,5 +1,6 @@
 // Stands in for the Unity engine (UnityEngine): the legacy Animation component playing blank clips: a clip of any name
-// plays for ClipLength seconds of game time (forwards or backwards with its speed), or until Stop when it loops.
+// plays for ClipLength seconds of game time (forwards or backwards with its speed), or until Stop when it loops. A clip
+// the content adds (AddClip) keeps its own wrap mode, and one that animates its object's active state sets it at its end.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +15,8 @@ namespace UnityEngine
 
 		[NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		WrapMode m_WrapMode = WrapMode.Default;
+		// The clips written as content (AddClip), with their own wrap modes; the clones share them.
+		Dictionary<string, AnimationClip> clips;
 
 		public AnimationState this[string name] { get { return State(name); } }
 
@@ -23,21 +26,35 @@ namespace UnityEngine
 			if (!states.TryGetValue(name ?? DefaultClip, out s))
 			{
 				s = new AnimationState();
-				s.wrapMode = m_WrapMode;
+				s.wrapMode = ClipMode(name) != WrapMode.Default ? ClipMode(name) : m_WrapMode;
 				states[name ?? DefaultClip] = s;
 			}
 			return s;
 		}
 
-		// Setting it sets every clip's wrap mode, as Unity does.
+		WrapMode ClipMode(string name)
+		{
+			AnimationClip clip;
+			return clips != null && clips.TryGetValue(name ?? DefaultClip, out clip) ? clip.wrapMode : WrapMode.Default;
+		}
+
+		// Setting it sets the wrap mode of every clip that has none of its own, as Unity does.
 		public WrapMode wrapMode
 		{
 			get { return m_WrapMode; }
 			set
 			{
 				m_WrapMode = value;
-				foreach (AnimationState s in states.Values) s.wrapMode = value;
+				foreach (KeyValuePair<string, AnimationState> s in states)
+					if (ClipMode(s.Key) == WrapMode.Default) s.Value.wrapMode = value;
 			}
+		}
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			if (clips == null) clips = new Dictionary<string, AnimationClip>();
+			clips[newName] = clip;
+			states.Remove(newName);
 		}
 
 		public bool isPlaying
@@ -65,8 +82,28 @@ namespace UnityEngine
 			foreach (AnimationState s in states.Values)
 				if (s != target) s.Stop();
 			target.Play();
+			AnimationClip clip;
+			if (clips != null && clips.TryGetValue(animation ?? DefaultClip, out clip) && clip.activeAtEnd.HasValue)
+				ending.Add(new Ending { animation = this, state = target, active = clip.activeAtEnd.Value });
 			return true;
 		}
+
+		// The clips playing that set their object's active state: one that runs to its end leaves the object so.
+		class Ending { public Animation animation; public AnimationState state; public bool active; }
+		static readonly List<Ending> ending = new List<Ending>();
+
+		internal static void Tick()
+		{
+			foreach (Ending e in ending.ToArray())
+			{
+				if (IsNull(e.animation)) { ending.Remove(e); continue; }
+				if (e.state.Playing) continue;
+				ending.Remove(e);
+				if (e.state.ranOut) e.animation.gameObject.SetActive(e.active);
+			}
+		}
+
+		internal static void Clear() { ending.Clear(); }
 
 		public void Stop()
 		{
@@ -87,6 +124,7 @@ namespace UnityEngine
 		float m_Speed = 1f;
 		bool playing;
 		internal WrapMode wrapMode;
+		internal bool ranOut;		// stopped at its end, not by Stop or another clip
 
 		internal AnimationState() { }
 
@@ -107,6 +145,7 @@ namespace UnityEngine
 				bool inside = m_Speed > 0 ? t > -e && t < length - e : m_Speed < 0 ? t > e && t < length + e : true;
 				if (Loops || inside) return true;
 				Stop();
+				ranOut = true;
 				return false;
 			}
 		}
@@ -116,6 +155,7 @@ namespace UnityEngine
 			if (Playing) return;
 			since = Player.now;
 			playing = true;
+			ranOut = false;
 		}
 
 		internal void Stop()
@@ -140,6 +180,33 @@ namespace UnityEngine
 				m_Speed = value;
 			}
 		}
+	}
+
+	// A clip: blank, but for the wrap mode it was made with and the active state it may give its object (m_IsActive).
+	public class AnimationClip : Object
+	{
+		public WrapMode wrapMode;
+		internal bool? activeAtEnd;
+
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			if (relativePath == "" && type == typeof(GameObject) && propertyName == "m_IsActive")
+				activeAtEnd = curve.keys[curve.keys.Length - 1].value > 0.5f;
+		}
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+	}
+
+	public struct Keyframe
+	{
+		public float time, value;
+
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	public enum WrapMode

@@ -5,25 +5,6 @@ using Xunit;
 // The game scene: the board built from the level, the goal window, swaps, pops, falls and cascades.
 public class BoardTests : GameTest
 {
-	// The colour of a cell ("2v" is a blue column bomb), -1 where empty.
-	static int Colour(string cell)
-	{
-		return char.IsDigit(cell[0]) ? cell[0] - '0' : -1;
-	}
-
-	static bool HasLineOfThree(string[][] b)
-	{
-		for (int r = 0; r < b.Length; r++)
-			for (int c = 0; c < b[r].Length; c++)
-			{
-				int k = Colour(b[r][c]);
-				if (k < 0) continue;
-				if (c + 2 < b[r].Length && Colour(b[r][c + 1]) == k && Colour(b[r][c + 2]) == k) return true;
-				if (r + 2 < b.Length && Colour(b[r + 1][c]) == k && Colour(b[r + 2][c]) == k) return true;
-			}
-		return false;
-	}
-
 	[Fact]
 	public void TheBoardHoldsABalloonOfTheLevelsColoursInEveryCellAndNoneInTheHoles()
 	{

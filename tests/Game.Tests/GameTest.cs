@@ -62,6 +62,42 @@ public abstract class GameTest : IDisposable
 		return show.Split('\n').First(l => l.StartsWith(start));
 	}
 
+	// The colour of a cell ("2v" is a blue column bomb), -1 where empty.
+	protected static int Colour(string cell)
+	{
+		return char.IsDigit(cell[0]) ? cell[0] - '0' : -1;
+	}
+
+	protected static bool HasLineOfThree(string[][] b)
+	{
+		for (int r = 0; r < b.Length; r++)
+			for (int c = 0; c < b[r].Length; c++)
+			{
+				int k = Colour(b[r][c]);
+				if (k < 0) continue;
+				if (c + 2 < b[r].Length && Colour(b[r][c + 1]) == k && Colour(b[r][c + 2]) == k) return true;
+				if (r + 2 < b.Length && Colour(b[r + 1][c]) == k && Colour(b[r + 2][c]) == k) return true;
+			}
+		return false;
+	}
+
+	// A swap of two neighbours that makes a line of three ("swap r c r2 c2"), null where there is none.
+	protected static string FindSwap(string[][] b)
+	{
+		for (int r = 0; r < b.Length; r++)
+			for (int c = 0; c < b[r].Length; c++)
+				foreach (int[] d in new[] { new[] { 0, 1 }, new[] { 1, 0 } })
+				{
+					int r2 = r + d[0], c2 = c + d[1];
+					if (r2 >= b.Length || c2 >= b[r].Length || Colour(b[r][c]) < 0 || Colour(b[r2][c2]) < 0) continue;
+					string[][] t = b.Select(row => row.ToArray()).ToArray();
+					t[r][c] = b[r2][c2];
+					t[r2][c2] = b[r][c];
+					if (HasLineOfThree(t)) return "swap " + r + " " + c + " " + r2 + " " + c2;
+				}
+		return null;
+	}
+
 	// Runs the commands in turn and returns what they print.
 	protected string Run(params string[] commands)
 	{

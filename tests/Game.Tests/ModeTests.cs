@@ -23,7 +23,7 @@ public class ModeTests : GameTest
 
 		string over = Run("wait 53", "show");
 		Assert.StartsWith("time: 0:00", Line(over, "time:"));
-		Assert.Contains("windows: WinLevelFailed#\n", over);
+		Assert.Contains("windows: WinLevelFailed#, WinLevelPlayers#\n", over);
 	}
 
 	// Level 7: single blocks in row 1 and at (2,1) and (2,4), two-layer blocks at (2,2) and (2,3); each pin pops the
@@ -47,7 +47,7 @@ public class ModeTests : GameTest
 		Pin(2, 3);
 		Assert.EndsWith("blocks left 0", Pin(2, 4));
 
-		Assert.Contains("windows: WinLevelWin#\n", Run("wait 30", "show"));
+		Assert.Contains("windows: WinLevelWin#, WinLevelPlayers#\n", Run("wait 30", "show"));
 	}
 
 	// Level 9: lanterns start on the generators at (5,1) and (5,4); after each move they rise a row and one more comes
@@ -65,7 +65,7 @@ public class ModeTests : GameTest
 		string show = Run("swap 0 0 0 1", "wait 2", "swap 0 3 1 3", "wait 2", "swap 1 0 1 1", "wait 2", "show");
 		Assert.EndsWith("lanterns left 0", Line(show, "moves:"));
 		string won = Run("wait 20", "show");
-		Assert.Contains("windows: WinLevelWin#\n", won);
+		Assert.Contains("windows: WinLevelWin#, WinLevelPlayers#\n", won);
 		Assert.EndsWith("lanterns left 0", Line(won, "moves:"));
 	}
 

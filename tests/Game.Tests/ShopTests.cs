@@ -92,7 +92,7 @@ public class ShopTests : GameTest
 
 		string lost = Run("wait 30", "show");
 		Assert.True(timer.TimeIsUp);
-		Assert.Contains("windows: WinLevelFailed#\n", lost);
+		Assert.Contains("windows: WinLevelFailed#, WinLevelPlayers#\n", lost);
 		Assert.Contains(": " + Texts.getText(405) + "\n", lost);
 	}
 
