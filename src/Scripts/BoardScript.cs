@@ -630,7 +630,7 @@ public partial class BoardScript : MonoBehaviour
 						{
 							_controllerGame.DisableUIInput();
 							_disableControls = true;
-							if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
+							if (!updateBalloonsMovements() && someBalloonAnimated()) 
 							{
 								_iActualState = STATE_HAPPY_MOMENTS;
 								editTotalColors();

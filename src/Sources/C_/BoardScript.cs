@@ -599,6 +599,7 @@ public partial class BoardScript : MonoBehaviour
 
 		if(balloonsAttribs[y,x]._bonus != 7 && balloonsAttribs[y,x]._bonus != 8)		return;
 		if(balloon == null)	return;
+		if(balloon.animation.isPlaying)	return;
 		
 		balloon.transform.animation.wrapMode = WrapMode.Loop;
 		balloon.transform.animation.Play(AnimationController.getAnimationName(3));
