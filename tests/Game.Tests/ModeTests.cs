@@ -22,6 +22,7 @@ public class ModeTests : GameTest
 		Assert.StartsWith("time: 0:53", Line(Run("swap 3 1 3 2", "wait 3", "show"), "time:"));
 
 		string over = Run("wait 53", "show");
+		Assert.True(Host.Live<TimedObjective>().Single().TimeIsUp);
 		Assert.StartsWith("time: 0:00", Line(over, "time:"));
 		Assert.Contains("windows: WinLevelFailed#, WinLevelPlayers#\n", over);
 	}

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // The map's shop and gifts: buying boosters with gold, the gold shop, the daily bonus, the landmarks, the episode
-// reward, the rate window, Google Play and Tapjoy; and the timer of a time level.
+// reward, the rate window, Google Play and Tapjoy.
 public class ShopTests : GameTest
 {
 	// The game started again for a player who has done the first levels with three stars each.
@@ -77,23 +77,6 @@ public class ShopTests : GameTest
 		Assert.Contains("windows: WinLevel#, WinLevelPlayers#, WinBuyMultipleBooster#, WinGold#\n", refused);
 		Assert.Contains("gold: 11\n", refused.Substring(refused.LastIndexOf("scene:")));
 		Assert.Equal(0, Data.GetInventoryItemCount(1));
-	}
-
-	// Level 5 gives 60 seconds; when they have run out the level is lost.
-	[Fact]
-	public void TheTimerOfATimeLevelRunsOutAndTheLevelIsLost()
-	{
-		StartReturning(4);
-		string playing = Run("click BtnPlay# ButtonPlay", "wait 2", "click WayPoint5/PointActive#", "click BtnPlay# PlayLevel",
-			"wait 2", "back", "wait 29", "show");
-		TimedObjective timer = Host.Live<TimedObjective>().Single();
-		Assert.Contains("time: 0:30  score: 0", playing);
-		Assert.False(timer.TimeIsUp);
-
-		string lost = Run("wait 30", "show");
-		Assert.True(timer.TimeIsUp);
-		Assert.Contains("windows: WinLevelFailed#, WinLevelPlayers#\n", lost);
-		Assert.Contains(": " + Texts.getText(405) + "\n", lost);
 	}
 
 	// A new player's landmark asks for the stars it still needs.
