@@ -30,12 +30,15 @@ public static class Scenes
 		Transform sounds = new GameObject("7.Sounds#").transform;
 		Make<AudioSource>("SoundClick", sounds);
 		Make<AudioSource>("MusicMenu", sounds);
+		// each window's labels are inside it (they close with it)
 		GameObject info = Make<WinInfoController>("WinInfo#").gameObject;
+		Children(info.transform, "LblInfoTitle#", "LblTermsOfService#", "LblPrivacy#");
 		GameObject language = Make<WinLanguageController>("WinLanguage#").gameObject;
 		WinOptionsMenuController options = Make<WinOptionsMenuController>("WinOptionsMenu#");
 		options.WinInfo = info;
 		options.WinLanguage = language;
-		Make<WinQuitGameController>("WinQuitGame#");
+		Children(options.transform, "LblOptionsTitle#", "LblOptionsSounds#", "LblOptionsMusic#", "LblOptionsLanguage#", "LblOptionsInfo#", "LblOptionsConnect#");
+		Children(Make<WinQuitGameController>("WinQuitGame#").transform, "LblQuitGameTitle#", "LblYesQuit#", "LblKeepPlaying#");
 		Make<SceneControllerMenu>("SceneController");
 	}
 
@@ -97,8 +100,7 @@ public static class Scenes
 		{
 			WinLivesController lives = Make<WinLivesController>(name, scalable);
 			lives.WinBuyBonus = buyBooster;
-			Children(lives.transform, "LblGetMoreLives#", "LblNextLiveIn#", "LblMinutes#", "LblSeconds#", "LblLivesBig#", "LblLifeTimerMinutes#", "LblLifeTimerSeconds#");
-			if (name != "WinLivesFirstTime#") Children(lives.transform, "LblMoreLivesNow#", "LblAskFriendsForLives#");
+			LivesLabels(lives.transform);
 		}
 		// the lives button's timer shows while a life is missing
 		Children(GameObject.Find("BtnLives#").transform, "MoreLivesInTime#/LblLifeTimeM#", "MoreLivesInTime#/LblLifeTimeS#", "MoreLivesInTime#/LblLifeTimeDelim#");
@@ -139,6 +141,28 @@ public static class Scenes
 		foreach (string path in paths) parent.Find(path);
 	}
 
+	// A lives window's labels; the first-time window has no refill and no ask-friends label (the code looks for the
+	// latter to tell the windows apart).
+	static void LivesLabels(Transform lives)
+	{
+		Children(lives, "LblGetMoreLives#", "LblNextLiveIn#", "LblMinutes#", "LblSeconds#", "LblLivesBig#", "LblLifeTimerMinutes#", "LblLifeTimerSeconds#");
+		if (lives.name != "WinLivesFirstTime#") Children(lives, "LblMoreLivesNow#", "LblAskFriendsForLives#");
+	}
+
+	// The gold shop's list, tabs and labels.
+	static readonly string[] GoldParts = { "PurchaseGoldButtons#", "BtnShopTabGold#", "BtnShopTabBoosters#", "BtnShopTabExtras#",
+		"LblBuyMoreGold#", "LblShopTabGold#", "LblShopTabBoosters#", "LblShopTabExtras#", "LblBoosterHandyPack#", "LblBoosterShufflePack#",
+		"LblBoosterDestroyerPack#", "LblExtraRemoveAds#", "LblExtraKeymasterPack#", "LblExtraRechargerPack#", "LblExtraStaminaPack#" };
+
+	// A panel prefab (an asset) of a button and the label the code finds by name in its copy.
+	static GameObject Panel(string name, string button)
+	{
+		GameObject panel = Resources.Load<GameObject>(name);
+		Children(panel.transform, button, "LblInviteMoreFriends#");
+		EngineHost.ChildrenWritten(panel);
+		return panel;
+	}
+
 	// The sign-in and friends' windows. Their inspector references to the connecting, connection error, ask-friends and
 	// players windows are the map's own windows of those names; the lives and ask-friends windows sit in a scalable
 	// group; the friends' and messages' lists and their select-all checkboxes are inside their windows; the ask-friends
@@ -163,11 +187,7 @@ public static class Scenes
 		Part("WinLevelPlayers#", "LevelFriendsList");
 		Checkbox("WinAskFriends#", "CBCheckAllFriendsToAsk");
 		Checkbox("WinMessages#", "CBCheckAllMessages#");
-		GameObject invite = Resources.Load<GameObject>("PnlInviteFriends");
-		invite.transform.Find("ButtonInvite");
-		invite.transform.Find("LblInviteMoreFriends#");
-		EngineHost.ChildrenWritten(invite);
-		askFriends.PnlInviteFriends = invite;
+		askFriends.PnlInviteFriends = Panel("PnlInviteFriends", "ButtonInvite");
 	}
 
 	static T Window<T>(string name) where T : Component
@@ -201,10 +221,7 @@ public static class Scenes
 		shop.WinConnectionError = GameObject.Find("WinConnectionError#");
 		shop.WinRootedDeviceError = GameObject.Find("WinRootedDeviceError#");
 		shop.WinConnectionError.GetComponent<WinConnectionErrorController>().WinConnecting = GameObject.Find("WinConnecting#");
-		foreach (string name in new[] { "PurchaseGoldButtons#", "BtnShopTabGold#", "BtnShopTabBoosters#", "BtnShopTabExtras#",
-			"LblBuyMoreGold#", "LblShopTabGold#", "LblShopTabBoosters#", "LblShopTabExtras#", "LblBoosterHandyPack#", "LblBoosterShufflePack#",
-			"LblBoosterDestroyerPack#", "LblExtraRemoveAds#", "LblExtraKeymasterPack#", "LblExtraRechargerPack#", "LblExtraStaminaPack#" })
-			gold.transform.Find(name);
+		Children(gold.transform, GoldParts);
 		Transform multiple = GameObject.Find("WinBuyMultipleBooster#").transform;
 		foreach (int count in new[] { 3, 9, 18 })
 			multiple.Find("BoosterPacks#").Find("BtnPurchaseBoosterPack" + count + "x#").GetComponent<BoosterData>().Count = count;
@@ -308,9 +325,31 @@ public static class Scenes
 		// The lives windows sit in a scaled parent, which they set to scale 1 while they lay themselves out.
 		Transform scaled = GameObject.Find("ScalableWindows12#").transform;
 		foreach (string name in new[] { "WinLivesA#", "WinLivesB#", "WinLivesFirstTime#" })
-			GameObject.Find(name).transform.parent = scaled;
+		{
+			Transform lives = GameObject.Find(name).transform;
+			lives.parent = scaled;
+			LivesLabels(lives);
+		}
 		gold.GetComponent<WinGoldController>().WinConnectionError = GameObject.Find("WinConnectionError#");
 		GameObject.Find("WinConnectionError#").GetComponent<WinConnectionErrorController>().WinConnecting = GameObject.Find("WinConnecting#");
+		// The labels each window finds by name are inside it, so they close with it: the goal of each mode, the won level's
+		// targets, the failed level's reasons (each under its own group), the friends' list and its panels' labels.
+		Children(gold.transform, GoldParts);
+		Children(GameObject.Find("WinOptionsIngame#").transform, "LblOptionsTitle#", "LblOptionsSounds", "LblOptionsMusic", "LblOptionsLanguage", "LblOptionsQuitLevel");
+		Children(GameObject.Find("WinLoseLife#").transform, "LblQuitLevelTitle#", "LblYesQuit#", "LblKeepPlaying#");
+		Children(GameObject.Find("WinLevelGoal#").transform, "Goal/LblLevelGoal", "GoalTime/LblLevelGoal", "GoalBlocks/LblLevelGoal", "GoalFall/LblLevelGoal", "GoalEscape/LblLevelGoal");
+		foreach (string name in new[] { "WinLevelLastChanceA#", "WinLevelLastChanceB#" })
+			Children(GameObject.Find(name).transform, "LblExtraMoves5#", "LblExtraMoves3#");
+		Children(won.transform, "LblLevelWin", "LblScoreFinal#", "TargetBlocks/LblLevelTargetBlock", "TargetEscape/LblLevelTargetEscape",
+			"TargetFall/LblLevelTargetFall1", "TargetFall/LblLevelTargetFall2");
+		Children(failed.transform, "LblLevelFail", "1.FailQuit#/LblScoreFinalFailQuit", "1.FailMoves#/LblLevelGoalFailMoves", "1.FailMoves#/LblScoreFinalFailMoves",
+			"1.FailTime#/LblLevelGoalFailTime", "1.FailTime#/LblScoreFinalFailTime", "1.FailBlock#/LblLevelGoalFailTextBlock", "1.FailBlock#/LblScoreFinalFailBlock",
+			"1.FailBlock#/LblLevelGoalFailNumbersBlock", "1.FailFall#/LblScoreFinalFailFall", "1.FailFall#/LblLevelGoalFailCro", "1.FailFall#/LblLevelGoalFailSan",
+			"1.FailEscape#/LblLevelGoalFailTextEscape", "1.FailEscape#/LblScoreFinalFailEscape", "1.FailEscape#/LblLevelGoalFailNumbersEscape");
+		Children(players.transform, "LevelFriendsList");
+		WinLevelPlayersController friends = players.GetComponent<WinLevelPlayersController>();
+		friends.PnlConnectFB = Panel("PnlConnectFB", "BtnInviteFriend");
+		friends.PnlInviteFriend = Panel("PnlInviteFriend", "BtnInviteFriend#");
 	}
 
 	// The windows' modal quad, a prefab: its collider covers the screen in front of the board, so that a touch meant for

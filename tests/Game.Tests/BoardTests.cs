@@ -42,6 +42,7 @@ public class BoardTests : GameTest
 		// Closed, the tutorial shows its swap; another swap that would make a line is not taken.
 		string playing = Run("click WinLevelGoal# HideLevelGoal", "swap 0 2 1 2", "show");
 		Assert.Contains("windows: \n", playing);
+		Assert.DoesNotContain("LblLevelGoal", playing);
 		Assert.Contains("LblLockedBonusBubble#: Swap the two balloons to make a line of three!", playing);
 		Assert.Equal(Board(before), Board(playing));
 		Assert.StartsWith("moves: 15  score: 0", Line(playing, "moves:"));

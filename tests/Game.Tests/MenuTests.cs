@@ -16,7 +16,7 @@ public class MenuTests : GameTest
 		string shown = Run("show");
 		Assert.Contains("scene: SceneMenu\nwindows: \n", shown);
 		Assert.Contains("LblPlay#: Play\n", shown);
-		Assert.Contains("LblOptionsTitle#: Options\n", shown);
+		Assert.DoesNotContain("LblOptions", shown);
 		Assert.True(Music.isPlaying);
 	}
 
