@@ -202,14 +202,11 @@ public static class Host
 	{
 		FruitAttribs[,] cells = (FruitAttribs[,])typeof(BoardScript).GetField("balloonsAttribs", AnyInstance).GetValue(board);
 		s.Append("stars: ").Append(Enumerable.Range(1, 3).Count(StarLit));
-		if (cells != null && cells.Cast<FruitAttribs>().Any(Hint))
-		{
-			List<string> hint = new List<string>();
-			for (int r = 0; r < cells.GetLength(0); r++)
-				for (int c = 0; c < cells.GetLength(1); c++)
-					if (Hint(cells[r, c])) hint.Add(r + " " + c);
-			s.Append("  hint: ").Append(string.Join(", ", hint));
-		}
+		List<string> hint = new List<string>();
+		for (int r = 0; cells != null && r < cells.GetLength(0); r++)
+			for (int c = 0; c < cells.GetLength(1); c++)
+				if (Hint(cells[r, c])) hint.Add(r + " " + c);
+		if (hint.Count > 0) s.Append("  hint: ").Append(string.Join(", ", hint));
 		s.Append('\n');
 		int level = data.ActualLevel;
 		bool bonus = data.ActualLevelIsBonus;
