@@ -16,7 +16,7 @@ public partial class BoardScript : MonoBehaviour
 	public const float BLOCK_SIZE_Y = 60f;
 	public const int STATE_HAPPY_MOMENTS = 10;		// also the bonus of a paper balloon
 	public const int STATE_USE_BONUS = 11;			// also the bonus of a propeller
-	public const int _WIN_LEVEL = 3;				// a lantern that reaches the top wins the level (FruitAttribs.escapeWrap)
+	public const int _WIN_LEVEL = 4;				// a lantern that reaches the top ends the level, lost (game over; FruitAttribs.escapeWrap)
 	public const int _LEFT = 0;
 	public const int _RIGHT = 1;
 	public const int _UP = 2;
