@@ -470,7 +470,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
     {
         if (pGameData.ActualLevelMaxScore > 0)
         {
-            ScrollMapTo(GetLevelWayPoint (pGameData.ActualLevel).transform.position.y);
+            if (GetLevelWayPoint (pGameData.ActualLevel) != null) ScrollMapTo(GetLevelWayPoint (pGameData.ActualLevel).transform.position.y);
 
             bool Fail = true;
             int OldMaxLevelScore = pGameData.GetLevelScore(pGameData.ActualLevel, pGameData.player_uid);
@@ -1217,6 +1217,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
 
     public void AnimateLevelStars(int Level, int Stars)
     {
+        if (GetLevelWayPoint(Level) == null) return;
         DisableUIInput();
         WayPointAttribs Attribs  = GetLevelWayPoint(Level);
         GameObject WayPoint      = Attribs.gameObject;
