@@ -12,6 +12,7 @@ public static class Scenes
 		EngineHost.BuiltOnly.Add(typeof(SceneControllerMap));
 		EngineHost.BuiltOnly.Add(typeof(SceneControllerGame));
 		EngineHost.BuiltOnly.Add(typeof(BoardScript));
+		EngineHost.BuiltOnly.Add(typeof(WinLevelController));
 		EngineHost.RegisterScene("SceneMenu", BuildMenu);
 		EngineHost.RegisterScene("SceneMap", BuildMap);
 		EngineHost.RegisterScene("SceneGame", BuildGame);
