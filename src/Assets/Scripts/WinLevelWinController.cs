@@ -40,6 +40,9 @@ public class WinLevelWinController : WinControllerBase
 		if (pGameData.ActualLevelIsBonus)
 		{
 			WinBonusLevelRewards.GetComponent<WinBonusLevelRewardsController>().Show(WindowsController);
+			pGameData.ActualBonusLevelData.Reward1.Claim();
+			pGameData.ActualBonusLevelData.Reward2.Claim();
+			pGameData.ActualBonusLevelData.Reward3.Claim();
 		}
 		else
 		{

@@ -6,6 +6,8 @@ public class WinBonusLevelRewardsController : WinControllerBase {
 	public void Show(tk2dUIMyBaseController _WindowsController)
 	{
 		WindowsController = _WindowsController;
+		WindowsController.ShowWindow(transform);
+		transform.localPosition = new Vector3(0, -408f, transform.localPosition.z);	// where the players panel shows
 		SetLocalisedLabels();
 		PrepareGameObjects();
 	}

@@ -468,7 +468,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
 
     private void CheckAndUnlockPassedLevel()
     {
-        if (pGameData.ActualLevelMaxScore > 0)
+        if (pGameData.ActualLevelMaxScore > 0 && !pGameData.ActualLevelIsBonus)
         {
             if (GetLevelWayPoint (pGameData.ActualLevel) != null) ScrollMapTo(GetLevelWayPoint (pGameData.ActualLevel).transform.position.y);
 
