@@ -172,7 +172,7 @@ public class MapTests : GameTest
 		OpenMap(20, 1, "UnlockB");
 		Assert.Contains("windows: WinUnlockA#\n", Run("click WayPointSet2/WayPoint1/PointActive#", "show"));
 		Data.UpdateGold(100);
-		string bought = Run("click BtnUnlockNow# ButtonShowBuyBoosterWindow", "click 3.BtnBuyBooster# BuySelectedBonus", "show");
+		string bought = Run("click BtnUnlockNow# ShowBuyBonusWindow", "click 3.BtnBuyBooster# BuySelectedBonus", "show");
 		Assert.Contains("windows: \n", bought);
 		Assert.Contains("gold: " + (100 - BoosterPrice(19)) + "\n", bought);
 		Assert.Contains("LblDialogTitle#: " + Texts.getText(560).Replace("%s", "2"), Run("click WayPointSet2/WayPoint1/PointActive#", "show"));

@@ -213,6 +213,7 @@ public class WinUnlockController : WinControllerBase {
 		
 		if(!UnlockB)
 		{
+			WinBuyBoosterController.EventBoosterBought += delegate { ((SceneControllerMap) WindowsController).UnlockActualLevelNow(); };
 			WinBuyBonus.GetComponent<WinBuyBoosterController>().Show(WindowsController, clickedUIItem,false);
 			return;
 		}
