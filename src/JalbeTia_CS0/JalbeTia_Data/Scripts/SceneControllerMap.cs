@@ -1734,6 +1734,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
         if (SelectedWayPointAttribs != null)
         {
             WinLevel.GetComponent<WinLevelController>().UpdateLevelBonuses(SelectedWayPointAttribs.GetComponent<WayPointAttribs>().TotalLevel, ActualLevel);
+            ((FirstBuyBoosterClick)FindObjectOfType(typeof(FirstBuyBoosterClick))).Hide();
         }
     }
 
