@@ -63,6 +63,18 @@ public class MenuTests : GameTest
 		Assert.Contains("LblPlay#: Play\n", Run("show"));
 	}
 
+	// The options window's Connect signs in and its label turns to Log out, which signs out to the guest.
+	[Fact]
+	public void ConnectInTheOptionsSignsInAndLogOutSignsOut()
+	{
+		Start();
+		string connected = Run("click BtnOptions# ShowOptionsWindow", "click BtnOptionsConnect# ButtonConnectFB", "show");
+		Assert.Contains("LblOptionsConnect#: " + Texts.getText(8) + "\n", connected);
+		Assert.Equal("100001", GameData.getSingleton().player_uid);
+		Assert.Contains("LblOptionsConnect#: " + Texts.getText(21) + "\n", Run("click BtnOptionsConnect# ButtonConnectFB", "show"));
+		Assert.Equal("1979", GameData.getSingleton().player_uid);
+	}
+
 	[Fact]
 	public void TheInfoWindowOpensAndCloses()
 	{

@@ -4,7 +4,8 @@ using UnityEngine;
 ////////////////////////////////////////////////////////////////////////////////
 // SceneControllerMenu.
 // The start menu: Play (to the map), the options window with the info and
-// language windows, and the quit-game window on the back key.
+// language windows and Connect / Log out, and the quit-game window on the
+// back key.
 // The scene's HideLoadingScene takes over (or makes) the loading screen.
 ////////////////////////////////////////////////////////////////////////////////
 public class SceneControllerMenu : tk2dUIMyBaseController
@@ -29,6 +30,11 @@ public class SceneControllerMenu : tk2dUIMyBaseController
 		RegisterWindow(WinInfo.transform);
 		RegisterWindow(WinLanguage.transform);
 		RegisterWindow(WinQuitGame.transform);
+
+		// the options window's Connect / Log out: its label follows the sign-in
+		SocialWrapper.LoggedInCallback = new SocialWrapper.CallbackFunctionVoid(SetLocalisedLabels);
+		SocialWrapper.LoginFailedCallback = null;
+		SocialWrapper.LoggedOutCallback = new SocialWrapper.CallbackFunctionVoid(SetLocalisedLabels);
 
 		Audio.getSingleton().PrecacheAudioResources(GameObject.Find("7.Sounds#"));
 		Audio.PlayMusic("MusicMenu", true);
@@ -62,6 +68,17 @@ public class SceneControllerMenu : tk2dUIMyBaseController
 		LoadingScript.LevelName  = "SceneMap";
 		LoadingScreen loadingScreen = (LoadingScreen) GameObject.FindObjectOfType(typeof(LoadingScreen));
 		loadingScreen.Show();
+	}
+
+	public void ButtonConnectFB()
+	{
+		Audio.PlaySoundClip("SoundClick");
+
+		if (FB.IsLoggedIn) {
+			SocialWrapper.getSingleton().Logout();
+		} else {
+			SocialWrapper.getSingleton().Login();
+		}
 	}
 
 	public void ShowOptionsWindow()

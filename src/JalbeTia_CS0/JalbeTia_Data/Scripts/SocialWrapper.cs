@@ -148,6 +148,19 @@ public class SocialWrapper : MonoBehaviour {
 	}
 	#endregion
 
+	#region Logout
+	// back to the guest: the game's data of the signed-in player go with him (his records stay on the server)
+	public void Logout()
+	{
+		Util.WriteLog("SocialWrapper.Logout()");
+		FB.Logout();
+		GameData.getSingleton().Disconnect();
+		if (LoggedOutCallback != null) {
+			LoggedOutCallback();
+		}
+	}
+	#endregion
+
 	#region InviteFriends
 	// Facebook's friend selector picks the friends; they get the invite (type 1)
 	public void InviteFriends(string title, string message)
