@@ -1,5 +1,7 @@
 // Stand-in for the game's server and its client `Sync` (the server's address is not in the code; none is opened).
-// The server lives in memory, in `Server`, seeded from server.json beside this file (copied to the output):
+// The server lives in memory, in `Server`, and keeps its data in server.json in the save folder
+// (Application.persistentDataPath), written after each answer and read at the next start; where the folder has none,
+// it is seeded from server.json beside this file (copied to the output):
 //   "players":  uid -> record, the keys of GameData's "GP" (uid, maxlives, dailybonusdays, firstplaytime, lastplaytime,
 //               gold, inventory {key: count}, activeobjects {id: time}, rsettings {name: number}) plus "lives",
 //               "lifelosttime", "scores" {"<level>": score} and "levelup_time" (when the player last reached a new level);
@@ -22,15 +24,20 @@ public class Sync : MonoBehaviour
 
 	private static JSONNode server;
 
-	// The server's data (see above). Tests may read it; setting it to null seeds it again from the file.
+	// The server's data (see above). Tests may read it; setting it to null reads it again from the files.
 	public static JSONNode Server {
 		get {
 			if (server == null) {
-				server = JSONNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Server", "server.json")));
+				string seed = File.Exists(SavedPath) ? SavedPath : Path.Combine(AppContext.BaseDirectory, "Server", "server.json");
+				server = JSONNode.Parse(File.ReadAllText(seed));
 			}
 			return server;
 		}
 		set { server = value; }
+	}
+
+	private static string SavedPath {
+		get { return Path.Combine(Application.persistentDataPath, "server.json"); }
 	}
 
 	// A queued operation: what names it (operation, player uid and, for requests, friend uid, type, reserved)
@@ -76,6 +83,7 @@ public class Sync : MonoBehaviour
 		foreach (Operation operation in batch) {
 			operation.Run(reply);
 		}
+		File.WriteAllText(SavedPath, Server.ToString());
 		answersPending--;
 		onSuccess(reply.Count > 0 ? reply.ToString() : string.Empty);
 	}

@@ -140,4 +140,17 @@ public class SocialTests : GameTest
 		Assert.Equal("[\"100003\"]", FB.Requests.Single()["to"].ToString());
 		Assert.False(MessagesButtonShown());
 	}
+
+	// The server keeps its data in the save folder: after a new start, the player's gold and the gifts he accepted are
+	// as he left them.
+	[Fact]
+	public void TheServerKeepsThePlayersGoldAndAcceptedGiftsAfterANewStart()
+	{
+		SignIn();
+		GameData.getSingleton().UpdateGold(20);
+		Run("click BtnMessages# ShowMessagesWindow", "click CBCheckAllMessages# ButtonCheckAllMessages", "click BtnAcceptMessages# ButtonAcceptAllMessages");
+		SignIn();
+		Assert.Contains("gold: 20\n", Run("show"));
+		Assert.False(MessagesButtonShown());
+	}
 }
