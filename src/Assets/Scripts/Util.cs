@@ -2,8 +2,9 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
-using System.Text.Json;
+using SimpleJSON;
 
 
 ////////////////////////////////////////////////////////////////////////////////
@@ -188,46 +189,45 @@ public static class Util
 
 	public static Dictionary<string, object> FacebookDeserialize(string json)
 	{
-		using (JsonDocument document = JsonDocument.Parse(json))
-		{
-			return JsonValue(document.RootElement) as Dictionary<string, object>;
-		}
+		return JsonValue(JSON.Parse(json)) as Dictionary<string, object>;
 	}
 
 	// objects as dictionaries, arrays as lists, numbers as long or double
-	private static object JsonValue(JsonElement element)
+	private static object JsonValue(JSONNode node)
 	{
-		switch (element.ValueKind)
+		if (node is JSONClass)
 		{
-		case JsonValueKind.Object:
 			Dictionary<string, object> values = new Dictionary<string, object>();
-			foreach (JsonProperty property in element.EnumerateObject())
+			for (int i = 0; i < node.Count; i++)
 			{
-				values[property.Name] = JsonValue(property.Value);
+				values[node[i].Key] = JsonValue(node[i]);
 			}
 			return values;
-		case JsonValueKind.Array:
+		}
+		if (node is JSONArray)
+		{
 			List<object> items = new List<object>();
-			foreach (JsonElement item in element.EnumerateArray())
+			for (int i = 0; i < node.Count; i++)
 			{
-				items.Add(JsonValue(item));
+				items.Add(JsonValue(node[i]));
 			}
 			return items;
-		case JsonValueKind.String:
-			return element.GetString();
-		case JsonValueKind.Number:
-			long number;
-			if (element.TryGetInt64(out number))
-			{
-				return number;
-			}
-			return element.GetDouble();
-		case JsonValueKind.True:
-			return true;
-		case JsonValueKind.False:
-			return false;
 		}
-		return null;
+		string text = node;
+		if (text == null || node.ToString().StartsWith("\""))		// null, or a string (written in quotes)
+		{
+			return text;
+		}
+		if (text == "true" || text == "false")
+		{
+			return node.AsBool;
+		}
+		long number;
+		if (long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number))
+		{
+			return number;
+		}
+		return node.AsDouble;
 	}
 
 	// The players' pictures are kept as PNG files in the persistent data folder.
