@@ -2,7 +2,7 @@
 // Nobody is signed in until FB.Login; it then signs in the player and the friends listed in facebook.json beside this
 // file (copied to the output): {"me": {id, first_name, last_name}, "friends": [{id, first_name, last_name, installed}]},
 // "installed" marking the friends who play. FB.API answers "me", "me/friends" and "<id>/picture" (a blank texture)
-// from that file and records every POST (Open Graph stories) in Posts; FB.AppRequest records its request in Requests.
+// from that file and gives every POST (Open Graph stories) a new id; FB.AppRequest records its request in Requests.
 // FB.Canvas.Pay refuses: nothing is ever paid.
 using System;
 using System.Collections.Generic;
@@ -17,9 +17,9 @@ public static class FB
 	// For tests only: while set, FB.Login refuses to sign in.
 	public static bool RefuseLogin;
 
-	// What the game sent: app requests {request, from, to: [...], message, title, data} and posts {query, form fields}.
+	// The app requests the game sent: {request, from, to: [...], message, title, data}.
 	public static readonly List<JSONNode> Requests = new List<JSONNode>();
-	public static readonly List<JSONNode> Posts = new List<JSONNode>();
+	static int posts;
 
 	static JSONNode settings;
 	static JSONNode Settings {
@@ -65,15 +65,8 @@ public static class FB
 		if (!IsLoggedIn) {
 			Answer(callback, new FBResult(null, "No user is signed in"));
 		} else if (method == Facebook.HttpMethod.POST) {
-			JSONNode post = new JSONClass();
-			post["query"] = path;
-			if (formData != null) {
-				foreach (KeyValuePair<string, string> field in formData) {
-					post[field.Key] = field.Value;
-				}
-			}
-			Posts.Add(post);
-			Answer(callback, new FBResult("{\"id\":\"" + UserId + "_" + Posts.Count + "\"}"));
+			posts++;
+			Answer(callback, new FBResult("{\"id\":\"" + UserId + "_" + posts + "\"}"));
 		} else if (path == "me") {
 			Answer(callback, new FBResult(Settings["me"].ToString()));
 		} else if (path == "me/friends") {
