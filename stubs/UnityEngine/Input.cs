@@ -8,7 +8,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		static Vector3 pendingMouse, mouse;
-		static bool pendingHeld, held, wasHeld;
+		static bool pendingHeld, held;
 		static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> previousKeys = new HashSet<KeyCode>();
@@ -23,7 +23,6 @@ namespace UnityEngine
 		{
 			reset = false;
 			mouse = pendingMouse;
-			wasHeld = held;
 			held = pendingHeld;
 			previousKeys.Clear();
 			previousKeys.UnionWith(keys);
@@ -35,7 +34,7 @@ namespace UnityEngine
 		internal static void Clear()
 		{
 			pendingMouse = mouse = Vector3.zero;
-			pendingHeld = held = wasHeld = reset = false;
+			pendingHeld = held = reset = false;
 			pendingKeys.Clear();
 			keys.Clear();
 			previousKeys.Clear();
@@ -43,8 +42,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static int touchCount { get { return 0; } }
-		public static bool anyKey { get { return !reset && (held || keys.Count > 0); } }
-		public static bool anyKeyDown { get { return !reset && ((held && !wasHeld) || keys.Count > 0); } }
 
 		public static DeviceOrientation deviceOrientation
 		{
@@ -57,24 +54,16 @@ namespace UnityEngine
 		}
 
 		public static bool GetKey(KeyCode key) { return !reset && keys.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return !reset && keys.Contains(key) && !previousKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !reset && previousKeys.Contains(key) && !keys.Contains(key); }
 
 		// Fire1 is the left mouse button.
-		public static bool GetButton(string buttonName) { return buttonName == "Fire1" && GetMouseButton(0); }
-		public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" && GetMouseButtonDown(0); }
-		public static bool GetButtonUp(string buttonName) { return buttonName == "Fire1" && GetMouseButtonUp(0); }
-
-		public static bool GetMouseButton(int button) { return button == 0 && !reset && held; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && !reset && held && !wasHeld; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && !reset && !held && wasHeld; }
+		public static bool GetButton(string buttonName) { return buttonName == "Fire1" && !reset && held; }
 
 		public static void ResetInputAxes() { reset = true; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		B = 98,
 		E = 101,
@@ -88,7 +77,6 @@ namespace UnityEngine
 
 	public enum DeviceOrientation
 	{
-		Unknown = 0,
 		Portrait = 1,
 		PortraitUpsideDown = 2,
 		LandscapeLeft = 3,

@@ -112,8 +112,7 @@ namespace UnityEngine
 			openedUrls.Clear();
 		}
 
-		// The mouse for the next frames: its screen position and whether the left button is held
-		// (GetMouseButtonDown/Up follow from the change).
+		// The mouse for the next frames: its screen position and whether the left button is held.
 		public static void SetMouse(Vector3 screenPosition, bool buttonHeld)
 		{
 			Input.SetMouse(screenPosition, buttonHeld);
