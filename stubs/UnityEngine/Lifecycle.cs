@@ -97,7 +97,7 @@ namespace UnityEngine
 		internal static void RunStart(MonoBehaviour mb)
 		{
 			IEnumerator routine = Call(mb, mb.lifecycle.Start) as IEnumerator;
-			if (routine != null && !mb.destroyed) Coroutines.Start(mb, routine, "Start");
+			if (routine != null && !mb.destroyed) Coroutines.Start(mb, routine);
 		}
 	}
 
@@ -132,11 +132,11 @@ namespace UnityEngine
 
 	internal static class Coroutines
 	{
-		internal enum Wait { NextFrame, Seconds, EndOfFrame, Coroutine }
+		internal enum Wait { NextFrame, Seconds, Coroutine }
 
 		static readonly List<Coroutine> all = new List<Coroutine>();
 
-		internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			if (Object.IsNull(mb) || !mb.gameObjectRef.activeInHierarchy)
@@ -146,8 +146,6 @@ namespace UnityEngine
 			}
 			Coroutine c = new Coroutine();
 			c.owner = mb;
-			c.routine = routine;
-			c.methodName = methodName;
 			c.stack.Push(routine);
 			all.Add(c);
 			Step(c);
@@ -164,7 +162,7 @@ namespace UnityEngine
 				return null;
 			}
 			IEnumerator routine = Lifecycle.CallWith(mb, m, value) as IEnumerator;
-			return routine == null ? null : Start(mb, routine, methodName);
+			return routine == null ? null : Start(mb, routine);
 		}
 
 		// Runs the coroutine to its next yield and notes what it waits for.
@@ -200,7 +198,7 @@ namespace UnityEngine
 					c.wait = Wait.Seconds;
 					c.resumeAt = Player.now + ((WaitForSeconds)y).seconds;
 				}
-				else c.wait = y is WaitForEndOfFrame ? Wait.EndOfFrame : Wait.NextFrame;
+				else c.wait = Wait.NextFrame;
 				return;
 			}
 		}
@@ -217,14 +215,14 @@ namespace UnityEngine
 				}
 		}
 
-		internal static void Stop(MonoBehaviour mb, Predicate<Coroutine> which)
+		internal static void Stop(MonoBehaviour mb)
 		{
 			foreach (Coroutine c in all.ToArray())
-				if (c.owner == (object)mb && !c.done && (which == null || which(c))) Finish(c);
+				if (c.owner == (object)mb && !c.done) Finish(c);
 		}
 
-		// After Update: what waits a frame or for its seconds; at the end of the frame: what waits for it.
-		internal static void Tick(bool endOfFrame)
+		// After Update: what waits a frame or for its seconds.
+		internal static void Tick()
 		{
 			int n = all.Count;
 			for (int i = 0; i < n && i < all.Count; i++)
@@ -232,19 +230,17 @@ namespace UnityEngine
 				Coroutine c = all[i];
 				if (c.done) continue;
 				if (Object.IsNull(c.owner) || !c.owner.gameObjectRef.activeInHierarchy) { Finish(c); continue; }
-				bool due;
-				if (endOfFrame) due = c.wait == Wait.EndOfFrame;
-				else if (c.yieldFrame >= Player.frame) due = false;
-				else due = c.wait == Wait.NextFrame || (c.wait == Wait.Seconds && Player.now + Player.Epsilon >= c.resumeAt);
+				bool due = c.yieldFrame < Player.frame
+					&& (c.wait == Wait.NextFrame || (c.wait == Wait.Seconds && Player.now + Player.Epsilon >= c.resumeAt));
 				if (due) Step(c);
 			}
-			if (endOfFrame) all.RemoveAll(c => c.done);
+			all.RemoveAll(c => c.done);
 		}
 
 		internal static void Clear() { all.Clear(); }
 	}
 
-	// Invoke and InvokeRepeating: called by name after their delay of game time, until cancelled or the script is destroyed.
+	// Invoke: called by name once after its delay of game time, unless the script is destroyed first.
 	internal static class Invokes
 	{
 		sealed class Entry
@@ -252,33 +248,24 @@ namespace UnityEngine
 			internal MonoBehaviour owner;
 			internal string name;
 			internal double due;
-			internal float repeat;
 			internal bool cancelled;
 		}
 
 		static readonly List<Entry> entries = new List<Entry>();
 
-		internal static void Add(MonoBehaviour mb, string name, float time, float repeat)
+		internal static void Add(MonoBehaviour mb, string name, float time)
 		{
 			Entry e = new Entry();
 			e.owner = mb;
 			e.name = name;
 			e.due = Player.now + time;
-			e.repeat = repeat;
 			entries.Add(e);
 		}
 
-		internal static void Cancel(MonoBehaviour mb, string name)
+		internal static void Cancel(MonoBehaviour mb)
 		{
 			foreach (Entry e in entries)
-				if (e.owner == (object)mb && (name == null || e.name == name)) e.cancelled = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string name)
-		{
-			foreach (Entry e in entries)
-				if (!e.cancelled && e.owner == (object)mb && (name == null || e.name == name)) return true;
-			return false;
+				if (e.owner == (object)mb) e.cancelled = true;
 		}
 
 		internal static void Tick()
@@ -290,8 +277,7 @@ namespace UnityEngine
 				if (e.cancelled) continue;
 				if (Object.IsNull(e.owner)) { e.cancelled = true; continue; }
 				if (Player.now + Player.Epsilon < e.due) continue;
-				if (e.repeat < 0) e.cancelled = true;
-				else e.due += Math.Max(e.repeat, Player.Step);
+				e.cancelled = true;
 				MethodInfo m = null;
 				foreach (MethodInfo candidate in Lifecycle.Methods(e.owner.GetType(), e.name))
 					if (candidate.GetParameters().Length == 0) { m = candidate; break; }

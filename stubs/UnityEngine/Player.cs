@@ -15,7 +15,7 @@ namespace UnityEngine
 		internal static bool inFrame;
 
 		// One frame, in Unity's order: input, Start of new scripts, Update, due invokes and coroutines, LateUpdate,
-		// end-of-frame coroutines, deferred Destroys, then a level change asked for during the frame.
+		// deferred Destroys, then a level change asked for during the frame.
 		internal static void Frame()
 		{
 			if (inFrame) throw new InvalidOperationException("EngineHost.Frame called from inside a frame");
@@ -31,11 +31,10 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in list)
 					if (mb.started && mb.lifecycle.Update != null && Runs(mb)) Lifecycle.Call(mb, mb.lifecycle.Update);
 				Invokes.Tick();
-				Coroutines.Tick(false);
+				Coroutines.Tick();
 				Animation.Tick();
 				foreach (MonoBehaviour mb in list)
 					if (mb.started && mb.lifecycle.LateUpdate != null && Runs(mb)) Lifecycle.Call(mb, mb.lifecycle.LateUpdate);
-				Coroutines.Tick(true);
 				Scene.ProcessDestroys();
 				Scene.Compact();
 			}

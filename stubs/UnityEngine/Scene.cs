@@ -213,7 +213,7 @@ namespace UnityEngine
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.destroyed) continue;
-				Coroutines.Stop(mb, null);
+				Coroutines.Stop(mb);
 				if (mb.awoken && mb.enabled) Lifecycle.Call(mb, mb.lifecycle.OnDisable);
 			}
 			foreach (Transform child in t.children.ToArray()) Deactivate(child, false);
@@ -306,8 +306,8 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 			{
-				Coroutines.Stop(mb, null);
-				Invokes.Cancel(mb, null);
+				Coroutines.Stop(mb);
+				Invokes.Cancel(mb);
 				if (mb.awoken && mb.enabled && go.activeInHierarchy) Lifecycle.Call(mb, mb.lifecycle.OnDisable);
 				if (mb.awoken) Lifecycle.Call(mb, mb.lifecycle.OnDestroy);
 			}
@@ -328,8 +328,8 @@ namespace UnityEngine
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null || mb.destroyed) continue;
-					Coroutines.Stop(mb, null);
-					Invokes.Cancel(mb, null);
+					Coroutines.Stop(mb);
+					Invokes.Cancel(mb);
 					if (wasActive[i] && mb.awoken && mb.enabled) Lifecycle.Call(mb, mb.lifecycle.OnDisable);
 				}
 			foreach (GameObject go in all)
@@ -355,7 +355,7 @@ namespace UnityEngine
 			{
 				c.destroyed = true;
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null) { Coroutines.Stop(mb, null); Invokes.Cancel(mb, null); }
+				if (mb != null) { Coroutines.Stop(mb); Invokes.Cancel(mb); }
 			}
 			go.destroyed = true;
 			List<GameObject> list;
