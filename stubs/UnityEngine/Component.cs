@@ -11,28 +11,16 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return gameObjectRef; } internal set { gameObjectRef = value; } }
 		public Transform transform { get { return gameObjectRef != null ? gameObjectRef.transform : null; } }
-		public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
-		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObjectRef.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return gameObjectRef.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return gameObjectRef.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObjectRef.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : Component { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string tag) { return gameObjectRef.CompareTag(tag); }
 
-		public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectRef.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObjectRef.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { gameObjectRef.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { gameObjectRef.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { gameObjectRef.BroadcastMessage(methodName, parameter, options); }
 	}
 
 	public class Behaviour : Component

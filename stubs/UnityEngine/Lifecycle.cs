@@ -1,5 +1,5 @@
 // Stands in for the Unity engine (UnityEngine): how Unity calls scripts: the lifecycle methods found by reflection on
-// methods of any access, SendMessage/BroadcastMessage, coroutines and Invoke.
+// methods of any access, SendMessage, coroutines and Invoke.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -101,11 +101,11 @@ namespace UnityEngine
 		}
 	}
 
-	// SendMessage and BroadcastMessage: every script on the (active) object with a method of that name, of any access,
-	// taking no argument or the one given. A message nobody receives is not an error.
+	// SendMessage: every script on the (active) object with a method of that name, of any access, taking no argument or
+	// the one given. A message nobody receives is not an error.
 	internal static class Messages
 	{
-		internal static void Send(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
+		internal static void Send(GameObject go, string name, object value, bool hasValue)
 		{
 			if (Object.IsNull(go) || !go.activeInHierarchy) return;
 			foreach (Component c in go.components.ToArray())
@@ -119,14 +119,6 @@ namespace UnityEngine
 						+ ": the argument " + value.GetType().Name + " does not fit its parameter."));
 				else if (m != null) Lifecycle.CallWith(mb, m, value);
 			}
-		}
-
-		internal static void Broadcast(GameObject go, string name, object value, bool hasValue, SendMessageOptions options)
-		{
-			if (Object.IsNull(go) || !go.activeInHierarchy) return;
-			Send(go, name, value, hasValue, options);
-			foreach (Transform child in go.transform.children.ToArray())
-				Broadcast(child.gameObject, name, value, hasValue, options);
 		}
 	}
 

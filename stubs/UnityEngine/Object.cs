@@ -67,11 +67,6 @@ namespace UnityEngine
 			return Scene.FindObjectOfType(type);
 		}
 
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			return Scene.FindObjectsOfType(type);
-		}
-
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
 		public static bool operator ==(Object x, Object y)
@@ -98,7 +93,6 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
 	}
 
 	// A text file under Resources.
@@ -106,7 +100,6 @@ namespace UnityEngine
 	{
 		internal byte[] data = new byte[0];
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -253,18 +253,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> found = new List<Object>();
-			foreach (GameObject go in objects)
-			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
-				foreach (Component c in go.components)
-					if (type.IsInstanceOfType(c)) found.Add(c);
-			}
-			return found.ToArray();
-		}
-
 		// ---- Destroy ----
 
 		internal static void ScheduleDestroy(Object obj, float t)

@@ -249,7 +249,7 @@ public class iTween : MonoBehaviour
 		if (ReferenceEquals(target, null))
 			target = gameObject;
 		object param = value != null ? value : args[name + "params"];
-		target.SendMessage(method, param, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage(method, param);
 	}
 
 	private float[] Lerp(float f)

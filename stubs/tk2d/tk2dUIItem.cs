@@ -18,7 +18,7 @@ public class tk2dUIItem : MonoBehaviour
 		if (!enabled || !IsActiveInHierarchy())
 			return;
 		// the toggles on this object (tk2dUIToggleButton, tk2dUIToggleControl) flip before the click is sent
-		gameObject.SendMessage(ToggleMessage, this, SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage(ToggleMessage, this);
 		Send(SendMessageOnClickMethodName);
 		Send(SendMessageOnReleaseMethodName);
 	}
@@ -32,7 +32,7 @@ public class tk2dUIItem : MonoBehaviour
 	private void Send(string methodName)
 	{
 		if (target != null && !string.IsNullOrEmpty(methodName))
-			target.SendMessage(methodName, this, SendMessageOptions.DontRequireReceiver);
+			target.SendMessage(methodName, this);
 	}
 
 	private bool IsActiveInHierarchy()
