@@ -31,9 +31,6 @@ namespace UnityEngine
 		{
 			return new Ray(new Vector3(position.x, position.y, RayStartZ), Vector3.forward);
 		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
 	}
 
 	public class Collider : Component
@@ -65,7 +62,6 @@ namespace UnityEngine
 
 	public class Collision2D
 	{
-		public GameObject gameObject { get; internal set; }
 	}
 
 	public static class Physics
@@ -87,17 +83,10 @@ namespace UnityEngine
 					{
 						best = d;
 						hitInfo.collider = col;
-						hitInfo.distance = d;
-						hitInfo.point = ray.GetPoint(d);
 					}
 				}
 			}
 			return hitInfo.collider != null;
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-		{
-			return Raycast(ray, out hitInfo, float.PositiveInfinity);
 		}
 
 		// Slab test of a ray against an axis-aligned box: the distance at which the ray enters it (0 when it starts inside).

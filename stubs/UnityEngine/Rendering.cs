@@ -1,7 +1,6 @@
 // Stands in for the Unity engine (UnityEngine): renderers, materials, shaders, textures, sprites, particles and audio.
-// Nothing is drawn and nothing sounds: each keeps the state the game gives it; any asset name is accepted.
+// Nothing is drawn and nothing sounds: each keeps the state the game reads back; any asset name is accepted.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,8 +16,6 @@ namespace UnityEngine
 			get { return m_Material ?? (m_Material = new Material()); }
 			set { m_Material = value; }
 		}
-
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 
 		// Size of the drawn mesh in local units; nothing is drawn, so it is empty unless a text or sprite stand-in sets it.
 		internal Vector3 localSize;
@@ -36,24 +33,12 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
 	}
 
+	// Nothing is drawn: the line's points are not kept.
 	public class LineRenderer : Renderer
 	{
-		[NonSerialized] readonly List<Vector3> positions = new List<Vector3>();
-
-		public void SetVertexCount(int count)
-		{
-			while (positions.Count < count) positions.Add(Vector3.zero);
-			if (positions.Count > count) positions.RemoveRange(count, positions.Count - count);
-		}
-
-		public void SetPosition(int index, Vector3 position)
-		{
-			if (index >= positions.Count) SetVertexCount(index + 1);
-			positions[index] = position;
-		}
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
 	public class TrailRenderer : Renderer
@@ -63,35 +48,12 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		[NonSerialized] readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		[NonSerialized] readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-
-		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
-
 		public Shader shader { get; set; }
+		public Color color { get; set; }
 
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
-		public void SetColor(string name, Color color) { colors[name] = color; }
-
-		public Color GetColor(string name)
-		{
-			Color c;
-			return colors.TryGetValue(name, out c) ? c : Color.white;
-		}
-
-		public void SetTextureOffset(string name, Vector2 offset) { offsets[name] = offset; }
-
-		public Vector2 GetTextureOffset(string name)
-		{
-			Vector2 v;
-			return offsets.TryGetValue(name, out v) ? v : Vector2.zero;
-		}
+		// Nothing is drawn: the colours and texture offsets set by name are not kept.
+		public void SetColor(string name, Color color) { }
+		public void SetTextureOffset(string name, Vector2 offset) { }
 	}
 
 	public class Shader : Object
@@ -117,8 +79,6 @@ namespace UnityEngine
 		internal Texture2D() : this(8, 8, TextureFormat.RGB24, false) { }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { w = width; h = height; }
-
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGB24, false) { }
 
 		// A blank image of the texture's size, as a PNG file.
 		public byte[] EncodeToPNG()
@@ -198,22 +158,14 @@ namespace UnityEngine
 	public enum TextureFormat
 	{
 		RGB24 = 3,
-		RGBA32 = 4,
 	}
 
+	// Nothing is drawn: a sprite keeps none of its texture.
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			Sprite s = new Sprite();
-			s.texture = texture;
-			s.rect = rect;
-			s.pivot = pivot;
-			return s;
+			return new Sprite();
 		}
 	}
 
@@ -223,15 +175,12 @@ namespace UnityEngine
 		bool playing;
 
 		public bool isPlaying { get { return playing; } }
-		public bool isStopped { get { return !playing; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
-		public void Clear() { }
 	}
 
 	public class AudioClip : Object
 	{
-		public float length { get { return 0f; } }
 	}
 
 	// Plays from Play until Stop.
@@ -240,16 +189,10 @@ namespace UnityEngine
 		bool playing;
 
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool isPlaying { get { return playing; } }
 
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 }

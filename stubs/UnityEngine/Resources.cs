@@ -244,7 +244,7 @@ namespace UnityEngine
 			this.url = url;
 			Uri u;
 			error = "Could not resolve host: " + (Uri.TryCreate(url, UriKind.Absolute, out u) ? u.Host : url);
-			texture = new Texture2D(8, 8);
+			texture = new Texture2D();
 		}
 
 		public string url { get; private set; }
