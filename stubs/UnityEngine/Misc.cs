@@ -12,39 +12,29 @@ namespace UnityEngine
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
 	}
 
 	// Game time: every frame lasts 1/30 s, so runs repeat exactly.
 	public static class Time
 	{
-		static float maxDelta = 0.333333343f;
-
 		public static float time { get { return (float)Player.now; } }
 		public static float deltaTime { get { return (float)Player.Step; } }
 		public static float realtimeSinceStartup { get { return (float)Player.now; } }
-		public static int frameCount { get { return Player.frame; } }
-		public static float maximumDeltaTime { get { return maxDelta; } set { maxDelta = value; } }
+		// Unity's default.
+		public static float maximumDeltaTime { get { return 0.333333343f; } }
 	}
 
-	// Seeded from BALLOONS_SEED when set (else from the clock), or by setting Random.seed.
+	// Seeded from BALLOONS_SEED when set, else from the clock.
 	public static class Random
 	{
 		static System.Random rng;
-		static int m_Seed;
 
 		static Random() { Reseed(); }
 
 		internal static void Reseed()
 		{
 			int s;
-			seed = int.TryParse(Environment.GetEnvironmentVariable("BALLOONS_SEED"), out s) ? s : Environment.TickCount;
-		}
-
-		public static int seed
-		{
-			get { return m_Seed; }
-			set { m_Seed = value; rng = new System.Random(value); }
+			rng = new System.Random(int.TryParse(Environment.GetEnvironmentVariable("BALLOONS_SEED"), out s) ? s : Environment.TickCount);
 		}
 
 		// 0 to 1, both included.
@@ -62,7 +52,6 @@ namespace UnityEngine
 	{
 		sealed class LocalUser : ILocalUser
 		{
-			public bool authenticated { get { return false; } }
 			public void Authenticate(Action<bool> callback) { if (callback != null) callback(false); }
 		}
 
@@ -76,7 +65,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface ILocalUser
 	{
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 }

@@ -74,7 +74,7 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 
 		// Application.LoadLevel(name) destroys what DontDestroyOnLoad does not keep, then runs this builder; the objects
-		// it makes are scene content (see IsPlaceholder) and wake (Awake, OnEnable) when it returns, as a loaded scene does.
+		// it makes are scene content and wake (Awake, OnEnable) when it returns, as a loaded scene does.
 		public static void RegisterScene(string name, Action build)
 		{
 			Scene.scenes[name] = build;
@@ -87,9 +87,6 @@ namespace UnityEngine
 			int frames = (int)Math.Ceiling(seconds / Player.Step - 1e-3);
 			for (int i = 0; i < frames; i++) Player.Frame();
 		}
-
-		// Game time in seconds (Time.time).
-		public static float Time { get { return (float)Player.now; } }
 
 		// As if the program started again: everything goes (without callbacks, DontDestroyOnLoad objects too), time is 0,
 		// input is cleared, Random is seeded again from BALLOONS_SEED, PlayerPrefs are read again.
@@ -134,8 +131,5 @@ namespace UnityEngine
 		// A scene builder's object whose children the builder wrote, every one: Find and GetChild answer null or throw for a
 		// child it lacks, as on a loaded scene's object, instead of making a placeholder.
 		public static void ChildrenWritten(GameObject go) { go.childrenWritten = true; }
-
-		// A blank object standing for scene content nobody wrote: it hands out any child and component asked of it.
-		public static bool IsPlaceholder(GameObject go) { return !Object.IsNull(go) && go.placeholder; }
 	}
 }

@@ -146,42 +146,34 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2,
 	}
 
-	// Kept in persistentDataPath/PlayerPrefs.json, written on each change.
+	// Kept in persistentDataPath/PlayerPrefs.json ({"String": {key: value}}), written on each change.
 	public static class PlayerPrefs
 	{
 		sealed class Stored
 		{
-			public Dictionary<string, int> Int { get; set; }
-			public Dictionary<string, float> Float { get; set; }
 			public Dictionary<string, string> String { get; set; }
 		}
 
-		static Dictionary<string, object> values;
+		static Dictionary<string, string> values;
 		static string loadedFrom;
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 
-		static Dictionary<string, object> Values
+		static Dictionary<string, string> Values
 		{
 			get
 			{
 				string file = FilePath;
 				if (values != null && file == loadedFrom) return values;
-				values = new Dictionary<string, object>();
+				values = new Dictionary<string, string>();
 				loadedFrom = file;
 				if (File.Exists(file))
 				{
 					Stored s = JsonSerializer.Deserialize<Stored>(File.ReadAllText(file));
-					if (s != null)
-					{
-						if (s.Int != null) foreach (KeyValuePair<string, int> kv in s.Int) values[kv.Key] = kv.Value;
-						if (s.Float != null) foreach (KeyValuePair<string, float> kv in s.Float) values[kv.Key] = kv.Value;
-						if (s.String != null) foreach (KeyValuePair<string, string> kv in s.String) values[kv.Key] = kv.Value;
-					}
+					if (s != null && s.String != null) values = s.String;
 				}
 				return values;
 			}
@@ -189,50 +181,21 @@ namespace UnityEngine
 
 		internal static void Forget() { values = null; }
 
-		static T Get<T>(string key, T defaultValue)
+		public static string GetString(string key, string defaultValue)
 		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
+			string v;
+			return Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 
-		static void Set(string key, object value)
+		public static void SetString(string key, string value)
 		{
-			Values[key] = value;
-			Save();
-		}
-
-		public static int GetInt(string key) { return Get(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-		public static float GetFloat(string key) { return Get(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
-		public static string GetString(string key) { return Get(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
-		public static void SetString(string key, string value) { Set(key, value ?? ""); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
+			Values[key] = value ?? "";
 			Save();
 		}
 
 		public static void Save()
 		{
-			Stored s = new Stored { Int = new Dictionary<string, int>(), Float = new Dictionary<string, float>(), String = new Dictionary<string, string>() };
-			foreach (KeyValuePair<string, object> kv in Values)
-			{
-				if (kv.Value is int) s.Int[kv.Key] = (int)kv.Value;
-				else if (kv.Value is float) s.Float[kv.Key] = (float)kv.Value;
-				else s.String[kv.Key] = (string)kv.Value;
-			}
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(s));
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(new Stored { String = Values }));
 		}
 	}
 
@@ -241,17 +204,13 @@ namespace UnityEngine
 	{
 		public WWW(string url)
 		{
-			this.url = url;
 			Uri u;
 			error = "Could not resolve host: " + (Uri.TryCreate(url, UriKind.Absolute, out u) ? u.Host : url);
 			texture = new Texture2D();
 		}
 
-		public string url { get; private set; }
-		public bool isDone { get { return true; } }
 		public string error { get; private set; }
 		public string text { get { return ""; } }
-		public byte[] bytes { get { return new byte[0]; } }
 		public Texture2D texture { get; private set; }
 	}
 }
