@@ -109,12 +109,6 @@ namespace UnityEngine
 		{
 			foreach (AnimationState s in states.Values) s.Stop();
 		}
-
-		public void Stop(string name)
-		{
-			AnimationState s;
-			if (states.TryGetValue(name ?? DefaultClip, out s)) s.Stop();
-		}
 	}
 
 	public class AnimationState
@@ -130,7 +124,7 @@ namespace UnityEngine
 
 		public float length { get { return Animation.ClipLength; } }
 
-		bool Loops { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever; } }
+		bool Loops { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong; } }
 
 		double Current { get { return playing ? baseTime + (Player.now - since) * m_Speed : baseTime; } }
 
@@ -202,11 +196,12 @@ namespace UnityEngine
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 	}
 
+	// Only the value is read: the last key's gives the active state.
 	public struct Keyframe
 	{
-		public float time, value;
+		public float value;
 
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+		public Keyframe(float time, float value) { this.value = value; }
 	}
 
 	public enum WrapMode
@@ -215,6 +210,5 @@ namespace UnityEngine
 		Once = 1,
 		Loop = 2,
 		PingPong = 4,
-		ClampForever = 8,
 	}
 }

@@ -3,10 +3,8 @@ using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
 {
-	private Vector3 textScale = new Vector3(1f, 1f, 1f);
-
 	public string text { get; set; } = "";
-	public Vector3 scale { get { return textScale; } set { textScale = value; } }
+	public Vector3 scale { get; set; } = new Vector3(1f, 1f, 1f);
 
 	// Builds the mesh in tk2d; there is no mesh here.
 	public void Commit() { }

@@ -1,13 +1,9 @@
-// Stands in for 2D Toolkit's toggles (tk2dUIBaseItemControl, tk2dUIToggleButton, tk2dUIToggleControl): a tap on the
+// Stands in for 2D Toolkit's toggles (tk2dUIToggleButton, tk2dUIToggleControl): a tap on the
 // tk2dUIItem of the toggle's object flips IsOn (the item sends "tk2dUIItemClicked" to its own object). Setting IsOn
 // from code only sets it, as in tk2d.
 using UnityEngine;
 
-public class tk2dUIBaseItemControl : MonoBehaviour
-{
-}
-
-public class tk2dUIToggleButton : tk2dUIBaseItemControl
+public class tk2dUIToggleButton : MonoBehaviour
 {
 	public bool IsOn { get; set; }
 
@@ -17,7 +13,7 @@ public class tk2dUIToggleButton : tk2dUIBaseItemControl
 	}
 }
 
-public class tk2dUIToggleControl : tk2dUIBaseItemControl
+public class tk2dUIToggleControl : MonoBehaviour
 {
 	public bool IsOn { get; set; }
 
