@@ -2,8 +2,8 @@
 // runs one tween over game time in its Update, as iTween does:
 //   MoveTo ("position", "islocal"), MoveBy ("amount", "space"), ScaleTo ("scale"), ValueTo ("from", "to": float,
 //   Vector2, Vector3 or Color), PunchScale(target, amount, time);
-//   "time" (default 1 s), "delay" (waited before the start values are taken), "easetype" (an EaseType or its name;
-//   default easeOutExpo, as iTween), "looptype" (a LoopType or its name; the public loopType is read at each end);
+//   "time" (default 1 s), "delay" (waited before the start values are taken), "easetype" (an EaseType; default
+//   easeOutExpo, as iTween); no tween loops (the game's loop type is always none);
 //   callbacks "onstart", "onupdate", "oncomplete", each with "...target" (default the tweened object) and "...params",
 //   sent by SendMessage without requiring a receiver; ValueTo's onupdate gets the current value.
 // At its end a tween sets the exact end value; a new MoveTo, MoveBy, ScaleTo or PunchScale that starts on an object
@@ -30,8 +30,6 @@ public class iTween : MonoBehaviour
 	public enum LoopType
 	{
 		none = 0,
-		loop = 1,
-		pingPong = 2,
 	}
 
 	public LoopType loopType;
@@ -47,7 +45,7 @@ public class iTween : MonoBehaviour
 	private float[] from, to, amount;
 	private Func<float, float> ease;
 	private float time, delay, waited, elapsed, lastFraction;
-	private bool isLocal, worldSpace, running, started, reverse, disposed;
+	private bool isLocal, worldSpace, running, disposed;
 
 	// iTween needs no warm-up here.
 	public static void Init(GameObject target) { }
@@ -104,15 +102,7 @@ public class iTween : MonoBehaviour
 		delay = args.Contains("delay") ? Convert.ToSingle(args["delay"], CultureInfo.InvariantCulture) : 0f;
 		isLocal = args.Contains("islocal") && Convert.ToBoolean(args["islocal"], CultureInfo.InvariantCulture);
 		worldSpace = args.Contains("space") && (Space)args["space"] == Space.World;
-		loopType = args.Contains("looptype") ? ParseEnum<LoopType>(args["looptype"]) : LoopType.none;
-		ease = args.Contains("easetype") ? Ease(ParseEnum<EaseType>(args["easetype"])) : EaseOutExpo;
-	}
-
-	private static T ParseEnum<T>(object value) where T : struct
-	{
-		if (value is T)
-			return (T)value;
-		return (T)Enum.Parse(typeof(T), value.ToString(), true);
+		ease = args.Contains("easetype") ? Ease((EaseType)args["easetype"]) : EaseOutExpo;
 	}
 
 	private void Update()
@@ -125,18 +115,14 @@ public class iTween : MonoBehaviour
 				return;
 			}
 			running = true;
-			if (!started) {
-				started = true;
-				Begin();
-				if (disposed)
-					return;
-			}
+			Begin();
+			if (disposed)
+				return;
 		}
 		elapsed += Time.deltaTime;
-		float percentage = time > 0f ? Math.Min(elapsed / time, 1f) : 1f;
-		bool end = percentage >= 1f;
-		float p = reverse ? 1f - percentage : percentage;
-		float f = end ? (reverse ? 0f : 1f) : ease(p);
+		float p = time > 0f ? Math.Min(elapsed / time, 1f) : 1f;
+		bool end = p >= 1f;
+		float f = end ? 1f : ease(p);
 		Apply(p, f);
 		Callback("onupdate", kind == Kind.ValueTo ? Current(f) : null);
 		if (end)
@@ -178,7 +164,7 @@ public class iTween : MonoBehaviour
 		Callback("onstart", null);
 	}
 
-	// p: the time fraction (0..1, running back on a ping-pong return); f: the eased fraction.
+	// p: the time fraction (0..1); f: the eased fraction.
 	private void Apply(float p, float f)
 	{
 		Transform t = transform;
@@ -214,17 +200,7 @@ public class iTween : MonoBehaviour
 
 	private void Complete()
 	{
-		if (loopType == LoopType.none) {
-			Dispose();
-		} else {
-			if (loopType == LoopType.pingPong)
-				reverse = !reverse;
-			else
-				Apply(0f, 0f);
-			elapsed = 0f;
-			waited = 0f;
-			running = false;
-		}
+		Dispose();
 		Callback("oncomplete", null);
 	}
 
