@@ -15,7 +15,7 @@ namespace UnityEngine
 		internal static bool inFrame;
 
 		// One frame, in Unity's order: input, Start of new scripts, Update, due invokes and coroutines, LateUpdate,
-		// end-of-frame coroutines, deferred Destroys, then a level change asked for during the frame.
+		// deferred Destroys, then a level change asked for during the frame.
 		internal static void Frame()
 		{
 			if (inFrame) throw new InvalidOperationException("EngineHost.Frame called from inside a frame");
@@ -31,11 +31,10 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in list)
 					if (mb.started && mb.lifecycle.Update != null && Runs(mb)) Lifecycle.Call(mb, mb.lifecycle.Update);
 				Invokes.Tick();
-				Coroutines.Tick(false);
+				Coroutines.Tick();
 				Animation.Tick();
 				foreach (MonoBehaviour mb in list)
 					if (mb.started && mb.lifecycle.LateUpdate != null && Runs(mb)) Lifecycle.Call(mb, mb.lifecycle.LateUpdate);
-				Coroutines.Tick(true);
 				Scene.ProcessDestroys();
 				Scene.Compact();
 			}
@@ -75,7 +74,7 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 
 		// Application.LoadLevel(name) destroys what DontDestroyOnLoad does not keep, then runs this builder; the objects
-		// it makes are scene content (see IsPlaceholder) and wake (Awake, OnEnable) when it returns, as a loaded scene does.
+		// it makes are scene content and wake (Awake, OnEnable) when it returns, as a loaded scene does.
 		public static void RegisterScene(string name, Action build)
 		{
 			Scene.scenes[name] = build;
@@ -88,9 +87,6 @@ namespace UnityEngine
 			int frames = (int)Math.Ceiling(seconds / Player.Step - 1e-3);
 			for (int i = 0; i < frames; i++) Player.Frame();
 		}
-
-		// Game time in seconds (Time.time).
-		public static float Time { get { return (float)Player.now; } }
 
 		// As if the program started again: everything goes (without callbacks, DontDestroyOnLoad objects too), time is 0,
 		// input is cleared, Random is seeded again from BALLOONS_SEED, PlayerPrefs are read again.
@@ -112,8 +108,7 @@ namespace UnityEngine
 			openedUrls.Clear();
 		}
 
-		// The mouse for the next frames: its screen position and whether the left button is held
-		// (GetMouseButtonDown/Up follow from the change).
+		// The mouse for the next frames: its screen position and whether the left button is held.
 		public static void SetMouse(Vector3 screenPosition, bool buttonHeld)
 		{
 			Input.SetMouse(screenPosition, buttonHeld);
@@ -136,8 +131,5 @@ namespace UnityEngine
 		// A scene builder's object whose children the builder wrote, every one: Find and GetChild answer null or throw for a
 		// child it lacks, as on a loaded scene's object, instead of making a placeholder.
 		public static void ChildrenWritten(GameObject go) { go.childrenWritten = true; }
-
-		// A blank object standing for scene content nobody wrote: it hands out any child and component asked of it.
-		public static bool IsPlaceholder(GameObject go) { return !Object.IsNull(go) && go.placeholder; }
 	}
 }

@@ -213,7 +213,7 @@ namespace UnityEngine
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.destroyed) continue;
-				Coroutines.Stop(mb, null);
+				Coroutines.Stop(mb);
 				if (mb.awoken && mb.enabled) Lifecycle.Call(mb, mb.lifecycle.OnDisable);
 			}
 			foreach (Transform child in t.children.ToArray()) Deactivate(child, false);
@@ -251,18 +251,6 @@ namespace UnityEngine
 				}
 			}
 			return null;
-		}
-
-		internal static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> found = new List<Object>();
-			foreach (GameObject go in objects)
-			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
-				foreach (Component c in go.components)
-					if (type.IsInstanceOfType(c)) found.Add(c);
-			}
-			return found.ToArray();
 		}
 
 		// ---- Destroy ----
@@ -306,8 +294,8 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 			{
-				Coroutines.Stop(mb, null);
-				Invokes.Cancel(mb, null);
+				Coroutines.Stop(mb);
+				Invokes.Cancel(mb);
 				if (mb.awoken && mb.enabled && go.activeInHierarchy) Lifecycle.Call(mb, mb.lifecycle.OnDisable);
 				if (mb.awoken) Lifecycle.Call(mb, mb.lifecycle.OnDestroy);
 			}
@@ -328,8 +316,8 @@ namespace UnityEngine
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
 					if (mb == null || mb.destroyed) continue;
-					Coroutines.Stop(mb, null);
-					Invokes.Cancel(mb, null);
+					Coroutines.Stop(mb);
+					Invokes.Cancel(mb);
 					if (wasActive[i] && mb.awoken && mb.enabled) Lifecycle.Call(mb, mb.lifecycle.OnDisable);
 				}
 			foreach (GameObject go in all)
@@ -355,7 +343,7 @@ namespace UnityEngine
 			{
 				c.destroyed = true;
 				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null) { Coroutines.Stop(mb, null); Invokes.Cancel(mb, null); }
+				if (mb != null) { Coroutines.Stop(mb); Invokes.Cancel(mb); }
 			}
 			go.destroyed = true;
 			List<GameObject> list;
