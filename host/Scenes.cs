@@ -298,6 +298,7 @@ public static class Scenes
 		board._tutorialBoosterPosition1 = BoosterButton(bar, 1);
 		board._tutorialBoosterPosition2 = BoosterButton(bar, 2);
 		board._tutorialBoosterPosition3 = BoosterButton(bar, 3);
+		BoardPrefabs(board);
 		// The buy windows' shop and its error windows are the scene's own, and a buy window closes with its button (and the back key).
 		// The booster window sells packs of 3, 9 or 18 pieces: its buttons under "BoosterPacks#", where it has no single buy button.
 		GameObject gold = GameObject.Find("WinGold#");
@@ -350,6 +351,130 @@ public static class Scenes
 		WinLevelPlayersController friends = players.GetComponent<WinLevelPlayersController>();
 		friends.PnlConnectFB = Panel("PnlConnectFB", "BtnInviteFriend");
 		friends.PnlInviteFriend = Panel("PnlInviteFriend", "BtnInviteFriend#");
+	}
+
+	// The board's prefabs, which the scene hands to every other GameObject field of BoardScript: assets, they wait under an
+	// inactive object (their clones, made at the root, are active), each with the parts the code finds on its clones by name
+	// and the components it asks of them; the board's helpers beside it on the controller, and the sound objects its
+	// AudioEffects plays by name.
+	static void BoardPrefabs(BoardScript board)
+	{
+		GameObject prefabs = new GameObject("_BoardPrefabs#");
+		prefabs.SetActive(false);
+		foreach (FieldInfo f in typeof(BoardScript).GetFields())
+			if (f.FieldType == typeof(GameObject) && f.GetValue(board) == null) f.SetValue(board, Child(prefabs, f.Name));
+		board.gameObject.AddComponent<WorldMapping>();
+		board.gameObject.AddComponent<GameStatistics>();
+		AudioEffects audio = board.gameObject.AddComponent<AudioEffects>();
+		ExtraTimeScript time = board.gameObject.AddComponent<ExtraTimeScript>();
+		time._timePrefab = Child(prefabs, "_timePrefab", typeof(tk2dSprite), typeof(MeshRenderer), typeof(TrailRenderer), typeof(Animation));
+
+		GameObject b = board._balloonGameObject;
+		FruitAttribs fa = b.AddComponent<FruitAttribs>();
+		BalloonsUpdateMove move = b.AddComponent<BalloonsUpdateMove>();
+		move._boardScript = board;
+		move._actualBalloonAttribs = fa;
+		b.AddComponent<Animation>();
+		b.AddComponent<CreateLantern>();
+		b.AddComponent<SpectrumAnim>();
+		// the bounce of a balloon that lands (BalloonsUpdateMove) plays once, whatever the balloon's wrap mode: the board waits for it
+		AnimationClip bounce = new AnimationClip();
+		bounce.wrapMode = WrapMode.Once;
+		b.animation.AddClip(bounce, AnimationController.getAnimationName(AnimationController._BLUE_BAL_ANIMATION));
+		// the balloon's sprite, at a scale that CreateLantern grows to 0 and back, turned; its collider takes a cell
+		const float scale = -0.35f;
+		GameObject spr = Sprite(b, KeyParameters._K_PATH_BALLOON_SPRITE, true);
+		spr.AddComponent<BoxCollider>().size = new Vector3(BoardScript.BLOCK_SIZE_X / -scale, BoardScript.BLOCK_SIZE_Y / -scale, 1f);
+		spr.transform.localScale = new Vector3(scale, scale, 1f);
+		spr.transform.localEulerAngles = new Vector3(0f, 0f, 180f);
+		fa._rendererBalloon = spr.GetComponent<MeshRenderer>();
+		Sprite(b, KeyParameters._K_PATH_BALLOON_SPRITE_TIME, false);
+		Sprite(b, KeyParameters._K_PATH_BALLOON_VERTICAL_BOMB, false);
+		Sprite(b, KeyParameters._K_PATH_BALLOON_HORIZONTAL_BOMB, false);
+		Sprite(b, KeyParameters._K_PATH_BALLOON_GLOW, false).AddComponent<CreateBombEffect>();
+		Child(b, KeyParameters._K_PATH_BALLOON_SPECTRUM_PARTICLES, typeof(ParticleSystem));
+		Sprites(Child(b, "Grid"), false, "_sprGridBg", "_sprGridFg");
+		Sprites(Child(b, "target"), false, "_targetBackground", "_targetForeground");
+
+		GameObject e = board._explosionAir;
+		e.AddComponent<xExplosionAir>()._boardScritp = board;
+		Sprite(e, "air", false);
+		Child(e, "ShockFlame", typeof(ParticleSystem));
+		Child(e, "ParticlesBalloonsStarBIG2", typeof(ParticleSystem));
+		Child(e, "ParticlesBalloonsStarSmall", typeof(ParticleSystem), typeof(MeshRenderer));
+		Child(e, "ParticlesColor", typeof(ParticleSystem));
+		Child(e, "_arroundExplosion", typeof(ParticleSystem));
+		Sprite(Child(e, "_rowExplosion", typeof(Animation)), "beam", false);
+		Sprite(Child(e, "_colExplosion", typeof(Animation)), "beam", false);
+		Sprites(Child(e, "BalloonScore", typeof(BalloonScore), typeof(Animation)), false, "number1", "number2", "number3", "number4", "number5");
+
+		// BoardScript.chceckSpectrum waits for the flame's clones
+		board._spectrumFlame.name = "_balloonSpectrumFlame#";
+		board._spectrumFlame.AddComponent<LineRenderer>();
+		board._spectrumFlame.AddComponent<TrailRenderer>();
+		HappyMoments happy = board._messageHappyMomemts.AddComponent<HappyMoments>();
+		happy._boardScript = board;
+		happy.board = board.gameObject;
+		happy._audioEffectManager = audio;
+		Sprite(happy.gameObject, "sprite", true);
+		foreach (GameObject message in new[] { board._messageGreat, board._messageExcelent, board._messagePerfect })
+		{
+			message.AddComponent<MessageAnimation>();
+			Sprite(message, "sprite", true);
+		}
+		board._messageNoMoreMoves.AddComponent<NoMoreMoves>();
+		Sprite(board._messageNoMoreMoves, "sprite", true);
+		board._shufflePropeller.AddComponent<ShuffleScript>();
+		Sprite(board._shufflePropeller, "sprite", true);
+		board._tutorialBackground.AddComponent<Animation>();
+		board._tutorialIndicator.AddComponent<Animation>();
+
+		Sprite(board._tileBackground, "sprite", true);
+		board._tileBlock.AddComponent<BlockAttribs>();
+		Sprite(board._tileBlock, "sprite", true);
+		board._itemGenerator.AddComponent<TileAttribs>();
+		board._itemGenerator.AddComponent<ItemsGeneratorAnim>();
+		Sprites(board._itemGenerator, true, "wheel0", "wheel1");
+		board._tutorialTile.AddComponent<TutorialTileController>();
+		board._tutorialTile.AddComponent<Animation>();
+		board._tutorialTile.AddComponent<ScaleAimation>();
+		Sprite(board._tutorialTile, "sprite", false);
+		board._slingshot.AddComponent<SlignhShotAttribs>();
+		Sprite(board._slingshot, "sprite", true);
+
+		audio._swapBalloons = Sounds(prefabs, "SoundSwap", 2);
+		audio._popBalloons = Sounds(prefabs, "SoundPop", 18);
+		audio._fallBalloons = Sounds(prefabs, "SoundFall", 1);
+		audio._createBombs = Sounds(prefabs, "SoundCreateBomb", 3);
+		audio._bombExplosion = Sounds(prefabs, "SoundBombExplosion", 1);
+		audio._spectrumFlame = Sounds(prefabs, "SoundSpectrumFlame", 6);
+		audio._messages = Sounds(prefabs, "SoundMessage", 4);
+		audio._other = Sounds(prefabs, "SoundOther", 3);
+	}
+
+	// A part of a prefab, with those components.
+	static GameObject Child(GameObject parent, string name, params System.Type[] components)
+	{
+		GameObject go = parent.transform.Find(name).gameObject;
+		foreach (System.Type type in components) go.AddComponent(type);
+		return go;
+	}
+
+	static GameObject Sprite(GameObject parent, string name, bool visible)
+	{
+		GameObject go = Child(parent, name, typeof(tk2dSprite));
+		go.AddComponent<MeshRenderer>().enabled = visible;
+		return go;
+	}
+
+	static void Sprites(GameObject parent, bool visible, params string[] names)
+	{
+		foreach (string name in names) Sprite(parent, name, visible);
+	}
+
+	static GameObject[] Sounds(GameObject parent, string name, int count)
+	{
+		return Enumerable.Range(0, count).Select(i => Child(parent, name + i, typeof(AudioSource))).ToArray();
 	}
 
 	// The windows' modal quad, a prefab: its collider covers the screen in front of the board, so that a touch meant for

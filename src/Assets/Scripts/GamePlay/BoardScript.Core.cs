@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using System.Collections;
 using Random = UnityEngine.Random;
 
@@ -21,7 +20,6 @@ public partial class BoardScript : MonoBehaviour
 	public const int _RIGHT = 1;
 	public const int _UP = 2;
 	public const int _DOWN = 3;
-	private const float BALLOON_SPRITE_SCALE = -0.35f;	// CreateLantern grows the sprite from here to 0 and back
 	private const float Z_TILE = 90f, Z_BLOCK = 88f, Z_GENERATOR = 87f, Z_TUTORIAL_TILE = 86f, Z_EXPLOSION = 80f;
 
 	public static Vector3 BoardScale = new Vector3( 1, 1, 1 );
@@ -95,7 +93,6 @@ public partial class BoardScript : MonoBehaviour
 	public GameObject _explosionAir;
 	public GameObject _tutorialTile;
 	public GameObject _slingshot;
-	private GameObject _prefabs;
 	#endregion
 
 	#region scene references
@@ -181,13 +178,11 @@ public partial class BoardScript : MonoBehaviour
 	private void Awake()
 	{
 		pGameData = GameData.getSingleton();
-		_WorldMappingScript = gameObject.AddComponent<WorldMapping>();
-		GameStat = getOrAdd<GameStatistics>( gameObject );
-		_audioEffectsManager = getOrAdd<AudioEffects>( gameObject );
-		_extraTimeScript = getOrAdd<ExtraTimeScript>( gameObject );
-		_shakeCamera = getOrAdd<ShakeCamera>( Camera.main.gameObject );
-		preparePrefabs();
-		prepareSounds();
+		_WorldMappingScript = GetComponent<WorldMapping>();
+		GameStat = GetComponent<GameStatistics>();
+		_audioEffectsManager = GetComponent<AudioEffects>();
+		_extraTimeScript = GetComponent<ExtraTimeScript>();
+		_shakeCamera = Camera.main.GetComponent<ShakeCamera>();
 	}
 
 	private void Start()
@@ -399,150 +394,6 @@ public partial class BoardScript : MonoBehaviour
 			blackTilesList, _targetBox, _targetGrid, _targetPaper, _targetPropeller };
 		foreach ( ArrayList list in lists )
 			list.Clear();
-	}
-	#endregion
-
-	#region prefabs
-	// The prefabs wait under an inactive object, as assets do: their clones, made at the root, are active.
-	// Each gets the parts the code finds on its clones by name and the components it asks of them.
-	private void preparePrefabs()
-	{
-		_prefabs = new GameObject( "_BoardPrefabs#" );
-		_prefabs.SetActive( false );
-		GameObject[] all = { _balloonGameObject, _balloonSwapWave, _spectrumFlame, _tileExplosion, _shufflePropeller, _messageNoMoreMoves,
-			_messageGreat, _messageExcelent, _messagePerfect, _messageHappyMomemts, _tutorialBackground, _tutorialIndicator, _tileBackground,
-			_tileBlank, _tileBlock, _itemGenerator, _explosionAir, _tutorialTile, _slingshot, _extraTimeScript._timePrefab };
-		foreach ( GameObject prefab in all )
-			prefab.transform.parent = _prefabs.transform;
-
-		GameObject b = _balloonGameObject;
-		FruitAttribs fa = getOrAdd<FruitAttribs>( b );
-		BalloonsUpdateMove move = getOrAdd<BalloonsUpdateMove>( b );
-		move._boardScript = this;
-		move._actualBalloonAttribs = fa;
-		equip( b, typeof( Animation ), typeof( CreateLantern ), typeof( SpectrumAnim ) );
-		// the bounce of a balloon that lands (BalloonsUpdateMove) plays once, whatever the balloon's wrap mode: the board waits for it
-		AnimationClip bounce = new AnimationClip();
-		bounce.wrapMode = WrapMode.Once;
-		b.animation.AddClip( bounce, AnimationController.getAnimationName( AnimationController._BLUE_BAL_ANIMATION ) );
-		GameObject spr = sprite( b, KeyParameters._K_PATH_BALLOON_SPRITE, true );
-		equip( spr, typeof( BoxCollider ) );
-		spr.GetComponent<BoxCollider>().size = new Vector3( BLOCK_SIZE_X / -BALLOON_SPRITE_SCALE, BLOCK_SIZE_Y / -BALLOON_SPRITE_SCALE, 1f );
-		spr.transform.localScale = new Vector3( BALLOON_SPRITE_SCALE, BALLOON_SPRITE_SCALE, 1f );
-		spr.transform.localEulerAngles = new Vector3( 0f, 0f, 180f );
-		fa._rendererBalloon = spr.GetComponent<MeshRenderer>();
-		sprite( b, KeyParameters._K_PATH_BALLOON_SPRITE_TIME, false );
-		sprite( b, KeyParameters._K_PATH_BALLOON_VERTICAL_BOMB, false );
-		sprite( b, KeyParameters._K_PATH_BALLOON_HORIZONTAL_BOMB, false );
-		equip( sprite( b, KeyParameters._K_PATH_BALLOON_GLOW, false ), typeof( CreateBombEffect ) );
-		part( b, KeyParameters._K_PATH_BALLOON_SPECTRUM_PARTICLES, typeof( ParticleSystem ) );
-		GameObject grid = part( b, "Grid" );
-		sprite( grid, "_sprGridBg", false );
-		sprite( grid, "_sprGridFg", false );
-		GameObject target = part( b, "target" );
-		sprite( target, "_targetBackground", false );
-		sprite( target, "_targetForeground", false );
-
-		GameObject e = _explosionAir;
-		getOrAdd<xExplosionAir>( e )._boardScritp = this;
-		sprite( e, "air", false );
-		part( e, "ShockFlame", typeof( ParticleSystem ) );
-		part( e, "ParticlesBalloonsStarBIG2", typeof( ParticleSystem ) );
-		part( e, "ParticlesBalloonsStarSmall", typeof( ParticleSystem ), typeof( MeshRenderer ) );
-		part( e, "ParticlesColor", typeof( ParticleSystem ) );
-		part( e, "_arroundExplosion", typeof( ParticleSystem ) );
-		sprite( part( e, "_rowExplosion", typeof( Animation ) ), "beam", false );
-		sprite( part( e, "_colExplosion", typeof( Animation ) ), "beam", false );
-		GameObject score = part( e, "BalloonScore", typeof( BalloonScore ), typeof( Animation ) );
-		for ( int i = 1; i <= 5; i++ )
-			sprite( score, "number" + i, false );
-
-		_spectrumFlame.name = "_balloonSpectrumFlame#";	// BoardScript.chceckSpectrum waits for its clones
-		equip( _spectrumFlame, typeof( LineRenderer ), typeof( TrailRenderer ) );
-		HappyMoments happy = getOrAdd<HappyMoments>( _messageHappyMomemts );
-		happy._boardScript = this;
-		happy.board = gameObject;
-		happy._audioEffectManager = _audioEffectsManager;
-		sprite( _messageHappyMomemts, "sprite", true );
-		foreach ( GameObject message in new GameObject[] { _messageGreat, _messageExcelent, _messagePerfect } )
-		{
-			equip( message, typeof( MessageAnimation ) );
-			sprite( message, "sprite", true );
-		}
-		equip( _messageNoMoreMoves, typeof( NoMoreMoves ) );
-		sprite( _messageNoMoreMoves, "sprite", true );
-		equip( _shufflePropeller, typeof( ShuffleScript ) );
-		sprite( _shufflePropeller, "sprite", true );
-		equip( _tutorialBackground, typeof( Animation ) );
-		equip( _tutorialIndicator, typeof( Animation ) );
-		equip( _extraTimeScript._timePrefab, typeof( tk2dSprite ), typeof( MeshRenderer ), typeof( TrailRenderer ), typeof( Animation ) );
-
-		sprite( _tileBackground, "sprite", true );
-		equip( _tileBlock, typeof( BlockAttribs ) );
-		sprite( _tileBlock, "sprite", true );
-		equip( _itemGenerator, typeof( TileAttribs ), typeof( ItemsGeneratorAnim ) );
-		sprite( _itemGenerator, "wheel0", true );
-		sprite( _itemGenerator, "wheel1", true );
-		equip( _tutorialTile, typeof( TutorialTileController ), typeof( Animation ), typeof( ScaleAimation ) );
-		sprite( _tutorialTile, "sprite", false );
-		equip( _slingshot, typeof( SlignhShotAttribs ) );
-		sprite( _slingshot, "sprite", true );
-	}
-
-	// The sound objects AudioEffects plays by name, where the scene gives none.
-	private void prepareSounds()
-	{
-		AudioEffects a = _audioEffectsManager;
-		if ( a._popBalloons != null && a._popBalloons.Length > 0 )
-			return;
-		a._swapBalloons = sounds( "SoundSwap", 2 );
-		a._popBalloons = sounds( "SoundPop", 18 );
-		a._fallBalloons = sounds( "SoundFall", 1 );
-		a._createBombs = sounds( "SoundCreateBomb", 3 );
-		a._bombExplosion = sounds( "SoundBombExplosion", 1 );
-		a._spectrumFlame = sounds( "SoundSpectrumFlame", 6 );
-		a._messages = sounds( "SoundMessage", 4 );
-		a._other = sounds( "SoundOther", 3 );
-	}
-
-	private GameObject[] sounds( string name, int count )
-	{
-		GameObject[] result = new GameObject[count];
-		for ( int i = 0; i < count; i++ )
-			result[i] = part( _prefabs, name + i, typeof( AudioSource ) );
-		return result;
-	}
-
-	private static GameObject part( GameObject parent, string name, params Type[] components )
-	{
-		Transform child = parent.transform.FindChild( name );
-		GameObject go = child != null ? child.gameObject : new GameObject( name );
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = Vector3.zero;
-		equip( go, components );
-		return go;
-	}
-
-	private static GameObject sprite( GameObject parent, string name, bool visible )
-	{
-		GameObject go = part( parent, name, typeof( tk2dSprite ), typeof( MeshRenderer ) );
-		go.GetComponent<MeshRenderer>().enabled = visible;
-		return go;
-	}
-
-	private static void equip( GameObject go, params Type[] components )
-	{
-		foreach ( Type type in components )
-		{
-			if ( go.GetComponent( type ) == null )
-				go.AddComponent( type );
-		}
-	}
-
-	private static T getOrAdd<T>( GameObject go ) where T : Component
-	{
-		T component = go.GetComponent<T>();
-		return component != null ? component : go.AddComponent<T>();
 	}
 	#endregion
 
