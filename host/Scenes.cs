@@ -377,10 +377,12 @@ public static class Scenes
 		b.AddComponent<Animation>();
 		b.AddComponent<CreateLantern>();
 		b.AddComponent<SpectrumAnim>();
-		// the bounce of a balloon that lands (BalloonsUpdateMove) plays once, whatever the balloon's wrap mode: the board waits for it
-		AnimationClip bounce = new AnimationClip();
-		bounce.wrapMode = WrapMode.Once;
-		b.animation.AddClip(bounce, AnimationController.getAnimationName(AnimationController._BLUE_BAL_ANIMATION));
+		// the bounce of a balloon that lands (BalloonsUpdateMove) and a bomb's idle clip play once, whatever the balloon's wrap
+		// mode: the board waits for them
+		AnimationClip once = new AnimationClip();
+		once.wrapMode = WrapMode.Once;
+		b.animation.AddClip(once, AnimationController.getAnimationName(AnimationController._BLUE_BAL_ANIMATION));
+		b.animation.AddClip(once, AnimationController.getAnimationName(AnimationController.IDLE_ANIM));
 		// the balloon's sprite, at a scale that CreateLantern grows to 0 and back, turned; its collider takes a cell
 		const float scale = -0.35f;
 		GameObject spr = Sprite(b, KeyParameters._K_PATH_BALLOON_SPRITE, true);

@@ -28,7 +28,8 @@ public class ModeTests : GameTest
 	}
 
 	// Level 7: single blocks in row 1 and at (2,1) and (2,4), two-layer blocks at (2,2) and (2,3); each pin pops the
-	// balloon over one.
+	// balloon over one. A column bomb made on the way is still on the board when the last block goes: its idle clip ends,
+	// so the win goes on.
 	[Fact]
 	public void PoppingOverABlockBreaksItTwoLayerBlocksTakeTwoAndAllGoneWins()
 	{
@@ -45,6 +46,7 @@ public class ModeTests : GameTest
 		foreach (int col in new[] { 2, 3, 4 }) Pin(1, col);
 		Pin(2, 1);
 		Pin(2, 3);
+		Assert.Equal("3v", Board(Run("swap 4 3 5 3", "show"))[4][3]);
 		Pin(2, 3);
 		Assert.EndsWith("blocks left 0", Pin(2, 4));
 
