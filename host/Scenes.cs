@@ -294,7 +294,9 @@ public static class Scenes
 		bubble.AddComponent<Animation>().AddClip(fadeOut, "bonusLockedBubbleFadeOut");
 		bubble.transform.Find("LblLockedBonusBubble#");
 		board.SprLockedBonusBubble = bubble;
+		// The status bar at the foot of the screen, below the board, so that its buttons take no touch meant for a cell.
 		Transform bar = GameObject.Find("StatusBarIngame#").transform;
+		bar.position = new Vector3(0, -400, 0);
 		board._tutorialBoosterPosition1 = BoosterButton(bar, 1);
 		board._tutorialBoosterPosition2 = BoosterButton(bar, 2);
 		board._tutorialBoosterPosition3 = BoosterButton(bar, 3);
@@ -502,6 +504,7 @@ public static class Scenes
 	static GameObject BoosterButton(Transform bar, int i)
 	{
 		GameObject button = bar.Find("BtnBooster" + i + "#").gameObject;
+		button.transform.localPosition = new Vector3((i - 2) * 100, 0, 0);
 		button.AddComponent<BoxCollider>();
 		return button;
 	}

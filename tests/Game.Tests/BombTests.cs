@@ -24,13 +24,13 @@ public class BombTests : GameTest
 		Assert.StartsWith("moves: 17", Line(five, "moves:"));
 	}
 
-	// The 3 moved into (3,3) lines up with (4,3) and the area bomb (5,3): the bomb pops the nine cells around it, so
-	// columns 2 to 4 fall three rows (four in column 3, where the line also popped).
+	// The 3 moved into (3,3), the board's centre, lines up with (4,3) and the area bomb (5,3): the bomb pops the nine cells
+	// around it, so columns 2 to 4 fall three rows (four in column 3, where the line also popped).
 	[Fact]
 	public void AMatchedAreaBombPopsTheNineCellsAroundIt()
 	{
 		Play(20);
-		string[][] board = Board(Run("click WinLevelGoal# HideLevelGoal", "swap 3 4 3 3", "show"));
+		string[][] board = Board(Run("click WinLevelGoal# HideLevelGoal", "swap 3 3 3 4", "show"));
 
 		Assert.Equal(new[] { "3", "4", "1", "3", "1", "3h", "4v" }, board[4]);
 		Assert.Equal(new[] { "0", "1", "4", "4", "3", "s", "1" }, board[5]);
