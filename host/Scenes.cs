@@ -82,6 +82,10 @@ public static class Scenes
 		Reward(reward.transform, null, RewardData.REWARD_GOLDBARS, 0, 5);
 		// the same window as the map's WinClaimReward#
 		reward.WinClaimReward = GameObject.Find("WinClaimReward#");
+		// the episode dialog, a prefab (an asset) that the code copies: its controller, title, text and continue button
+		GameObject dialog = Resources.Load<GameObject>("WinEpisodeDialog#");
+		dialog.GetComponent<DialogController>();
+		Children(dialog.transform, "LblDialogTitle#", "LblDialogText#", "BtnDialogContinue#");
 		MapWindows(tutorial);
 		FriendsWindows();
 		ShopWindows();

@@ -12,25 +12,14 @@ public class DialogController : MonoBehaviour {
 		this.OnClose = OnClose;
 		OpenDialog = this;
 
-		AddLabel("LblDialogTitle#", Title, 32f, 0, 80f);
-		AddLabel("LblDialogText#", Text, 21f, 30, 0f);
+		Texts.useLocalisedStringInEasyFontTextMesh(transform.Find("LblDialogTitle#").GetComponent<EasyFontTextMesh>(), Title, 32f, 0);
+		Texts.useLocalisedStringInEasyFontTextMesh(transform.Find("LblDialogText#").GetComponent<EasyFontTextMesh>(), Text, 21f, 30);
 
-		GameObject BtnContinue = new GameObject("BtnDialogContinue#");
-		BtnContinue.transform.parent = transform;
-		BtnContinue.transform.localPosition = new Vector3(0, -90f, -1f);
-		tk2dUIItem ItemContinue = BtnContinue.AddComponent<tk2dUIItem>();
+		tk2dUIItem ItemContinue = transform.Find("BtnDialogContinue#").GetComponent<tk2dUIItem>();
 		ItemContinue.sendMessageTarget = gameObject;
 		ItemContinue.SendMessageOnClickMethodName = "ButtonContinue";
 
 		Util.StartScaleTween(gameObject, new Vector3(0, 0, 1), new Vector3(1, 1, 1), 0.3f, 0, iTween.EaseType.easeOutBack);
-	}
-
-	private void AddLabel(string Name, string Text, float Size, int MaxCharsPerLine, float PosY)
-	{
-		GameObject Label = new GameObject(Name);
-		Label.transform.parent = transform;
-		Label.transform.localPosition = new Vector3(0, PosY, -1f);
-		Texts.useLocalisedStringInEasyFontTextMesh(Label.AddComponent<EasyFontTextMesh>(), Text, Size, MaxCharsPerLine);
 	}
 
 	public void ButtonContinue(tk2dUIItem clickedUIItem)

@@ -16,7 +16,7 @@ public static class DialogData {
 		string Title = Texts.getText(Opening ? TEXT_OPENING_TITLE : TEXT_CLOSING_TITLE).Replace("%s", "" + Episode);
 		string Text = Texts.getText(Opening ? TEXT_OPENING : TEXT_CLOSING);
 
-		GameObject Dialog = new GameObject("WinEpisodeDialog#");
-		Dialog.AddComponent<DialogController>().Show(Title, Text, OnClose);
+		GameObject Dialog = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("WinEpisodeDialog#", typeof(GameObject)));
+		Dialog.GetComponent<DialogController>().Show(Title, Text, OnClose);
 	}
 }
