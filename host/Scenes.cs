@@ -86,6 +86,7 @@ public static class Scenes
 		GameObject dialog = Resources.Load<GameObject>("WinEpisodeDialog#");
 		dialog.GetComponent<DialogController>();
 		Children(dialog.transform, "LblDialogTitle#", "LblDialogText#", "BtnDialogContinue#");
+		FadingBubble("SprLockedBonusBubble#");
 		MapWindows(tutorial);
 		FriendsWindows();
 		ShopWindows();
@@ -137,6 +138,16 @@ public static class Scenes
 		tutorial.LblManSpeechBalloon = tutorial.SprManSpeechBalloon.transform.Find("LblManSpeechBalloon#").gameObject;
 		tutorial.SprManSpeechBalloon.AddComponent<MeshRenderer>().enabled = false;
 		tutorial.LblManSpeechBalloon.AddComponent<MeshRenderer>().enabled = false;
+	}
+
+	// The locked booster's bubble: its fade-out clip leaves it inactive, ready to be shown again.
+	static GameObject FadingBubble(string name)
+	{
+		GameObject bubble = GameObject.Find(name);
+		AnimationClip fadeOut = new AnimationClip();
+		fadeOut.SetCurve("", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.3f, 0)));
+		bubble.AddComponent<Animation>().AddClip(fadeOut, "bonusLockedBubbleFadeOut");
+		return bubble;
 	}
 
 	// Children (paths "A/B") of a builder's object.
@@ -291,11 +302,7 @@ public static class Scenes
 		controller.AddComponent<SceneControllerGame>().PrefabDisableQuad = DisableQuad();
 		BoardScript board = controller.AddComponent<BoardScript>();
 		// The tutorial's bubble and the booster buttons, which the controller finds by name and the board by its fields.
-		GameObject bubble = GameObject.Find("SprLockedBonusBubble");
-		// its fade-out clip leaves it inactive, ready to be shown again
-		AnimationClip fadeOut = new AnimationClip();
-		fadeOut.SetCurve("", typeof(GameObject), "m_IsActive", new AnimationCurve(new Keyframe(0, 1), new Keyframe(0.3f, 0)));
-		bubble.AddComponent<Animation>().AddClip(fadeOut, "bonusLockedBubbleFadeOut");
+		GameObject bubble = FadingBubble("SprLockedBonusBubble");
 		bubble.transform.Find("LblLockedBonusBubble#");
 		board.SprLockedBonusBubble = bubble;
 		// The status bar at the foot of the screen, below the board, so that its buttons take no touch meant for a cell.
