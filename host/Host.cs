@@ -84,7 +84,7 @@ public static class Host
 		tk2dUIItem item = go.GetComponents<tk2dUIItem>().FirstOrDefault() ?? go.AddComponent<tk2dUIItem>();
 		bool wired = item.sendMessageTarget != null && !string.IsNullOrEmpty(item.SendMessageOnClickMethodName);
 		item.SimulateClick();
-		if (wired && handler == null) return "";
+		if (wired) return "";
 		if (handler == null) handler = item.SendMessageOnClickMethodName;
 		if (string.IsNullOrEmpty(handler)) return "";
 		tk2dUIMyBaseController controller = Controller;
