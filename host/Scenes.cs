@@ -354,6 +354,10 @@ public static class Scenes
 		Children(GameObject.Find("WinLevelGoal#").transform, "Goal/LblLevelGoal", "GoalTime/LblLevelGoal", "GoalBlocks/LblLevelGoal", "GoalFall/LblLevelGoal", "GoalEscape/LblLevelGoal");
 		foreach (string name in new[] { "WinLevelLastChanceA#", "WinLevelLastChanceB#" })
 			Children(GameObject.Find(name).transform, "LblExtraMoves5#", "LblExtraMoves3#");
+		// Each one's buy button; the store's (B) sells the moves through billing and carries the item it sells.
+		Children(GameObject.Find("WinLevelLastChanceA#").transform, "BtnBuyExtraMoves#");
+		Transform store = GameObject.Find("WinLevelLastChanceB#").transform;
+		Button(store, "BtnBuyExtraMoves#", store, "ButtonBuyExtraMoves").gameObject.AddComponent<ItemIAB>().SKU = "extra_moves";
 		Children(won.transform, "LblLevelWin", "LblScoreFinal#", "TargetBlocks/LblLevelTargetBlock", "TargetEscape/LblLevelTargetEscape",
 			"TargetFall/LblLevelTargetFall1", "TargetFall/LblLevelTargetFall2");
 		Children(failed.transform, "LblLevelFail", "1.FailQuit#/LblScoreFinalFailQuit", "1.FailMoves#/LblLevelGoalFailMoves", "1.FailMoves#/LblScoreFinalFailMoves",
