@@ -31,10 +31,19 @@ public class BoosterData : MonoBehaviour {
 
 	// gold price of one piece, pieces per purchase, analytics name, name / description / in-game info text ids
 	private class Booster {
-		public int Price, Count, NameID, DescID, InfoID;
+		public int Price;
+		public int Count;
+		public int NameID;
+		public int DescID;
+		public int InfoID;
 		public string TypeName;
 		public Booster(int price, int count, string typeName, int nameID, int descID, int infoID) {
-			Price = price; Count = count; TypeName = typeName; NameID = nameID; DescID = descID; InfoID = infoID;
+			Price = price;
+			Count = count;
+			TypeName = typeName;
+			NameID = nameID;
+			DescID = descID;
+			InfoID = infoID;
 		}
 	}
 

@@ -9,9 +9,19 @@ public class GameData : MonoBehaviour {
 	public delegate void CallbackFunction(string data);
 
 	// Booster ids (extra time: the extra moves of a timed level; coins: no booster), STOP: the timed level, friends send extra moves
-	public enum ItemType { EXTRAMOVES = BoosterData.D_EXTRA_MOVE, EXTRATIME = BoosterData.D_EXTRA_MOVE, UNLOCK = 19, LIFE = 20, COINS = 21 }
-	public enum GameMode { STOP = LevelData.MODE_TIME }
-	public static class inventoryItemTypes { public const int Compass = BoosterData.D_EXTRA_MOVE; }
+	public enum ItemType {
+		EXTRAMOVES = BoosterData.D_EXTRA_MOVE,
+		EXTRATIME = BoosterData.D_EXTRA_MOVE,
+		UNLOCK = 19,
+		LIFE = 20,
+		COINS = 21
+	}
+	public enum GameMode {
+		STOP = LevelData.MODE_TIME
+	}
+	public static class inventoryItemTypes {
+		public const int Compass = BoosterData.D_EXTRA_MOVE;
+	}
 	
 	public const int VersionMajor = 1;
 	public const int VersionMinor = 19;
