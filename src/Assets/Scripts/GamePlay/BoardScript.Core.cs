@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using System.Collections;
 using Random = UnityEngine.Random;
 
@@ -21,8 +20,11 @@ public partial class BoardScript : MonoBehaviour
 	public const int _RIGHT = 1;
 	public const int _UP = 2;
 	public const int _DOWN = 3;
-	private const float BALLOON_SPRITE_SCALE = -0.35f;	// CreateLantern grows the sprite from here to 0 and back
-	private const float Z_TILE = 90f, Z_BLOCK = 88f, Z_GENERATOR = 87f, Z_TUTORIAL_TILE = 86f, Z_EXPLOSION = 80f;
+	private const float Z_TILE = 90f;
+	private const float Z_BLOCK = 88f;
+	private const float Z_GENERATOR = 87f;
+	private const float Z_TUTORIAL_TILE = 86f;
+	private const float Z_EXPLOSION = 80f;
 
 	public static Vector3 BoardScale = new Vector3( 1, 1, 1 );
 	public static bool _bShowTutorial;
@@ -95,7 +97,6 @@ public partial class BoardScript : MonoBehaviour
 	public GameObject _explosionAir;
 	public GameObject _tutorialTile;
 	public GameObject _slingshot;
-	private GameObject _prefabs;
 	#endregion
 
 	#region scene references
@@ -143,21 +144,70 @@ public partial class BoardScript : MonoBehaviour
 
 	#region state, flags, timers
 	public int _iActualState = -1;	// no case of Update: the board waits for SceneControllerGame.HideLevelGoal
-	private bool _bPaused, showBoard, _bMicroPauseCheck, _bMicropause, _bShakeNeeded, _bComboCheckNeeded, swapBack, downAnim, enableMoves;
-	private bool _disableControls, _disableProtection, _bSpectrumWasStart, _bShuffleInProgress, showNoMoreMoves, checkShuff, callExplosion;
-	private bool comboEscape, swapEscape, update, play, mexicanWasStart, _bmexicanWaveCheck, _autoPlay, _bHappyMomentShow, _bHappyMomentClose;
-	private bool _bAwesomeShow, _bGreatShow, _bPerfectShow, _bWrapMode, _bAddProppeler, _bAddTimeBalloon, _bAddFallBalloon, _bFallObjectWasdefine;
-	private bool _bAddNewPaperIsAvailable, addCroisant, addSandwich;
+	private bool _bPaused;
+	private bool showBoard;
+	private bool _bMicroPauseCheck;
+	private bool _bMicropause;
+	private bool _bShakeNeeded;
+	private bool _bComboCheckNeeded;
+	private bool swapBack;
+	private bool downAnim;
+	private bool enableMoves;
+	private bool _disableControls;
+	private bool _disableProtection;
+	private bool _bSpectrumWasStart;
+	private bool _bShuffleInProgress;
+	private bool showNoMoreMoves;
+	private bool checkShuff;
+	private bool callExplosion;
+	private bool comboEscape;
+	private bool swapEscape;
+	private bool update;
+	private bool play;
+	private bool mexicanWasStart;
+	private bool _bmexicanWaveCheck;
+	private bool _autoPlay;
+	private bool _bHappyMomentShow;
+	private bool _bHappyMomentClose;
+	private bool _bAwesomeShow;
+	private bool _bGreatShow;
+	private bool _bPerfectShow;
+	private bool _bWrapMode;
+	private bool _bAddProppeler;
+	private bool _bAddTimeBalloon;
+	private bool _bAddFallBalloon;
+	private bool _bFallObjectWasdefine;
+	private bool _bAddNewPaperIsAvailable;
+	private bool addCroisant;
+	private bool addSandwich;
 	public bool SpectrumWasStart { get { return _bSpectrumWasStart; } }
 	public bool BComboCheckNeeded { get { return _bComboCheckNeeded; } set { _bComboCheckNeeded = value; } }
-	private float hintTime, shuffleTime, _fPauseTime, _fSpectrumTime;
-	private int levelDoneDelay, _mexicanWaveDelay, _happyMomentsDelay, x, y;
+	private float hintTime;
+	private float shuffleTime;
+	private float _fPauseTime;
+	private float _fSpectrumTime;
+	private int levelDoneDelay;
+	private int _mexicanWaveDelay;
+	private int _happyMomentsDelay;
+	private int x;
+	private int y;
 	#endregion
 
 	#region counters and scores
-	private int updateCounter, explosionCounter, createdLantern, downfallAnimationIsPlaying, _destroyedBalloons;
-	private int _iNewRandomBomb, _iPlaySpectrumFlame, _spectrumFlameSound, _iSpectrumBonus, _iShowMessageID, _iAnimCounter;
-	private int _iMultiplicator, _iMultiplicatorCombo, _iNewMultiplicator;
+	private int updateCounter;
+	private int explosionCounter;
+	private int createdLantern;
+	private int downfallAnimationIsPlaying;
+	private int _destroyedBalloons;
+	private int _iNewRandomBomb;
+	private int _iPlaySpectrumFlame;
+	private int _spectrumFlameSound;
+	private int _iSpectrumBonus;
+	private int _iShowMessageID;
+	private int _iAnimCounter;
+	private int _iMultiplicator;
+	private int _iMultiplicatorCombo;
+	private int _iNewMultiplicator;
 	public int _iDefaultHappyMomemtScore = 100;
 	private int _iDefaultBalloonScore = 20;
 	private int _iDefaultBlockScore = 50;
@@ -166,28 +216,49 @@ public partial class BoardScript : MonoBehaviour
 	#endregion
 
 	#region level mode data, input, boosters, tutorial
-	private int _iGameMode, _iColor, _iMoveC, _iMoveCount, _iTimeBalloonCheck, addFallObjectAfterMoves, add;
-	private int generatedCroissant, generatedSandwich, _iAllBlocksToDestroy, _iAllEscaperToDestroy, _iAllFallCroissantToDestroy, _iAllFallSandwichToDestroy;
-	private bool _bMousePresent, _bTouchesPresent, _bSelectorPressed;
-	private Vector3 v3SelectedTouch, spectrumStartPos, _lastExplosionPosition;
+	private int _iGameMode;
+	private int _iColor;
+	private int _iMoveC;
+	private int _iMoveCount;
+	private int _iTimeBalloonCheck;
+	private int addFallObjectAfterMoves;
+	private int add;
+	private int generatedCroissant;
+	private int generatedSandwich;
+	private int _iAllBlocksToDestroy;
+	private int _iAllEscaperToDestroy;
+	private int _iAllFallCroissantToDestroy;
+	private int _iAllFallSandwichToDestroy;
+	private bool _bMousePresent;
+	private bool _bTouchesPresent;
+	private bool _bSelectorPressed;
+	private Vector3 v3SelectedTouch;
+	private Vector3 spectrumStartPos;
+	private Vector3 _lastExplosionPosition;
 	private DeviceOrientation _defaultOrientation;
 	private int specialBonus;
 	private bool _bonusWasSelected;
-	private bool _bTutorial, _btutorialBooster, isTutorial;
-	private int _iActualTurorialState, _iTutorialShow, _tutBoosterWasShow, _iTutorialPositionX, _iTutorialPositionY, _HAND_DIRECTION, _HAND_DIRECTION_1;
+	private bool _bTutorial;
+	private bool _btutorialBooster;
+	private bool isTutorial;
+	private int _iActualTurorialState;
+	private int _iTutorialShow;
+	private int _tutBoosterWasShow;
+	private int _iTutorialPositionX;
+	private int _iTutorialPositionY;
+	private int _HAND_DIRECTION;
+	private int _HAND_DIRECTION_1;
 	#endregion
 
 	#region lifecycle
 	private void Awake()
 	{
 		pGameData = GameData.getSingleton();
-		_WorldMappingScript = gameObject.AddComponent<WorldMapping>();
-		GameStat = getOrAdd<GameStatistics>( gameObject );
-		_audioEffectsManager = getOrAdd<AudioEffects>( gameObject );
-		_extraTimeScript = getOrAdd<ExtraTimeScript>( gameObject );
-		_shakeCamera = getOrAdd<ShakeCamera>( Camera.main.gameObject );
-		preparePrefabs();
-		prepareSounds();
+		_WorldMappingScript = GetComponent<WorldMapping>();
+		GameStat = GetComponent<GameStatistics>();
+		_audioEffectsManager = GetComponent<AudioEffects>();
+		_extraTimeScript = GetComponent<ExtraTimeScript>();
+		_shakeCamera = Camera.main.GetComponent<ShakeCamera>();
 	}
 
 	private void Start()
@@ -372,177 +443,87 @@ public partial class BoardScript : MonoBehaviour
 		checkShuff = true;
 		_bMousePresent = true;
 		_bTouchesPresent = false;
-		_bPaused = _bMicroPauseCheck = _bMicropause = _bShakeNeeded = _bComboCheckNeeded = swapBack = downAnim = false;
-		_disableControls = _disableProtection = _bSpectrumWasStart = _bShuffleInProgress = showNoMoreMoves = false;
-		comboEscape = swapEscape = update = play = mexicanWasStart = _bmexicanWaveCheck = _autoPlay = false;
-		_bHappyMomentShow = _bHappyMomentClose = _bAwesomeShow = _bGreatShow = _bPerfectShow = false;
-		_bAddTimeBalloon = _bAddFallBalloon = _bAddNewPaperIsAvailable = addCroisant = addSandwich = false;
-		_bSelectorPressed = _bonusWasSelected = isTutorial = false;
+		_bPaused = false;
+		_bMicroPauseCheck = false;
+		_bMicropause = false;
+		_bShakeNeeded = false;
+		_bComboCheckNeeded = false;
+		swapBack = false;
+		downAnim = false;
+		_disableControls = false;
+		_disableProtection = false;
+		_bSpectrumWasStart = false;
+		_bShuffleInProgress = false;
+		showNoMoreMoves = false;
+		comboEscape = false;
+		swapEscape = false;
+		update = false;
+		play = false;
+		mexicanWasStart = false;
+		_bmexicanWaveCheck = false;
+		_autoPlay = false;
+		_bHappyMomentShow = false;
+		_bHappyMomentClose = false;
+		_bAwesomeShow = false;
+		_bGreatShow = false;
+		_bPerfectShow = false;
+		_bAddTimeBalloon = false;
+		_bAddFallBalloon = false;
+		_bAddNewPaperIsAvailable = false;
+		addCroisant = false;
+		addSandwich = false;
+		_bSelectorPressed = false;
+		_bonusWasSelected = false;
+		isTutorial = false;
 		hintTime = 3f;
 		shuffleTime = 1f;
 		_fPauseTime = 0.25f;
 		_fSpectrumTime = 0.1f;
-		levelDoneDelay = _mexicanWaveDelay = _happyMomentsDelay = x = y = 0;
-		updateCounter = explosionCounter = createdLantern = downfallAnimationIsPlaying = _destroyedBalloons = 0;
-		_iNewRandomBomb = _iPlaySpectrumFlame = _spectrumFlameSound = _iSpectrumBonus = _iShowMessageID = _iAnimCounter = 0;
-		_iMultiplicator = _iMultiplicatorCombo = _iNewMultiplicator = 1;
-		_iMoveCount = _iTimeBalloonCheck = addFallObjectAfterMoves = generatedCroissant = generatedSandwich = specialBonus = 0;
-		_iActualTurorialState = _iTutorialShow = _tutBoosterWasShow = _iTutorialPositionX = _iTutorialPositionY = 0;
-		balloon1[0] = balloon1[1] = balloon2[0] = balloon2[1] = 99;
+		levelDoneDelay = 0;
+		_mexicanWaveDelay = 0;
+		_happyMomentsDelay = 0;
+		x = 0;
+		y = 0;
+		updateCounter = 0;
+		explosionCounter = 0;
+		createdLantern = 0;
+		downfallAnimationIsPlaying = 0;
+		_destroyedBalloons = 0;
+		_iNewRandomBomb = 0;
+		_iPlaySpectrumFlame = 0;
+		_spectrumFlameSound = 0;
+		_iSpectrumBonus = 0;
+		_iShowMessageID = 0;
+		_iAnimCounter = 0;
+		_iMultiplicator = 1;
+		_iMultiplicatorCombo = 1;
+		_iNewMultiplicator = 1;
+		_iMoveCount = 0;
+		_iTimeBalloonCheck = 0;
+		addFallObjectAfterMoves = 0;
+		generatedCroissant = 0;
+		generatedSandwich = 0;
+		specialBonus = 0;
+		_iActualTurorialState = 0;
+		_iTutorialShow = 0;
+		_tutBoosterWasShow = 0;
+		_iTutorialPositionX = 0;
+		_iTutorialPositionY = 0;
+		balloon1[0] = 99;
+		balloon1[1] = 99;
+		balloon2[0] = 99;
+		balloon2[1] = 99;
 		backSwap = new int[4];
 		_swapBoosterPosition = new int[4];
 		_tutorialBalloonsPos = new int[4];
-		goSelectedFruit = goSwapedFruit = null;
+		goSelectedFruit = null;
+		goSwapedFruit = null;
 		_defaultOrientation = Input.deviceOrientation;
 		ArrayList[] lists = { alFruitsToDestroy, alMarkedFruitsH, alMarkedFruitsV, alMarkedFruitsSelected, alMarkedFruitsSwapped, alTestGroup,
 			testPossibleMove, hintBallons, spectrumBombList, spectrumBombAnimationList, spectrumFlameAnim, allPaperBallon, itemGeneratorList,
 			blackTilesList, _targetBox, _targetGrid, _targetPaper, _targetPropeller };
 		foreach ( ArrayList list in lists )
 			list.Clear();
-	}
-	#endregion
-
-	#region prefabs
-	// The prefabs wait under an inactive object, as assets do: their clones, made at the root, are active.
-	// Each gets the parts the code finds on its clones by name and the components it asks of them.
-	private void preparePrefabs()
-	{
-		_prefabs = new GameObject( "_BoardPrefabs#" );
-		_prefabs.SetActive( false );
-		GameObject[] all = { _balloonGameObject, _balloonSwapWave, _spectrumFlame, _tileExplosion, _shufflePropeller, _messageNoMoreMoves,
-			_messageGreat, _messageExcelent, _messagePerfect, _messageHappyMomemts, _tutorialBackground, _tutorialIndicator, _tileBackground,
-			_tileBlank, _tileBlock, _itemGenerator, _explosionAir, _tutorialTile, _slingshot, _extraTimeScript._timePrefab };
-		foreach ( GameObject prefab in all )
-			prefab.transform.parent = _prefabs.transform;
-
-		GameObject b = _balloonGameObject;
-		FruitAttribs fa = getOrAdd<FruitAttribs>( b );
-		BalloonsUpdateMove move = getOrAdd<BalloonsUpdateMove>( b );
-		move._boardScript = this;
-		move._actualBalloonAttribs = fa;
-		equip( b, typeof( Animation ), typeof( CreateLantern ), typeof( SpectrumAnim ) );
-		// the bounce of a balloon that lands (BalloonsUpdateMove) plays once, whatever the balloon's wrap mode: the board waits for it
-		AnimationClip bounce = new AnimationClip();
-		bounce.wrapMode = WrapMode.Once;
-		b.animation.AddClip( bounce, AnimationController.getAnimationName( AnimationController._BLUE_BAL_ANIMATION ) );
-		GameObject spr = sprite( b, KeyParameters._K_PATH_BALLOON_SPRITE, true );
-		equip( spr, typeof( BoxCollider ) );
-		spr.GetComponent<BoxCollider>().size = new Vector3( BLOCK_SIZE_X / -BALLOON_SPRITE_SCALE, BLOCK_SIZE_Y / -BALLOON_SPRITE_SCALE, 1f );
-		spr.transform.localScale = new Vector3( BALLOON_SPRITE_SCALE, BALLOON_SPRITE_SCALE, 1f );
-		spr.transform.localEulerAngles = new Vector3( 0f, 0f, 180f );
-		fa._rendererBalloon = spr.GetComponent<MeshRenderer>();
-		sprite( b, KeyParameters._K_PATH_BALLOON_SPRITE_TIME, false );
-		sprite( b, KeyParameters._K_PATH_BALLOON_VERTICAL_BOMB, false );
-		sprite( b, KeyParameters._K_PATH_BALLOON_HORIZONTAL_BOMB, false );
-		equip( sprite( b, KeyParameters._K_PATH_BALLOON_GLOW, false ), typeof( CreateBombEffect ) );
-		part( b, KeyParameters._K_PATH_BALLOON_SPECTRUM_PARTICLES, typeof( ParticleSystem ) );
-		GameObject grid = part( b, "Grid" );
-		sprite( grid, "_sprGridBg", false );
-		sprite( grid, "_sprGridFg", false );
-		GameObject target = part( b, "target" );
-		sprite( target, "_targetBackground", false );
-		sprite( target, "_targetForeground", false );
-
-		GameObject e = _explosionAir;
-		getOrAdd<xExplosionAir>( e )._boardScritp = this;
-		sprite( e, "air", false );
-		part( e, "ShockFlame", typeof( ParticleSystem ) );
-		part( e, "ParticlesBalloonsStarBIG2", typeof( ParticleSystem ) );
-		part( e, "ParticlesBalloonsStarSmall", typeof( ParticleSystem ), typeof( MeshRenderer ) );
-		part( e, "ParticlesColor", typeof( ParticleSystem ) );
-		part( e, "_arroundExplosion", typeof( ParticleSystem ) );
-		sprite( part( e, "_rowExplosion", typeof( Animation ) ), "beam", false );
-		sprite( part( e, "_colExplosion", typeof( Animation ) ), "beam", false );
-		GameObject score = part( e, "BalloonScore", typeof( BalloonScore ), typeof( Animation ) );
-		for ( int i = 1; i <= 5; i++ )
-			sprite( score, "number" + i, false );
-
-		_spectrumFlame.name = "_balloonSpectrumFlame#";	// BoardScript.chceckSpectrum waits for its clones
-		equip( _spectrumFlame, typeof( LineRenderer ), typeof( TrailRenderer ) );
-		HappyMoments happy = getOrAdd<HappyMoments>( _messageHappyMomemts );
-		happy._boardScript = this;
-		happy.board = gameObject;
-		happy._audioEffectManager = _audioEffectsManager;
-		sprite( _messageHappyMomemts, "sprite", true );
-		foreach ( GameObject message in new GameObject[] { _messageGreat, _messageExcelent, _messagePerfect } )
-		{
-			equip( message, typeof( MessageAnimation ) );
-			sprite( message, "sprite", true );
-		}
-		equip( _messageNoMoreMoves, typeof( NoMoreMoves ) );
-		sprite( _messageNoMoreMoves, "sprite", true );
-		equip( _shufflePropeller, typeof( ShuffleScript ) );
-		sprite( _shufflePropeller, "sprite", true );
-		equip( _tutorialBackground, typeof( Animation ) );
-		equip( _tutorialIndicator, typeof( Animation ) );
-		equip( _extraTimeScript._timePrefab, typeof( tk2dSprite ), typeof( MeshRenderer ), typeof( TrailRenderer ), typeof( Animation ) );
-
-		sprite( _tileBackground, "sprite", true );
-		equip( _tileBlock, typeof( BlockAttribs ) );
-		sprite( _tileBlock, "sprite", true );
-		equip( _itemGenerator, typeof( TileAttribs ), typeof( ItemsGeneratorAnim ) );
-		sprite( _itemGenerator, "wheel0", true );
-		sprite( _itemGenerator, "wheel1", true );
-		equip( _tutorialTile, typeof( TutorialTileController ), typeof( Animation ), typeof( ScaleAimation ) );
-		sprite( _tutorialTile, "sprite", false );
-		equip( _slingshot, typeof( SlignhShotAttribs ) );
-		sprite( _slingshot, "sprite", true );
-	}
-
-	// The sound objects AudioEffects plays by name, where the scene gives none.
-	private void prepareSounds()
-	{
-		AudioEffects a = _audioEffectsManager;
-		if ( a._popBalloons != null && a._popBalloons.Length > 0 )
-			return;
-		a._swapBalloons = sounds( "SoundSwap", 2 );
-		a._popBalloons = sounds( "SoundPop", 18 );
-		a._fallBalloons = sounds( "SoundFall", 1 );
-		a._createBombs = sounds( "SoundCreateBomb", 3 );
-		a._bombExplosion = sounds( "SoundBombExplosion", 1 );
-		a._spectrumFlame = sounds( "SoundSpectrumFlame", 6 );
-		a._messages = sounds( "SoundMessage", 4 );
-		a._other = sounds( "SoundOther", 3 );
-	}
-
-	private GameObject[] sounds( string name, int count )
-	{
-		GameObject[] result = new GameObject[count];
-		for ( int i = 0; i < count; i++ )
-			result[i] = part( _prefabs, name + i, typeof( AudioSource ) );
-		return result;
-	}
-
-	private static GameObject part( GameObject parent, string name, params Type[] components )
-	{
-		Transform child = parent.transform.FindChild( name );
-		GameObject go = child != null ? child.gameObject : new GameObject( name );
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = Vector3.zero;
-		equip( go, components );
-		return go;
-	}
-
-	private static GameObject sprite( GameObject parent, string name, bool visible )
-	{
-		GameObject go = part( parent, name, typeof( tk2dSprite ), typeof( MeshRenderer ) );
-		go.GetComponent<MeshRenderer>().enabled = visible;
-		return go;
-	}
-
-	private static void equip( GameObject go, params Type[] components )
-	{
-		foreach ( Type type in components )
-		{
-			if ( go.GetComponent( type ) == null )
-				go.AddComponent( type );
-		}
-	}
-
-	private static T getOrAdd<T>( GameObject go ) where T : Component
-	{
-		T component = go.GetComponent<T>();
-		return component != null ? component : go.AddComponent<T>();
 	}
 	#endregion
 
