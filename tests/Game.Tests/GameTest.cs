@@ -110,7 +110,7 @@ public abstract class GameTest : IDisposable
 	{
 		var errors = EngineHost.Errors.ToArray();
 		EngineHost.Reset();
-		Directory.Delete(DataPath, true);
+		if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
 		Assert.Empty(errors);
 	}
 }
