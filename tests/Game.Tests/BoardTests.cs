@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The game scene: the board built from the level, the goal window, swaps, pops, falls and cascades.
+// The game scene: the board built from the level, swaps, pops, falls and cascades.
 public class BoardTests : GameTest
 {
 	[Fact]
@@ -25,31 +25,6 @@ public class BoardTests : GameTest
 				else Assert.InRange(int.Parse(board[r][c]), 0, level.color - 1);
 			}
 		Assert.False(HasLineOfThree(board));
-	}
-
-	[Fact]
-	public void TheGoalWindowOpensFirstAndClosingItStartsTheTutorialsSwap()
-	{
-		Play(1);
-		string before = Run("show");
-		Assert.Contains("windows: WinLevelGoal#\n", before);
-		Assert.Contains("LblLevelGoal: Reach", before);
-
-		string shown = Run("swap 0 3 0 2", "show");
-		Assert.Equal(Board(before), Board(shown));
-		Assert.StartsWith("moves: 15  score: 0", Line(shown, "moves:"));
-
-		// Closed, the tutorial shows its swap; another swap that would make a line is not taken.
-		string playing = Run("click WinLevelGoal# HideLevelGoal", "swap 0 2 1 2", "show");
-		Assert.Contains("windows: \n", playing);
-		Assert.DoesNotContain("LblLevelGoal", playing);
-		Assert.Contains("LblLockedBonusBubble#: Swap the two balloons to make a line of three!", playing);
-		Assert.Equal(Board(before), Board(playing));
-		Assert.StartsWith("moves: 15  score: 0", Line(playing, "moves:"));
-
-		string after = Run("swap 0 3 0 2", "show");
-		Assert.StartsWith("moves: 14  score: 60", Line(after, "moves:"));
-		Assert.Contains("LblLockedBonusBubble#: Great! Now make a line down a column.", after);
 	}
 
 	[Fact]

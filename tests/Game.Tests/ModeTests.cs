@@ -145,13 +145,17 @@ public class ModeTests : GameTest
 		Assert.InRange(new Vector2(at.x - expected.x, at.y - expected.y).magnitude, 0, BoardScript.BLOCK_SIZE_X);
 	}
 
-	// Level 1: the hand shows the swap (0,3) to (0,2), and only that swap is taken; then it shows (4,4) to (4,5) for a
-	// line down column 5, and after that any swap plays.
+	// Level 1: the goal window opens first and no swap plays under it; closed, the hand shows the swap (0,3) to (0,2), and
+	// only that swap is taken; then it shows (4,4) to (4,5) for a line down column 5, and after that any swap plays.
 	[Fact]
 	public void TheLevelTutorialShowsEachMoveTakesOnlyItThenLeavesThePlayerFree()
 	{
 		Play(1);
-		Run("click WinLevelGoal# HideLevelGoal");
+		string goal = Run("swap 0 3 0 2", "show");
+		Assert.Contains("windows: WinLevelGoal#\n", goal);
+		Assert.Contains("LblLevelGoal: Reach", goal);
+		Assert.StartsWith("moves: 15  score: 0", Line(goal, "moves:"));
+		Assert.Contains("LblLockedBonusBubble#: Swap the two balloons to make a line of three!\n", Run("click WinLevelGoal# HideLevelGoal", "show"));
 		Near(Cell(0, 3), Hand());
 
 		string second = Run("swap 0 3 0 2", "wait 1", "show");
