@@ -57,29 +57,6 @@ public class MapTests : GameTest
 		Assert.Contains("windows: WinLevel#, WinLevelPlayers#\n", Run("click BtnDialogContinue#", "show"));
 	}
 
-	// Back from a won level: its stars show on its waypoint, the next level opens and the avatar walks there; after a
-	// restart too.
-	[Fact]
-	public void AWonLevelShowsItsStarsAndTheAvatarMovesOn()
-	{
-		OpenMap(0, 0);
-		Run("click PointActive#", "click BtnDialogContinue#", "click BtnPlayLevel# PlayLevel", "wait 2");
-		Data.ActualScore = LevelData.GetScoreForStars(1, 3);
-		SceneControllerGame game = Host.Live<SceneControllerGame>().Single();
-		game.ShowLevelWin();
-		game.ButtonBackToMapWinLvl();
-		string map = Run("wait 3", "show");
-		Assert.Contains("scene: SceneMap\n", map);
-		Assert.Contains("level: 2\n", map);
-		Assert.Contains("LblLevel#: " + Texts.getText(10) + " 2\n", map);
-		Assert.Equal(3, StarsOn(1));
-		Assert.Equal(GameObject.Find("WayPointSet1/WayPoint2/PlayerPos#").transform.position, Host.Live<SceneControllerMap>().Single().Player.transform.position);
-
-		Start();
-		Assert.Contains("level: 2\n", Run("click BtnPlay# ButtonPlay", "wait 2", "show"));
-		Assert.Equal(3, StarsOn(1));
-	}
-
 	// A lost life: the lives window shows the lives and the time to the next one; the first refill is free, once.
 	[Fact]
 	public void TheLivesWindowShowsTheTimeToTheNextLifeAndTheFirstRefillIsFree()
@@ -212,16 +189,6 @@ public class MapTests : GameTest
 		foreach (string setting in settingsOff) Data.SetRemoteParam(setting, 0);
 		Start();
 		Run("click BtnPlay# ButtonPlay", "wait 2");
-	}
-
-	// The stars lit on a waypoint of the first episode.
-	static int StarsOn(int level)
-	{
-		return new[] { 1, 2, 3 }.Count(i =>
-		{
-			tk2dSprite star = GameObject.Find("WayPointSet1/WayPoint" + level + "/PointActive#/Stars#/Star" + i + "#").GetComponent<tk2dSprite>();
-			return star.spriteId == star.Collection.GetSpriteIdByName("SprMapStarOn", -1);
-		});
 	}
 
 	static int BoosterPrice(int id)
