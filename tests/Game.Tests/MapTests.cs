@@ -100,20 +100,15 @@ public class MapTests : GameTest
 		Assert.Contains("LblLifeTimeM#: 13\n", map);
 	}
 
-	// With the gold refill (GetMoreLivesB off): too little gold offers the gold shop; enough buys a full refill.
+	// With the gold refill (GetMoreLivesB off) gold buys a full refill (too little gold: the shop's test).
 	[Fact]
-	public void ARefillWithGoldTakesItsPriceOrOffersTheShop()
+	public void ARefillWithGoldTakesItsPrice()
 	{
 		OpenMap(1, 1, "GetMoreLivesB");
 		Data.SetMaxLives(5);
 		Data.LevelFailed(2);
-		Assert.Contains("windows: WinLivesA#, WinBuyBooster#\n", Run("click BtnLives# ShowLivesWindow", "click 3.BtnMoreLivesNow# ShowBuyBonusWindow", "show"));
-		string poor = Run("click 3.BtnBuyBooster# BuySelectedBonus", "show");
-		Assert.Matches("windows: WinLivesA#, WinBuyBooster#, (WinGold#|WinConnectionError)\n", poor);
-		Assert.Contains("lives: 4  gold: 0\n", poor);
-
 		Data.UpdateGold(100);
-		Run("back");
+		Assert.Contains("windows: WinLivesA#, WinBuyBooster#\n", Run("click BtnLives# ShowLivesWindow", "click 3.BtnMoreLivesNow# ShowBuyBonusWindow", "show"));
 		int price = BoosterPrice(20);
 		string bought = Run("click 3.BtnBuyBooster# BuySelectedBonus", "show");
 		Assert.Contains("windows: \n", bought);
