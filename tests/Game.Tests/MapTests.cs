@@ -115,21 +115,15 @@ public class MapTests : GameTest
 		Assert.Contains("lives: 5  gold: " + (100 - price) + "\n", bought);
 	}
 
-	// Options on the map: sounds and music off, German labels, restore finds nothing, back to the menu.
+	// Options on the map: sounds and music off, restore finds nothing, back to the menu (the language: the menu's test).
 	[Fact]
-	public void TheMapsOptionsToggleSoundsChangeTheLanguageRestoreAndGoToTheMenu()
+	public void TheMapsOptionsToggleSoundsRestoreAndGoToTheMenu()
 	{
 		OpenMap(1, 1);
 		Assert.Contains("windows: WinOptionsMap#\n", Run("back", "show"));
 		Run("click CBCheckSounds# ButtonToggleSounds", "click CBCheckMusic# ButtonToggleMusic");
 		Assert.False(Data.SoundsEnabled);
 		Assert.False(Data.MusicEnabled);
-
-		string english = Texts.getText(120);
-		string german = Run("click BtnLanguage# ShowLanguageWindow", "click BtnDE# SelectLanguageDE", "show");
-		Assert.Equal("de_DE", Texts.GetLocale());
-		Assert.NotEqual(english, Texts.getText(120));
-		Assert.Contains("LblMoreLevelsComingSoon#: " + Texts.getText(120) + "\n", german);
 
 		Run("click BtnRestore# ButtonRestoreTransactions");
 		Assert.All(new[] { BoosterData.D_UNLIMITED_LIVES, BoosterData.D_LIFE_REFILL, BoosterData.D_DOUBLE_GOLD, BoosterData.D_NO_ADS },
