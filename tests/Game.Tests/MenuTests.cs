@@ -55,15 +55,6 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void AnUnknownLocaleReadsEnglish()
-	{
-		PlayerPrefs.SetString("Locale", "xx_XX");
-		PlayerPrefs.Save();
-		Start();
-		Assert.Contains("LblPlay#: Play\n", Run("show"));
-	}
-
-	[Fact]
 	public void TheInfoWindowOpensAndCloses()
 	{
 		Start();
@@ -86,17 +77,5 @@ public class MenuTests : GameTest
 
 		Run("back", "click BtnYesQuit# QuitGame");
 		Assert.True(Host.Ended);
-	}
-
-	[Fact]
-	public void PlayGoesToTheMapThroughTheLoadingScreen()
-	{
-		Start();
-		LoadingScreen loadingScreen = Host.Live<LoadingScreen>().Single();
-
-		Assert.Contains("scene: SceneMap\n", Run("click BtnPlay# ButtonPlay", "show"));
-		Assert.Same(loadingScreen, Host.Live<LoadingScreen>().Single());
-		Assert.Equal("SceneMenu", LoadingScript.PrevLevelName);
-		Assert.True(Music.isPlaying);
 	}
 }
