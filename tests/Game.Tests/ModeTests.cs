@@ -108,9 +108,10 @@ public class ModeTests : GameTest
 		Assert.Equal(3, Count(Run("swap 0 2 1 2", "wait 1", "show"), "p"));
 	}
 
-	// Level 27: two rows of paper over twelve balloons; after its one move no colour has four balloons left.
+	// Level 27: two rows of paper over twelve balloons, no colour with four; once a swap leaves no move, the game is over
+	// with moves left, and from level 7 on that opens the last chance.
 	[Fact]
-	public void ABoardOfPaperWithNoColoursLeftFailsTheLevel()
+	public void ABoardOfPaperWithNoColoursLeftEndsTheGameInTheLastChance()
 	{
 		Play(27);
 		Assert.Contains("windows: \n", Run("click WinLevelGoal# HideLevelGoal", "show"));
