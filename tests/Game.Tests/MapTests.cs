@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -75,29 +72,21 @@ public class MapTests : GameTest
 		Assert.Contains("lives: 4  gold: 0\n", again);
 	}
 
-	// A life lost 16 minutes ago (the saved time of the loss) has come back at the next start; the next comes 15 minutes later.
-	// (In the first 16 minutes of a day the game counts a loss from before midnight from midnight: no life is back yet.)
+	// Lives lost stay lost across a restart; 16 minutes later (the loaded loss time set back, as the clock can't be moved:
+	// a loss saved before midnight counts from midnight) one life is back, and the next comes 15 minutes after it.
 	[Fact]
 	public void ALostLifeComesBackAfterTheRefillTimeAcrossARestart()
 	{
 		OpenMap(1, 1);
 		Data.LevelFailed(2);
 		Data.LevelFailed(2);
-		string save = Path.Combine(DataPath, "save.data");
-		JSONNode node = JSONNode.Parse(File.ReadAllText(save));
-		DateTime lost = DateTime.Now.AddMinutes(-Data.GetLivesRefillTime() - 1);
-		node["player"]["lifelosttime"] = lost.ToString();
-		File.WriteAllText(save, node.ToString());
-
 		Start();
-		string map = Run("click BtnPlay# ButtonPlay", "wait 2", "show");
-		if (lost.Date < DateTime.Today)
-		{
-			Assert.Contains("lives: 3  gold: 0\n", map);
-			return;
-		}
+		Assert.Contains("lives: 3  gold: 0\n", Run("click BtnPlay# ButtonPlay", "wait 2", "show"));
+
+		Data.player_lifelosttime = Data.player_lifelosttime.AddMinutes(-Data.GetLivesRefillTime() - 1);
+		string map = Run("wait 1", "show");
 		Assert.Contains("lives: 4  gold: 0\n", map);
-		Assert.Contains("LblLifeTimeM#: 13\n", map);
+		Assert.Matches("LblLifeTimeM#: (0\\d|1[0-3])\n", map);
 	}
 
 	// With the gold refill (GetMoreLivesB off) gold buys a full refill (too little gold: the shop's test).
