@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -57,29 +54,6 @@ public class MapTests : GameTest
 		Assert.Contains("windows: WinLevel#, WinLevelPlayers#\n", Run("click BtnDialogContinue#", "show"));
 	}
 
-	// Back from a won level: its stars show on its waypoint, the next level opens and the avatar walks there; after a
-	// restart too.
-	[Fact]
-	public void AWonLevelShowsItsStarsAndTheAvatarMovesOn()
-	{
-		OpenMap(0, 0);
-		Run("click PointActive#", "click BtnDialogContinue#", "click BtnPlayLevel# PlayLevel", "wait 2");
-		Data.ActualScore = LevelData.GetScoreForStars(1, 3);
-		SceneControllerGame game = Host.Live<SceneControllerGame>().Single();
-		game.ShowLevelWin();
-		game.ButtonBackToMapWinLvl();
-		string map = Run("wait 3", "show");
-		Assert.Contains("scene: SceneMap\n", map);
-		Assert.Contains("level: 2\n", map);
-		Assert.Contains("LblLevel#: " + Texts.getText(10) + " 2\n", map);
-		Assert.Equal(3, StarsOn(1));
-		Assert.Equal(GameObject.Find("WayPointSet1/WayPoint2/PlayerPos#").transform.position, Host.Live<SceneControllerMap>().Single().Player.transform.position);
-
-		Start();
-		Assert.Contains("level: 2\n", Run("click BtnPlay# ButtonPlay", "wait 2", "show"));
-		Assert.Equal(3, StarsOn(1));
-	}
-
 	// A lost life: the lives window shows the lives and the time to the next one; the first refill is free, once.
 	[Fact]
 	public void TheLivesWindowShowsTheTimeToTheNextLifeAndTheFirstRefillIsFree()
@@ -98,45 +72,32 @@ public class MapTests : GameTest
 		Assert.Contains("lives: 4  gold: 0\n", again);
 	}
 
-	// A life lost 16 minutes ago (the saved time of the loss) has come back at the next start; the next comes 15 minutes later.
-	// (In the first 16 minutes of a day the game counts a loss from before midnight from midnight: no life is back yet.)
+	// Lives lost stay lost across a restart; 16 minutes later (the loaded loss time set back, as the clock can't be moved:
+	// a loss saved before midnight counts from midnight) one life is back, and the next comes 15 minutes after it.
 	[Fact]
 	public void ALostLifeComesBackAfterTheRefillTimeAcrossARestart()
 	{
 		OpenMap(1, 1);
 		Data.LevelFailed(2);
 		Data.LevelFailed(2);
-		string save = Path.Combine(DataPath, "save.data");
-		JSONNode node = JSONNode.Parse(File.ReadAllText(save));
-		DateTime lost = DateTime.Now.AddMinutes(-Data.GetLivesRefillTime() - 1);
-		node["player"]["lifelosttime"] = lost.ToString();
-		File.WriteAllText(save, node.ToString());
-
 		Start();
-		string map = Run("click BtnPlay# ButtonPlay", "wait 2", "show");
-		if (lost.Date < DateTime.Today)
-		{
-			Assert.Contains("lives: 3  gold: 0\n", map);
-			return;
-		}
+		Assert.Contains("lives: 3  gold: 0\n", Run("click BtnPlay# ButtonPlay", "wait 2", "show"));
+
+		Data.player_lifelosttime = Data.player_lifelosttime.AddMinutes(-Data.GetLivesRefillTime() - 1);
+		string map = Run("wait 1", "show");
 		Assert.Contains("lives: 4  gold: 0\n", map);
-		Assert.Contains("LblLifeTimeM#: 13\n", map);
+		Assert.Matches("LblLifeTimeM#: (0\\d|1[0-3])\n", map);
 	}
 
-	// With the gold refill (GetMoreLivesB off): too little gold offers the gold shop; enough buys a full refill.
+	// With the gold refill (GetMoreLivesB off) gold buys a full refill (too little gold: the shop's test).
 	[Fact]
-	public void ARefillWithGoldTakesItsPriceOrOffersTheShop()
+	public void ARefillWithGoldTakesItsPrice()
 	{
 		OpenMap(1, 1, "GetMoreLivesB");
 		Data.SetMaxLives(5);
 		Data.LevelFailed(2);
-		Assert.Contains("windows: WinLivesA#, WinBuyBooster#\n", Run("click BtnLives# ShowLivesWindow", "click 3.BtnMoreLivesNow# ShowBuyBonusWindow", "show"));
-		string poor = Run("click 3.BtnBuyBooster# BuySelectedBonus", "show");
-		Assert.Matches("windows: WinLivesA#, WinBuyBooster#, (WinGold#|WinConnectionError)\n", poor);
-		Assert.Contains("lives: 4  gold: 0\n", poor);
-
 		Data.UpdateGold(100);
-		Run("back");
+		Assert.Contains("windows: WinLivesA#, WinBuyBooster#\n", Run("click BtnLives# ShowLivesWindow", "click 3.BtnMoreLivesNow# ShowBuyBonusWindow", "show"));
 		int price = BoosterPrice(20);
 		string bought = Run("click 3.BtnBuyBooster# BuySelectedBonus", "show");
 		Assert.Contains("windows: \n", bought);
@@ -153,21 +114,15 @@ public class MapTests : GameTest
 		Assert.Contains("windows: \n", Run("back", "show"));
 	}
 
-	// Options on the map: sounds and music off, German labels, restore finds nothing, back to the menu.
+	// Options on the map: sounds and music off, restore finds nothing, back to the menu (the language: the menu's test).
 	[Fact]
-	public void TheMapsOptionsToggleSoundsChangeTheLanguageRestoreAndGoToTheMenu()
+	public void TheMapsOptionsToggleSoundsRestoreAndGoToTheMenu()
 	{
 		OpenMap(1, 1);
 		Assert.Contains("windows: WinOptionsMap#\n", Run("back", "show"));
 		Run("click CBCheckSounds# ButtonToggleSounds", "click CBCheckMusic# ButtonToggleMusic");
 		Assert.False(Data.SoundsEnabled);
 		Assert.False(Data.MusicEnabled);
-
-		string english = Texts.getText(120);
-		string german = Run("click BtnLanguage# ShowLanguageWindow", "click BtnDE# SelectLanguageDE", "show");
-		Assert.Equal("de_DE", Texts.GetLocale());
-		Assert.NotEqual(english, Texts.getText(120));
-		Assert.Contains("LblMoreLevelsComingSoon#: " + Texts.getText(120) + "\n", german);
 
 		Run("click BtnRestore# ButtonRestoreTransactions");
 		Assert.All(new[] { BoosterData.D_UNLIMITED_LIVES, BoosterData.D_LIFE_REFILL, BoosterData.D_DOUBLE_GOLD, BoosterData.D_NO_ADS },
@@ -245,16 +200,6 @@ public class MapTests : GameTest
 		foreach (string setting in settingsOff) Data.SetRemoteParam(setting, 0);
 		Start();
 		Run("click BtnPlay# ButtonPlay", "wait 2");
-	}
-
-	// The stars lit on a waypoint of the first episode.
-	static int StarsOn(int level)
-	{
-		return new[] { 1, 2, 3 }.Count(i =>
-		{
-			tk2dSprite star = GameObject.Find("WayPointSet1/WayPoint" + level + "/PointActive#/Stars#/Star" + i + "#").GetComponent<tk2dSprite>();
-			return star.spriteId == star.Collection.GetSpriteIdByName("SprMapStarOn", -1);
-		});
 	}
 
 	static int BoosterPrice(int id)

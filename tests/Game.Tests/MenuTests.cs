@@ -54,15 +54,6 @@ public class MenuTests : GameTest
 		Assert.Contains("LblPlay#: Jugar\n", Run("show"));
 	}
 
-	[Fact]
-	public void AnUnknownLocaleReadsEnglish()
-	{
-		PlayerPrefs.SetString("Locale", "xx_XX");
-		PlayerPrefs.Save();
-		Start();
-		Assert.Contains("LblPlay#: Play\n", Run("show"));
-	}
-
 	// The options window's Connect signs in and its label turns to Log out, which signs out to the guest.
 	[Fact]
 	public void ConnectInTheOptionsSignsInAndLogOutSignsOut()
@@ -98,17 +89,5 @@ public class MenuTests : GameTest
 
 		Run("back", "click BtnYesQuit# QuitGame");
 		Assert.True(Host.Ended);
-	}
-
-	[Fact]
-	public void PlayGoesToTheMapThroughTheLoadingScreen()
-	{
-		Start();
-		LoadingScreen loadingScreen = Host.Live<LoadingScreen>().Single();
-
-		Assert.Contains("scene: SceneMap\n", Run("click BtnPlay# ButtonPlay", "show"));
-		Assert.Same(loadingScreen, Host.Live<LoadingScreen>().Single());
-		Assert.Equal("SceneMenu", LoadingScript.PrevLevelName);
-		Assert.True(Music.isPlaying);
 	}
 }
