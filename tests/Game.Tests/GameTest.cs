@@ -98,6 +98,15 @@ public abstract class GameTest : IDisposable
 		return null;
 	}
 
+	// Swaps on, each once the board has settled, until the moves run out or a window opens (at most the swaps given); then
+	// lets the board finish.
+	protected string PlayOn(int swaps)
+	{
+		string show = Run("show");
+		for (int i = 0; i < swaps && show.Contains("windows: \n") && !show.Contains("\nmoves: 0 "); i++) show = Run(FindSwap(Board(show)), "wait 1", "show");
+		return Run("wait 10", "show");
+	}
+
 	// Runs the commands in turn and returns what they print.
 	protected string Run(params string[] commands)
 	{

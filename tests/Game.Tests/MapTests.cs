@@ -166,8 +166,8 @@ public class MapTests : GameTest
 		Assert.Equal(-5912f, GameObject.Find("MAP#").transform.localPosition.y);
 	}
 
-	// The bonus-level landmark (bonus level 1; 3 gold, a pin, 3 moves): failed, it credits nothing; won, it credits its three
-	// rewards, both show them, and back on the map level 1 keeps its score.
+	// The bonus-level landmark (bonus level 1; 3 gold, a pin, 3 moves): given up, it credits nothing; won, it credits its
+	// three rewards, both show them, and back on the map level 1 keeps its score.
 	[Fact]
 	public void ABonusLevelWonCreditsItsRewardsAndLeavesTheMapsLevelsAlone()
 	{
@@ -175,16 +175,13 @@ public class MapTests : GameTest
 		Data.UpdateActiveObject("BonusLevel1", Data.GetServerTime().AddDays(-2));
 		OpenMap(4, 3);
 		Run("click ActiveMapObjectBonusLevel1#", "click BtnPlay# PlayBonusLevel", "wait 2", "click WinLevelGoal# HideLevelGoal");
-		SceneControllerGame game = Host.Live<SceneControllerGame>().Single();
-		game.ShowLevelFail(false);
-		Assert.Contains("windows: WinLevelFailed#, WinBonusLevelRewards#\n", Run("show"));
+		string quit = Run("back", "click BtnQuitLevel# ButtonShowWinLoseLife", "click BtnYesQuit# ButtonYesQuit", "show");
+		Assert.Contains("windows: WinLevelFailed#, WinBonusLevelRewards#\n", quit);
 		Assert.Equal(new[] { 0, 0, 0 }, new[] { Data.GetGold(), Data.GetInventoryItemCount(1), Data.GetInventoryItemCount(0) });
 
-		Run("click BtnRetryFail# ButtonRetry", "click WinLevelGoal# HideLevelGoal");
-		Data.ActualScore = 6160;
-		game.ShowLevelWin();
-		Assert.Contains("windows: WinLevelWin#, WinBonusLevelRewards#\n", Run("show"));
-		Assert.Contains("scene: SceneMap\n", Run("wait 3", "back", "wait 2", "show"));
+		Run("click BtnRetryFail# ButtonRetry", "wait 2", "click WinLevelGoal# HideLevelGoal");
+		Assert.Contains("windows: WinLevelWin#, WinBonusLevelRewards#\n", PlayOn(20));
+		Assert.Contains("scene: SceneMap\n", Run("wait 3", "click BtnNextWin# ButtonBackToMap", "wait 2", "show"));
 		Assert.Equal(new[] { 3, 1, 3 }, new[] { Data.GetGold(), Data.GetInventoryItemCount(1), Data.GetInventoryItemCount(0) });
 		Assert.Equal(LevelData.GetScoreForStars(1, 3), Data.GetLevelScore(1, Data.player_uid));
 	}
