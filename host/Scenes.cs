@@ -124,6 +124,7 @@ public static class Scenes
 		boosterTip.BtnBooster1 = level.transform.Find("BtnBooster1#").gameObject;
 		boosterTip.BtnBooster2 = level.transform.Find("BtnBooster2#").gameObject;
 		boosterTip.BtnBooster3 = level.transform.Find("BtnBooster3#").gameObject;
+		TipBubble(boosterTip.transform, out boosterTip.SprGirlTutorialBubble, out boosterTip.LblGirlTutorialBubble);
 		level.WinLevelInfo = GameObject.Find("WinLevelInfo#");
 		Children(level.transform, "LblLevel#", "LblLevelTarget#", "GoTargetMoves#/LblTargetMoves#", "GoTargetTime#/LblTargetTime#",
 			"GoTargetEscape#/LblTargetEscape#", "GoTargetBlock#/LblTargetBlock#", "GoTargetFall#/LblTargetFall#", "GoTargetEndless#");
@@ -139,6 +140,21 @@ public static class Scenes
 		tutorial.LblManSpeechBalloon = tutorial.SprManSpeechBalloon.transform.Find("LblManSpeechBalloon#").gameObject;
 		tutorial.SprManSpeechBalloon.AddComponent<MeshRenderer>().enabled = false;
 		tutorial.LblManSpeechBalloon.AddComponent<MeshRenderer>().enabled = false;
+	}
+
+	// A tip's text inside its bubble, which starts hidden: the tip's Show turns the bubble on, its Hide turns it off.
+	static void TipBubble(Transform tip, out GameObject bubble, out GameObject label)
+	{
+		bubble = tip.Find("SprGirlTutorialBubble").gameObject;
+		label = bubble.transform.Find("LblGirlTutorialBubble").gameObject;
+		bubble.SetActive(false);
+	}
+
+	// The buy window's booster tip, with its text in its bubble.
+	static void BuyBoosterTip()
+	{
+		FirstBuyBooster tip = Make<FirstBuyBooster>("FirstBuyBooster");
+		TipBubble(tip.transform, out tip.SprGirlTutorialBubble, out tip.LblGirlTutorialBubble);
 	}
 
 	// The locked booster's bubble: its fade-out clip leaves it inactive, ready to be shown again.
@@ -255,6 +271,7 @@ public static class Scenes
 			hide.sendMessageTarget = buy.gameObject;
 			hide.SendMessageOnClickMethodName = "Hide";
 		}
+		BuyBoosterTip();
 		DailyBonusScreenController daily = GameObject.Find("DailyBonusScreen#").GetComponent<DailyBonusScreenController>();
 		daily.WinDailyBonusRewardClaimed = GameObject.Find("WinDailyBonusRewardClaimed#");
 		daily.WinDailyBonusRewardClaimed.GetComponent<WinDailyBonusRewardClaimedController>().dailyBonusScreenController = daily;
@@ -322,6 +339,7 @@ public static class Scenes
 			buy.WinGold = gold;
 			Button(buy.transform, "BtnHideWindow#", buy.transform, "Hide");
 		}
+		BuyBoosterTip();
 		Transform multiple = GameObject.Find("WinBuyMultipleBooster#").transform;
 		Make<EasyFontTextMesh>("LblBoosterName#", multiple);
 		Make<EasyFontTextMesh>("LblBoosterDesc#", multiple);

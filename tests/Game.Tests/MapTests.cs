@@ -104,13 +104,13 @@ public class MapTests : GameTest
 		Assert.Contains("lives: 5  gold: " + (100 - price) + "\n", bought);
 	}
 
-	// The booster tip of a booster tutorial level closes once its booster is bought: back closes the level window again.
+	// The booster tip of a booster tutorial level closes once its booster is bought, its text with it: back closes the level window again.
 	[Fact]
 	public void BuyingTheBoosterTheTipPointsAtClosesTheTip()
 	{
 		OpenMap(3, 3);
 		Data.UpdateGold(100);
-		Run("click WayPoint4/PointActive#", "click BtnBooster1# ButtonShowBuyBoosterWindow", "click BtnPurchaseBoosterPack3x# BuySelectedBonus");
+		Assert.DoesNotContain("LblGirlTutorialBubble", Run("click WayPoint4/PointActive#", "click BtnBooster1# ButtonShowBuyBoosterWindow", "click BtnPurchaseBoosterPack3x# BuySelectedBonus", "show"));
 		Assert.Contains("windows: \n", Run("back", "show"));
 	}
 
