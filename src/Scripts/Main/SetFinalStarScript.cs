@@ -74,7 +74,7 @@ public class SetFinalStarScript : MonoBehaviour
         }
         else
         {
-            if (!this.transform.animation.isPlaying && _actualStar <= _stars.Length - 1)
+            if (_stars != null && !this.transform.animation.isPlaying && _actualStar <= _stars.Length - 1)
             {
                 prepareStar(_stars[_actualStar]);
             }
