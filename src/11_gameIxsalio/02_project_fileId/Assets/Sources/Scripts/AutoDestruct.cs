@@ -7,7 +7,8 @@ public class AutoDestruct : MonoBehaviour {
 	void Start () 
 	{
 		ps = GetComponent<ParticleSystem>();
-		Destroy(transform.gameObject);
+		if(!ps)
+			Destroy(transform.gameObject);
 	}
 
 	void Update () 
