@@ -47,10 +47,10 @@ public class HandController : MonoBehaviour {
                 
                 GetComponent<Animation>().Play("ruckaSpendlikUse"); break;
             case ANIMATION_SPECTRUM_MARK:
-                
+                setHandPosition();
                 break;
             case ANIMATION_SPECTRUM_MOVE:
-                setHandPosition();
+                
 
                 GetComponent<Animation>().Play(string.Empty); break;
             case ANIMATION_SPECTRUM_USE:
