@@ -31,7 +31,10 @@ public class WinLivesController : WinControllerBase
 		
 		
 		if(pGameData.GetPlayerLives() == Mathf.Abs(pGameData.GetMaxLives()))
+		{
+			this.transform.parent.localScale = oldscale;
 			return;
+		}
 		
 		if(!FirstTime)
 		{
