@@ -759,19 +759,22 @@ public class SceneControllerGame : tk2dUIMyBaseController
         ProgressStar2.transform.localPosition = new Vector3(pos0, 48, -1);
         ProgressStar3.transform.localPosition = new Vector3(pos0, 48, -1);
 
-        MoveSprite mS1 = ProgressStar1.gameObject.AddComponent<MoveSprite>();
+        MoveSprite mS1 = ProgressStar1.GetComponent<MoveSprite>();
+        if (mS1 == null) mS1 = ProgressStar1.gameObject.AddComponent<MoveSprite>();
         mS1.Duration = 0.3f;
         mS1.FromPos = new Vector3(pos0, 48, -1);
         mS1.ToPos = new Vector3(pos0 + (pxpervalue * iScore1), 48, -1);
         mS1.Disable();
 
-        MoveSprite mS2 = ProgressStar2.gameObject.AddComponent<MoveSprite>();
+        MoveSprite mS2 = ProgressStar2.GetComponent<MoveSprite>();
+        if (mS2 == null) mS2 = ProgressStar2.gameObject.AddComponent<MoveSprite>();
         mS2.Duration = 0.3f;
         mS2.FromPos = new Vector3(pos0, 48, -1.1f);
         mS2.ToPos = new Vector3(pos0 + (pxpervalue * iScore2), 48, -1.1f);
         mS2.Disable();
 
-        MoveSprite mS3 = ProgressStar3.gameObject.AddComponent<MoveSprite>();
+        MoveSprite mS3 = ProgressStar3.GetComponent<MoveSprite>();
+        if (mS3 == null) mS3 = ProgressStar3.gameObject.AddComponent<MoveSprite>();
         mS3.Duration = 0.3f;
         mS3.FromPos = new Vector3(pos0, 48, -1.2f);
         mS3.ToPos = new Vector3(pos3, 48, -1.2f);
@@ -1537,7 +1540,7 @@ public class SceneControllerGame : tk2dUIMyBaseController
             Analytics.getSingleton().LogRewardVideoSkipped(_sBoosterTypeName);
             ButtonShowWatchEntireAdBubble();
         }
-        else
+        else if (result == UnityEngine.Advertisements.ShowResult.Finished)
         {
             if (LevelData.GetMode(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) == LevelData.MODE_TIME)
             {
