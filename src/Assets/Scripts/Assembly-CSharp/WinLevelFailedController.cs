@@ -160,28 +160,28 @@ public class WinLevelFailedController : WinControllerBase {
 			{
 			EasyFontTextMesh goEscapeFail = GameObject.Find("LblLevelGoalFailTextEscape").GetComponent<EasyFontTextMesh>();
 			Texts.useLocalisedStringInEasyFontTextMesh(goEscapeFail, 403, 15f, 28);
-			Util.SetEasyFontText("LblScoreFinalFailEscape" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ###"), 32f, 200f);
+			Util.SetEasyFontText("LblScoreFinalFailEscape" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ##0"), 32f, 200f);
 			Util.SetEasyFontText("LblLevelGoalFailNumbersEscape" , LevelData.GetEscOrFallObj(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) - pGameData.ActualEscaper + "/" + LevelData.GetEscOrFallObj(pGameData.ActualLevel, pGameData.ActualLevelIsBonus));
 			}
 			break;	
 		case 5:
-			Util.SetEasyFontText("LblScoreFinalFailFall" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ###"), 32f, 200f);
+			Util.SetEasyFontText("LblScoreFinalFailFall" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ##0"), 32f, 200f);
 			Util.SetEasyFontText("LblLevelGoalFailCro" , LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) - pGameData.ActualFallCroissant + "/" + LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus));
 			Util.SetEasyFontText("LblLevelGoalFailSan" , LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) - pGameData.ActualFallSandwich + "/" + LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus));
 			setFailTargetIcon(5);
 			break;	
 		case 3:
 			Texts.useLocalisedStringInEasyFontTextMesh(GameObject.Find("LblLevelGoalFailTextBlock").GetComponent<EasyFontTextMesh>(), 402, 14f, 29);
-			Util.SetEasyFontText("LblScoreFinalFailBlock" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ###"), 32f, 150f); 
+			Util.SetEasyFontText("LblScoreFinalFailBlock" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ##0"), 32f, 150f); 
 			Util.SetEasyFontText("LblLevelGoalFailNumbersBlock" , LevelData.GetBlocks(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) - pGameData.ActualBlocks + "/" + LevelData.GetBlocks(pGameData.ActualLevel, pGameData.ActualLevelIsBonus));
 			break;	
 		case 1:
 			Texts.useLocalisedStringInEasyFontTextMesh(GameObject.Find("LblLevelGoalFailTime").GetComponent<EasyFontTextMesh>(), 405, 18f, 25);
-			Util.SetEasyFontText("LblScoreFinalFailTime" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ###"), 32f, 200f);
+			Util.SetEasyFontText("LblScoreFinalFailTime" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ##0"), 32f, 200f);
 			break;	
 		case 0:
 			Texts.useLocalisedStringInEasyFontTextMesh(GameObject.Find("LblLevelGoalFailMoves").GetComponent<EasyFontTextMesh>(),404, 20f, 25);
-			Util.SetEasyFontText("LblScoreFinalFailMoves" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ###"), 32f, 200f);
+			Util.SetEasyFontText("LblScoreFinalFailMoves" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ##0"), 32f, 200f);
 			break;	
 		default:
 			Texts.useLocalisedStringInEasyFontTextMesh(GameObject.Find("LblScoreFinalFailQuit").GetComponent<EasyFontTextMesh>(), 127, 20f, 25);
