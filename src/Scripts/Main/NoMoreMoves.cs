@@ -19,12 +19,12 @@ public class NoMoreMoves : MonoBehaviour
     {
         if (sprite.transform.localScale.x < 0.4f && !check)
         {
-            sprite.transform.localScale += new Vector3(0.05f, 0.05f, 1);
+            sprite.transform.localScale += new Vector3(0.05f, 0.05f, 0);
 
         }
         else if (sprite.transform.localScale.x >= 0 && check)
         {
-            sprite.transform.localScale -= new Vector3(0.05f, 0.05f, 1);
+            sprite.transform.localScale -= new Vector3(0.05f, 0.05f, 0);
         }
         else if (!time) time = true;
 

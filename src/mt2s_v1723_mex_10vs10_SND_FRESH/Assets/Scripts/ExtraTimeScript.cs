@@ -97,7 +97,7 @@ public class ExtraTimeScript : MonoBehaviour
         }
 
         //New center position
-        Vector3 _centerPos = _startPos + _endPos;
+        Vector3 _centerPos = (_startPos + _endPos) * 0.5f;
 
         //Create offset
         if (Random.Range(0, 100) % 2 == 0)

@@ -90,27 +90,27 @@ public class AudioEffects : MonoBehaviour
 	{
 		if(_type == _BALLOON_TYPE_BLUE) //BLUE		
 		{
-			_selectedSound = _popBalloons[UnityEngine.Random.Range(0, 2)];
+			_selectedSound = _popBalloons[UnityEngine.Random.Range(0, 3)];
 		}
 		else if(_type == _BALLOON_TYPE_RED) //RED
 		{
-			_selectedSound = _popBalloons[UnityEngine.Random.Range(3, 5)];
+			_selectedSound = _popBalloons[UnityEngine.Random.Range(3, 6)];
 		}
 		else if(_type == _BALLOON_TYPE_PURPPLE) //PURPLE 
 		{
-			_selectedSound = _popBalloons[UnityEngine.Random.Range(6, 8)];
+			_selectedSound = _popBalloons[UnityEngine.Random.Range(6, 9)];
 		}
 		else if(_type == _BALLOON_TYPE_GREEN) //GREEN
 		{
-			_selectedSound = _popBalloons[UnityEngine.Random.Range(9, 11)];
+			_selectedSound = _popBalloons[UnityEngine.Random.Range(9, 12)];
 		}
 		else if(_type == _BALLOON_TYPE_PINK) //PINK
 		{
-			_selectedSound = _popBalloons[UnityEngine.Random.Range(12, 14)];
+			_selectedSound = _popBalloons[UnityEngine.Random.Range(12, 15)];
 		}
 		else if(_type == _BALLOON_TYPE_YELLOW) //YELLOW
 		{
-			_selectedSound = _popBalloons[UnityEngine.Random.Range(15, 17)];
+			_selectedSound = _popBalloons[UnityEngine.Random.Range(15, 18)];
 		}
 		_playSound();
 	}
