@@ -54,6 +54,10 @@ public static class Host
 		{
 			return "bad number: " + line + "\n";
 		}
+		catch (OverflowException)
+		{
+			return "bad number: " + line + "\n";
+		}
 		EngineHost.RunSeconds(1);
 		return output;
 	}
