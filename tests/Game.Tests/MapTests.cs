@@ -19,6 +19,19 @@ public class MapTests : GameTest
 		Assert.True(Host.Live<FirstWaypointClick>().Single().IsActive());
 	}
 
+	// The first waypoint tapped as soon as the map opens, before the tutorial's hand comes: the tutorial is gone for good,
+	// no hand, man or speech balloon comes after it.
+	[Fact]
+	public void TheFirstWaypointTappedAtOnceClosesItsTutorialForGood()
+	{
+		Start();
+		Host.Controller.SendMessage("ButtonPlay", null);
+		EngineHost.Frame();
+		Run("click WayPointSet1/WayPoint1/PointActive#", "wait 2");
+		Assert.DoesNotContain(": " + Texts.getText(700) + "\n", Run("show"));
+		Assert.Equal(0, Hands());
+	}
+
 	// A waypoint opens its level window (goal, target score, boosters); the rules window opens and closes; Play loads that
 	// level in SceneGame.
 	[Fact]
@@ -70,6 +83,21 @@ public class MapTests : GameTest
 		string again = Run("click BtnLives# ShowLivesWindow", "click 3.BtnMoreLivesNow# ShowBuyBonusWindow", "show");
 		Assert.DoesNotContain("WinLivesFirstTime#", again);
 		Assert.Contains("lives: 4  gold: 0\n", again);
+	}
+
+	// The first lives window closed at once, before its tip's hand comes, and opened again: the hand comes once and goes
+	// with the window.
+	[Fact]
+	public void TheFirstLivesWindowClosedAtOnceLeavesNoHandBehind()
+	{
+		OpenMap(1, 1);
+		Data.LevelFailed(2);
+		Host.Controller.SendMessage("ShowLivesWindow", null);
+		EngineHost.RunSeconds(0.5f);
+		Run("back", "click BtnLives# ShowLivesWindow", "wait 1");
+		Assert.Equal(1, Hands());
+		Run("back");
+		Assert.Equal(0, Hands());
 	}
 
 	// Lives lost stay lost across a restart; 16 minutes later (the loaded loss time set back, as the clock can't be moved:
@@ -197,6 +225,12 @@ public class MapTests : GameTest
 		foreach (string setting in settingsOff) Data.SetRemoteParam(setting, 0);
 		Start();
 		Run("click BtnPlay# ButtonPlay", "wait 2");
+	}
+
+	// The tutorials' pointing hands on the scene.
+	static int Hands()
+	{
+		return EngineHost.AllObjects.Count(o => o.name == "HandPrefab(Clone)");
 	}
 
 	static int BoosterPrice(int id)

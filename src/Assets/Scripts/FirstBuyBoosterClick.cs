@@ -102,6 +102,7 @@ public class FirstBuyBoosterClick : MonoBehaviour
 		if( DisableQuad == null )
 			return;
 		
+		iTween.Stop( gameObject );
 		Destroy( DisableQuad );
 		Destroy( Hand );
 		BtnBooster.transform.localPosition = new Vector3( BtnBooster.transform.localPosition.x, BtnBooster.transform.localPosition.y, -0.1f );

@@ -94,6 +94,7 @@ public class FirstLevelUnlock : MonoBehaviour
 		if( DisableQuad == null )
 			return false;
 
+		iTween.Stop( gameObject );
 		Destroy( DisableQuad );
 		Destroy( Hand );
 		BtnUnlockNow.transform.localPosition = new Vector3( BtnUnlockNow.transform.localPosition.x, BtnUnlockNow.transform.localPosition.y, -5.0f );

@@ -89,6 +89,7 @@ public class FirstTimeLivesRecharge : MonoBehaviour
 		if( DisableQuad == null )
 			return;
 
+		iTween.Stop( gameObject );
 		Destroy( DisableQuad );
 		Destroy( Hand );
 		BtnMoreLivesNow.transform.localPosition = new Vector3( BtnMoreLivesNow.transform.localPosition.x, BtnMoreLivesNow.transform.localPosition.y, -5.0f );

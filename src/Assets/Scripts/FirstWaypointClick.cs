@@ -153,6 +153,7 @@ public class FirstWaypointClick : MonoBehaviour
 		if( DisableQuad == null )
 			return;
 
+		iTween.Stop( gameObject );
 		Destroy( DisableQuad );
 		Destroy( Hand );
 		FirstPointActive.transform.localPosition = new Vector3( FirstPointActive.transform.localPosition.x, FirstPointActive.transform.localPosition.y, -0.1f );

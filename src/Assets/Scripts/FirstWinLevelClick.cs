@@ -83,6 +83,7 @@ public class FirstWinLevelClick : MonoBehaviour
 		if( DisableQuad == null )
 			return;
 
+		iTween.Stop( gameObject );
 		DestroyImmediate( DisableQuad );
 		DestroyImmediate( Hand );
 		BtnPlay.transform.localPosition = new Vector3( BtnPlay.transform.localPosition.x, BtnPlay.transform.localPosition.y, -0.1f );
