@@ -125,12 +125,44 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool Resize(int width, int height)
+		Color[] pixels;
+
+		// The pixels, black until set (blank again when the size changes).
+		Color[] Pixels
 		{
-			w = width;
-			h = height;
-			return true;
+			get
+			{
+				if (pixels == null || pixels.Length != w * h) pixels = new Color[w * h];
+				return pixels;
+			}
 		}
+
+		public void SetPixel(int x, int y, Color color)
+		{
+			Pixels[y * w + x] = color;
+		}
+
+		// Filtered between the four nearest pixels, clamped at the edges (u and v from 0 to 1).
+		public Color GetPixelBilinear(float u, float v)
+		{
+			float x = Mathf.Clamp(u * w - 0.5f, 0, w - 1), y = Mathf.Clamp(v * h - 0.5f, 0, h - 1);
+			int x0 = (int)x, y0 = (int)y, x1 = Math.Min(x0 + 1, w - 1), y1 = Math.Min(y0 + 1, h - 1);
+			float fx = x - x0, fy = y - y0;
+			Color[] p = { Pixels[y0 * w + x0], Pixels[y0 * w + x1], Pixels[y1 * w + x0], Pixels[y1 * w + x1] };
+			float[] k = { (1 - fx) * (1 - fy), fx * (1 - fy), (1 - fx) * fy, fx * fy };
+			Color c = new Color(0, 0, 0, 0);
+			for (int i = 0; i < 4; i++)
+			{
+				c.r += p[i].r * k[i];
+				c.g += p[i].g * k[i];
+				c.b += p[i].b * k[i];
+				c.a += p[i].a * k[i];
+			}
+			return c;
+		}
+
+		// Nothing is drawn: there is no copy on a graphics card to update.
+		public void Apply() { }
 
 		// Lays the textures out side by side, as far as maximumAtlasSize allows per row; returns their rectangles in UV
 		// space (0..1) and gives this texture the atlas size.

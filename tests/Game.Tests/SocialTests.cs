@@ -153,4 +153,26 @@ public class SocialTests : GameTest
 		Assert.Contains("gold: 20\n", Run("show"));
 		Assert.False(MessagesButtonShown());
 	}
+
+	// The requests a signed-in player had are kept in his saved game: the next start holds them before any sync (offline,
+	// they are all it has).
+	[Fact]
+	public void TheSavedRequestsAreThereAtTheNextStart()
+	{
+		SignIn();
+		EngineHost.Reset();
+		Statics.Restore();
+		Assert.Equal(new[] { "100003:2", "100002:3" }, GameData.getSingleton().PlayerRequests.Cast<RequestData>().Select(r => r.PlayerUID + ":" + r.Type));
+	}
+
+	// Logging out on the menu's options after a minute of play: the game's server time stays the clock's, not ahead by
+	// the time played.
+	[Fact]
+	public void LoggingOutOnTheMenuKeepsTheServerTime()
+	{
+		SignIn();
+		Run("wait 60", "back", "click BtnMainMenu# ButtonGotoMainMenu", "wait 2", "click BtnOptions# ShowOptionsWindow", "click BtnConnect# ButtonConnectFB");
+		Assert.Equal("1979", GameData.getSingleton().player_uid);
+		Assert.InRange((GameData.getSingleton().GetServerTime() - System.DateTime.Now).TotalSeconds, -30, 30);
+	}
 }

@@ -243,7 +243,7 @@ public class GameData : MonoBehaviour {
 		
 		rating_enabled = true;
         servertime = DateTime.Now;
-        servertime_delta = 0f;
+        servertime_delta = Time.realtimeSinceStartup;
         gamepaused_time = servertime;
         
 		Reset();
@@ -253,6 +253,9 @@ public class GameData : MonoBehaviour {
 			DeleteScores();
 		}
 		
+		if (SyncObject != null) {
+			Destroy(SyncObject);
+		}
 		SyncObject = new GameObject();
         SyncObject.name = "SyncObject";
         SyncScript = SyncObject.AddComponent<Sync>();
@@ -1056,7 +1059,7 @@ public class GameData : MonoBehaviour {
 	#endregion
 	
     #region LoadFacebookPicture
-	public void LoadFacebookPicture(string UID)
+	public void LoadFacebookPicture(string UID, int Attempts = 1)
 	{
 		Util.WriteLog("GameData.LoadFacebookPicture(" + UID + ")");
 		
@@ -1075,7 +1078,9 @@ public class GameData : MonoBehaviour {
 				if (pictureResult.Error != null) {
 					Debug.LogError(pictureResult.Error);
                     Debug.LogError(pictureResult.ToString());
-					this.LoadFacebookPicture(UID);
+					if (Attempts < 3) {
+						this.LoadFacebookPicture(UID, Attempts + 1);
+					}
 				} else {
 					this.AddPlayerTexture(UID, pictureResult.Texture);
 	                Util.saveTexture(pictureResult.Texture, UID);
@@ -1131,7 +1136,14 @@ public class GameData : MonoBehaviour {
 	{
 		if (PlayerTextureExists(sID) == false) {
 			if (PlayerTexture.width != 64 || PlayerTexture.height != 64) {
-				PlayerTexture.Resize(64, 64);
+				Texture2D Scaled = new Texture2D(64, 64, TextureFormat.RGB24, false);
+				for (int y = 0; y < 64; y++) {
+					for (int x = 0; x < 64; x++) {
+						Scaled.SetPixel(x, y, PlayerTexture.GetPixelBilinear((x + 0.5f) / 64f, (y + 0.5f) / 64f));
+					}
+				}
+				Scaled.Apply();
+				PlayerTexture = Scaled;
 			}
 			PlayersTextures.Add(sID, PlayerTexture);
 		}
@@ -1602,6 +1614,7 @@ public class GameData : MonoBehaviour {
 			    RD.FriendUID = FriendUID;
 			    RD.Type = Type;
 			    RD.Reserved = Reserved;
+			    PlayerRequests.Add(RD);
 			}
 		}
 
@@ -2220,6 +2233,9 @@ public class GameData : MonoBehaviour {
 	public void CreateTapjoyObject()
 	{
 		Util.WriteLog("C# createTapjoyObject");
+		if (TapjoyGO != null) {
+			Destroy(TapjoyGO);
+		}
 		TapjoyGO = new GameObject();
 		TapjoyGO.name = "TapJoyGO";
 		TapjoyGO.AddComponent<TapjoyPlugin>(); 
