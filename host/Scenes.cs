@@ -281,6 +281,8 @@ public static class Scenes
 		for (int day = 1; day <= 25; day++)
 		{
 			DailyBonusRewardData reward = daily.transform.Find("Cloud" + day + "#").Find("BtnClaim#").GetComponent<DailyBonusRewardData>();
+			// the day's label on its button, tagged for the screen, which numbers the labels in the order of their names
+			daily.transform.Find("Cloud" + day + "#").Find("BtnDay#").Find("LblDay" + day.ToString("00") + "#").gameObject.tag = "LblDay";
 			reward.RewardType = day == 25 ? DailyBonusRewardData.DAILYBONUS_JACKPOT : rewards[(day - 2 + 5) % 5];
 			reward.Count = reward.RewardType == DailyBonusRewardData.DAILYBONUS_GOLD ? 10 * (1 + day / 7) : 1 + day / 7;
 		}

@@ -313,7 +313,7 @@ public class WinLevelPlayersController : WinControllerBase
 	}
 	void OnInvitesSent(string[] data)
 	{
-		Util.WriteLog("OnInvitesSent() : "+data.ToString()+", "+data.Length);
+		Util.WriteLog("OnInvitesSent() : "+data+", "+(data != null ? data.Length : 0));
 		GameData gameData = GameData.getSingleton();
 
 		if (data != null) {

@@ -177,6 +177,7 @@ public class ShopTests : GameTest
 		string screen = Run("click BtnPlay# ButtonPlay", "wait 2", "click BtnConnectFB# ButtonConnectFB", "wait 3", "show");
 		Assert.Contains("windows: DailyBonusScreen#\n", screen);
 		Assert.Contains("LblDailyBonusTitle#: " + Texts.getText(91) + "\n", screen);
+		Assert.Contains("LblDay01#: " + Texts.getText(92) + " 1\nLblDay02#: " + Texts.getText(92) + " 2\n", screen);
 
 		string claimed = Run("click Cloud3#/BtnClaim# ClaimReward", "show");
 		Assert.Contains("windows: DailyBonusScreen#, WinDailyBonusRewardClaimed#\n", claimed);

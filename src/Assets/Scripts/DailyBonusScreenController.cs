@@ -68,7 +68,7 @@ public class DailyBonusScreenController : WinControllerBase {
 		});
 		for(int i=0; i<Lbls.Length; i++) {
 			EasyFontTextMesh lbl = Lbls[i].GetComponent<EasyFontTextMesh>();
-			Util.SetEasyFontText(lbl, Texts.getText (92) + " " + i, 20f, 40);
+			Util.SetEasyFontText(lbl, Texts.getText (92) + " " + (i + 1), 20f, 40);
 		}
 		Lbls = GameObject.FindGameObjectsWithTag("LblClaim");
 		for(int i=0; i<Lbls.Length; i++) {

@@ -47,10 +47,11 @@ public class WinActiveObjectRechargingController : WinControllerBase
 		TimeSpan ts = serverTime.Subtract(RechargeTime);
 		if (ts.TotalMilliseconds >= 0)
 		{
-			Hide();
+			if (ShowAnimated)
+				Hide();
 		} else {
 			
-			int hrs = Math.Abs(ts.Hours);
+			int hrs = Math.Abs((int)ts.TotalHours);
 			int min = Math.Abs(ts.Minutes);
 			int sec = Math.Abs(ts.Seconds);
 			

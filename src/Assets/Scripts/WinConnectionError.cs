@@ -93,7 +93,8 @@ public class WinConnectionErrorController : WinControllerBase
 		GameData.EventSyncSuccess -= OnRetryItemsIABSuccess;
 		GameData.EventSyncFailure -= OnRetryItemsIABFailed;
 		WinConnecting.GetComponent<WinConnectingController>().Hide();
-		Hide();
+		if (ShowAnimated)
+			Hide();
 	}
 	
 	private void OnRetryItemsIABFailed(string data)

@@ -73,6 +73,8 @@ public class WinInappNotificationController : WinControllerBase
 	{
 	    WWW www = new WWW(url);
 		yield return www;
+		if (www.error != null)
+			yield break;
 		   
 		Sprite LoadedSprite = Sprite.Create(www.texture, new Rect(0,0,www.texture.width,www.texture.height),new Vector2(0.5f,0.5f));
 		

@@ -72,7 +72,7 @@ public class ActiveMapObject : MonoBehaviour {
 			return;
 		}
 		// object recharging
-		int Hours = Math.Abs(TimeToActivate.Hours);
+		int Hours = Math.Abs((int)TimeToActivate.TotalHours);
 		int Minutes = Math.Abs(TimeToActivate.Minutes);
 		int Seconds = Math.Abs(TimeToActivate.Seconds);
 		String StrMinutes = ((Minutes < 10) ? "0" : "") + Minutes;

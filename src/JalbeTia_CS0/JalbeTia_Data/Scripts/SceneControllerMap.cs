@@ -871,6 +871,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
         // First destroy existing Clouds
         foreach (Transform child in Clouds.transform)
         {
+            child.gameObject.SetActive (false);
             GameObject.Destroy (child.gameObject);
         }
 
@@ -1225,7 +1226,8 @@ public class SceneControllerMap : tk2dUIMyBaseController
         SetLevelStars(Attribs, 0);
 
         // If we are playing an unknown set, far beyond our WP's, put us to the last one.
-        GameObject NextWayPoint = GetLevelWayPoint (Level + 1).gameObject;
+        WayPointAttribs NextAttribs = GetLevelWayPoint (Level + 1);
+        GameObject NextWayPoint = NextAttribs != null ? NextAttribs.gameObject : null;
         if(NextWayPoint == null){
             NextWayPoint = WayPoint;
         }
