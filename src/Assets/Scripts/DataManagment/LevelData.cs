@@ -293,6 +293,8 @@ public class LevelData
         for (int i = 0; i < LoadedLevel.balloons.Length; i++)
         {
             level["balloons"][i].AsInt = LoadedLevel.balloons[i];
+            level["balloonsBonus"][i].AsInt = LoadedLevel.balloonsBonus[i];
+            level["balloonsExtra"][i].AsInt = LoadedLevel.balloonsExtra[i];
         }
 
         for (int i = 0; i < LoadedLevel.tutorialBalloon.Length; i++)
@@ -350,6 +352,7 @@ public class LevelData
         level["defineFallObj"].AsBool = LoadedLevel.defineFallObj;
         level["croissant"].AsInt = LoadedLevel.croissant;
         level["sandwich"].AsInt = LoadedLevel.sandwich;
+        level["wrap"].AsBool = LoadedLevel.wrap;
 
         File.WriteAllText(path, level.ToString());
     }
