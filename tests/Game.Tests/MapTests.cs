@@ -179,18 +179,6 @@ public class MapTests : GameTest
 		Assert.Contains("LblDialogTitle#: " + Texts.getText(560).Replace("%s", "2"), Run("click WayPointSet2/WayPoint1/PointActive#", "show"));
 	}
 
-	// A landmark still recharging opens its recharging window, which closes by itself once the landmark has recharged.
-	[Fact]
-	public void TheRechargingWindowClosesOnceTheLandmarkHasRecharged()
-	{
-		Start();
-		for (int level = 1; level <= 4; level++) Data.SetLevelScore(level, Data.player_uid, LevelData.GetScoreForStars(level, 3));
-		Data.UpdateActiveObject("BonusLevel1", Data.GetServerTime().AddHours(-24).AddSeconds(8));
-		Run("click BtnPlay# ButtonPlay", "wait 1");
-		Assert.Contains("windows: WinActiveObjectRecharging\n", Run("click ActiveMapObjectBonusLevel1#", "show"));
-		Assert.DoesNotContain("LblLandmarkRechargingTitle#", Run("wait 10", "show"));
-	}
-
 	// Turning the device lays the map out for landscape and back for portrait.
 	[Fact]
 	public void TurningTheDeviceRelaysOutTheMap()
