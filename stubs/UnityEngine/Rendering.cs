@@ -142,23 +142,9 @@ namespace UnityEngine
 			Pixels[y * w + x] = color;
 		}
 
-		// Filtered between the four nearest pixels, clamped at the edges (u and v from 0 to 1).
-		public Color GetPixelBilinear(float u, float v)
+		public Color GetPixel(int x, int y)
 		{
-			float x = Mathf.Clamp(u * w - 0.5f, 0, w - 1), y = Mathf.Clamp(v * h - 0.5f, 0, h - 1);
-			int x0 = (int)x, y0 = (int)y, x1 = Math.Min(x0 + 1, w - 1), y1 = Math.Min(y0 + 1, h - 1);
-			float fx = x - x0, fy = y - y0;
-			Color[] p = { Pixels[y0 * w + x0], Pixels[y0 * w + x1], Pixels[y1 * w + x0], Pixels[y1 * w + x1] };
-			float[] k = { (1 - fx) * (1 - fy), fx * (1 - fy), (1 - fx) * fy, fx * fy };
-			Color c = new Color(0, 0, 0, 0);
-			for (int i = 0; i < 4; i++)
-			{
-				c.r += p[i].r * k[i];
-				c.g += p[i].g * k[i];
-				c.b += p[i].b * k[i];
-				c.a += p[i].a * k[i];
-			}
-			return c;
+			return Pixels[y * w + x];
 		}
 
 		// Nothing is drawn: there is no copy on a graphics card to update.

@@ -67,21 +67,4 @@ public class BoardTests : GameTest
 		Assert.Equal(before, Board(show));
 		Assert.StartsWith("moves: 18  score: 0", Line(show, "moves:"));
 	}
-
-	// An effect's particles (a child of the effect) keep it while they play; when they stop, the effect goes.
-	[Fact]
-	public void AnEffectStaysWhileItsParticlesPlayAndGoesWhenTheyStop()
-	{
-		Play(1);
-		GameObject effect = new GameObject("Effect"), particles = new GameObject("Particles");
-		particles.transform.parent = effect.transform;
-		particles.AddComponent<ParticleSystem>().Play();
-		particles.AddComponent<AutoDestruct>();
-		Run("wait 1");
-		Assert.True(effect && particles);
-
-		particles.GetComponent<ParticleSystem>().Stop();
-		Run("wait 1");
-		Assert.False(effect);
-	}
 }

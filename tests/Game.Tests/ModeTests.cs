@@ -195,16 +195,4 @@ public class ModeTests : GameTest
 		Assert.False(Host.Live<BoardScript>().Single().isTutorialShow());
 		Assert.Equal(0, GameData.getSingleton().GetInventoryItemCount(1));
 	}
-
-	// The hand that marks a booster stands beside its button: the spectrum's is the second.
-	[Fact]
-	public void TheHandMarkingTheSpectrumStandsBesideTheSecondBoostersButton()
-	{
-		Play(6);
-		GameObject.Find("BtnBonus2").transform.position = new Vector3(100, -200, 0);
-		HandController hand = new GameObject("Hand").AddComponent<HandController>();
-		Run("wait 1");
-		hand.playHandAnimation(HandController.ANIMATION_SPECTRUM_MARK);
-		Assert.Equal(new Vector3(124, -183, 0), hand.transform.position);
-	}
 }

@@ -1139,7 +1139,7 @@ public class GameData : MonoBehaviour {
 				Texture2D Scaled = new Texture2D(64, 64, TextureFormat.RGB24, false);
 				for (int y = 0; y < 64; y++) {
 					for (int x = 0; x < 64; x++) {
-						Scaled.SetPixel(x, y, PlayerTexture.GetPixelBilinear((x + 0.5f) / 64f, (y + 0.5f) / 64f));
+						Scaled.SetPixel(x, y, PlayerTexture.GetPixel(x * PlayerTexture.width / 64, y * PlayerTexture.height / 64));
 					}
 				}
 				Scaled.Apply();
