@@ -15,7 +15,7 @@ public partial class BoardScript : MonoBehaviour
             return;
         }
 
-        int y = 0, x = 0;
+        int y = 0, x = 0, tries = 0;
         
         x = UnityEngine.Random.Range(0, _TOTAL_COLS);
         y = UnityEngine.Random.Range(0, _TOTAL_ROWS);
@@ -23,8 +23,14 @@ public partial class BoardScript : MonoBehaviour
             balloonsAttribs[y, x]._bonus == 6 || balloonsAttribs[y, x]._bonus == 3 || balloonsAttribs[y, x]._bonus == 5 ||
             balloonsAttribs[y, x]._bonus == 9 ||  balloonsAttribs[y, x]._bonus == 10 || balloonsAttribs[y, x]._bonus == -1 ||
             balloonsAttribs[y, x]._extra == 1 || balloonsAttribs[y, x]._RendererBalloon.enabled == false){
-            x = UnityEngine.Random.Range(0, _TOTAL_COLS);
-            y = UnityEngine.Random.Range(0, _TOTAL_ROWS);
+            // as many random cells as the board has, then every cell in turn; no balloon left to take a bomb: set off those placed
+            if (++tries >= 2 * agoFruit.Length)
+            {
+                _autoPlay = true;
+                return;
+            }
+            x = tries < agoFruit.Length ? UnityEngine.Random.Range(0, _TOTAL_COLS) : tries % _TOTAL_COLS;
+            y = tries < agoFruit.Length ? UnityEngine.Random.Range(0, _TOTAL_ROWS) : tries / _TOTAL_COLS % _TOTAL_ROWS;
         }
         balloonsAttribs[y, x]._bonus = -1;
         GameObject goSpecFlame = (GameObject)Instantiate(_spectrumFlame, new Vector3(0, 0, 1), transform.rotation);
