@@ -472,9 +472,9 @@ public partial class BoardScript:MonoBehaviour
 	
 	public bool someBalloonAnimated()
 	{		
-		for( int i = 0; i < _TOTAL_ROWS - 1; i++)
+		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{
-			for( int j = 0; j < _TOTAL_COLS - 1; j++)
+			for( int j = 0; j < _TOTAL_COLS; j++)
 			{
 				if( agoFruit[i, j] != null && agoFruit[i, j].animation.isPlaying && !agoFruit[i, j].animation.IsPlaying(AnimationController.getAnimationName(AnimationController._MOVE)))
 				{	
@@ -488,9 +488,9 @@ public partial class BoardScript:MonoBehaviour
 	
 	public bool someBalloonAnimatedFall()
 	{		
-		for( int i = 0; i < _TOTAL_ROWS - 1; i++)
+		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{
-			for( int j = 0; j < _TOTAL_COLS - 1; j++)
+			for( int j = 0; j < _TOTAL_COLS; j++)
 			{
 				if( agoFruit[i, j] != null)
 				{
@@ -507,7 +507,7 @@ public partial class BoardScript:MonoBehaviour
 
 	private GameObject getLastBalloon()
 	{
-		for( int i = 0; i < _TOTAL_ROWS - 1; i++)
+		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{
 			if( agoFruit[i, _TOTAL_COLS - 1] != null)
 			{
