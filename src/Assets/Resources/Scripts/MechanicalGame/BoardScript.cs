@@ -209,18 +209,18 @@ public partial class BoardScript : MonoBehaviour
 			
 			if (i<=0)
 			{
-				agoFruit[this.y,this.y].animation.Play(AnimationController.getAnimationName(9));
+				if (agoFruit[y,x] != null) agoFruit[y,x].animation.Play(AnimationController.getAnimationName(9));
 			}
 			else
 			{
-				agoFruit[i,x].animation.Play(AnimationController.getAnimationName(9));
+				if (agoFruit[i,x] != null) agoFruit[i,x].animation.Play(AnimationController.getAnimationName(9));
 				
 				x = 0;
 				y = 0;
 				y = i;
 				y = i;
 				
-				while (y>=0)
+				while (y>=0 && x<_TOTAL_COLS-1)
 				{
 					x++;
 					
@@ -231,7 +231,7 @@ public partial class BoardScript : MonoBehaviour
 						break;
 					}
 					
-					agoFruit[y, x].animation.Play(AnimationController.getAnimationName(9));
+					if (agoFruit[y, x] != null) agoFruit[y, x].animation.Play(AnimationController.getAnimationName(9));
 					y--;
 				}		
 			}
