@@ -594,8 +594,8 @@ public partial class BoardScript : MonoBehaviour
         float diffY = v3Pos.y - v3SelectedTouch.y;
 
         goSwapedFruit = null;
-        int row = 0;
-        int col = 0;
+        int row = -1;
+        int col = -1;
 
 
         for (int r = 0; r < _TOTAL_ROWS; r++)
@@ -613,6 +613,8 @@ public partial class BoardScript : MonoBehaviour
                 }
             }
         }
+        if (row < 0 || col < 0)
+            return;
         FruitAttribs selectedFruit = balloonsAttribs[row, col];
         if (selectedFruit == null)
             return;
