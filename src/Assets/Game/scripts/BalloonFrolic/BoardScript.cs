@@ -46,7 +46,7 @@ public partial class BoardScript : MonoBehaviour
 		alMarkedFruitsSelected.Clear();
         alMarkedFruitsSwapped.Clear();
 		
-		if (agoFruit[iRow1,iCol1] != null && agoFruit[iRow2, iCol1] != null)
+		if (agoFruit[iRow1,iCol1] != null && agoFruit[iRow2, iCol2] != null)
 		{	
 		//Spectrum zaczyna!
 			if( (balloonsAttribs[iRow2, iCol2]._bonus == 5) && (balloonsAttribs[iRow1, iCol1]._bonus == 5) )
@@ -242,7 +242,7 @@ public partial class BoardScript : MonoBehaviour
                 groupFruits(alMarkedFruitsSwapped, iRow2, iCol2, attribs2._type);
 				if(alMarkedFruitsSwapped.Count == 2)
 				{
-					alMarkedFruitsSelected.Add(agoFruit[iRow2, iCol1]);
+					alMarkedFruitsSwapped.Add(agoFruit[iRow2, iCol2]);
 				}
             }
 			
