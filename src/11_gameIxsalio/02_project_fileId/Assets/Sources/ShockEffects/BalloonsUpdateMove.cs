@@ -65,15 +65,15 @@ public class BalloonsUpdateMove : MonoBehaviour {
 	
 	public void resetMove()
 	{
-		check = true;
 		_enable = false;
 		_enableAnimation = true;
 		if(_boardScript == null) {
 			_boardScript = GameObject.Find("_GameController#").GetComponent<BoardScript>();
 		}
-		if(check && _boardScript.getUpdateCounter() > 0)
+		if(!check && _boardScript.getUpdateCounter() > 0)
 		{
 			_boardScript.incUpdateCounter(-1);
+			check = true;
 			if(_actualBalloonAttribs != null)
 			{
 				_actualBalloonAttribs._MoveableComponent = false;
