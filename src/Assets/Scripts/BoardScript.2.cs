@@ -692,7 +692,7 @@ public partial class BoardScript : MonoBehaviour
         
         if (_att._RendererBalloon.enabled == false)
         {
-            addPaper(count + 1);
+            return addPaper(count + 1);
         }
         else
         {
