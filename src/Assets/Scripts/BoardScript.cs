@@ -679,7 +679,7 @@ public partial class BoardScript : MonoBehaviour {
 							if(baloonMiddle._type == baloonThird._type) {	
 								hintBallons.Add(agoFruit[_y,_x]);
 								hintBallons.Add(agoFruit[_y+1,_x]);
-								hintBallons.Add(agoFruit[_y+2,_x]);
+								hintBallons.Add(agoFruit[_y+2,_x-1]);
 								testPossibleMove.Add(agoFruit[_y,_x]);
 								testPossibleMove.Add(agoFruit[_y+1,_x]);
 								testPossibleMove.Add(agoFruit[_y+2,_x-1]);
