@@ -617,6 +617,7 @@ public partial class BoardScript : MonoBehaviour
 							transformBomb(iRow, iCol, balloonsAttribs[iRow, iCol]._bonus, 1);
 							alMarkedFruitsH.Remove(agoFruit[iRow, iCol]);
 							alMarkedFruitsV.Remove(agoFruit[iRow, iCol]);
+							alMarkedFruits.AddRange(alMarkedFruitsH);
 							alMarkedFruits.AddRange(alMarkedFruitsV);
 							return (alMarkedFruits.Count > 0);
 						}
