@@ -652,20 +652,20 @@ public partial class BoardScript:MonoBehaviour
 		{
 			if( _TOTAL_COLS % 2 == 0)
 			{
-				_fPosX = getWorldColPosXFloat( _TOTAL_COLS % 2);
+				_fPosX = getWorldColPosXFloat( _TOTAL_COLS / 2);
 			}
 			else
 			{
-				_fPosX = getWorldColPosXFloat( _TOTAL_COLS % 2 + 0.5f);
+				_fPosX = getWorldColPosXFloat( _TOTAL_COLS / 2 + 0.5f);
 			}
 			
 			if( _TOTAL_ROWS % 2 == 0)
 			{
-				_fPosY = getWorldRowPosYFloat( _TOTAL_ROWS % 2);
+				_fPosY = getWorldRowPosYFloat( _TOTAL_ROWS / 2);
 			}
 			else
 			{
-				_fPosY = getWorldRowPosYFloat( _TOTAL_ROWS % 2 + 0.5f);
+				_fPosY = getWorldRowPosYFloat( _TOTAL_ROWS / 2 + 0.5f);
 			}
 			
 			_fPosX = Mathf.Round(((Screen.width / 2) - _fPosX) / 400 * 100) / 100;
