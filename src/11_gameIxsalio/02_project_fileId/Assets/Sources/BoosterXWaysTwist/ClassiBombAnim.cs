@@ -37,7 +37,7 @@ public class ClassiBombAnim : MonoBehaviour
 			{
 				check = false;
 			}
-			else if(sprite.transform.localScale.y == -0.35f && check == false)
+			else if(sprite.transform.localScale.y >= -0.35f && check == false)
 			{
 			    check = true;
 				actualState = statePause;
