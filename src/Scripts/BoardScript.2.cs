@@ -245,8 +245,8 @@ public partial class BoardScript:MonoBehaviour
 		int _y;
 		
 		spectrumStartPos = agoFruit[balloon._row, balloon._col].transform.position;		
-		_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS - 1);			
-		_x = UnityEngine.Random.Range( 0, _TOTAL_COLS - 1);
+		_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS);			
+		_x = UnityEngine.Random.Range( 0, _TOTAL_COLS);
 		int _number = 0;
 		bool bDouble = true;
 		
@@ -259,8 +259,8 @@ public partial class BoardScript:MonoBehaviour
 			|| balloonsAttribs[_y, _x]._bonus == 5
 			|| !balloonsAttribs[_y, _x]._RendererBalloon.enabled)
 		{			
-			_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS - 1);			
-			_x = UnityEngine.Random.Range( 0, _TOTAL_COLS - 1);
+			_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS);			
+			_x = UnityEngine.Random.Range( 0, _TOTAL_COLS);
 			_number++;		
 			if( _number >= agoFruit.Length)
 			{

@@ -67,7 +67,7 @@ public class BalloonScore : MonoBehaviour {
 	private bool _bWasChanged;
 	public void setScoreShift()
 	{
-		if(_fShiftX != _board._fShiftX || _fShiftY != _board._fShiftX)
+		if(_fShiftX != _board._fShiftX || _fShiftY != _board._fShiftY)
 		{
 			if(_board._fShiftX != 0 || _board._fShiftY != 0)
 			{

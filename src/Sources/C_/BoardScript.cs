@@ -246,8 +246,8 @@ public partial class BoardScript : MonoBehaviour
 				// get all to destroy for the reward.
 				int _color = getBalloonComponent(y, x)._type;
 				spectrumStartPos = agoFruit[_fa._row, _fa._col].transform.position;
-				int randRow = Random.Range(0, _TOTAL_ROWS-1);
-				int randCol = Random.Range(0, _TOTAL_COLS-1);
+				int randRow = Random.Range(0, _TOTAL_ROWS);
+				int randCol = Random.Range(0, _TOTAL_COLS);
 				int index = 0;
 				// ohne Papierballons und was anderes
 				bool balloonExisting = true;
@@ -264,8 +264,8 @@ public partial class BoardScript : MonoBehaviour
 				      balloonsAttribs[randRow, randCol]._bonus == 5    ||
 				      !balloonsAttribs[randRow, randCol]._RendererBalloon.enabled)
 				{
-					randRow = Random.Range(0, _TOTAL_ROWS-1);
-					randCol = Random.Range(0, _TOTAL_COLS-1);
+					randRow = Random.Range(0, _TOTAL_ROWS);
+					randCol = Random.Range(0, _TOTAL_COLS);
 
 					index++;
 

@@ -873,7 +873,7 @@ public class FruitAttribs : MonoBehaviour {
 			{
 				init(_row, _col);
 
-				_glowScript.gameObject.transform.eulerAngles = new Vector3(-5.008956e-06f, 5.008956e-06f, 180f);
+				_sprite.gameObject.transform.eulerAngles = new Vector3(-5.008956e-06f, 5.008956e-06f, 180f);
 
 				_rendererBalloon.enabled = true;
 
@@ -1195,6 +1195,7 @@ public class FruitAttribs : MonoBehaviour {
 		case _TYPE_BALLOON_PURPLE:
 			_sprite.SetSprite("SprSheetGameObjectBalloons/1");
 			_sprite.color = new Color( 1f, 1f, 1f );
+			balloon.transform.localScale = new Vector3(0f, 1f, 1f);
 			break;
 		case _TYPE_BALLOON_GREEN:
 			_sprite.SetSprite("SprSheetGameObjectBalloons/4");
