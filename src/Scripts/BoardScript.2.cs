@@ -245,8 +245,8 @@ public partial class BoardScript:MonoBehaviour
 		int _y;
 		
 		spectrumStartPos = agoFruit[balloon._row, balloon._col].transform.position;		
-		_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS - 1);			
-		_x = UnityEngine.Random.Range( 0, _TOTAL_COLS - 1);
+		_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS);			
+		_x = UnityEngine.Random.Range( 0, _TOTAL_COLS);
 		int _number = 0;
 		bool bDouble = true;
 		
@@ -259,8 +259,8 @@ public partial class BoardScript:MonoBehaviour
 			|| balloonsAttribs[_y, _x]._bonus == 5
 			|| !balloonsAttribs[_y, _x]._RendererBalloon.enabled)
 		{			
-			_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS - 1);			
-			_x = UnityEngine.Random.Range( 0, _TOTAL_COLS - 1);
+			_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS);			
+			_x = UnityEngine.Random.Range( 0, _TOTAL_COLS);
 			_number++;		
 			if( _number >= agoFruit.Length)
 			{
@@ -472,9 +472,9 @@ public partial class BoardScript:MonoBehaviour
 	
 	public bool someBalloonAnimated()
 	{		
-		for( int i = 0; i < _TOTAL_ROWS - 1; i++)
+		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{
-			for( int j = 0; j < _TOTAL_COLS - 1; j++)
+			for( int j = 0; j < _TOTAL_COLS; j++)
 			{
 				if( agoFruit[i, j] != null && agoFruit[i, j].animation.isPlaying && !agoFruit[i, j].animation.IsPlaying(AnimationController.getAnimationName(AnimationController._MOVE)))
 				{	
@@ -488,9 +488,9 @@ public partial class BoardScript:MonoBehaviour
 	
 	public bool someBalloonAnimatedFall()
 	{		
-		for( int i = 0; i < _TOTAL_ROWS - 1; i++)
+		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{
-			for( int j = 0; j < _TOTAL_COLS - 1; j++)
+			for( int j = 0; j < _TOTAL_COLS; j++)
 			{
 				if( agoFruit[i, j] != null)
 				{
@@ -507,7 +507,7 @@ public partial class BoardScript:MonoBehaviour
 
 	private GameObject getLastBalloon()
 	{
-		for( int i = 0; i < _TOTAL_ROWS - 1; i++)
+		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{
 			if( agoFruit[i, _TOTAL_COLS - 1] != null)
 			{
@@ -652,20 +652,20 @@ public partial class BoardScript:MonoBehaviour
 		{
 			if( _TOTAL_COLS % 2 == 0)
 			{
-				_fPosX = getWorldColPosXFloat( _TOTAL_COLS % 2);
+				_fPosX = getWorldColPosXFloat( _TOTAL_COLS / 2);
 			}
 			else
 			{
-				_fPosX = getWorldColPosXFloat( _TOTAL_COLS % 2 + 0.5f);
+				_fPosX = getWorldColPosXFloat( _TOTAL_COLS / 2 + 0.5f);
 			}
 			
 			if( _TOTAL_ROWS % 2 == 0)
 			{
-				_fPosY = getWorldRowPosYFloat( _TOTAL_ROWS % 2);
+				_fPosY = getWorldRowPosYFloat( _TOTAL_ROWS / 2);
 			}
 			else
 			{
-				_fPosY = getWorldRowPosYFloat( _TOTAL_ROWS % 2 + 0.5f);
+				_fPosY = getWorldRowPosYFloat( _TOTAL_ROWS / 2 + 0.5f);
 			}
 			
 			_fPosX = Mathf.Round(((Screen.width / 2) - _fPosX) / 400 * 100) / 100;
