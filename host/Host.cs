@@ -50,11 +50,7 @@ public static class Host
 		{
 			return "missing argument: " + line + "\n";
 		}
-		catch (FormatException)
-		{
-			return "bad number: " + line + "\n";
-		}
-		catch (OverflowException)
+		catch (Exception e) when (e is FormatException || e is OverflowException)
 		{
 			return "bad number: " + line + "\n";
 		}
