@@ -245,7 +245,7 @@ public static class Host
 	{
 		if (f == null || !f.gameObject.activeInHierarchy || !f._RendererBalloon.enabled) return ".";
 		string bonus = f._bonus >= 1 && f._bonus <= 11 ? "bhv-slcwxpo".Substring(f._bonus - 1, 1) : "";
-		string extra = f._extra == 1 ? "r" : f._extra == 2 ? "t" : "";
+		string extra = f._extra == KeyParameters._K_EXTRA_ID_BLACKWHITE ? "r" : f._extra == KeyParameters._K_EXTRA_ID_TIMEBALLOON ? "t" : "";
 		if (f._bonus >= 5) return bonus + extra;
 		return f._type + bonus + extra;
 	}
