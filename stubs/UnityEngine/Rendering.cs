@@ -17,12 +17,10 @@ namespace UnityEngine
 			set { m_Material = value; }
 		}
 
-		// Size of the drawn mesh in local units; nothing is drawn, so it is empty unless a text or sprite stand-in sets it.
-		internal Vector3 localSize;
-
+		// Nothing is drawn, so the mesh has no size: the bounds are empty, at the object's position.
 		public Bounds bounds
 		{
-			get { return new Bounds(transform.position, Vector3.Scale(localSize, transform.lossyScale)); }
+			get { return new Bounds(transform.position, Vector3.zero); }
 		}
 	}
 
