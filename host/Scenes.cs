@@ -404,8 +404,7 @@ public static class Scenes
 		board.gameObject.AddComponent<WorldMapping>();
 		board.gameObject.AddComponent<GameStatistics>();
 		AudioEffects audio = board.gameObject.AddComponent<AudioEffects>();
-		ExtraTimeScript time = board.gameObject.AddComponent<ExtraTimeScript>();
-		time._timePrefab = Child(prefabs, "_timePrefab", typeof(tk2dSprite), typeof(MeshRenderer), typeof(TrailRenderer), typeof(Animation));
+		board.gameObject.AddComponent<ExtraTimeScript>()._timePrefab = Child(prefabs, "_timePrefab", typeof(tk2dSprite), typeof(MeshRenderer), typeof(TrailRenderer), typeof(Animation));
 
 		GameObject b = board._balloonGameObject;
 		FruitAttribs fa = b.AddComponent<FruitAttribs>();
