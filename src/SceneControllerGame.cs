@@ -2113,31 +2113,31 @@ public class SceneControllerGame : tk2dUIMyBaseController
 
         if (wincounter == 6) {
             ((WinLevelFailedController)WinLevelFailed.GetComponent(typeof(WinLevelFailedController))).Show(this,
-            0,
+            LevelData.MODE_NORMAL,
             10);
         }
 
         if (wincounter == 7) {
             ((WinLevelFailedController)WinLevelFailed.GetComponent(typeof(WinLevelFailedController))).Show(this,
-            5,
+            LevelData.MODE_FALL,
             10);
         }
 
         if (wincounter == 8) {
             ((WinLevelFailedController)WinLevelFailed.GetComponent(typeof(WinLevelFailedController))).Show(this,
-            1,
+            LevelData.MODE_TIME,
             10);
         }
 		
 		if (wincounter == 9) {
             ((WinLevelFailedController)WinLevelFailed.GetComponent(typeof(WinLevelFailedController))).Show(this,
-            3,
+            LevelData.MODE_BLOCK,
             10);
         }
 		
 		if (wincounter == 10) {
             ((WinLevelFailedController)WinLevelFailed.GetComponent(typeof(WinLevelFailedController))).Show(this,
-            2,
+            LevelData.MODE_ESCAPE,
             10);
         }
 

@@ -126,25 +126,25 @@ public class WinLevelFailedController : WinControllerBase {
 		FailEscape.SetActive(false);
 		
 		switch (Mode){
-		case 2:
+		case LevelData.MODE_ESCAPE:
 			FailEscape.SetActive(true);
-			prepareTxtFail(2);
+			prepareTxtFail(LevelData.MODE_ESCAPE);
 			return true;
-		case 5:
+		case LevelData.MODE_FALL:
 			FailFall.SetActive(true);
-			prepareTxtFail(5);
+			prepareTxtFail(LevelData.MODE_FALL);
 			return true;
-		case 3:
+		case LevelData.MODE_BLOCK:
 			FailBlock.SetActive(true);
-			prepareTxtFail(3);
+			prepareTxtFail(LevelData.MODE_BLOCK);
 			return true;
-		case 1:
+		case LevelData.MODE_TIME:
 			FailTime.SetActive(true);
-			prepareTxtFail(1);
+			prepareTxtFail(LevelData.MODE_TIME);
 			return true;	
-		case 0:
+		case LevelData.MODE_MOVES:
 			FailMoves.SetActive(true);
-			prepareTxtFail(0);
+			prepareTxtFail(LevelData.MODE_MOVES);
 			return true;	
 		default:
 			FailQuit.SetActive(true);
@@ -156,7 +156,7 @@ public class WinLevelFailedController : WinControllerBase {
 	private void prepareTxtFail(int Mode)
 	{
 		switch (Mode){
-		case 2:
+		case LevelData.MODE_ESCAPE:
 			{
 			EasyFontTextMesh goEscapeFail = GameObject.Find("LblLevelGoalFailTextEscape").GetComponent<EasyFontTextMesh>();
 			Texts.useLocalisedStringInEasyFontTextMesh(goEscapeFail, 403, 15f, 28);
@@ -164,22 +164,22 @@ public class WinLevelFailedController : WinControllerBase {
 			Util.SetEasyFontText("LblLevelGoalFailNumbersEscape" , LevelData.GetEscOrFallObj(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) - pGameData.ActualEscaper + "/" + LevelData.GetEscOrFallObj(pGameData.ActualLevel, pGameData.ActualLevelIsBonus));
 			}
 			break;	
-		case 5:
+		case LevelData.MODE_FALL:
 			Util.SetEasyFontText("LblScoreFinalFailFall" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ##0"), 32f, 200f);
 			Util.SetEasyFontText("LblLevelGoalFailCro" , LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) - pGameData.ActualFallCroissant + "/" + LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus));
 			Util.SetEasyFontText("LblLevelGoalFailSan" , LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) - pGameData.ActualFallSandwich + "/" + LevelData.getFallSandwich(pGameData.ActualLevel, pGameData.ActualLevelIsBonus));
-			setFailTargetIcon(5);
+			setFailTargetIcon(LevelData.MODE_FALL);
 			break;	
-		case 3:
+		case LevelData.MODE_BLOCK:
 			Texts.useLocalisedStringInEasyFontTextMesh(GameObject.Find("LblLevelGoalFailTextBlock").GetComponent<EasyFontTextMesh>(), 402, 14f, 29);
 			Util.SetEasyFontText("LblScoreFinalFailBlock" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ##0"), 32f, 150f); 
 			Util.SetEasyFontText("LblLevelGoalFailNumbersBlock" , LevelData.GetBlocks(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) - pGameData.ActualBlocks + "/" + LevelData.GetBlocks(pGameData.ActualLevel, pGameData.ActualLevelIsBonus));
 			break;	
-		case 1:
+		case LevelData.MODE_TIME:
 			Texts.useLocalisedStringInEasyFontTextMesh(GameObject.Find("LblLevelGoalFailTime").GetComponent<EasyFontTextMesh>(), 405, 18f, 25);
 			Util.SetEasyFontText("LblScoreFinalFailTime" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ##0"), 32f, 200f);
 			break;	
-		case 0:
+		case LevelData.MODE_MOVES:
 			Texts.useLocalisedStringInEasyFontTextMesh(GameObject.Find("LblLevelGoalFailMoves").GetComponent<EasyFontTextMesh>(),404, 20f, 25);
 			Util.SetEasyFontText("LblScoreFinalFailMoves" , Texts.getText(401) + ": " + pGameData.ActualScore.ToString("### ### ##0"), 32f, 200f);
 			break;	
@@ -195,7 +195,7 @@ public class WinLevelFailedController : WinControllerBase {
 		tk2dSprite fall1 = GameObject.Find("fallFail1").GetComponent<tk2dSprite>();
 		tk2dSprite fall2 = GameObject.Find("fallFail2").GetComponent<tk2dSprite>();
 		switch(Mode){
-		case 5:
+		case LevelData.MODE_FALL:
 		{
             if (LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) - pGameData.ActualFallCroissant == LevelData.getFallCroissant(pGameData.ActualLevel, pGameData.ActualLevelIsBonus))
             {

@@ -46,37 +46,37 @@ public class WinLevelGoalController : WinControllerBase {
 		GameObject GoalEscape = GameObject.Find("GoalEscape");
 	
 		switch (Mode){
-		case 3:
+		case LevelData.MODE_BLOCK:
 			Goal.transform.localScale = new Vector3(0,0,0);
 			GoalTime.transform.localScale = new Vector3(0,0,0);
 			GoalBlocks.transform.localScale = new Vector3(1,1,1);
 			GoalEscape.transform.localScale = new Vector3(0,0,0);
 			GoalFall.transform.localScale = new Vector3(0,0,0);
-			prepareTxtGoal(GoalBlocks, 3);
+			prepareTxtGoal(GoalBlocks, LevelData.MODE_BLOCK);
 			return GoalBlocks;  
-		case 2:
+		case LevelData.MODE_ESCAPE:
 			Goal.transform.localScale = new Vector3(0,0,0);
 			GoalTime.transform.localScale = new Vector3(0,0,0);
 			GoalBlocks.transform.localScale = new Vector3(0,0,0);
 			GoalEscape.transform.localScale = new Vector3(1,1,1);
 			GoalFall.transform.localScale = new Vector3(0,0,0);
-			prepareTxtGoal(GoalEscape, 2);
+			prepareTxtGoal(GoalEscape, LevelData.MODE_ESCAPE);
 			return GoalEscape;  
-		case 5:
+		case LevelData.MODE_FALL:
 			Goal.transform.localScale = new Vector3(0,0,0);
 			GoalTime.transform.localScale = new Vector3(0,0,0);
 			GoalBlocks.transform.localScale = new Vector3(0,0,0);
 			GoalEscape.transform.localScale = new Vector3(0,0,0);
 			GoalFall.transform.localScale = new Vector3(1,1,1);
-			prepareTxtGoal(GoalFall, 5);
+			prepareTxtGoal(GoalFall, LevelData.MODE_FALL);
 			return GoalFall;  
-		case 1:
+		case LevelData.MODE_TIME:
 			Goal.transform.localScale = new Vector3(0,0,0);
 			GoalTime.transform.localScale = new Vector3(1,1,1);
 			GoalBlocks.transform.localScale = new Vector3(0,0,0);
 			GoalEscape.transform.localScale = new Vector3(0,0,0);
 			GoalFall.transform.localScale = new Vector3(0,0,0);
-			prepareTxtGoal(GoalTime, 0);
+			prepareTxtGoal(GoalTime, LevelData.MODE_MOVES);
 			return GoalTime;  
 		default:
 			Goal.transform.localScale = new Vector3(1,1,1);
@@ -84,7 +84,7 @@ public class WinLevelGoalController : WinControllerBase {
 			GoalBlocks.transform.localScale = new Vector3(0,0,0);
 			GoalFall.transform.localScale = new Vector3(0,0,0);
 			GoalTime.transform.localScale = new Vector3(0,0,0);
-			prepareTxtGoal(Goal, 0);
+			prepareTxtGoal(Goal, LevelData.MODE_MOVES);
 			return Goal;
 		}
 	}
@@ -96,13 +96,13 @@ public class WinLevelGoalController : WinControllerBase {
 		EasyFontTextMesh goal = Util.FindChildRecursively(Goal.transform, "LblLevelGoal").GetComponent<EasyFontTextMesh>();
 
 		switch (Mode){
-		case 3:
+		case LevelData.MODE_BLOCK:
 			goal.Text = Texts.getText(301);
 			break;			
-		case 2:
+		case LevelData.MODE_ESCAPE:
 			goal.Text = Texts.getText(303).Replace("%s",""+gData.ActualEscaper);
 			break;	
-		case 5:
+		case LevelData.MODE_FALL:
 			goal.Text = Texts.getText(302).Replace("%s",""+gData.ActualFall);
 			break;	
 		default:
