@@ -69,7 +69,7 @@ public class WinLevelWinController : WinControllerBase
 		GameObject.Find("SprNewRecord#").GetComponent<MeshRenderer>().enabled = NewRecord || tk2dUIMyBaseController.TestingLocales;
 		GameObject.Find("LblNewRecord#").GetComponent<MeshRenderer>().enabled = NewRecord || tk2dUIMyBaseController.TestingLocales;
 		
-		LblScoreFinal = (EasyFontTextMesh) GameObject.Find("LblScoreFinal#").GetComponent<EasyFontTextMesh>();
+		LblScoreFinal = GameObject.Find("LblScoreFinal#").GetComponent<EasyFontTextMesh>();
 		Util.SetEasyFontText(LblScoreFinal,"" + Texts.getText((int)Texts2.score) + ": " + NewPlayerScore,32,200);
 		
 		float TextBounds = LblScoreFinal.GetComponent<MeshRenderer>().bounds.extents.x;
@@ -259,7 +259,7 @@ private void PrepareWindowWin
 	private void ResetStarBgParticleSystem(GameObject LevelStar)
 	{
 		GameObject ptrStar = LevelStar.transform.FindChild("Star").gameObject;
-		ParticleSystem ptrStarBg = (ParticleSystem) ptrStar.transform.FindChild("StarBg").GetComponent<ParticleSystem>();
+		ParticleSystem ptrStarBg = ptrStar.transform.FindChild("StarBg").GetComponent<ParticleSystem>();
 		ptrStarBg.Stop();
 	}
 	
@@ -287,26 +287,26 @@ private void PrepareWindowWin
 		
 		GameObject[] Stars = new GameObject[3];
 		
-		tk2dSprite LevelStar1 = (tk2dSprite)GameObject.Find("LevelStar1").GetComponent<tk2dSprite>();
-		tk2dSprite LevelStar2 = (tk2dSprite)GameObject.Find("LevelStar2").GetComponent<tk2dSprite>();
-		tk2dSprite LevelStar3 = (tk2dSprite)GameObject.Find("LevelStar3").GetComponent<tk2dSprite>();
+		tk2dSprite LevelStar1 = GameObject.Find("LevelStar1").GetComponent<tk2dSprite>();
+		tk2dSprite LevelStar2 = GameObject.Find("LevelStar2").GetComponent<tk2dSprite>();
+		tk2dSprite LevelStar3 = GameObject.Find("LevelStar3").GetComponent<tk2dSprite>();
 		
 		
 		int onestar = (int) (pGameData.ActualScore/((float)LevelStars+0.2f));
-		PlayerStars = (int) PlayerScore/(onestar);
+		PlayerStars = PlayerScore/(onestar);
 		
 		int star1 = onestar*(3/LevelStars);
 		int star2 = onestar*(3/LevelStars)*2;
 		int star3 = onestar*(3/LevelStars)*3;
 		
-		((MeshRenderer)LevelStar1.transform.FindChild("Star").GetComponent<MeshRenderer>()).enabled = false;
-		((MeshRenderer)LevelStar2.transform.FindChild("Star").GetComponent<MeshRenderer>()).enabled = false;
-		((MeshRenderer)LevelStar3.transform.FindChild("Star").GetComponent<MeshRenderer>()).enabled = false;
+		LevelStar1.transform.FindChild("Star").GetComponent<MeshRenderer>().enabled = false;
+		LevelStar2.transform.FindChild("Star").GetComponent<MeshRenderer>().enabled = false;
+		LevelStar3.transform.FindChild("Star").GetComponent<MeshRenderer>().enabled = false;
 		
 		Bounds b = new Bounds(Target.transform.position, new Vector3(1f,1f,1f)); 
 		if (PlayerStars == 1)
 		{
-			((MeshRenderer)LevelStar1.transform.FindChild("Star").GetComponent<MeshRenderer>()).enabled = true;
+			LevelStar1.transform.FindChild("Star").GetComponent<MeshRenderer>().enabled = true;
 			LevelStar1.transform.FindChild("Star").gameObject.transform.localScale = new Vector3(0,0,0);
 			
 			Stars[0] = LevelStar1.transform.FindChild("Star").gameObject;
@@ -316,8 +316,8 @@ private void PrepareWindowWin
 		}
 		else if (PlayerStars == 2)
 		{
-			((MeshRenderer)LevelStar1.transform.FindChild("Star").GetComponent<MeshRenderer>()).enabled = true;
-			((MeshRenderer)LevelStar2.transform.FindChild("Star").GetComponent<MeshRenderer>()).enabled = true;
+			LevelStar1.transform.FindChild("Star").GetComponent<MeshRenderer>().enabled = true;
+			LevelStar2.transform.FindChild("Star").GetComponent<MeshRenderer>().enabled = true;
 			LevelStar1.transform.FindChild("Star").gameObject.transform.localScale = new Vector3(0,0,0);
 			LevelStar2.transform.FindChild("Star").gameObject.transform.localScale = new Vector3(0,0,0);
 
@@ -331,9 +331,9 @@ private void PrepareWindowWin
 			LevelStar2.transform.FindChild("Star").gameObject.transform.localScale = new Vector3(0,0,0);
 			LevelStar3.transform.FindChild("Star").gameObject.transform.localScale = new Vector3(0,0,0);
 
-			((MeshRenderer)LevelStar1.transform.FindChild("Star").GetComponent<MeshRenderer>()).enabled = true;
-			((MeshRenderer)LevelStar2.transform.FindChild("Star").GetComponent<MeshRenderer>()).enabled = true;
-			((MeshRenderer)LevelStar3.transform.FindChild("Star").GetComponent<MeshRenderer>()).enabled = true;
+			LevelStar1.transform.FindChild("Star").GetComponent<MeshRenderer>().enabled = true;
+			LevelStar2.transform.FindChild("Star").GetComponent<MeshRenderer>().enabled = true;
+			LevelStar3.transform.FindChild("Star").GetComponent<MeshRenderer>().enabled = true;
 			
 			Stars[0] = LevelStar1.transform.FindChild("Star").gameObject;
 			Stars[1] = LevelStar2.transform.FindChild("Star").gameObject;
@@ -360,9 +360,9 @@ private void PrepareWindowWin
 		GameObject Star2 = LevelStar2.transform.FindChild("Star").gameObject;
 		GameObject Star3 = LevelStar3.transform.FindChild("Star").gameObject;
 		
-		ParticleSystem psStar1 = (ParticleSystem) Star1.transform.FindChild("StarBg").GetComponent<ParticleSystem>();
-		ParticleSystem psStar2 = (ParticleSystem) Star2.transform.FindChild("StarBg").GetComponent<ParticleSystem>();
-		ParticleSystem psStar3 = (ParticleSystem) Star3.transform.FindChild("StarBg").GetComponent<ParticleSystem>();
+		ParticleSystem psStar1 = Star1.transform.FindChild("StarBg").GetComponent<ParticleSystem>();
+		ParticleSystem psStar2 = Star2.transform.FindChild("StarBg").GetComponent<ParticleSystem>();
+		ParticleSystem psStar3 = Star3.transform.FindChild("StarBg").GetComponent<ParticleSystem>();
 		
 		if (Count >= 1)
 		{
