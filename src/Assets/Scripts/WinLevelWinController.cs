@@ -91,8 +91,8 @@ public class WinLevelWinController : WinControllerBase
         EasyFontTextMesh LblWinRetry = Util.FindChildRecursively(transform, "LblRetryWin#").GetComponent<EasyFontTextMesh>();
         Util.SetEasyFontText(LblWinRetry,Texts.getText((int)Texts2.again), 28, 60);
         
-        EasyFontTextMesh LblWinFace = Util.FindChildRecursively(transform, "LblNextWin#").GetComponent<EasyFontTextMesh>();
-        Util.SetEasyFontText(LblWinFace,Texts.getText((int)Texts2.next), 34, 70);
+        EasyFontTextMesh LblWinNext = Util.FindChildRecursively(transform, "LblNextWin#").GetComponent<EasyFontTextMesh>();
+        Util.SetEasyFontText(LblWinNext,Texts.getText((int)Texts2.next), 34, 70);
 
         EasyFontTextMesh LblNewRecord = Util.FindChildRecursively(transform, "LblNewRecord#").GetComponent<EasyFontTextMesh>();
         Texts.useLocalisedStringInEasyFontTextMesh(LblNewRecord, Texts.getText((int)Texts2.new_record), 23, 0);
@@ -204,8 +204,8 @@ private void PrepareWindowWin
 	{
 		if (pGameData.ActualLevelIsBonus)
 		{
-			GameObject sprBtnNext = GameObject.Find("BtnRetryWin#").gameObject;
-			sprBtnNext.SetActive(false);
+			GameObject sprBtnRetry = GameObject.Find("BtnRetryWin#").gameObject;
+			sprBtnRetry.SetActive(false);
 		}
 		
 		switch (Mode)
