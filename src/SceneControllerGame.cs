@@ -506,7 +506,7 @@ public class SceneControllerGame : tk2dUIMyBaseController
             if (_BoosterData4 == null) {
                 _BoosterData4 = UIItemBonus4.gameObject.AddComponent<BoosterData>();
             }
-            _BoosterData4.BoosterID = 0; // BOOSTER 0 -> EXTRA MOVES
+            _BoosterData4.BoosterID = BoosterData.D_EXTRA_MOVE; // BOOSTER 0 -> EXTRA MOVES
 
             GameObject.Find("SprBuyExtraMoves").GetComponent<tk2dSprite>().SetSprite("SprIconBonus0");
             GameObject.Find("SprBuyExtraMoves").GetComponent<tk2dSprite>().scale = new Vector3(0.6f, 0.6f, 1);
@@ -1433,7 +1433,7 @@ public class SceneControllerGame : tk2dUIMyBaseController
 			_clickedUIItem = _myBonusButton.GetComponent<tk2dUIItem>();
 		}
                 
-        if (BoosterID == 0) { //Extra Moves
+        if (BoosterID == BoosterData.D_EXTRA_MOVE) { //Extra Moves
             if (LevelData.GetMode(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) == LevelData.MODE_TIME)
             {                
                 ScoreBoardTimer.GetComponent<TimedObjective>().Value = 10;
@@ -1506,7 +1506,7 @@ public class SceneControllerGame : tk2dUIMyBaseController
 
     public void ExtraMovesPurchased() {
         //Analytics
-        int BoosterID = 0;
+        int BoosterID = BoosterData.D_EXTRA_MOVE;
         string _sBoosterTypeName = BoosterData.GetBoosterTypeName(BoosterID);
 
         if (LevelData.GetMode(pGameData.ActualLevel, pGameData.ActualLevelIsBonus) == LevelData.MODE_TIME)
@@ -1533,7 +1533,7 @@ public class SceneControllerGame : tk2dUIMyBaseController
     void OnUnityAdsFinished(UnityEngine.Advertisements.ShowResult result)
     {
         //Analytics
-        int BoosterID = 0;
+        int BoosterID = BoosterData.D_EXTRA_MOVE;
         string _sBoosterTypeName = BoosterData.GetBoosterTypeName(BoosterID);
         if (result == UnityEngine.Advertisements.ShowResult.Skipped)
         {
@@ -1766,9 +1766,9 @@ public class SceneControllerGame : tk2dUIMyBaseController
 
         bool IsHighScore = false;
 
-        if (pGameData.GetInventoryItemCount(0) > 0)
+        if (pGameData.GetInventoryItemCount(BoosterData.D_EXTRA_MOVE) > 0)
         {
-            pGameData.UpdateInventoryItemCount(0, -1);
+            pGameData.UpdateInventoryItemCount(BoosterData.D_EXTRA_MOVE, -1);
         }
 
         if (pGameData.ActualScore > pGameData.ActualLevelMaxScore)
