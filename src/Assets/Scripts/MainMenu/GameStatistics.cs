@@ -106,13 +106,13 @@ public class GameStatistics : MonoBehaviour {
 	public void incBombs(int _iType, int _iValue)
 	{
 		switch (_iType) {
-		case 1:
+		case AnimationController._BOMB:
 			_iValues[_iBombsClassic]+=_iValue;
 			break;
-		case 3:
+		case AnimationController._BOMB_V:
 			_iValues[_iBombsCol]+=_iValue;
 			break;
-		case 2:
+		case AnimationController._BOMB_H:
 			_iValues[_iBombsRow]+=_iValue;
 			break;
 		case 5:
@@ -218,9 +218,9 @@ public class GameStatistics : MonoBehaviour {
 	public void incFallObjects(int _iValue, int _iType)
 	{
 		_iValues [_iFallObjects] += _iValue;
-		if (_iType == 7) {
+		if (_iType == KeyParameters._K_BONUS_CROISSANT) {
 			AchievementsData.getSingleton ().incrementAtchievement (AchievementsData.getSingleton ().getAtchievementsID (21), 1);
-		} else if (_iType == 8) {
+		} else if (_iType == KeyParameters._K_BONUS_SANDUWITCH) {
 			AchievementsData.getSingleton ().incrementAtchievement (AchievementsData.getSingleton ().getAtchievementsID (18), 1);
 		}
 	}
