@@ -2045,7 +2045,7 @@ public class SceneControllerGame : tk2dUIMyBaseController
         for (int i = 0; i < _icons.Count; i++) {
             GameObject tempObject = _icons[i] as GameObject;
             if (tempObject.activeSelf == true) {
-                tempObject.animation.Play(AnimationController.getAnimationName(10));
+                tempObject.animation.Play(AnimationController.getAnimationName(AnimationController._TARGET_ICON_ANIMATION));
             }                       
         }
     }
