@@ -19,7 +19,7 @@ public class BlinkingBomb : MonoBehaviour {
 		defaultColor = blingigColor = sprite.color;
 		
 		transform.animation.wrapMode = WrapMode.Loop;
-		transform.animation.Play(AnimationController.getAnimationName(8));
+		transform.animation.Play(AnimationController.getAnimationName(AnimationController._SPECTRUM_ANIMATION));
 		
 		transform.gameObject.transform.GetComponent<FruitAttribs>()._bonus = _bonus;
 	}

@@ -27,9 +27,9 @@ public class BalloonsUpdateMove : MonoBehaviour {
 		speed = 500;
 		if(_enable)
 		{
-			if(!transform.animation.IsPlaying(AnimationController.getAnimationName(4)))
+			if(!transform.animation.IsPlaying(AnimationController.getAnimationName(AnimationController._CREATE_BALLOON_ANIMATION)))
 			{
-				transform.animation.Play(AnimationController.getAnimationName(3));
+				transform.animation.Play(AnimationController.getAnimationName(AnimationController._BLUE_BAL_ANIMATION_2));
 			}
 
 			float time = (Time.time - startTime) * speed;
@@ -52,7 +52,7 @@ public class BalloonsUpdateMove : MonoBehaviour {
 				
 				if(_enableAnimation)
 				{
-					transform.animation.Play(AnimationController.getAnimationName(1));
+					transform.animation.Play(AnimationController.getAnimationName(AnimationController._BLUE_BAL_ANIMATION));
 				
 					if(playMusic)
 					{
