@@ -342,13 +342,13 @@ public class FruitAttribs : MonoBehaviour {
 
 	public void setClassicBomb(bool _protect = true, bool _ignoreTime = false)
 	{
-		if(_extra == 2 && !_ignoreTime)
+		if(_extra == KeyParameters._K_EXTRA_ID_TIMEBALLOON && !_ignoreTime)
 		{	
 			_boardScript._ExtraTimeScript.startScript(_balloon.transform.position, _type);
 			_RendererTimeNumber.enabled = false;
 		}
 
-		if(_extra == 2 && _ignoreTime)
+		if(_extra == KeyParameters._K_EXTRA_ID_TIMEBALLOON && _ignoreTime)
 		{
 			_RendererTimeNumber.enabled = false;
 		}
@@ -363,12 +363,12 @@ public class FruitAttribs : MonoBehaviour {
 
 	public void setRowBomb(bool _protect = true)
 	{
-		if(_bonus == 6 || _bonus == 9)
+		if(_bonus == KeyParameters._K_BONUS_ESCAPE_ID || _bonus == 9)
 		{
 			return;
 		}
 
-		if(_extra == 2)
+		if(_extra == KeyParameters._K_EXTRA_ID_TIMEBALLOON)
 		{
 			_boardScript._ExtraTimeScript.startScript(_balloon.transform.position, _type);
 			_RendererTimeNumber.enabled = false;
@@ -383,12 +383,12 @@ public class FruitAttribs : MonoBehaviour {
 
 	public void setColBomb(bool _protect = true)
 	{
-		if(_bonus == 6 || _bonus == 9)
+		if(_bonus == KeyParameters._K_BONUS_ESCAPE_ID || _bonus == 9)
 		{
 			return;
 		}
 		
-		if(_extra == 2)
+		if(_extra == KeyParameters._K_EXTRA_ID_TIMEBALLOON)
 		{
 			_boardScript._ExtraTimeScript.startScript(_balloon.transform.position, _type);
 			_RendererTimeNumber.enabled = false;
@@ -403,7 +403,7 @@ public class FruitAttribs : MonoBehaviour {
 
 	public void setSpectrumBomb(bool _protect = true)
 	{
-		if (_extra == 2)
+		if (_extra == KeyParameters._K_EXTRA_ID_TIMEBALLOON)
 		{	
 			_boardScript._ExtraTimeScript.startScript(_balloon.transform.position, _type);
 			_RendererTimeNumber.enabled = false;
@@ -727,7 +727,7 @@ public class FruitAttribs : MonoBehaviour {
 		
 		if(_y+1 < _TOTAL_ROWS)
 		{
-			if(_gameBalloon[_y+1, _x] != null && _gameWorld[_y+1, _x] != null && _gameBalloonAttribs[_y+1, _x]._bonus != 9  && _gameBalloonAttribs[_y + 1, _x]._extra != 1)
+			if(_gameBalloon[_y+1, _x] != null && _gameWorld[_y+1, _x] != null && _gameBalloonAttribs[_y+1, _x]._bonus != 9  && _gameBalloonAttribs[_y + 1, _x]._extra != KeyParameters._K_EXTRA_ID_BLACKWHITE)
 			{
 				if(!_gameBalloonAttribs[_y+1, _x]._RendererBalloon.enabled )
 				{
@@ -1099,8 +1099,8 @@ public class FruitAttribs : MonoBehaviour {
 			if(_gameWorld[_row-1, _col] != null && _gameBalloon[_row-1, _col] != null 
 			   && _gameBalloonAttribs[_row-1, _col]._RendererBalloon.enabled 
 			   && _gameBalloonAttribs[_row-1, _col]._bonus != 9 
-			   && _gameBalloonAttribs[_row-1, _col]._bonus != 10 
-			   && _gameBalloonAttribs[_row-1, _col]._extra != 1 
+			   && _gameBalloonAttribs[_row-1, _col]._bonus != KeyParameters._K_BONUS_PAPER 
+			   && _gameBalloonAttribs[_row-1, _col]._extra != KeyParameters._K_EXTRA_ID_BLACKWHITE 
 			   && _gameBalloonAttribs[_row-1, _col]._bonus != KeyParameters._K_BONUS_ESCAPE_ID )
 			{						
 				_boardScript.swapBalloons(_row-1, _col, _row, _col, 0);
@@ -1110,8 +1110,8 @@ public class FruitAttribs : MonoBehaviour {
 				if(_col + 1 < _TOTAL_COLS && _gameWorld[_row-1, _col+1] != null && _gameBalloon[_row-1, _col+1] != null 
 				   && _gameBalloonAttribs[_row-1, _col+1]._RendererBalloon.enabled 
 				   && _gameBalloonAttribs[_row-1, _col+1]._bonus != 9 
-				   && _gameBalloonAttribs[_row-1, _col+1]._bonus != 10 
-				   && _gameBalloonAttribs[_row-1, _col+1]._extra != 1
+				   && _gameBalloonAttribs[_row-1, _col+1]._bonus != KeyParameters._K_BONUS_PAPER 
+				   && _gameBalloonAttribs[_row-1, _col+1]._extra != KeyParameters._K_EXTRA_ID_BLACKWHITE
 				   && _gameBalloonAttribs[_row-1, _col+1]._bonus != KeyParameters._K_BONUS_ESCAPE_ID )
 				{						
 					_boardScript.swapBalloons(_row-1, _col+1, _row, _col, 0);
@@ -1121,8 +1121,8 @@ public class FruitAttribs : MonoBehaviour {
 					if(_col - 1 >= 0 && _gameWorld[_row-1, _col-1] != null  && _gameBalloon[_row-1, _col-1] != null
 					   && _gameBalloonAttribs[_row-1, _col-1]._RendererBalloon.enabled 
 					   && _gameBalloonAttribs[_row-1, _col-1]._bonus != 9
-					   && _gameBalloonAttribs[_row-1, _col-1]._bonus != 10 
-					   && _gameBalloonAttribs[_row-1, _col-1]._extra != 1
+					   && _gameBalloonAttribs[_row-1, _col-1]._bonus != KeyParameters._K_BONUS_PAPER 
+					   && _gameBalloonAttribs[_row-1, _col-1]._extra != KeyParameters._K_EXTRA_ID_BLACKWHITE
 					   && _gameBalloonAttribs[_row-1, _col-1]._bonus != KeyParameters._K_BONUS_ESCAPE_ID )
 					{						
 						_boardScript.swapBalloons(_row-1, _col-1, _row, _col, 0);
@@ -1142,8 +1142,8 @@ public class FruitAttribs : MonoBehaviour {
 			if(_gameWorld[_row-1, _col] != null && _gameBalloon[_row-1, _col] != null 
 			   && _gameBalloon[_row-1, _col].transform.FindChild(KeyParameters._K_PATH_BALLOON_SPRITE).GetComponent<MeshRenderer>().enabled 
 			   && _boardScript.getBalloonComponent(_row-1, _col )._bonus != 9
-			   && _boardScript.getBalloonComponent(_row-1, _col )._bonus != 10
-			   && _boardScript.getBalloonComponent(_row-1, _col )._extra != 1
+			   && _boardScript.getBalloonComponent(_row-1, _col )._bonus != KeyParameters._K_BONUS_PAPER
+			   && _boardScript.getBalloonComponent(_row-1, _col )._extra != KeyParameters._K_EXTRA_ID_BLACKWHITE
 			   && _boardScript.getBalloonComponent(_row-1, _col )._bonus != KeyParameters._K_BONUS_ESCAPE_ID){						
 				_boardScript.swapBalloons(_row-1, _col, _row, _col, 0);
 			}
