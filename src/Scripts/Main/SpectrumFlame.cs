@@ -97,24 +97,24 @@ public class SpectrumFlame : MonoBehaviour {
             {
                 if (!_setBomb)
                 {
-					if(_bonus == 3){
-						if(_boardScript.getBalloonComponent(_y,_x)._bonus != 3){
+					if(_bonus == AnimationController._BOMB_V){
+						if(_boardScript.getBalloonComponent(_y,_x)._bonus != AnimationController._BOMB_V){
 							_boardScript.setColRowBomb(_y,_x, UnityEngine.Random.Range(0, 9)<5? true:false, 
 								true, false);
 							
 							_boardScript.AlFruitsToDestroy.Add(_balloons[_y,_x]);
 						}
 					}
-					else if(_bonus == 2){
-						if(_boardScript.getBalloonComponent(_y,_x)._bonus != 3){
+					else if(_bonus == AnimationController._BOMB_H){
+						if(_boardScript.getBalloonComponent(_y,_x)._bonus != AnimationController._BOMB_V){
 							_boardScript.setColRowBomb(_y,_x, UnityEngine.Random.Range(0, 9)<5? true:false, 
 								true, false);
 							
 							_boardScript.AlFruitsToDestroy.Add(_balloons[_y,_x]);
 						}
 					}
-					else if(_bonus == 1){
-						if(_boardScript.getBalloonComponent(_y,_x)._bonus != 3){
+					else if(_bonus == AnimationController._BOMB){
+						if(_boardScript.getBalloonComponent(_y,_x)._bonus != AnimationController._BOMB_V){
 							_boardScript.setClassicBomb(_y,_x, 
 								true, false, false);
 							_boardScript.AlFruitsToDestroy.Add(_balloons[_y,_x]);

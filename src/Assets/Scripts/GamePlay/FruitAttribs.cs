@@ -256,7 +256,7 @@ public class FruitAttribs : MonoBehaviour {
 	{
 		_row = _y;
 		_col = _x;
-		_bonus = 0;
+		_bonus = AnimationController._NONE;
 		_extra = 0;
 		_multiplicator = 1;
 		_boardScript.modifyBalloon(_y, _x, _balloon);
@@ -354,7 +354,7 @@ public class FruitAttribs : MonoBehaviour {
 		}
 
 		_protection = _protect;
-		_bonus = 1;
+		_bonus = AnimationController._BOMB;
 		setClassicBombSprite();
 		setBombsRenderer(false, false);
 		playCreateBombAnimation();
@@ -375,7 +375,7 @@ public class FruitAttribs : MonoBehaviour {
 		}
 
 		_protection = _protect;
-		_bonus = 2;
+		_bonus = AnimationController._BOMB_H;
 		setColRowBombSprite(_bombHorizontal, _spriteBombHorizontal);
 		setBombsRenderer(true, false);
 		playCreateBombAnimation();
@@ -395,7 +395,7 @@ public class FruitAttribs : MonoBehaviour {
 		}
 
 		_protection = _protect;
-		_bonus = 3;
+		_bonus = AnimationController._BOMB_V;
 		setColRowBombSprite(_bombVertical, _spriteBombVertical);
 		setBombsRenderer(false, true);
 		playCreateBombAnimation();
