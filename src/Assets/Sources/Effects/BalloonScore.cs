@@ -249,27 +249,27 @@ public class BalloonScore : MonoBehaviour {
 	
 	private void setNumberSprite(tk2dSprite _spriteNumber, MeshRenderer _rendererNumber ,int type, char value)
 	{
-		if(type == 0) {
+		if(type == FruitAttribs._TYPE_BALLOON_BLUE) {
 			_rendererNumber.enabled = true;
 			_spriteNumber.SetSprite("SptTextScoreNumbers/2"+int.Parse(value.ToString()));
 		}
-		else if(type == 1) {
+		else if(type == FruitAttribs._TYPE_BALLOON_RED) {
 			_rendererNumber.enabled = true;
 			_spriteNumber.SetSprite("SptTextScoreNumbers/"+int.Parse(value.ToString()));
 		}
-		else if(type == 2) {
+		else if(type == FruitAttribs._TYPE_BALLOON_PURPLE) {
 			_rendererNumber.enabled = true;
 			_spriteNumber.SetSprite("SptTextScoreNumbers/1"+int.Parse(value.ToString()));
 		}
-		else if(type == 3) {
+		else if(type == FruitAttribs._TYPE_BALLOON_GREEN) {
 			_rendererNumber.enabled = true;
 			_spriteNumber.SetSprite("SptTextScoreNumbers/4"+int.Parse(value.ToString()));
 		}
-		else if(type == 4) {
+		else if(type == FruitAttribs._TYPE_BALLOON_PINK) {
 			_rendererNumber.enabled = true;
 			_spriteNumber.SetSprite("SptTextScoreNumbers/3"+int.Parse(value.ToString()));
 		}
-		else if(type == 5) {
+		else if(type == FruitAttribs._TYPE_BALLOON_YELLOW) {
 			_rendererNumber.enabled = true;
 			_spriteNumber.SetSprite("SptTextScoreNumbers/5"+int.Parse(value.ToString()));
 		}
