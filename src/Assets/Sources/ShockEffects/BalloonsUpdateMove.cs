@@ -24,7 +24,7 @@ public class BalloonsUpdateMove : MonoBehaviour {
 	}
 
 	void Update () {
-		speed = 500;
+		speed = KeyParameters._BALLOON_SPEED;
 		if(_enable)
 		{
 			if(!transform.animation.IsPlaying(AnimationController.getAnimationName(AnimationController._CREATE_BALLOON_ANIMATION)))
