@@ -101,12 +101,12 @@ public class SetFinalStarScript : MonoBehaviour
             shift -= new Vector3(0.001f, 0.001f, 0);
         }
 
-        Vector3 endRelPos = _startPosion - shift;
-        Vector3 centerRel = _endPosition - shift;
+        Vector3 startRelCenter = _startPosion - shift;
+        Vector3 endRelCenter = _endPosition - shift;
 
         float fracComplete = (Time.time - _startTime) / _journeyTime;
 
-        _selectedStar.transform.position = Vector3.Slerp(endRelPos, centerRel, fracComplete);
+        _selectedStar.transform.position = Vector3.Slerp(startRelCenter, endRelCenter, fracComplete);
         _selectedStar.transform.position += shift;
         if (!_trailRenderer.enabled)
         {

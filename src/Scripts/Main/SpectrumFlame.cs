@@ -86,11 +86,11 @@ public class SpectrumFlame : MonoBehaviour {
                 shift -= new Vector3(0.001f, 0.001f, 0);
             }
             
-            Vector3 endRelPos = startPos - shift;
-            Vector3 centerRel = endPos - shift;
+            Vector3 startRelCenter = startPos - shift;
+            Vector3 endRelCenter = endPos - shift;
             
 			float fracComplete = (Time.time - startTime) / journeyTime;
-			transform.position = Vector3.Slerp(endRelPos, centerRel, fracComplete);
+			transform.position = Vector3.Slerp(startRelCenter, endRelCenter, fracComplete);
             transform.position += shift;
 
             if (fracComplete >= 1.1f)
