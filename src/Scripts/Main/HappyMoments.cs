@@ -29,7 +29,7 @@ public class HappyMoments : MonoBehaviour
         _boardScript = board.GetComponent<BoardScript>();
         _audioEffectManager = _boardScript._AudioEffectsManager;
 
-        _audioEffectManager._playMessageSound(3);
+        _audioEffectManager._playMessageSound(_audioEffectManager._SFX_MESSAGE_HAPPY_MOMENT);
 
         Hashtable hashtable = null;
 
