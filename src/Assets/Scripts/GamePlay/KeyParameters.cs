@@ -13,14 +13,14 @@ public static class KeyParameters
 	public const string _K_PATH_BALLOON_GLOW = "sprBombGlow";
 	public const string _K_PATH_BALLOON_SPECTRUM_PARTICLES = "spectrumParticles";
 
-	public const int _K_BONUS_ESCAPE_ID = 6;		// lantern: the board tests _bonus == 6
+	public const int _K_BONUS_ESCAPE_ID = 6;		// lantern
 	public const int _K_BONUS_SPECTRUM_ID = 6;		// the lantern (SpectrumAnim swings it) rises and never falls
 	public const int _K_BONUS_CROISSANT = 7;
 	public const int _K_BONUS_SANDUWITCH = 8;
-	public const int _K_BONUS_PAPER = 10;			// BoardScript.STATE_HAPPY_MOMENTS
+	public const int _K_BONUS_PAPER = 10;
 	public const int _K_EXTRA_ID_BLACKWHITE = 1;	// rope
 	public const int _K_EXTRA_ID_TIMEBALLOON = 2;
 
-	public const float _K_BALLOON_Z_POSITION = 85f;	// the board places balloons at z 85
-	public const float _BALLOON_SPEED = 500f;		// BalloonsUpdateMove moves at 500
+	public const float _K_BALLOON_Z_POSITION = 85f;
+	public const float _BALLOON_SPEED = 500f;
 }
