@@ -86,35 +86,35 @@ public class SpectrumFlame : MonoBehaviour {
                 shift -= new Vector3(0.001f, 0.001f, 0);
             }
             
-            Vector3 endRelPos = startPos - shift;
-            Vector3 centerRel = endPos - shift;
+            Vector3 startRelCenter = startPos - shift;
+            Vector3 endRelCenter = endPos - shift;
             
 			float fracComplete = (Time.time - startTime) / journeyTime;
-			transform.position = Vector3.Slerp(endRelPos, centerRel, fracComplete);
+			transform.position = Vector3.Slerp(startRelCenter, endRelCenter, fracComplete);
             transform.position += shift;
 
             if (fracComplete >= 1.1f)
             {
                 if (!_setBomb)
                 {
-					if(_bonus == 3){
-						if(_boardScript.getBalloonComponent(_y,_x)._bonus != 3){
+					if(_bonus == AnimationController._BOMB_V){
+						if(_boardScript.getBalloonComponent(_y,_x)._bonus != AnimationController._BOMB_V){
 							_boardScript.setColRowBomb(_y,_x, UnityEngine.Random.Range(0, 9)<5? true:false, 
 								true, false);
 							
 							_boardScript.AlFruitsToDestroy.Add(_balloons[_y,_x]);
 						}
 					}
-					else if(_bonus == 2){
-						if(_boardScript.getBalloonComponent(_y,_x)._bonus != 3){
+					else if(_bonus == AnimationController._BOMB_H){
+						if(_boardScript.getBalloonComponent(_y,_x)._bonus != AnimationController._BOMB_V){
 							_boardScript.setColRowBomb(_y,_x, UnityEngine.Random.Range(0, 9)<5? true:false, 
 								true, false);
 							
 							_boardScript.AlFruitsToDestroy.Add(_balloons[_y,_x]);
 						}
 					}
-					else if(_bonus == 1){
-						if(_boardScript.getBalloonComponent(_y,_x)._bonus != 3){
+					else if(_bonus == AnimationController._BOMB){
+						if(_boardScript.getBalloonComponent(_y,_x)._bonus != AnimationController._BOMB_V){
 							_boardScript.setClassicBomb(_y,_x, 
 								true, false, false);
 							_boardScript.AlFruitsToDestroy.Add(_balloons[_y,_x]);
