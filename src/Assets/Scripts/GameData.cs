@@ -649,10 +649,10 @@ public class GameData : MonoBehaviour {
 	{
 		if (ActiveObjects.ContainsKey(ID) == false) {
 			DateTime actualTime = this.GetServerTime();
-			UpdateActiveObject(ID, (DateTime) actualTime);
-			return (DateTime) actualTime;
+			UpdateActiveObject(ID, actualTime);
+			return actualTime;
 		}
-		return (DateTime) ActiveObjects[ID];
+		return ActiveObjects[ID];
 	}
 	#endregion
 
