@@ -1240,8 +1240,7 @@ public class GameData : MonoBehaviour {
 	#region GetDaysFromLastPlay
 	public int GetDaysFromLastPlay()
 	{
-		int DaysFromLastPlay = this.GetServerTime().Subtract(player_lastplaytime).Days;
-		return DaysFromLastPlay;
+		return this.GetServerTime().Subtract(player_lastplaytime).Days;
 	}
 	#endregion
 	

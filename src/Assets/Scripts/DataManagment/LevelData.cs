@@ -362,8 +362,6 @@ public class LevelData
 
     public static Level LoadLevelData(int LevelNum, bool IsBonusLevel = false)//cargar nivel
     {
-        Level loadedLevel = null;
-
         if (TempLevelPresent()) 
         {
             //cargar nivel guardado (editor de niveles)
@@ -373,13 +371,11 @@ public class LevelData
         //Cargar Niveles bonus
         if (IsBonusLevel)
         {
-            loadedLevel = Resources.Load("Stages/Bonus/bonusLevel" + LevelNum + "", typeof(Level)) as Level;
-            return loadedLevel;
+            return Resources.Load("Stages/Bonus/bonusLevel" + LevelNum + "", typeof(Level)) as Level;
         }
 
         //Cargar niveles
-        loadedLevel = Resources.Load("Stages/Stage" + getStageId(LevelNum) + "/level" + LevelNum + "", typeof(Level)) as Level;
-        return loadedLevel;
+        return Resources.Load("Stages/Stage" + getStageId(LevelNum) + "/level" + LevelNum + "", typeof(Level)) as Level;
     }
 
     private static string getStageId(int level)
