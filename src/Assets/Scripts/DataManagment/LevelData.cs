@@ -621,7 +621,7 @@ public class LevelData
         if (LoadedLevel == null)
         {
             Debug.LogWarning("LevelData.GetMode(" + Level + ") : Level undefined");
-            return 0;
+            return MODE_MOVES;
         }
 
         if (LoadedLevel.blocksMode)
