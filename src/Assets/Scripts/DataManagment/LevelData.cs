@@ -673,7 +673,7 @@ public class LevelData
         }
 
         int[] boosters = new int[] { -1, -1, -1, -1, -1, -1, -1, -1 };
-        int[] texts = new int[] { -1, -1, -1 };
+        int[] shownBoosters = new int[] { -1, -1, -1 };
 
         if (LoadedLevel.boosterPin && MaxLevel >= BoosterUnlockLevel[1])
         {
@@ -710,12 +710,12 @@ public class LevelData
         {
             if (boosters[i] != -1 && j < 3)
             {
-                texts[j] = boosters[i];
+                shownBoosters[j] = boosters[i];
                 j++;
             }
         }
 
-        return texts;
+        return shownBoosters;
     }
 
     public static int getLevelRows(int Level, bool IsBonusLevel)
