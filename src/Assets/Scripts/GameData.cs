@@ -649,10 +649,10 @@ public class GameData : MonoBehaviour {
 	{
 		if (ActiveObjects.ContainsKey(ID) == false) {
 			DateTime actualTime = this.GetServerTime();
-			UpdateActiveObject(ID, (DateTime) actualTime);
-			return (DateTime) actualTime;
+			UpdateActiveObject(ID, actualTime);
+			return actualTime;
 		}
-		return (DateTime) ActiveObjects[ID];
+		return ActiveObjects[ID];
 	}
 	#endregion
 
@@ -1240,8 +1240,7 @@ public class GameData : MonoBehaviour {
 	#region GetDaysFromLastPlay
 	public int GetDaysFromLastPlay()
 	{
-		int DaysFromLastPlay = this.GetServerTime().Subtract(player_lastplaytime).Days;
-		return DaysFromLastPlay;
+		return this.GetServerTime().Subtract(player_lastplaytime).Days;
 	}
 	#endregion
 	

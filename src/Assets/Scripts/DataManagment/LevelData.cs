@@ -362,8 +362,6 @@ public class LevelData
 
     public static Level LoadLevelData(int LevelNum, bool IsBonusLevel = false)//cargar nivel
     {
-        Level loadedLevel = null;
-
         if (TempLevelPresent()) 
         {
             //cargar nivel guardado (editor de niveles)
@@ -373,13 +371,11 @@ public class LevelData
         //Cargar Niveles bonus
         if (IsBonusLevel)
         {
-            loadedLevel = Resources.Load("Stages/Bonus/bonusLevel" + LevelNum + "", typeof(Level)) as Level;
-            return loadedLevel;
+            return Resources.Load("Stages/Bonus/bonusLevel" + LevelNum + "", typeof(Level)) as Level;
         }
 
         //Cargar niveles
-        loadedLevel = Resources.Load("Stages/Stage" + getStageId(LevelNum) + "/level" + LevelNum + "", typeof(Level)) as Level;
-        return loadedLevel;
+        return Resources.Load("Stages/Stage" + getStageId(LevelNum) + "/level" + LevelNum + "", typeof(Level)) as Level;
     }
 
     private static string getStageId(int level)
@@ -625,7 +621,7 @@ public class LevelData
         if (LoadedLevel == null)
         {
             Debug.LogWarning("LevelData.GetMode(" + Level + ") : Level undefined");
-            return 0;
+            return MODE_MOVES;
         }
 
         if (LoadedLevel.blocksMode)
@@ -677,7 +673,7 @@ public class LevelData
         }
 
         int[] boosters = new int[] { -1, -1, -1, -1, -1, -1, -1, -1 };
-        int[] texts = new int[] { -1, -1, -1 };
+        int[] shownBoosters = new int[] { -1, -1, -1 };
 
         if (LoadedLevel.boosterPin && MaxLevel >= BoosterUnlockLevel[1])
         {
@@ -714,12 +710,12 @@ public class LevelData
         {
             if (boosters[i] != -1 && j < 3)
             {
-                texts[j] = boosters[i];
+                shownBoosters[j] = boosters[i];
                 j++;
             }
         }
 
-        return texts;
+        return shownBoosters;
     }
 
     public static int getLevelRows(int Level, bool IsBonusLevel)
