@@ -1303,11 +1303,11 @@ public class SceneControllerMap : tk2dUIMyBaseController
     public void setPointActiveSprite(GameObject Point, int iMode) {
 
         switch (iMode) {
-            case 0: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/0"); break;
-            case 1: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/1"); break;
-            case 5: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/2"); break;
-            case 2: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/3"); break;
-            case 3: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/4"); break;
+            case LevelData.MODE_MOVES: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/0"); break;
+            case LevelData.MODE_TIME: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/1"); break;
+            case LevelData.MODE_FALL: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/2"); break;
+            case LevelData.MODE_ESCAPE: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/3"); break;
+            case LevelData.MODE_BLOCK: Point.GetComponent<tk2dSprite>().SetSprite("SprSheetMapPoint/4"); break;
         }
     }
 

@@ -51,7 +51,7 @@ public class WinLevelController : WinControllerBase
         
         BtnExtraMoves.SetActive(false);
 
-        if (extraMovesCount > 0 && ActualLevelMode != 1)
+        if (extraMovesCount > 0 && ActualLevelMode != LevelData.MODE_TIME)
         {
                StartCoroutine(DelayedActivation(BtnExtraMoves,  0.6f));
 
@@ -453,27 +453,27 @@ public class WinLevelController : WinControllerBase
 
         switch (ActualLevelMode)
         {
-            case 0:
+            case LevelData.MODE_MOVES:
                 {
                     GameObject.Find("GoTargetMoves#").transform.localScale = new Vector3(1, 1, 1);
                 }  break;
-            case 1:
+            case LevelData.MODE_TIME:
                 {
                     GameObject.Find("GoTargetTime#").transform.localScale = new Vector3(1, 1, 1);
                 }  break;
-            case 2:
+            case LevelData.MODE_ESCAPE:
                 {
                     GameObject.Find("GoTargetEscape#").transform.localScale = new Vector3(1, 1, 1);
                 }  break;
-            case 3:
+            case LevelData.MODE_BLOCK:
                 {
                     GameObject.Find("GoTargetBlock#").transform.localScale = new Vector3(1, 1, 1);
                 }  break;
-            case 4:
+            case LevelData.MODE_ENDLES:
                 {
                     GameObject.Find("GoTargetEndless#").transform.localScale = new Vector3(1, 1, 1);
                 }  break;
-            case 5:
+            case LevelData.MODE_FALL:
                 {
                     GameObject.Find("GoTargetFall#").transform.localScale = new Vector3(1, 1, 1);
                 }  break;
@@ -488,34 +488,34 @@ public class WinLevelController : WinControllerBase
     {
         switch (Mode)
         {
-            case 0:
+            case LevelData.MODE_MOVES:
                 {
 
                     GameObject.Find("LblTargetMoves#").GetComponent<EasyFontTextMesh>().Text = Texts.getText(300).Replace("%s",LevelData.GetScoreForStars(level,1).ToString("### ### ###")) ;
                 }
                 break;
-            case 1:
+            case LevelData.MODE_TIME:
                 {
 
                     GameObject.Find("LblTargetTime#").GetComponent<EasyFontTextMesh>().Text = Texts.getText(300).Replace("%s",LevelData.GetScoreForStars(level,1).ToString("### ### ###")) ;
                 }
                 break;
-            case 2:
+            case LevelData.MODE_ESCAPE:
                 {
                      GameObject.Find("LblTargetEscape#").GetComponent<EasyFontTextMesh>().Text = Texts.getText(303).Replace("%s",""+LevelData.GetEscOrFallObj(level));
                 }
                 break;
-            case 3:
+            case LevelData.MODE_BLOCK:
                 { 
                     GameObject.Find("LblTargetBlock#").GetComponent<EasyFontTextMesh>().Text = Texts.getText(301);
                 }
                 break;
-            case 4:
+            case LevelData.MODE_ENDLES:
                 { 
                     GameObject.Find("LblTargetBlock#").GetComponent<EasyFontTextMesh>().Text = "";
                 }
                 break;
-            case 5:
+            case LevelData.MODE_FALL:
                 {
 
                     GameObject.Find("LblTargetFall#").GetComponent<EasyFontTextMesh>().Text = Texts.getText(302).Replace("%s",""+LevelData.getAllFallItems(level));

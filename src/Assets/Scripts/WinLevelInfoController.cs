@@ -79,27 +79,27 @@ public class WinLevelInfoController : WinControllerBase
 		
 		switch( Mode )
 		{
-			case 0:
+			case LevelData.MODE_MOVES:
 				RulesMoves.transform.localScale = new Vector3( 1f, 1f, 1f );
 				break;
 				
-			case 1:
+			case LevelData.MODE_TIME:
 				RulesTime.transform.localScale = new Vector3( 1f, 1f, 1f );
 				break;
 				
-			case 2:
+			case LevelData.MODE_ESCAPE:
 				RulesEscape.transform.localScale = new Vector3( 1f, 1f, 1f );
 				break;
 				
-			case 3:
+			case LevelData.MODE_BLOCK:
 				RulesBlocks.transform.localScale = new Vector3( 1f, 1f, 1f );
 				break;
 				
-			case 4:
+			case LevelData.MODE_ENDLES:
 				GameObject.Find("GoTargetEndless").transform.localScale = new Vector3( 1f, 1f, 1f );
 				break;
 				
-			case 5:
+			case LevelData.MODE_FALL:
 				RulesFall.transform.localScale = new Vector3( 1f, 1f, 1f );
 				break;
 		}
