@@ -1797,7 +1797,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
             claimWin.EventRewardClaimed += OnEpisodeRewardClaimed;
             GameObject rewardObj = new GameObject("EpisodeReward");
             RewardData data = rewardObj.AddComponent<RewardData>();
-            data.RewardType = 0;
+            data.RewardType = RewardData.REWARD_GOLDBARS;
             data.Count = 100;
             claimWin.Show(this, data, Texts.getText(57));
             return;
@@ -1809,7 +1809,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
             claimWin.EventRewardClaimed += OnEpisodeRewardClaimed;
             GameObject rewardObj = new GameObject("EpisodeReward");
             RewardData data = rewardObj.AddComponent<RewardData>();
-            data.RewardType = 0;
+            data.RewardType = RewardData.REWARD_GOLDBARS;
             data.Count = 500;
             claimWin.Show(this, data, Texts.getText(57));
             return;
@@ -1987,7 +1987,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
         WinClaimTapjoyRewardController claimWin = WinClaimTapjoyReward.GetComponent<WinClaimTapjoyRewardController>();
         GameObject rewardObj = new GameObject("TapjoyGold");
         TapjoyRewardData data = rewardObj.AddComponent<TapjoyRewardData>(); 
-        data.RewardType = 0;
+        data.RewardType = TapjoyRewardData.TAPJOY_REWARD_GOLDBARS;
         data.Count = pGameData.GetTapjoyGold();
         claimWin.Show(this, data);
         return true;
@@ -2115,7 +2115,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
         }
         if(wincounter == 16){
             RewardData data = new RewardData();
-            data.RewardType = 0;
+            data.RewardType = RewardData.REWARD_GOLDBARS;
             data.Count = 10;
             WinClaimReward.GetComponent<WinClaimRewardController>().Show(this, data, string.Empty);
         }
@@ -2127,7 +2127,7 @@ public class SceneControllerMap : tk2dUIMyBaseController
         }
         if(wincounter == 21){
             TapjoyRewardData data = new TapjoyRewardData();
-            data.RewardType = 0;
+            data.RewardType = TapjoyRewardData.TAPJOY_REWARD_GOLDBARS;
             data.Count = 10;
             WinClaimTapjoyReward.GetComponent<WinClaimTapjoyRewardController>().Show(this, data);
         }
