@@ -69,7 +69,7 @@ public class DailyBonusRewardData : MonoBehaviour {
 			}
 		
 		if (RewardType == DAILYBONUS_EXTRAMOVES3) 			
-			GameData.getSingleton().UpdateInventoryItemCount(0,Count);
+			GameData.getSingleton().UpdateInventoryItemCount(BoosterData.D_EXTRA_MOVE,Count);
 		
 		Analytics.getSingleton().LogDailyRewardClaimed(GameData.getSingleton().GetDailyBonusDays(), GetTypeName());
 

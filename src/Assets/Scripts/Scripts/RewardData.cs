@@ -56,7 +56,7 @@ public class RewardData : MonoBehaviour {
 			GameData.getSingleton().UpdateInventoryItemCount(RewardID,Count);
 		
 		if (RewardType == REWARD_MOVES) 
-			GameData.getSingleton().UpdateInventoryItemCount(0,Count);
+			GameData.getSingleton().UpdateInventoryItemCount(BoosterData.D_EXTRA_MOVE,Count);
 
 		Analytics.getSingleton().LogEpisodeRewardClaimed(GetTypeName());
 	}
