@@ -92,11 +92,11 @@ public class WinLevelPlayersController : WinControllerBase
 	        Texts.useLocalisedStringInEasyFontTextMesh (GameObject.Find("LblInviteMoreFriends#").GetComponent<EasyFontTextMesh>(), 129, 7.5f, 26);
 	    }
 	    
-        EasyFontTextMesh LblTopScore = ((Component)Util.FindChildRecursively(transform, "LblTopScore#")).GetComponent<EasyFontTextMesh>();
+        EasyFontTextMesh LblTopScore = Util.FindChildRecursively(transform, "LblTopScore#").GetComponent<EasyFontTextMesh>();
         Texts.useLocalisedStringInEasyFontTextMesh (LblTopScore, 126, 28.0f, 0);
 
-        EasyFontTextMesh LblTopScoreNo1 = ((Component)Util.FindChildRecursively(transform, "LblTopScoreNo1#")).GetComponent<EasyFontTextMesh>();
-        EasyFontTextMesh LblTopScoreMe = ((Component)Util.FindChildRecursively(transform, "LblTopScoreMe#")).GetComponent<EasyFontTextMesh>();
+        EasyFontTextMesh LblTopScoreNo1 = Util.FindChildRecursively(transform, "LblTopScoreNo1#").GetComponent<EasyFontTextMesh>();
+        EasyFontTextMesh LblTopScoreMe = Util.FindChildRecursively(transform, "LblTopScoreMe#").GetComponent<EasyFontTextMesh>();
         Util.SetEasyFontText (LblTopScoreNo1, Texts.getText(106), 20, 20);
         Util.SetEasyFontText (LblTopScoreMe, Texts.getText(107), 20, 20);
 	}
@@ -190,7 +190,7 @@ public class WinLevelPlayersController : WinControllerBase
 			
 			//Picture placeholjder
 			if( gameData.GetPlayerIndex(si.PlayerID) >= 0 ){
-			    tk2dSprite blank				   = ((Component)Util.FindChildRecursively(newFriendPanel.transform, "SprBlank")).GetComponent<tk2dSprite>();
+			    tk2dSprite blank				   = Util.FindChildRecursively(newFriendPanel.transform, "SprBlank").GetComponent<tk2dSprite>();
 				blank.SetSprite( gameData.GetPlayerDefaultPictureName(si.PlayerID) );
 
 			}
@@ -268,7 +268,7 @@ public class WinLevelPlayersController : WinControllerBase
             PnlInviteFriendTemp.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
             LevelFriendsListScrollableArea.ContentLength += size;
             Texts.useLocalisedStringInEasyFontTextMesh(GameObject.Find("LblInviteMoreFriends#").GetComponent<EasyFontTextMesh>(), 121, 7.5f, 29);
-            tk2dUIItem inviteFriendBtn = ((tk2dUIItem)PnlInviteFriendTemp.transform.FindChild("BtnInviteFriend#").GetComponent<tk2dUIItem>());
+            tk2dUIItem inviteFriendBtn = PnlInviteFriendTemp.transform.FindChild("BtnInviteFriend#").GetComponent<tk2dUIItem>();
             inviteFriendBtn.sendMessageTarget = this.gameObject;
             inviteFriendBtn.SendMessageOnClickMethodName = "ButtonInviteFriends";
 		}else{

@@ -208,21 +208,21 @@ public class WinLevelController : WinControllerBase
         LevelStar2.SetSprite("SprLevelStarOff");
         LevelStar3.SetSprite("SprLevelStarOff");
 
-        GameObject part = ((Component)LevelStar1.transform.GetChild(0).transform).gameObject;
+        GameObject part = LevelStar1.transform.GetChild(0).transform.gameObject;
         ParticleSystem parts = part.GetComponent<ParticleSystem>();
         parts.Stop();
 
-        part = ((Component)LevelStar2.transform.GetChild(0).transform).gameObject;
+        part = LevelStar2.transform.GetChild(0).transform.gameObject;
         parts = part.GetComponent<ParticleSystem>();
         parts.Stop();
 
-        part = ((Component)LevelStar3.transform.GetChild(0).transform).gameObject;
+        part = LevelStar3.transform.GetChild(0).transform.gameObject;
         parts = part.GetComponent<ParticleSystem>();
         parts.Stop();
 
-        ((Component)LevelStar1.transform.GetChild(0).transform).gameObject.transform.localScale = new Vector3(0, 0, 0);
-        ((Component)LevelStar2.transform.GetChild(0).transform).gameObject.transform.localScale = new Vector3(0, 0, 0);
-        ((Component)LevelStar3.transform.GetChild(0).transform).gameObject.transform.localScale = new Vector3(0, 0, 0);
+        LevelStar1.transform.GetChild(0).transform.gameObject.transform.localScale = new Vector3(0, 0, 0);
+        LevelStar2.transform.GetChild(0).transform.gameObject.transform.localScale = new Vector3(0, 0, 0);
+        LevelStar3.transform.GetChild(0).transform.gameObject.transform.localScale = new Vector3(0, 0, 0);
 
 
         TargetStar1.transform.localScale = new Vector3(0, 0, 0);
@@ -250,7 +250,7 @@ public class WinLevelController : WinControllerBase
             combinedBounds.Encapsulate(TargetStar2.GetComponent<tk2dSprite>().GetBounds());
             
             LevelStar1.SetSprite("SprLevelStarOn");
-            ((Component)LevelStar1.transform.GetChild(0).transform).gameObject.transform.localScale = new Vector3(1, 1, 1);
+            LevelStar1.transform.GetChild(0).transform.gameObject.transform.localScale = new Vector3(1, 1, 1);
         }
         else if (CurrentStars == 2)
         {
@@ -266,8 +266,8 @@ public class WinLevelController : WinControllerBase
             LevelStar1.SetSprite("SprLevelStarOn");
             LevelStar2.SetSprite("SprLevelStarOn");
             
-            ((Component)LevelStar1.transform.GetChild(0).transform).gameObject.transform.localScale = new Vector3(1, 1, 1);
-            ((Component)LevelStar2.transform.GetChild(0).transform).gameObject.transform.localScale = new Vector3(1, 1, 1);
+            LevelStar1.transform.GetChild(0).transform.gameObject.transform.localScale = new Vector3(1, 1, 1);
+            LevelStar2.transform.GetChild(0).transform.gameObject.transform.localScale = new Vector3(1, 1, 1);
         }
         else
         {
@@ -280,9 +280,9 @@ public class WinLevelController : WinControllerBase
             LevelStar2.SetSprite("SprLevelStarOn");
             LevelStar3.SetSprite("SprLevelStarOn");
             
-            ((Component)LevelStar1.transform.GetChild(0).transform).gameObject.transform.localScale = new Vector3(1, 1, 1);
-            ((Component)LevelStar2.transform.GetChild(0).transform).gameObject.transform.localScale = new Vector3(1, 1, 1);
-            ((Component)LevelStar3.transform.GetChild(0).transform).gameObject.transform.localScale = new Vector3(1, 1, 1);
+            LevelStar1.transform.GetChild(0).transform.gameObject.transform.localScale = new Vector3(1, 1, 1);
+            LevelStar2.transform.GetChild(0).transform.gameObject.transform.localScale = new Vector3(1, 1, 1);
+            LevelStar3.transform.GetChild(0).transform.gameObject.transform.localScale = new Vector3(1, 1, 1);
         }
 
         combinedBounds.Encapsulate(TxtLevelTarget.GetComponent<MeshRenderer>().bounds);

@@ -124,7 +124,7 @@ public class WinAskFriendsController : WinControllerBase {
                 PnlTopFriends.transform.localPosition = new Vector3(ZOffset, Z, 0.0f);
                 PnlTopFriends.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-                RequestData requestData =(RequestData) PnlTopFriends.AddComponent<RequestData>();
+                RequestData requestData = PnlTopFriends.AddComponent<RequestData>();
                 requestData.PlayerUID = gameData.player_uid;
                 requestData.FriendUID = UID;
                 requestData.Type = RequestType;
@@ -221,7 +221,7 @@ public class WinAskFriendsController : WinControllerBase {
                 PnlTopFriends.transform.localPosition = new Vector3(ZOffset, Z, 0.0f);
                 PnlTopFriends.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
-                RequestData requestData = (RequestData)PnlTopFriends.AddComponent<RequestData>();
+                RequestData requestData = PnlTopFriends.AddComponent<RequestData>();
                 requestData.PlayerUID = gameData.player_uid;
                 requestData.FriendUID = UID;
                 requestData.Type = RequestType;
