@@ -76,8 +76,8 @@ public class WinInviteFriendsController : WinControllerBase
 		float ContentLength = -6f * 45f;
 		
 		// add friends to the invite friends window
-		float FriendWidth = 45f;
-		float FriendHeight = 195f;
+		float FriendHeight = 45f;
+		float FriendWidth = 195f;
 		float YPos = 166f;
 		float XPos = 0f;
 		int NumberOfFriendsInTheInviteQueue = 1;
@@ -118,14 +118,14 @@ public class WinInviteFriendsController : WinControllerBase
 			
 			if( NumberOfFriendsInTheInviteQueue % 2 == 0 )
 			{
-				YPos -= FriendWidth;
+				YPos -= FriendHeight;
 				XPos = 0f;
 				
-				FriendsToAskQueueScrollableArea.ContentLength += FriendWidth;
+				FriendsToAskQueueScrollableArea.ContentLength += FriendHeight;
 			}
 			else
 			{
-				XPos += FriendHeight;
+				XPos += FriendWidth;
 			}
 			
 			++NumberOfFriendsInTheInviteQueue;
