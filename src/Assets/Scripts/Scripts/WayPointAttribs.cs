@@ -307,8 +307,8 @@ public class WayPointAttribs : MonoBehaviour {
 			if (!found) continue;
 
 			// found next set
-			WayPointSetAttribs PrevWayPointSet = transform.parent.parent.GetChild(j).GetComponent<WayPointSetAttribs>();
-			PrevWayPointSet.DeactivateAllWayPoints();
+			WayPointSetAttribs NextWayPointSet = transform.parent.parent.GetChild(j).GetComponent<WayPointSetAttribs>();
+			NextWayPointSet.DeactivateAllWayPoints();
 		}
 	}
 
