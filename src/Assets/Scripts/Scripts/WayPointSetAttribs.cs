@@ -35,8 +35,8 @@ public class WayPointSetAttribs : MonoBehaviour {
 	public int GetWayPointsTotalStars() {
 		int StarsCount = 0;
 		for (int i=0;i<transform.childCount;i++) {
-			WayPointAttribs wpAttribsOfLast = transform.GetChild(i).GetComponent<WayPointAttribs>();
-			StarsCount += wpAttribsOfLast.StarsCount;
+			WayPointAttribs wpAttribs = transform.GetChild(i).GetComponent<WayPointAttribs>();
+			StarsCount += wpAttribs.StarsCount;
 		}
 		return StarsCount;
 	}
