@@ -20,14 +20,14 @@ public class BonusLevel : MonoBehaviour {
 			Reward1 = Reward1Obj.AddComponent<RewardData>();
 		}
 		if (Reward2 == null) {
-			GameObject Reward1Obj = new GameObject("Reward2");
-			Reward1Obj.transform.parent =   gameObject.transform;
-			Reward2 = Reward1Obj.AddComponent<RewardData>();
+			GameObject Reward2Obj = new GameObject("Reward2");
+			Reward2Obj.transform.parent =   gameObject.transform;
+			Reward2 = Reward2Obj.AddComponent<RewardData>();
 		}
 		if (Reward3 == null) {
-			GameObject Reward1Obj = new GameObject("Reward3");
-			Reward1Obj.transform.parent =   gameObject.transform;
-			Reward3 = Reward1Obj.AddComponent<RewardData>();
+			GameObject Reward3Obj = new GameObject("Reward3");
+			Reward3Obj.transform.parent =   gameObject.transform;
+			Reward3 = Reward3Obj.AddComponent<RewardData>();
 		}
 
 		Reward1.Copy(CopyItem.Reward1);
