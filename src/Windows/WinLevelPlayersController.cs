@@ -139,9 +139,9 @@ public class WinLevelPlayersController : WinControllerBase
 		if (gameData.LevelsData.ContainsKey(Level))
 		{
 			// If we have score for this level, then get that first
-			foreach (ScoreItem llL in gameData.LevelsData[Level])
+			foreach (ScoreItem levelScoreItem in gameData.LevelsData[Level])
 			{
-			    sorted_ScoreItems.Add(new ScoreItem(llL));
+			    sorted_ScoreItems.Add(new ScoreItem(levelScoreItem));
 			}
 		}
 		
