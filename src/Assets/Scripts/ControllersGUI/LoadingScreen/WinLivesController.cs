@@ -253,7 +253,7 @@ public class WinLivesController : WinControllerBase
 		
 		if(pGData.GetMaxLives() < 0 )
 		{
-			pGData.SetMaxLives(5);
+			pGData.SetMaxLives(GameData.InitialMaxLives);
 			pGData.IncreaseLives(pGData.GetMaxLives());
 			return;
 		}
