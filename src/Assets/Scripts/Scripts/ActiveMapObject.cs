@@ -50,8 +50,8 @@ public class ActiveMapObject : MonoBehaviour {
 
 	public int GetStarsNeeded() {
 		// compute need total stars by waypoints
-		int StarsFrom3Sets = WayPointSet1.GetWayPointsTotalStars() + WayPointSet2.GetWayPointsTotalStars();
-		return StarsToUnlock - StarsFrom3Sets;
+		int StarsFromSets = WayPointSet1.GetWayPointsTotalStars() + WayPointSet2.GetWayPointsTotalStars();
+		return StarsToUnlock - StarsFromSets;
 	}
 
 	void Update() {
