@@ -712,33 +712,33 @@ public partial class BoardScript : MonoBehaviour
         switch (type)
         {
 			case 0:
-				((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).SetSprite("SprSheetGameObjectBalloons/2");
-                ((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).color = new Color(1, 1, 1);
+				balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().SetSprite("SprSheetGameObjectBalloons/2");
+                balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1);
             break;
                     
 			case 1:
-				((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).SetSprite("SprSheetGameObjectBalloons/0");
-                ((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).color = new Color(1, 1, 1);
+				balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().SetSprite("SprSheetGameObjectBalloons/0");
+                balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1);
             break;
 			
 			case 2:
-                ((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).SetSprite("SprSheetGameObjectBalloons/1");
-				((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).color = new Color(1, 1, 1);
+                balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().SetSprite("SprSheetGameObjectBalloons/1");
+				balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1);
 				break;
 
 			case 3:
-                ((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).SetSprite("SprSheetGameObjectBalloons/4");
-				((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).color = new Color(1, 1, 1);
+                balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().SetSprite("SprSheetGameObjectBalloons/4");
+				balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1);
 			break;
 			
 			case 4:
-                ((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).SetSprite("SprSheetGameObjectBalloons/3");
-				((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).color = new Color(1, 1, 1);
+                balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().SetSprite("SprSheetGameObjectBalloons/3");
+				balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1);
 			break;
 			
 			case 5:
-                ((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).SetSprite("SprSheetGameObjectBalloons/5");
-				((tk2dSprite)balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>()).color = new Color(1, 1, 1);
+                balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().SetSprite("SprSheetGameObjectBalloons/5");
+				balloon.transform.FindChild("sprFruit").transform.GetComponent<tk2dSprite>().color = new Color(1, 1, 1);
             break;
         }
     }

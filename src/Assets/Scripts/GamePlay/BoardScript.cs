@@ -443,7 +443,7 @@ public partial class BoardScript : MonoBehaviour
 
 	private bool chceckSpectrum()
 	{
-		GameObject obj = ( GameObject )GameObject.Find( "_balloonSpectrumFlame#(Clone)" );
+		GameObject obj = GameObject.Find( "_balloonSpectrumFlame#(Clone)" );
 		if ( obj != null )
 			return true;
 		else
