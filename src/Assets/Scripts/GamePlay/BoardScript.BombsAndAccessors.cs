@@ -83,7 +83,7 @@ public partial class BoardScript:MonoBehaviour
 		
 		if ( _spectrumAttribs != null)
 		{
-			destroySpecialBalloon( _spectrumAttribs._row, _spectrumAttribs._col, STATE_HAPPY_MOMENTS);
+			destroySpecialBalloon( _spectrumAttribs._row, _spectrumAttribs._col, KeyParameters._K_BONUS_PAPER);
 			destroySpecialBalloon( _spectrumAttribs._row, _spectrumAttribs._col, 9);
 			destroySpecialBalloon( _spectrumAttribs._row, _spectrumAttribs._col, STATE_USE_BONUS);
 		}
@@ -254,7 +254,7 @@ public partial class BoardScript:MonoBehaviour
 			|| balloonsAttribs[_y, _x]._bonus == 7
 			|| balloonsAttribs[_y, _x]._bonus == 8
 			|| balloonsAttribs[_y, _x]._bonus == 9
-			|| balloonsAttribs[_y, _x]._bonus == STATE_HAPPY_MOMENTS
+			|| balloonsAttribs[_y, _x]._bonus == KeyParameters._K_BONUS_PAPER
 			|| balloonsAttribs[_y, _x]._bonus == STATE_USE_BONUS
 			|| balloonsAttribs[_y, _x]._bonus == 5
 			|| !balloonsAttribs[_y, _x]._RendererBalloon.enabled)

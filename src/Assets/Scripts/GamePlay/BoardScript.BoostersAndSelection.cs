@@ -331,7 +331,7 @@ public partial class BoardScript : MonoBehaviour
             case 1:
                 _iActualTurorialState = 2;
                 _tutBoosterWasShow = STATE_HAPPY_MOMENTS;
-            if (balloonsAttribs[y, x]._bonus != 9 && balloonsAttribs[y, x]._bonus != STATE_HAPPY_MOMENTS &&
+            if (balloonsAttribs[y, x]._bonus != 9 && balloonsAttribs[y, x]._bonus != KeyParameters._K_BONUS_PAPER &&
             balloonsAttribs[y, x]._bonus != STATE_USE_BONUS && balloonsAttribs[y, x]._extra != 1)
                 {
                     alFruitsToDestroy.Add(goSelBalloon);
@@ -404,7 +404,7 @@ public partial class BoardScript : MonoBehaviour
             case 10:
                 _iActualTurorialState = 2;
                 _tutBoosterWasShow = STATE_HAPPY_MOMENTS;
-                if (balloonsAttribs[y, x]._bonus == 9 || balloonsAttribs[y, x]._bonus == STATE_HAPPY_MOMENTS ||
+                if (balloonsAttribs[y, x]._bonus == 9 || balloonsAttribs[y, x]._bonus == KeyParameters._K_BONUS_PAPER ||
                     balloonsAttribs[y, x]._bonus == STATE_USE_BONUS || balloonsAttribs[y, x]._extra == 1)
                 {
                     alFruitsToDestroy.Add(goSelBalloon);
@@ -623,7 +623,7 @@ public partial class BoardScript : MonoBehaviour
             return;
         if (selectedFruit._bonus == 9)
             return;
-        if (selectedFruit._bonus == STATE_HAPPY_MOMENTS)
+        if (selectedFruit._bonus == KeyParameters._K_BONUS_PAPER)
             return;
         if (agoFruit[row, col].transform.localScale.x < 0.5f)
             return;
@@ -634,7 +634,7 @@ public partial class BoardScript : MonoBehaviour
                 return;
             if (balloonsAttribs[row, col + 1]._bonus == 9)
                 return;
-            if (balloonsAttribs[row, col + 1]._bonus == STATE_HAPPY_MOMENTS)
+            if (balloonsAttribs[row, col + 1]._bonus == KeyParameters._K_BONUS_PAPER)
                 return;
             if (agoFruit[row, col + 1].transform.localScale.x < 0.5f)
                 return;
@@ -666,7 +666,7 @@ public partial class BoardScript : MonoBehaviour
                 return;
             if (balloonsAttribs[row, col - 1]._bonus == 9)
                 return;
-            if (balloonsAttribs[row, col - 1]._bonus == STATE_HAPPY_MOMENTS)
+            if (balloonsAttribs[row, col - 1]._bonus == KeyParameters._K_BONUS_PAPER)
                 return;
             if (agoFruit[row, col - 1].transform.localScale.x < 0.5f)
                 return;
@@ -695,7 +695,7 @@ public partial class BoardScript : MonoBehaviour
                 return;
             if (balloonsAttribs[row - 1, col]._bonus == 9)
                 return;
-            if (balloonsAttribs[row - 1, col]._bonus == STATE_HAPPY_MOMENTS)
+            if (balloonsAttribs[row - 1, col]._bonus == KeyParameters._K_BONUS_PAPER)
                 return;
             if (agoFruit[row - 1, col].transform.localScale.x < 0.5f)
                 return;
@@ -724,7 +724,7 @@ public partial class BoardScript : MonoBehaviour
                 return;
              if (balloonsAttribs[row + 1, col]._bonus == 9)
                  return;
-             if (balloonsAttribs[row + 1, col]._bonus == STATE_HAPPY_MOMENTS)
+             if (balloonsAttribs[row + 1, col]._bonus == KeyParameters._K_BONUS_PAPER)
                  return;
              if (agoFruit[row + 1, col].transform.localScale.x < 0.5f)
                 return;

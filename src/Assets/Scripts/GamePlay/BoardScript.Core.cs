@@ -390,7 +390,7 @@ public partial class BoardScript : MonoBehaviour
 				fa._type = Random.Range( 1000, 5000 );
 				fa._Sprite.SetSprite( "SprGameObjectBox" );
 				break;
-			case STATE_HAPPY_MOMENTS: setPaper( r, c ); break;
+			case KeyParameters._K_BONUS_PAPER: setPaper( r, c ); break;
 			case STATE_USE_BONUS: setPropeller( r, c ); break;
 		}
 

@@ -426,9 +426,9 @@ public partial class BoardScript : MonoBehaviour
 		   balloonsAttribs[_y2, _x2]._bonus != 9 &&
 		   balloonsAttribs[_y3, _x3]._bonus != 9 &&
 
-		   balloonsAttribs[_y1, _x1]._bonus != BoardScript.STATE_HAPPY_MOMENTS &&
-		   balloonsAttribs[_y2, _x2]._bonus != BoardScript.STATE_HAPPY_MOMENTS &&
-		   balloonsAttribs[_y3, _x3]._bonus != BoardScript.STATE_HAPPY_MOMENTS &&
+		   balloonsAttribs[_y1, _x1]._bonus != KeyParameters._K_BONUS_PAPER &&
+		   balloonsAttribs[_y2, _x2]._bonus != KeyParameters._K_BONUS_PAPER &&
+		   balloonsAttribs[_y3, _x3]._bonus != KeyParameters._K_BONUS_PAPER &&
 
 		   balloonsAttribs[_y1, _x1]._bonus != BoardScript.STATE_USE_BONUS &&
 		   balloonsAttribs[_y2, _x2]._bonus != BoardScript.STATE_USE_BONUS &&
@@ -456,7 +456,7 @@ public partial class BoardScript : MonoBehaviour
 					if(balloonsAttribs[z, x]._bonus != 8 &&
 					   balloonsAttribs[z, x]._bonus != 7 &&
 					   balloonsAttribs[z, x]._bonus != 9 &&
-					   balloonsAttribs[z, x]._bonus != BoardScript.STATE_HAPPY_MOMENTS &&
+					   balloonsAttribs[z, x]._bonus != KeyParameters._K_BONUS_PAPER &&
 					   balloonsAttribs[z, x]._bonus != BoardScript.STATE_USE_BONUS &&
 					    balloonsAttribs[z, x]._extra != 1 &&
 					    balloonsAttribs[z, x]._RendererBalloon.enabled &&
@@ -499,7 +499,7 @@ public partial class BoardScript : MonoBehaviour
 		if(!balloonsAttribs[_y, _x]._RendererBalloon.enabled)
 			return false;
 
-		if(balloonsAttribs[_y, _x]._bonus ==  BoardScript.STATE_HAPPY_MOMENTS)
+		if(balloonsAttribs[_y, _x]._bonus ==  KeyParameters._K_BONUS_PAPER)
 			return false;
 		if(balloonsAttribs[_y, _x]._bonus ==  9)
 			return false;

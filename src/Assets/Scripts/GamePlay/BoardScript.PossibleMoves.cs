@@ -15,7 +15,7 @@ public partial class BoardScript : MonoBehaviour {
 						somma[y,x] = 1;
 				}
 				if((!(gameWorld[y,x] == null)) && (!(agoFruit[y,x] == null)) && 
-					(balloonsAttribs[y,x]._bonus == BoardScript.STATE_HAPPY_MOMENTS)) {
+					(balloonsAttribs[y,x]._bonus == KeyParameters._K_BONUS_PAPER)) {
 						somma[y,x] = 1;	
 				}
 				if((!(gameWorld[y,x] == null)) && (!(agoFruit[y,x] == null)) && 

@@ -174,7 +174,7 @@ public partial class BoardScript : MonoBehaviour
 				if (updateBalloonsMovements()) return false;
 		    	if (agoFruit[yyy, xxx] != null) 
 		    	{
-		    		if (balloonsAttribs[yyy,xxx]._bonus!=9 && balloonsAttribs[yyy,xxx]._bonus!=BoardScript.STATE_HAPPY_MOMENTS && 
+		    		if (balloonsAttribs[yyy,xxx]._bonus!=9 && balloonsAttribs[yyy,xxx]._bonus!=KeyParameters._K_BONUS_PAPER && 
 		    		    balloonsAttribs[yyy,xxx]._bonus!=BoardScript.STATE_USE_BONUS && 
 		    		    balloonsAttribs[yyy,xxx]._extra!=1 && balloonsAttribs[yyy,xxx]._extra!=2)
 		    		{
@@ -358,7 +358,7 @@ public partial class BoardScript : MonoBehaviour
 					}
 						
 					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
-					    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS))
+					    && (balloonsAttribs[y,x]._bonus==KeyParameters._K_BONUS_PAPER))
 					{
 						validArea[y,x] = 1; 
 						newAgoBalloons[y,x] = agoFruit[y,x];
@@ -511,7 +511,7 @@ public partial class BoardScript : MonoBehaviour
 					}
 						
 					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
-					    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS))
+					    && (balloonsAttribs[y,x]._bonus==KeyParameters._K_BONUS_PAPER))
 					{
 						validArea[y,x] = 1; 
 						newAgoBalloons[y,x] = agoFruit[y,x];
@@ -584,7 +584,7 @@ public partial class BoardScript : MonoBehaviour
 		if (balloonsAttribs[_iRow1,_iCol1]._bonus==9 || balloonsAttribs[_iRow2,_iCol2]._bonus==9)
 			return false;
 		
-		if (balloonsAttribs[_iRow1,_iCol1]._bonus==BoardScript.STATE_HAPPY_MOMENTS || balloonsAttribs[_iRow2,_iCol2]._bonus==BoardScript.STATE_HAPPY_MOMENTS)
+		if (balloonsAttribs[_iRow1,_iCol1]._bonus==KeyParameters._K_BONUS_PAPER || balloonsAttribs[_iRow2,_iCol2]._bonus==KeyParameters._K_BONUS_PAPER)
 			return false;			
 		
 		if (balloonsAttribs[_iRow1,_iCol1]._extra==1 || balloonsAttribs[_iRow2,_iCol2]._extra==1) 
@@ -652,10 +652,10 @@ public partial class BoardScript : MonoBehaviour
 				{
 					if (!agoFruit[y, x].transform.FindChild("target").transform.FindChild("_targetBackground").GetComponent<MeshRenderer>().enabled)
 					{ 
-						if (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS)
+						if (balloonsAttribs[y,x]._bonus==KeyParameters._K_BONUS_PAPER)
 						{
 							_targetPaper.Add(agoFruit[y, x]);
-							showTarget(agoFruit[y, x], BoardScript.STATE_HAPPY_MOMENTS);
+							showTarget(agoFruit[y, x], KeyParameters._K_BONUS_PAPER);
 						}
 						else if (balloonsAttribs[y,x]._bonus==9)
 						{
@@ -700,7 +700,7 @@ public partial class BoardScript : MonoBehaviour
 			case 1 :  return new Color(1.0f, 1.0f, 0.0f); //denided fo moveable, yellow
 			case BoardScript.STATE_USE_BONUS : return new Color(1.0f, 0.0f, 0.0f); //red
 			case 9 :  return new Color(1.0f, 0.0f, 0.0f); //red
-			case BoardScript.STATE_HAPPY_MOMENTS : return new Color(1.0f, 1.0f, 1.0f); //white
+			case KeyParameters._K_BONUS_PAPER : return new Color(1.0f, 1.0f, 1.0f); //white
 			default : return new Color(1.0f, 1.0f, 1.0f); //white
 		}		
 	}
@@ -730,7 +730,7 @@ public partial class BoardScript : MonoBehaviour
 			destroyGroupedBalloons(_targetBox);
 			clearAllTargetArrays();
 		}
-		else if (balloonsAttribs[_y, _x]._bonus==BoardScript.STATE_HAPPY_MOMENTS)
+		else if (balloonsAttribs[_y, _x]._bonus==KeyParameters._K_BONUS_PAPER)
 		{
 			destroyGroupedBalloons(_targetPaper);
 			clearAllTargetArrays();
@@ -786,7 +786,7 @@ public partial class BoardScript : MonoBehaviour
 				
 		    	if ((gameWorld[y,x]!=null) && 
 				    (agoFruit[y,x]!=null) 
-				    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS))
+				    && (balloonsAttribs[y,x]._bonus==KeyParameters._K_BONUS_PAPER))
 				{
 						_tempObjectPos[y,x] = 1;
 				}

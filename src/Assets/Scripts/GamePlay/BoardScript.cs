@@ -158,9 +158,9 @@ public partial class BoardScript : MonoBehaviour
 
 		if ( balloonsAttribs[iRow2, iCol2]._extra == 1 )
 			return;
-		if ( balloonsAttribs[iRow1, iCol1]._bonus == STATE_HAPPY_MOMENTS )
+		if ( balloonsAttribs[iRow1, iCol1]._bonus == KeyParameters._K_BONUS_PAPER )
 			return;
-		if ( balloonsAttribs[iRow2, iCol2]._bonus == STATE_HAPPY_MOMENTS )
+		if ( balloonsAttribs[iRow2, iCol2]._bonus == KeyParameters._K_BONUS_PAPER )
 			return;
 		bool bFlag = false;
 		if ( iRow2 < 0 )
