@@ -21,7 +21,7 @@ public partial class BoardScript : MonoBehaviour
         y = UnityEngine.Random.Range(0, _TOTAL_ROWS);
         while(agoFruit[y, x] == null ||  balloonsAttribs[y, x]._bonus == 1 || balloonsAttribs[y, x]._bonus == 2 ||
             balloonsAttribs[y, x]._bonus == 6 || balloonsAttribs[y, x]._bonus == 3 || balloonsAttribs[y, x]._bonus == 5 ||
-            balloonsAttribs[y, x]._bonus == 9 ||  balloonsAttribs[y, x]._bonus == 10 || balloonsAttribs[y, x]._bonus == -1 ||
+            balloonsAttribs[y, x]._bonus == 9 ||  balloonsAttribs[y, x]._bonus == KeyParameters._K_BONUS_PAPER || balloonsAttribs[y, x]._bonus == -1 ||
             balloonsAttribs[y, x]._extra == 1 || balloonsAttribs[y, x]._RendererBalloon.enabled == false){
             // as many random cells as the board has, then every cell in turn; no balloon left to take a bomb: set off those placed
             if (++tries >= 2 * agoFruit.Length)
@@ -543,7 +543,7 @@ public partial class BoardScript : MonoBehaviour
             {
                 if (specialBonus == 7)
                 {
-                    if (fruitselected._bonus != 9 && fruitselected._bonus != 10 && fruitselected._extra != 1)
+                    if (fruitselected._bonus != 9 && fruitselected._bonus != KeyParameters._K_BONUS_PAPER && fruitselected._extra != 1)
                         return;
                 }
                 useBonus(specialBonus, row2, col2);

@@ -259,7 +259,7 @@ public partial class BoardScript : MonoBehaviour
 				      balloonsAttribs[randRow, randCol]._bonus == 7 ||  //aber bringt kein punkte
 				      balloonsAttribs[randRow, randCol]._bonus == 8 ||  //aber bringt kein punkte
 				      balloonsAttribs[randRow, randCol]._bonus == 9 ||
-				      balloonsAttribs[randRow, randCol]._bonus == 10 ||
+				      balloonsAttribs[randRow, randCol]._bonus == KeyParameters._K_BONUS_PAPER ||
 				      balloonsAttribs[randRow, randCol]._bonus == 11 ||
 				      balloonsAttribs[randRow, randCol]._bonus == 5    ||
 				      !balloonsAttribs[randRow, randCol]._RendererBalloon.enabled)
@@ -335,7 +335,7 @@ public partial class BoardScript : MonoBehaviour
 			_controllerGame.IncScore(_newScore);
 
 			destroySpecialBalloon(_fa._row, _fa._col, 9); // Boxes
-			destroySpecialBalloon(_fa._row, _fa._col, 10);
+			destroySpecialBalloon(_fa._row, _fa._col, KeyParameters._K_BONUS_PAPER);
 			destroySpecialBalloon(_fa._row, _fa._col, 11); // helipeller
 
 		}else if(_fa._bonus == 9){
@@ -357,7 +357,7 @@ public partial class BoardScript : MonoBehaviour
 			_xExplosionAir[_fa._row, _fa._col].playExplosion(-1, 4, tmpScore, true, _fa._col);
 			_controllerGame.IncScore(tmpScore);
 			_WorldMappingScript._initGameWorld();
-		}else if(_fa._bonus == 10){
+		}else if(_fa._bonus == KeyParameters._K_BONUS_PAPER){
 			allPaperBallon.Remove(agoFruit[_fa._row, _fa._col]);
 			allPaperBallon.Remove(_bubbleGO);
 	

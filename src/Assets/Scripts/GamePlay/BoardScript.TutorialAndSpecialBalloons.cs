@@ -564,7 +564,7 @@ public partial class BoardScript : MonoBehaviour
                 && balloonsAttribs[rndY, rndX]._bonus != 2
                 && balloonsAttribs[rndY, rndX]._bonus != 9
                 && balloonsAttribs[rndY, rndX]._bonus != 11
-                && balloonsAttribs[rndY, rndX]._bonus != 10
+                && balloonsAttribs[rndY, rndX]._bonus != KeyParameters._K_BONUS_PAPER
                 && balloonsAttribs[rndY, rndX]._extra != 1
                 && balloonsAttribs[rndY, rndX]._extra != 2
                 && balloonsAttribs[rndY, rndX]._bonus != 6)
@@ -585,7 +585,7 @@ public partial class BoardScript : MonoBehaviour
                 && balloonsAttribs[y, x]._bonus != 2
                 && balloonsAttribs[y, x]._bonus != 9
                 && balloonsAttribs[y, x]._bonus != 11
-                && balloonsAttribs[y, x]._bonus != 10
+                && balloonsAttribs[y, x]._bonus != KeyParameters._K_BONUS_PAPER
                 && balloonsAttribs[y, x]._extra != 1
                 && balloonsAttribs[y, x]._extra != 2
                 && balloonsAttribs[y, x]._bonus != 6)
@@ -771,7 +771,7 @@ public partial class BoardScript : MonoBehaviour
         if(pGameData.ActualMoves != _iMoveC)
         {
             destroySpecialBalloon(y, x, 9);
-            destroySpecialBalloon(y, x, 10);
+            destroySpecialBalloon(y, x, KeyParameters._K_BONUS_PAPER);
             destroySpecialBalloon(y, x, 11);
         }
 
@@ -810,7 +810,7 @@ public partial class BoardScript : MonoBehaviour
         if(pGameData.ActualMoves != _iMoveC)
         {
             destroySpecialBalloon(y, x, 9);
-            destroySpecialBalloon(y, x, 10);
+            destroySpecialBalloon(y, x, KeyParameters._K_BONUS_PAPER);
             destroySpecialBalloon(y, x, 11);
         }
 	}
@@ -849,7 +849,7 @@ public partial class BoardScript : MonoBehaviour
         if(pGameData.ActualMoves != _iMoveC)
         {
             destroySpecialBalloon(y, x, 9);
-            destroySpecialBalloon(y, x, 10);
+            destroySpecialBalloon(y, x, KeyParameters._K_BONUS_PAPER);
             destroySpecialBalloon(y, x, 11);
         }
 	}
