@@ -490,7 +490,7 @@ public partial class BoardScript : MonoBehaviour
 				
 				break;
 			
-			case 10: //Happy Moment
+			case STATE_HAPPY_MOMENTS: //Happy Moment
 				if ( updateBalloonsMovements() )
 					return;
 				if ( !UpdateHappyMoment() )
@@ -507,7 +507,7 @@ public partial class BoardScript : MonoBehaviour
 				}
 				break;
 
-			case 11: //pause
+			case STATE_USE_BONUS: //pause
 				if ( updateBalloonsMovements() )
 					return;
 				if ( _btutorialBooster )
