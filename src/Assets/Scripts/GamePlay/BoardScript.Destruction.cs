@@ -604,7 +604,7 @@ public partial class BoardScript : MonoBehaviour
 		balloon.transform.animation.wrapMode = WrapMode.Loop;
 		balloon.transform.animation.Play(AnimationController.getAnimationName(3));
 		
-		GameObject fallObject = (GameObject)Instantiate(_balloonGameObject, new Vector3(getWorldColPosX(x, true),getWorldRowPosY(y, true), 85), transform.rotation);
+		GameObject fallObject = (GameObject)Instantiate(_balloonGameObject, new Vector3(getWorldColPosX(x, true),getWorldRowPosY(y, true), KeyParameters._K_BALLOON_Z_POSITION), transform.rotation);
 		Destroy(fallObject.GetComponent<FruitAttribs>());
 		if(balloonsAttribs[y, x]._bonus  == 8){
 			fallObject.transform.FindChild("sprFruit").GetComponent<tk2dSprite>().SetSprite("SprFall2");
@@ -672,7 +672,7 @@ public partial class BoardScript : MonoBehaviour
 	{
 		if(agoFruit[_y,_x] == null)		return;
 		if(getBalloonComponent(_y,_x)._bonus != 6)		return;
-		GameObject lantern = (GameObject)Instantiate(_balloonGameObject, new Vector3(getWorldColPosX(_x, true),getWorldRowPosY(_y, true), 85), transform.rotation);
+		GameObject lantern = (GameObject)Instantiate(_balloonGameObject, new Vector3(getWorldColPosX(_x, true),getWorldRowPosY(_y, true), KeyParameters._K_BALLOON_Z_POSITION), transform.rotation);
 		Destroy(lantern.GetComponent<FruitAttribs>());
 
 		LanternAnimation animScript =  lantern.AddComponent("LanternAnimation") as LanternAnimation;

@@ -602,8 +602,8 @@ public partial class BoardScript : MonoBehaviour
 		lObjMv1.startPos = agoFruit[_iRow1, _iCol1].transform.position;
 		lObjMv2.startPos = agoFruit[_iRow2, _iCol2].transform.position;
 		
-		lObjMv1.endPos = new Vector3(getWorldColPosX(_iCol2, true), getWorldRowPosY(_iRow2, true), 85.0f);
-		lObjMv2.endPos = new Vector3(getWorldColPosX(_iCol1, true), getWorldRowPosY(_iRow1, true), 85.0f);
+		lObjMv1.endPos = new Vector3(getWorldColPosX(_iCol2, true), getWorldRowPosY(_iRow2, true), KeyParameters._K_BALLOON_Z_POSITION);
+		lObjMv2.endPos = new Vector3(getWorldColPosX(_iCol1, true), getWorldRowPosY(_iRow1, true), KeyParameters._K_BALLOON_Z_POSITION);
 		
 		lObjMv1.startMove();
 		lObjMv2.startMove();

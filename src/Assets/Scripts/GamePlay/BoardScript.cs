@@ -186,7 +186,7 @@ public partial class BoardScript : MonoBehaviour
 				BalloonsUpdateMove moveScript = balloonsAttribs[iRow1, iCol1]._MoveScript;
 				moveScript._enable = false;
 				moveScript.startPos = agoFruit[iRow1, iCol1].transform.localPosition;
-				moveScript.endPos = new Vector3( getWorldColPosX( iCol2 ), getWorldRowPosY( iRow2 ), 85.0f );
+				moveScript.endPos = new Vector3( getWorldColPosX( iCol2 ), getWorldRowPosY( iRow2 ), KeyParameters._K_BALLOON_Z_POSITION );
 				balloonsAttribs[iRow1, iCol1]._MoveableComponent = true;
 				moveScript._ActualBalloonAttribs = balloonsAttribs[iRow1, iCol1];
 				
@@ -208,7 +208,7 @@ public partial class BoardScript : MonoBehaviour
 				BalloonsUpdateMove moveScript = balloonsAttribs[iRow2, iCol2]._MoveScript;
 				moveScript._enable = false;
 				moveScript.startPos = agoFruit[iRow2, iCol2].transform.localPosition;
-				moveScript.endPos = new Vector3( getWorldColPosX( iCol1 ), getWorldRowPosY( iRow1 ), 85.0f );
+				moveScript.endPos = new Vector3( getWorldColPosX( iCol1 ), getWorldRowPosY( iRow1 ), KeyParameters._K_BALLOON_Z_POSITION );
 				balloonsAttribs[iRow2, iCol2]._MoveableComponent = true;
 				moveScript._ActualBalloonAttribs = balloonsAttribs[iRow2, iCol2];
 				if (_speed > 0){
