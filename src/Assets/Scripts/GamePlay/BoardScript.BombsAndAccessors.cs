@@ -95,21 +95,21 @@ public partial class BoardScript:MonoBehaviour
 		return spectrumBombList;
 	}
 
-	public bool spectrumAnimation( ArrayList finalPos, ArrayList _baloonsArray, ArrayList spectrumBombAnimationList)
+	public bool spectrumAnimation( ArrayList flames, ArrayList _baloonsArray, ArrayList spectrumBombAnimationList)
 	{
 		int iSound = 0;
 		bool bFinish = false;
-		for( int i = 0; i < finalPos.Count; i++)
+		for( int i = 0; i < flames.Count; i++)
 		{
 			bFinish = true;
-			GameObject _tempBalloon = finalPos[i] as GameObject;
+			GameObject _tempBalloon = flames[i] as GameObject;
 			if( i < _baloonsArray.Count && _baloonsArray.Count >= 0)
 			{
 				_tempBalloon = _baloonsArray[i] as GameObject;
 			}
 			
-			GameObject _currentFruit = spectrumFlameAnim[i] as GameObject;			
-			SpectrumFlame _spectrumAnim = _currentFruit.AddComponent<SpectrumFlame>();
+			GameObject _flame = spectrumFlameAnim[i] as GameObject;			
+			SpectrumFlame _spectrumAnim = _flame.AddComponent<SpectrumFlame>();
 			_spectrumAnim.startPos = spectrumStartPos;
 			
 			if( i < spectrumBombAnimationList.Count)
@@ -137,7 +137,7 @@ public partial class BoardScript:MonoBehaviour
 				_spectrumAnim._y = _tempBalloon.GetComponent<FruitAttribs>()._row;
 			}
 			
-			if(finalPos.Count < 3)
+			if(flames.Count < 3)
 			{
 				setSpectrumSound(_spectrumAnim, iSound);
 				iSound++;
@@ -154,7 +154,7 @@ public partial class BoardScript:MonoBehaviour
 			
 			_spectrumAnim.enable = true;
 			
-			if(i == (finalPos.Count - 1))
+			if(i == (flames.Count - 1))
 			{
 				_spectrumAnim.startExplosion = true;
 			}
@@ -294,10 +294,10 @@ public partial class BoardScript:MonoBehaviour
 			return;
 		}
 		
-		bool bBool = false;
+		bool interuptScan = false;
 		for( int i = _x + 1; i < _TOTAL_COLS; i++)
 		{
-			if( bBool)
+			if( interuptScan)
 			{
 				return;
 			}
@@ -311,7 +311,7 @@ public partial class BoardScript:MonoBehaviour
 				if( balloonsAttribs[_y, i]._bonus == STATE_USE_BONUS)
 				{
 					alFruitsToDestroy.Add( agoFruit[_y, i]);
-					bBool = true;
+					interuptScan = true;
 					return;
 				}				
 				else if( balloonsAttribs[_y,i]._bonus != 5)
@@ -331,10 +331,10 @@ public partial class BoardScript:MonoBehaviour
 			return;
 		}
 		
-		bool bBool = false;
+		bool interuptScan = false;
 		for( int i = _x - 1; i >= 0; i--)
 		{
-			if( bBool)
+			if( interuptScan)
 			{
 				return;
 			}
@@ -347,7 +347,7 @@ public partial class BoardScript:MonoBehaviour
 				if( balloonsAttribs[_y, i]._bonus == STATE_USE_BONUS)
 				{
 					alFruitsToDestroy.Add( agoFruit[ _y, i]);
-					bBool = true;
+					interuptScan = true;
 					return;
 				}
 				else if( balloonsAttribs[_y,i]._bonus != 5)
@@ -367,10 +367,10 @@ public partial class BoardScript:MonoBehaviour
 			return;
 		}
 		
-		bool bBool = false;
+		bool interuptScan = false;
 		for( int i = _y + 1; i < _TOTAL_ROWS; i++)
 		{
-			if( bBool)
+			if( interuptScan)
 			{
 				return;
 			}
@@ -383,7 +383,7 @@ public partial class BoardScript:MonoBehaviour
 				if( balloonsAttribs[i, _x]._bonus == STATE_USE_BONUS)
 				{
 					alFruitsToDestroy.Add( agoFruit[i, _x]);
-					bBool = true;
+					interuptScan = true;
 					return;
 				}			
 				else if( balloonsAttribs[i,_x]._bonus != 5)
@@ -403,10 +403,10 @@ public partial class BoardScript:MonoBehaviour
 			return;
 		}
 		
-		bool bBool = false;
+		bool interuptScan = false;
 		for( int i = _y - 1; i >= 0; i--)
 		{
-			if( bBool)
+			if( interuptScan)
 			{
 				return;
 			}
@@ -421,7 +421,7 @@ public partial class BoardScript:MonoBehaviour
 				if( balloonsAttribs[i, _x]._bonus == STATE_USE_BONUS)
 				{
 					alFruitsToDestroy.Add( agoFruit[i, _x]);
-					bBool = true;
+					interuptScan = true;
 					return;
 				}
 				else if( balloonsAttribs[i,_x]._bonus != 5)

@@ -35,16 +35,16 @@ public partial class BoardScript : MonoBehaviour
         balloonsAttribs[y, x]._bonus = -1;
         GameObject goSpecFlame = (GameObject)Instantiate(_spectrumFlame, new Vector3(0, 0, 1), transform.rotation);
         goSpecFlame.transform.eulerAngles = new Vector3(0, 0, 0);
-        CreateAutoPlayBomb go = goSpecFlame.AddComponent<CreateAutoPlayBomb>(); ;
-        go.startPos = GameObject.Find("SprMoves#") != null ? GameObject.Find("SprMoves#").transform.position : GameObject.Find("SprTimerBack#").transform.position;
-        go.endPos = new Vector3(gameWorld[y, x].transform.position.x, gameWorld[y, x].transform.position.y, 1);
-        go.balloon = agoFruit[y, x];
+        CreateAutoPlayBomb autoPlayBomb = goSpecFlame.AddComponent<CreateAutoPlayBomb>();
+        autoPlayBomb.startPos = GameObject.Find("SprMoves#") != null ? GameObject.Find("SprMoves#").transform.position : GameObject.Find("SprTimerBack#").transform.position;
+        autoPlayBomb.endPos = new Vector3(gameWorld[y, x].transform.position.x, gameWorld[y, x].transform.position.y, 1);
+        autoPlayBomb.balloon = agoFruit[y, x];
         if (_iPlaySpectrumFlame % 2 != 0)
-            go._playMusic = true;
+            autoPlayBomb._playMusic = true;
         _iPlaySpectrumFlame++;
-        go.enable = true;
-        go.x = x;
-        go.y = y;
+        autoPlayBomb.enable = true;
+        autoPlayBomb.x = x;
+        autoPlayBomb.y = y;
         _iMoveCount++;
         
         _controllerGame.UpdateMovesText(_iMoveC - _iMoveCount);

@@ -117,9 +117,9 @@ public partial class BoardScript : MonoBehaviour
 
 		if(_fa._extra == 1){
 			destroyGrid(_fa._row, _fa._col);
-			int scoreMultiplicator = 60;
-			_xExplosionAir[_fa._row, _fa._col].playExplosion(-1, 5, scoreMultiplicator, true, _fa._col);
-			_controllerGame.IncScore(scoreMultiplicator);
+			int tmpGridScore = 60;
+			_xExplosionAir[_fa._row, _fa._col].playExplosion(-1, 5, tmpGridScore, true, _fa._col);
+			_controllerGame.IncScore(tmpGridScore);
 			_WorldMappingScript._initGameWorld();
 			return false;
 		}
@@ -252,7 +252,7 @@ public partial class BoardScript : MonoBehaviour
 				// ohne Papierballons und was anderes
 				bool balloonExisting = true;
 
-				int iMaxState = _TOTAL_COLS*_TOTAL_ROWS;
+				int triesLeft = _TOTAL_COLS*_TOTAL_ROWS;
 				// Find a balloon to spectrum.
 
 				while(agoFruit[randRow, randCol] == null ||
@@ -274,7 +274,7 @@ public partial class BoardScript : MonoBehaviour
 						balloonExisting = false;
 
 					}
-					if(--iMaxState < 0){
+					if(--triesLeft < 0){
 						balloonExisting = false;
 						break;
 					}

@@ -6,25 +6,25 @@ public partial class BoardScript : MonoBehaviour {
 
 	//Prepare	Special Object Position bonus
 	private int[,] prepareSpecialObjectPositionBonus() {
-		int[,] somma = new int[_TOTAL_ROWS, _TOTAL_COLS];
+		int[,] _tempObjectPos = new int[_TOTAL_ROWS, _TOTAL_COLS];
 		
 		for(int y = 0; y < _TOTAL_ROWS; y++) {
 			for(int x = 0; x < _TOTAL_COLS; x++) {	
 				if((!(gameWorld[y,x] == null)) && (!(agoFruit[y,x] == null)) && 
 					(balloonsAttribs[y,x]._extra == 1)) {
-						somma[y,x] = 1;
+						_tempObjectPos[y,x] = 1;
 				}
 				if((!(gameWorld[y,x] == null)) && (!(agoFruit[y,x] == null)) && 
 					(balloonsAttribs[y,x]._bonus == KeyParameters._K_BONUS_PAPER)) {
-						somma[y,x] = 1;	
+						_tempObjectPos[y,x] = 1;	
 				}
 				if((!(gameWorld[y,x] == null)) && (!(agoFruit[y,x] == null)) && 
 					(balloonsAttribs[y,x]._bonus == 9)) {
-						somma[y,x] = 1;	
+						_tempObjectPos[y,x] = 1;	
 				}
 			}
 		}
-		return somma;
+		return _tempObjectPos;
 	}
 	
 	//After power up change the new board position

@@ -167,19 +167,19 @@ public partial class BoardScript : MonoBehaviour
 			return false;
 		}
 		
-		for (int xxx=x; xxx<_TOTAL_COLS; xxx++)
+		for (int col=x; col<_TOTAL_COLS; col++)
 		{
-		    for (int yyy=y; yyy<_TOTAL_ROWS; yyy++)
+		    for (int row=y; row<_TOTAL_ROWS; row++)
 		    {
 				if (updateBalloonsMovements()) return false;
-		    	if (agoFruit[yyy, xxx] != null) 
+		    	if (agoFruit[row, col] != null) 
 		    	{
-		    		if (balloonsAttribs[yyy,xxx]._bonus!=9 && balloonsAttribs[yyy,xxx]._bonus!=KeyParameters._K_BONUS_PAPER && 
-		    		    balloonsAttribs[yyy,xxx]._bonus!=BoardScript.STATE_USE_BONUS && 
-		    		    balloonsAttribs[yyy,xxx]._extra!=1 && balloonsAttribs[yyy,xxx]._extra!=2)
+		    		if (balloonsAttribs[row,col]._bonus!=9 && balloonsAttribs[row,col]._bonus!=KeyParameters._K_BONUS_PAPER && 
+		    		    balloonsAttribs[row,col]._bonus!=BoardScript.STATE_USE_BONUS && 
+		    		    balloonsAttribs[row,col]._extra!=1 && balloonsAttribs[row,col]._extra!=2)
 		    		{
-						agoFruit[yyy, xxx].animation.wrapMode = WrapMode.Once;
-						agoFruit[yyy, xxx].animation.Play(AnimationController.getAnimationName(9));		    			
+						agoFruit[row, col].animation.wrapMode = WrapMode.Once;
+						agoFruit[row, col].animation.Play(AnimationController.getAnimationName(9));		    			
 		    		}
 					
 					if (x==_TOTAL_COLS && y==0)

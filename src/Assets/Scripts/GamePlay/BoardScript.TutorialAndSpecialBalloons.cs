@@ -676,12 +676,12 @@ public partial class BoardScript : MonoBehaviour
         }
 
         int rnd = UnityEngine.Random.Range(0, allPaperBallon.Count);
-        int _rndG = 0;
+        int tries = 0;
         while ((allPaperBallon[rnd] as GameObject) == null)
         {
             rnd = UnityEngine.Random.Range(0, allPaperBallon.Count);
-            _rndG++;
-            if (_rndG >= allPaperBallon.Count)
+            tries++;
+            if (tries >= allPaperBallon.Count)
             {
                 _bAddNewPaperIsAvailable = false;
                 return false;
