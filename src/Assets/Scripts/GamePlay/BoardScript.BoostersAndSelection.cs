@@ -521,7 +521,7 @@ public partial class BoardScript : MonoBehaviour
             if (specialBonus == 5)
             {
                 if (!agoFruit[row2, col2].animation.isPlaying)
-                    agoFruit[row2, col2].animation.Play(AnimationController.getAnimationName(7));
+                    agoFruit[row2, col2].animation.Play(AnimationController.getAnimationName(AnimationController._SELECT_BALLOON_ANIMATION));
 
                     _iAnimCounter = 0;
                     _bSelectorPressed = true;
@@ -576,7 +576,7 @@ public partial class BoardScript : MonoBehaviour
         if (selectedFruit2 == null)
             return;
         if(balloonsAttribs[row, col]._bonus != 5 && !agoFruit[row, col].animation.isPlaying)
-            agoFruit[row, col].animation.Play(AnimationController.getAnimationName(7));
+            agoFruit[row, col].animation.Play(AnimationController.getAnimationName(AnimationController._SELECT_BALLOON_ANIMATION));
             _iAnimCounter = 0;
 
         v3SelectedTouch = v3Pos;

@@ -602,7 +602,7 @@ public partial class BoardScript : MonoBehaviour
 		if(balloon.animation.isPlaying)	return;
 		
 		balloon.transform.animation.wrapMode = WrapMode.Loop;
-		balloon.transform.animation.Play(AnimationController.getAnimationName(3));
+		balloon.transform.animation.Play(AnimationController.getAnimationName(AnimationController._BLUE_BAL_ANIMATION_2));
 		
 		GameObject fallObject = (GameObject)Instantiate(_balloonGameObject, new Vector3(getWorldColPosX(x, true),getWorldRowPosY(y, true), KeyParameters._K_BALLOON_Z_POSITION), transform.rotation);
 		Destroy(fallObject.GetComponent<FruitAttribs>());

@@ -887,7 +887,7 @@ public partial class BoardScript : MonoBehaviour
 					
 					if(!b.animation.IsPlaying("jumpBalloon")) 
 					{
-						b.animation.Play(AnimationController.getAnimationName(0));						
+						b.animation.Play(AnimationController.getAnimationName(AnimationController._AUTO_HINT_ANIMATION));						
 					}
 				}
 			}

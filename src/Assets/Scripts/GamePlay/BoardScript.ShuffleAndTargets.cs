@@ -179,7 +179,7 @@ public partial class BoardScript : MonoBehaviour
 		    		    balloonsAttribs[row,col]._extra!=1 && balloonsAttribs[row,col]._extra!=2)
 		    		{
 						agoFruit[row, col].animation.wrapMode = WrapMode.Once;
-						agoFruit[row, col].animation.Play(AnimationController.getAnimationName(9));		    			
+						agoFruit[row, col].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));		    			
 		    		}
 					
 					if (x==_TOTAL_COLS && y==0)
@@ -209,11 +209,11 @@ public partial class BoardScript : MonoBehaviour
 			
 			if (i<=0)
 			{
-				if (agoFruit[y,x] != null) agoFruit[y,x].animation.Play(AnimationController.getAnimationName(9));
+				if (agoFruit[y,x] != null) agoFruit[y,x].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));
 			}
 			else
 			{
-				if (agoFruit[i,x] != null) agoFruit[i,x].animation.Play(AnimationController.getAnimationName(9));
+				if (agoFruit[i,x] != null) agoFruit[i,x].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));
 				
 				x = 0;
 				y = 0;
@@ -227,11 +227,11 @@ public partial class BoardScript : MonoBehaviour
 					if (y<0) 
 					{
 						y = 0;
-						agoFruit[y, x].animation.Play(AnimationController.getAnimationName(9));
+						agoFruit[y, x].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));
 						break;
 					}
 					
-					if (agoFruit[y, x] != null) agoFruit[y, x].animation.Play(AnimationController.getAnimationName(9));
+					if (agoFruit[y, x] != null) agoFruit[y, x].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));
 					y--;
 				}		
 			}
