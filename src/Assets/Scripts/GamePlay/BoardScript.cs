@@ -955,7 +955,7 @@ public partial class BoardScript : MonoBehaviour
 		else
 		{
 			_iTimeBalloonCheck = _iMoveC - _iMoveCount;
-			if ( ( _iTimeBalloonCheck ) % STATE_HAPPY_MOMENTS == 0 && !_bAddTimeBalloon )
+			if ( ( _iTimeBalloonCheck ) % 10 == 0 && !_bAddTimeBalloon )
 			{
 				 _bAddTimeBalloon = true;
 			}
