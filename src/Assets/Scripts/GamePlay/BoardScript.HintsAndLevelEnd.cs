@@ -285,16 +285,16 @@ public partial class BoardScript : MonoBehaviour
 		testPossibleMove.Clear ();
 		hintBallons.Clear ();
 
-		for (int x=0; x < _TOTAL_ROWS; x++)
+		for (int z=0; z < _TOTAL_ROWS; z++)
 		{
-			for (int z=0; z < _TOTAL_COLS; z++)
+			for (int x=0; x < _TOTAL_COLS; x++)
 			{
-				if(z+1 <= _TOTAL_COLS-1)
+				if(x+1 <= _TOTAL_COLS-1)
 				{			
-					if(agoFruit[x, z] != null && agoFruit[x, z+1] != null)
+					if(agoFruit[z, x] != null && agoFruit[z, x+1] != null)
 					{
-						FruitAttribs clickedBallon = balloonsAttribs[x, z];
-						FruitAttribs nextBallon = balloonsAttribs[x, z+1];
+						FruitAttribs clickedBallon = balloonsAttribs[z, x];
+						FruitAttribs nextBallon = balloonsAttribs[z, x+1];
 												
 						if(clickedBallon._extra!=1 && nextBallon._extra!=1)
 						{
@@ -303,11 +303,11 @@ public partial class BoardScript : MonoBehaviour
 							{
 								if(nextBallon._bonus == 1 || nextBallon._bonus == 3 || nextBallon._bonus == 2 || nextBallon._bonus == 5)
 								{
-									hintBallons.Add(agoFruit[x, z]);
-									hintBallons.Add(agoFruit[x, z+1]);
+									hintBallons.Add(agoFruit[z, x]);
+									hintBallons.Add(agoFruit[z, x+1]);
 								
-									testPossibleMove.Add (agoFruit[x, z]);
-									testPossibleMove.Add (agoFruit[x, z+1]);
+									testPossibleMove.Add (agoFruit[z, x]);
+									testPossibleMove.Add (agoFruit[z, x+1]);
 
 									return true;
 								}
@@ -315,12 +315,12 @@ public partial class BoardScript : MonoBehaviour
 						}
 					}
 				}
-				if(z-1 >= 0)
+				if(x-1 >= 0)
 				{
-					if(agoFruit[x, z] != null && agoFruit[x, z-1] != null)
+					if(agoFruit[z, x] != null && agoFruit[z, x-1] != null)
 					{
-						FruitAttribs clickedBallon = balloonsAttribs[x, z];
-						FruitAttribs nextBallon = balloonsAttribs[x, z-1];
+						FruitAttribs clickedBallon = balloonsAttribs[z, x];
+						FruitAttribs nextBallon = balloonsAttribs[z, x-1];
 						
 						if(clickedBallon._extra!=1 && nextBallon._extra!=1)
 						{
@@ -329,11 +329,11 @@ public partial class BoardScript : MonoBehaviour
 							{
 								if(nextBallon._bonus == 1 || nextBallon._bonus == 3 || nextBallon._bonus == 2 || nextBallon._bonus == 5)
 								{
-									hintBallons.Add(agoFruit[x, z]);
-									hintBallons.Add(agoFruit[x, z-1]);
+									hintBallons.Add(agoFruit[z, x]);
+									hintBallons.Add(agoFruit[z, x-1]);
 								
-									testPossibleMove.Add (agoFruit[x, z]);
-									testPossibleMove.Add (agoFruit[x, z-1]);
+									testPossibleMove.Add (agoFruit[z, x]);
+									testPossibleMove.Add (agoFruit[z, x-1]);
 
 									return true;
 								}
@@ -342,12 +342,12 @@ public partial class BoardScript : MonoBehaviour
 					}
 				}
 				
-				if(x+1 <= _TOTAL_ROWS-1)
+				if(z+1 <= _TOTAL_ROWS-1)
 				{
-					if(agoFruit[x, z] != null && agoFruit[x+1, z] != null)
+					if(agoFruit[z, x] != null && agoFruit[z+1, x] != null)
 					{
-						FruitAttribs clickedBallon = balloonsAttribs[x, z];
-						FruitAttribs nextBallon = balloonsAttribs[x+1, z];
+						FruitAttribs clickedBallon = balloonsAttribs[z, x];
+						FruitAttribs nextBallon = balloonsAttribs[z+1, x];
 						
 						if(clickedBallon._extra!=1 && nextBallon._extra!=1)
 						{
@@ -356,11 +356,11 @@ public partial class BoardScript : MonoBehaviour
 							{
 								if(nextBallon._bonus == 1 || nextBallon._bonus == 3 || nextBallon._bonus == 2 || nextBallon._bonus == 5)
 								{
-									hintBallons.Add(agoFruit[x, z]);
-									hintBallons.Add(agoFruit[x+1, z]);
+									hintBallons.Add(agoFruit[z, x]);
+									hintBallons.Add(agoFruit[z+1, x]);
 								
-									testPossibleMove.Add (agoFruit[x, z]);
-									testPossibleMove.Add (agoFruit[x+1, z]);
+									testPossibleMove.Add (agoFruit[z, x]);
+									testPossibleMove.Add (agoFruit[z+1, x]);
 									
 									return true;
 								}
@@ -369,12 +369,12 @@ public partial class BoardScript : MonoBehaviour
 					}
 				}
 				
-				if(x-1 >= 0)
+				if(z-1 >= 0)
 				{
-					if(agoFruit[x, z] != null && agoFruit[x-1, z] != null)
+					if(agoFruit[z, x] != null && agoFruit[z-1, x] != null)
 					{
-						FruitAttribs clickedBallon = balloonsAttribs[x, z];
-						FruitAttribs nextBallon = balloonsAttribs[x-1, z];
+						FruitAttribs clickedBallon = balloonsAttribs[z, x];
+						FruitAttribs nextBallon = balloonsAttribs[z-1, x];
 						
 						if(clickedBallon._extra!=1 && nextBallon._extra!=1)
 						{
@@ -383,11 +383,11 @@ public partial class BoardScript : MonoBehaviour
 							{
 								if(nextBallon._bonus == 1 || nextBallon._bonus == 3 || nextBallon._bonus == 2 || nextBallon._bonus == 5)
 								{
-									hintBallons.Add(agoFruit[x, z]);
-									hintBallons.Add(agoFruit[x-1, z]);
+									hintBallons.Add(agoFruit[z, x]);
+									hintBallons.Add(agoFruit[z-1, x]);
 								
-									testPossibleMove.Add (agoFruit[x, z]);
-									testPossibleMove.Add (agoFruit[x-1, z]);
+									testPossibleMove.Add (agoFruit[z, x]);
+									testPossibleMove.Add (agoFruit[z-1, x]);
 									
 									return true;
 								}
