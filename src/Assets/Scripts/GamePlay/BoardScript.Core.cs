@@ -189,8 +189,8 @@ public partial class BoardScript : MonoBehaviour
 	private int levelDoneDelay;
 	private int _mexicanWaveDelay;
 	private int _happyMomentsDelay;
-	private int x;
-	private int y;
+	private int _mexicanWaveCol;
+	private int _mexicanWaveRow;
 	#endregion
 
 	#region counters and scores
@@ -222,7 +222,7 @@ public partial class BoardScript : MonoBehaviour
 	private int _iMoveCount;
 	private int _iTimeBalloonCheck;
 	private int addFallObjectAfterMoves;
-	private int add;
+	private int addFallObjectEvery;
 	private int generatedCroissant;
 	private int generatedSandwich;
 	private int _iAllBlocksToDestroy;
@@ -304,7 +304,7 @@ public partial class BoardScript : MonoBehaviour
 		_iAllEscaperToDestroy = _iGameMode == LevelData.MODE_ESCAPE ? LevelData.GetEscOrFallObj( iLevel, bIsBonus ) : 0;
 		_iAllFallCroissantToDestroy = LevelData.getFallCroissant( iLevel, bIsBonus );
 		_iAllFallSandwichToDestroy = LevelData.getFallSandwich( iLevel, bIsBonus );
-		add = level.escOrFallCount;
+		addFallObjectEvery = level.escOrFallCount;
 		_bFallObjectWasdefine = level.defineFallObj;
 		_bWrapMode = level.wrap;
 		_bAddProppeler = level.addPropperler;
@@ -482,8 +482,8 @@ public partial class BoardScript : MonoBehaviour
 		levelDoneDelay = 0;
 		_mexicanWaveDelay = 0;
 		_happyMomentsDelay = 0;
-		x = 0;
-		y = 0;
+		_mexicanWaveCol = 0;
+		_mexicanWaveRow = 0;
 		updateCounter = 0;
 		explosionCounter = 0;
 		createdLantern = 0;

@@ -167,9 +167,9 @@ public partial class BoardScript : MonoBehaviour
 			return false;
 		}
 		
-		for (int col=x; col<_TOTAL_COLS; col++)
+		for (int col=_mexicanWaveCol; col<_TOTAL_COLS; col++)
 		{
-		    for (int row=y; row<_TOTAL_ROWS; row++)
+		    for (int row=_mexicanWaveRow; row<_TOTAL_ROWS; row++)
 		    {
 				if (updateBalloonsMovements()) return false;
 		    	if (agoFruit[row, col] != null) 
@@ -182,7 +182,7 @@ public partial class BoardScript : MonoBehaviour
 						agoFruit[row, col].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));		    			
 		    		}
 					
-					if (x==_TOTAL_COLS && y==0)
+					if (_mexicanWaveCol==_TOTAL_COLS && _mexicanWaveRow==0)
 					{
 						_bmexicanWaveCheck = true;
 					}
@@ -191,7 +191,7 @@ public partial class BoardScript : MonoBehaviour
 		    }
 		    
 		    if (!spectrumTimer()) return false;
-		    x++;
+		    _mexicanWaveCol++;
 		}
 		_bmexicanWaveCheck = true;
 		return _bmexicanWaveCheck;		

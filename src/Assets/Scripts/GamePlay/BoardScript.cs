@@ -945,7 +945,7 @@ public partial class BoardScript : MonoBehaviour
 				
 				addFallObjectAfterMoves = _iMoveC - _iMoveCount;
 
-				if ( ( addFallObjectAfterMoves % add ) == 0 || ( ( addFallObjectAfterMoves == _iMoveC - 1 ) && !_bFallObjectWasdefine ) )
+				if ( ( addFallObjectAfterMoves % addFallObjectEvery ) == 0 || ( ( addFallObjectAfterMoves == _iMoveC - 1 ) && !_bFallObjectWasdefine ) )
 				{
 					if ( !_bAddFallBalloon )
 						_bAddFallBalloon = true;
