@@ -558,9 +558,7 @@ public partial class BoardScript : MonoBehaviour
 		//TIMED
 		case 1:
 			//TIMED OBJECTIVE
-			TimedObjective timedObjective = _timedObjective;
-			
-			if(timedObjective.TimeIsUp && !_ExtraTimeScript._Enable)
+			if(_timedObjective.TimeIsUp && !_ExtraTimeScript._Enable)
 			{
 				if(pGameData.ActualScore >= LevelData.GetScoreForStars(pGameData.ActualLevel, 1, pGameData.ActualLevelIsBonus))
 				{
