@@ -247,7 +247,7 @@ public partial class BoardScript:MonoBehaviour
 		spectrumStartPos = agoFruit[balloon._row, balloon._col].transform.position;		
 		_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS);			
 		_x = UnityEngine.Random.Range( 0, _TOTAL_COLS);
-		int _number = 0;
+		int _tries = 0;
 		bool bDouble = true;
 		
 		while( agoFruit[_y, _x] == null
@@ -261,8 +261,8 @@ public partial class BoardScript:MonoBehaviour
 		{			
 			_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS);			
 			_x = UnityEngine.Random.Range( 0, _TOTAL_COLS);
-			_number++;		
-			if( _number >= agoFruit.Length)
+			_tries++;		
+			if( _tries >= agoFruit.Length)
 			{
 				bDouble = false;
 				break;

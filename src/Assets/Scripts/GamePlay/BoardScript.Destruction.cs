@@ -529,9 +529,9 @@ public partial class BoardScript : MonoBehaviour
 	/// <param name="_y">Grid position.</param>
 	/// <param name="_x">Grid position.</param>
 	private void destroyGrid(int _y, int _x){
-		GameObject _gridGameobject = agoFruit[_y, _x];
+		GameObject _balloon = agoFruit[_y, _x];
 
-		if(_gridGameobject == null) 	return;
+		if(_balloon == null) 	return;
 
 		if(balloonsAttribs[_y,_x]._extra == 1){
 			GameStat.incGrids(1);
