@@ -470,7 +470,7 @@ public partial class BoardScript:MonoBehaviour
 		}
 	}	
 	
-	public bool someBalloonAnimated()
+	public bool noBalloonAnimated()
 	{		
 		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{
@@ -486,7 +486,7 @@ public partial class BoardScript:MonoBehaviour
 		return true;
 	}
 	
-	public bool someBalloonAnimatedFall()
+	public bool noBalloonFalling()
 	{		
 		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{

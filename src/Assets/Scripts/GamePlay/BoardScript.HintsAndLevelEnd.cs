@@ -525,7 +525,7 @@ public partial class BoardScript : MonoBehaviour
 					{
 						_controllerGame.DisableUIInput();
 						_disableControls = true;
-						if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
+						if (!updateBalloonsMovements() && noBalloonFalling()) 
 						{
 							_iActualState = STATE_HAPPY_MOMENTS;
 							editTotalColors();
@@ -567,7 +567,7 @@ public partial class BoardScript : MonoBehaviour
 					{
 						_controllerGame.DisableUIInput();
 						_disableControls = true;
-						if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
+						if (!updateBalloonsMovements() && noBalloonFalling()) 
 						{
 							_iActualState = STATE_HAPPY_MOMENTS;
 							editTotalColors();
@@ -604,7 +604,7 @@ public partial class BoardScript : MonoBehaviour
 				//Check Limit Fly Ends
 				if(pGameData.ActualMoves <=  0)
 				{
-					if(!updateBalloonsMovements() && !someBalloonAnimatedFall()) 
+					if(!updateBalloonsMovements() && !noBalloonFalling()) 
 					{
 						return false;
 					}
@@ -628,7 +628,7 @@ public partial class BoardScript : MonoBehaviour
 						{
 							_controllerGame.DisableUIInput();
 							_disableControls = true;
-							if (!updateBalloonsMovements() && someBalloonAnimated()) 
+							if (!updateBalloonsMovements() && noBalloonAnimated()) 
 							{
 								_iActualState = STATE_HAPPY_MOMENTS;
 								editTotalColors();
@@ -696,7 +696,7 @@ public partial class BoardScript : MonoBehaviour
 						{
 							_controllerGame.DisableUIInput();
 							_disableControls = true;
-							if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
+							if (!updateBalloonsMovements() && noBalloonFalling()) 
 							{
 								editTotalColors();
 								_iActualState = STATE_HAPPY_MOMENTS;
@@ -733,7 +733,7 @@ public partial class BoardScript : MonoBehaviour
 				//Check Limit Fly Ends
 				if(pGameData.ActualMoves <=  0)
 				{
-					if(!updateBalloonsMovements() && someBalloonAnimated() && getFallObj()) 
+					if(!updateBalloonsMovements() && noBalloonAnimated() && getFallObj()) 
 					{
 						return false;
 					}
@@ -757,7 +757,7 @@ public partial class BoardScript : MonoBehaviour
 						{
 							_controllerGame.DisableUIInput();
 							_disableControls = true;
-							if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
+							if (!updateBalloonsMovements() && noBalloonFalling()) 
 							{
 								_iActualState = STATE_HAPPY_MOMENTS;
 								editTotalColors();
@@ -909,7 +909,7 @@ public partial class BoardScript : MonoBehaviour
 			if(isSufficientColorCount())
 				return;
 	
-			if(testPossibleMove.Count == 0 && !updateBalloonsMovements() && someBalloonAnimated()) 
+			if(testPossibleMove.Count == 0 && !updateBalloonsMovements() && noBalloonAnimated()) 
 			{
 				if(updateBalloonsMovements())
 					return;

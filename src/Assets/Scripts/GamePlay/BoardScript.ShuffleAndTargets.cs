@@ -91,7 +91,7 @@ public partial class BoardScript : MonoBehaviour
 	{
 		if (updateBalloonsMovements()) return false;
 		
-		if (!someBalloonAnimatedFall())
+		if (!noBalloonFalling())
 		{
 			_bComboCheckNeeded = true;
 			return false;
@@ -152,7 +152,7 @@ public partial class BoardScript : MonoBehaviour
 	
 	public bool UpdateMexicanWave()
 	{
-		if (!someBalloonAnimated() && !mexicanWasStart)
+		if (!noBalloonAnimated() && !mexicanWasStart)
 		{
 			if (autoplay()) return false;
 			_audioEffectsManager._playOtherSound(_audioEffectsManager._SFX_MEXICAN_WAVE);

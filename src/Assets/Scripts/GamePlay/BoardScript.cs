@@ -1027,7 +1027,7 @@ public partial class BoardScript : MonoBehaviour
 	private bool UpdateCombo()
 	{
 		bool bTemp = _bComboCheckNeeded;
-		if ( !updateBalloonsMovements() && _bComboCheckNeeded && !updateBalloonsMovements() && !updateBalloonExplosion() && someBalloonAnimatedFall() )
+		if ( !updateBalloonsMovements() && _bComboCheckNeeded && !updateBalloonsMovements() && !updateBalloonExplosion() && noBalloonFalling() )
 		{
 			checkForCombos();
 			return false;
