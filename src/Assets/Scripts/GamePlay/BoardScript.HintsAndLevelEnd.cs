@@ -438,7 +438,7 @@ public partial class BoardScript : MonoBehaviour
 			return false;
 	}
 
-	public bool isSufficientColorCount()
+	public bool isInsufficientColorCount()
 	{
 		bool paperBallonCountSufficient = (allPaperBallon.Count > 0);
 
@@ -468,16 +468,16 @@ public partial class BoardScript : MonoBehaviour
 			}
 		}
 
-		bool bAllSufficient = true;
+		bool bAllInsufficient = true;
 		for (int i = 0; i < aColorCount.Length; ++i) 
 		{
 			if (aColorCount[i] >= 4 ) 
 			{
-				bAllSufficient = false;
+				bAllInsufficient = false;
 			}
 		}
 
-		if (bAllSufficient) 
+		if (bAllInsufficient) 
 		{
 			if(paperBallonCountSufficient)
 			{
@@ -906,7 +906,7 @@ public partial class BoardScript : MonoBehaviour
 
 		if (!isPossibleMove(true)) 
 		{
-			if(isSufficientColorCount())
+			if(isInsufficientColorCount())
 				return;
 	
 			if(testPossibleMove.Count == 0 && !updateBalloonsMovements() && noBalloonAnimated()) 
