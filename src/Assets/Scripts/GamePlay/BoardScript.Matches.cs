@@ -470,15 +470,15 @@ public partial class BoardScript : MonoBehaviour
 		
 		bool		_bCheck		= false;
 		int			_iCurrType	= -5;
-		ArrayList alChcekAlpha = new ArrayList();
+		ArrayList alCheckedBalloons = new ArrayList();
 		
 		foreach(object balloon in alFruitsToDestroy)
 		{
-			if(alChcekAlpha.Contains(balloon) == false)
+			if(alCheckedBalloons.Contains(balloon) == false)
 			{
 				if(balloon != null)
 				{
-					alChcekAlpha.Add(balloon);
+					alCheckedBalloons.Add(balloon);
 					((GameObject)balloon).GetComponent<FruitAttribs>()._multiplicator++;
 				}
 			} else 
@@ -488,11 +488,11 @@ public partial class BoardScript : MonoBehaviour
 						setClassicBomb(((GameObject)balloon).GetComponent<FruitAttribs>()._row, ((GameObject)balloon).GetComponent<FruitAttribs>()._col, true, true, false);
 						_bCheck = true;
 					}
-					alChcekAlpha.Remove(balloon);
+					alCheckedBalloons.Remove(balloon);
 				}
 		}
 		
-		foreach(object balloon in alChcekAlpha)
+		foreach(object balloon in alCheckedBalloons)
 		{
 			if(_iCurrType == ((GameObject)balloon).GetComponent<FruitAttribs>()._type)
 			{
@@ -507,12 +507,12 @@ public partial class BoardScript : MonoBehaviour
 		
 		alFruitsToDestroy.Clear();
 		
-		if(alChcekAlpha.Count > 0)
+		if(alCheckedBalloons.Count > 0)
 		{
 			comboEscape = true;
 		}
 		
-		alFruitsToDestroy.AddRange(alChcekAlpha);
+		alFruitsToDestroy.AddRange(alCheckedBalloons);
 		
 		if(alFruitsToDestroy.Count > 0)
 		{
