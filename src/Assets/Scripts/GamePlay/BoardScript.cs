@@ -158,9 +158,9 @@ public partial class BoardScript : MonoBehaviour
 
 		if ( balloonsAttribs[iRow2, iCol2]._extra == 1 )
 			return;
-		if ( balloonsAttribs[iRow1, iCol1]._bonus == STATE_HAPPY_MOMENTS )
+		if ( balloonsAttribs[iRow1, iCol1]._bonus == KeyParameters._K_BONUS_PAPER )
 			return;
-		if ( balloonsAttribs[iRow2, iCol2]._bonus == STATE_HAPPY_MOMENTS )
+		if ( balloonsAttribs[iRow2, iCol2]._bonus == KeyParameters._K_BONUS_PAPER )
 			return;
 		bool bFlag = false;
 		if ( iRow2 < 0 )
@@ -186,7 +186,7 @@ public partial class BoardScript : MonoBehaviour
 				BalloonsUpdateMove moveScript = balloonsAttribs[iRow1, iCol1]._MoveScript;
 				moveScript._enable = false;
 				moveScript.startPos = agoFruit[iRow1, iCol1].transform.localPosition;
-				moveScript.endPos = new Vector3( getWorldColPosX( iCol2 ), getWorldRowPosY( iRow2 ), 85.0f );
+				moveScript.endPos = new Vector3( getWorldColPosX( iCol2 ), getWorldRowPosY( iRow2 ), KeyParameters._K_BALLOON_Z_POSITION );
 				balloonsAttribs[iRow1, iCol1]._MoveableComponent = true;
 				moveScript._ActualBalloonAttribs = balloonsAttribs[iRow1, iCol1];
 				
@@ -208,7 +208,7 @@ public partial class BoardScript : MonoBehaviour
 				BalloonsUpdateMove moveScript = balloonsAttribs[iRow2, iCol2]._MoveScript;
 				moveScript._enable = false;
 				moveScript.startPos = agoFruit[iRow2, iCol2].transform.localPosition;
-				moveScript.endPos = new Vector3( getWorldColPosX( iCol1 ), getWorldRowPosY( iRow1 ), 85.0f );
+				moveScript.endPos = new Vector3( getWorldColPosX( iCol1 ), getWorldRowPosY( iRow1 ), KeyParameters._K_BALLOON_Z_POSITION );
 				balloonsAttribs[iRow2, iCol2]._MoveableComponent = true;
 				moveScript._ActualBalloonAttribs = balloonsAttribs[iRow2, iCol2];
 				if (_speed > 0){
@@ -443,7 +443,7 @@ public partial class BoardScript : MonoBehaviour
 
 	private bool chceckSpectrum()
 	{
-		GameObject obj = ( GameObject )GameObject.Find( "_balloonSpectrumFlame#(Clone)" );
+		GameObject obj = GameObject.Find( "_balloonSpectrumFlame#(Clone)" );
 		if ( obj != null )
 			return true;
 		else
@@ -490,7 +490,7 @@ public partial class BoardScript : MonoBehaviour
 				
 				break;
 			
-			case 10: //Happy Moment
+			case STATE_HAPPY_MOMENTS: //Happy Moment
 				if ( updateBalloonsMovements() )
 					return;
 				if ( !UpdateHappyMoment() )
@@ -507,7 +507,7 @@ public partial class BoardScript : MonoBehaviour
 				}
 				break;
 
-			case 11: //pause
+			case STATE_USE_BONUS: //pause
 				if ( updateBalloonsMovements() )
 					return;
 				if ( _btutorialBooster )
@@ -945,7 +945,7 @@ public partial class BoardScript : MonoBehaviour
 				
 				addFallObjectAfterMoves = _iMoveC - _iMoveCount;
 
-				if ( ( addFallObjectAfterMoves % add ) == 0 || ( ( addFallObjectAfterMoves == _iMoveC - 1 ) && !_bFallObjectWasdefine ) )
+				if ( ( addFallObjectAfterMoves % addFallObjectEvery ) == 0 || ( ( addFallObjectAfterMoves == _iMoveC - 1 ) && !_bFallObjectWasdefine ) )
 				{
 					if ( !_bAddFallBalloon )
 						_bAddFallBalloon = true;
@@ -955,7 +955,7 @@ public partial class BoardScript : MonoBehaviour
 		else
 		{
 			_iTimeBalloonCheck = _iMoveC - _iMoveCount;
-			if ( ( _iTimeBalloonCheck ) % STATE_HAPPY_MOMENTS == 0 && !_bAddTimeBalloon )
+			if ( ( _iTimeBalloonCheck ) % 10 == 0 && !_bAddTimeBalloon )
 			{
 				 _bAddTimeBalloon = true;
 			}
@@ -1027,7 +1027,7 @@ public partial class BoardScript : MonoBehaviour
 	private bool UpdateCombo()
 	{
 		bool bTemp = _bComboCheckNeeded;
-		if ( !updateBalloonsMovements() && _bComboCheckNeeded && !updateBalloonsMovements() && !updateBalloonExplosion() && someBalloonAnimatedFall() )
+		if ( !updateBalloonsMovements() && _bComboCheckNeeded && !updateBalloonsMovements() && !updateBalloonExplosion() && noBalloonFalling() )
 		{
 			checkForCombos();
 			return false;

@@ -285,16 +285,16 @@ public partial class BoardScript : MonoBehaviour
 		testPossibleMove.Clear ();
 		hintBallons.Clear ();
 
-		for (int x=0; x < _TOTAL_ROWS; x++)
+		for (int z=0; z < _TOTAL_ROWS; z++)
 		{
-			for (int z=0; z < _TOTAL_COLS; z++)
+			for (int x=0; x < _TOTAL_COLS; x++)
 			{
-				if(z+1 <= _TOTAL_COLS-1)
+				if(x+1 <= _TOTAL_COLS-1)
 				{			
-					if(agoFruit[x, z] != null && agoFruit[x, z+1] != null)
+					if(agoFruit[z, x] != null && agoFruit[z, x+1] != null)
 					{
-						FruitAttribs clickedBallon = balloonsAttribs[x, z];
-						FruitAttribs nextBallon = balloonsAttribs[x, z+1];
+						FruitAttribs clickedBallon = balloonsAttribs[z, x];
+						FruitAttribs nextBallon = balloonsAttribs[z, x+1];
 												
 						if(clickedBallon._extra!=1 && nextBallon._extra!=1)
 						{
@@ -303,11 +303,11 @@ public partial class BoardScript : MonoBehaviour
 							{
 								if(nextBallon._bonus == 1 || nextBallon._bonus == 3 || nextBallon._bonus == 2 || nextBallon._bonus == 5)
 								{
-									hintBallons.Add(agoFruit[x, z]);
-									hintBallons.Add(agoFruit[x, z+1]);
+									hintBallons.Add(agoFruit[z, x]);
+									hintBallons.Add(agoFruit[z, x+1]);
 								
-									testPossibleMove.Add (agoFruit[x, z]);
-									testPossibleMove.Add (agoFruit[x, z+1]);
+									testPossibleMove.Add (agoFruit[z, x]);
+									testPossibleMove.Add (agoFruit[z, x+1]);
 
 									return true;
 								}
@@ -315,12 +315,12 @@ public partial class BoardScript : MonoBehaviour
 						}
 					}
 				}
-				if(z-1 >= 0)
+				if(x-1 >= 0)
 				{
-					if(agoFruit[x, z] != null && agoFruit[x, z-1] != null)
+					if(agoFruit[z, x] != null && agoFruit[z, x-1] != null)
 					{
-						FruitAttribs clickedBallon = balloonsAttribs[x, z];
-						FruitAttribs nextBallon = balloonsAttribs[x, z-1];
+						FruitAttribs clickedBallon = balloonsAttribs[z, x];
+						FruitAttribs nextBallon = balloonsAttribs[z, x-1];
 						
 						if(clickedBallon._extra!=1 && nextBallon._extra!=1)
 						{
@@ -329,11 +329,11 @@ public partial class BoardScript : MonoBehaviour
 							{
 								if(nextBallon._bonus == 1 || nextBallon._bonus == 3 || nextBallon._bonus == 2 || nextBallon._bonus == 5)
 								{
-									hintBallons.Add(agoFruit[x, z]);
-									hintBallons.Add(agoFruit[x, z-1]);
+									hintBallons.Add(agoFruit[z, x]);
+									hintBallons.Add(agoFruit[z, x-1]);
 								
-									testPossibleMove.Add (agoFruit[x, z]);
-									testPossibleMove.Add (agoFruit[x, z-1]);
+									testPossibleMove.Add (agoFruit[z, x]);
+									testPossibleMove.Add (agoFruit[z, x-1]);
 
 									return true;
 								}
@@ -342,12 +342,12 @@ public partial class BoardScript : MonoBehaviour
 					}
 				}
 				
-				if(x+1 <= _TOTAL_ROWS-1)
+				if(z+1 <= _TOTAL_ROWS-1)
 				{
-					if(agoFruit[x, z] != null && agoFruit[x+1, z] != null)
+					if(agoFruit[z, x] != null && agoFruit[z+1, x] != null)
 					{
-						FruitAttribs clickedBallon = balloonsAttribs[x, z];
-						FruitAttribs nextBallon = balloonsAttribs[x+1, z];
+						FruitAttribs clickedBallon = balloonsAttribs[z, x];
+						FruitAttribs nextBallon = balloonsAttribs[z+1, x];
 						
 						if(clickedBallon._extra!=1 && nextBallon._extra!=1)
 						{
@@ -356,11 +356,11 @@ public partial class BoardScript : MonoBehaviour
 							{
 								if(nextBallon._bonus == 1 || nextBallon._bonus == 3 || nextBallon._bonus == 2 || nextBallon._bonus == 5)
 								{
-									hintBallons.Add(agoFruit[x, z]);
-									hintBallons.Add(agoFruit[x+1, z]);
+									hintBallons.Add(agoFruit[z, x]);
+									hintBallons.Add(agoFruit[z+1, x]);
 								
-									testPossibleMove.Add (agoFruit[x, z]);
-									testPossibleMove.Add (agoFruit[x+1, z]);
+									testPossibleMove.Add (agoFruit[z, x]);
+									testPossibleMove.Add (agoFruit[z+1, x]);
 									
 									return true;
 								}
@@ -369,12 +369,12 @@ public partial class BoardScript : MonoBehaviour
 					}
 				}
 				
-				if(x-1 >= 0)
+				if(z-1 >= 0)
 				{
-					if(agoFruit[x, z] != null && agoFruit[x-1, z] != null)
+					if(agoFruit[z, x] != null && agoFruit[z-1, x] != null)
 					{
-						FruitAttribs clickedBallon = balloonsAttribs[x, z];
-						FruitAttribs nextBallon = balloonsAttribs[x-1, z];
+						FruitAttribs clickedBallon = balloonsAttribs[z, x];
+						FruitAttribs nextBallon = balloonsAttribs[z-1, x];
 						
 						if(clickedBallon._extra!=1 && nextBallon._extra!=1)
 						{
@@ -383,11 +383,11 @@ public partial class BoardScript : MonoBehaviour
 							{
 								if(nextBallon._bonus == 1 || nextBallon._bonus == 3 || nextBallon._bonus == 2 || nextBallon._bonus == 5)
 								{
-									hintBallons.Add(agoFruit[x, z]);
-									hintBallons.Add(agoFruit[x-1, z]);
+									hintBallons.Add(agoFruit[z, x]);
+									hintBallons.Add(agoFruit[z-1, x]);
 								
-									testPossibleMove.Add (agoFruit[x, z]);
-									testPossibleMove.Add (agoFruit[x-1, z]);
+									testPossibleMove.Add (agoFruit[z, x]);
+									testPossibleMove.Add (agoFruit[z-1, x]);
 									
 									return true;
 								}
@@ -426,9 +426,9 @@ public partial class BoardScript : MonoBehaviour
 		   balloonsAttribs[_y2, _x2]._bonus != 9 &&
 		   balloonsAttribs[_y3, _x3]._bonus != 9 &&
 
-		   balloonsAttribs[_y1, _x1]._bonus != BoardScript.STATE_HAPPY_MOMENTS &&
-		   balloonsAttribs[_y2, _x2]._bonus != BoardScript.STATE_HAPPY_MOMENTS &&
-		   balloonsAttribs[_y3, _x3]._bonus != BoardScript.STATE_HAPPY_MOMENTS &&
+		   balloonsAttribs[_y1, _x1]._bonus != KeyParameters._K_BONUS_PAPER &&
+		   balloonsAttribs[_y2, _x2]._bonus != KeyParameters._K_BONUS_PAPER &&
+		   balloonsAttribs[_y3, _x3]._bonus != KeyParameters._K_BONUS_PAPER &&
 
 		   balloonsAttribs[_y1, _x1]._bonus != BoardScript.STATE_USE_BONUS &&
 		   balloonsAttribs[_y2, _x2]._bonus != BoardScript.STATE_USE_BONUS &&
@@ -438,7 +438,7 @@ public partial class BoardScript : MonoBehaviour
 			return false;
 	}
 
-	public bool isSufficientColorCount()
+	public bool isInsufficientColorCount()
 	{
 		bool paperBallonCountSufficient = (allPaperBallon.Count > 0);
 
@@ -456,7 +456,7 @@ public partial class BoardScript : MonoBehaviour
 					if(balloonsAttribs[z, x]._bonus != 8 &&
 					   balloonsAttribs[z, x]._bonus != 7 &&
 					   balloonsAttribs[z, x]._bonus != 9 &&
-					   balloonsAttribs[z, x]._bonus != BoardScript.STATE_HAPPY_MOMENTS &&
+					   balloonsAttribs[z, x]._bonus != KeyParameters._K_BONUS_PAPER &&
 					   balloonsAttribs[z, x]._bonus != BoardScript.STATE_USE_BONUS &&
 					    balloonsAttribs[z, x]._extra != 1 &&
 					    balloonsAttribs[z, x]._RendererBalloon.enabled &&
@@ -468,16 +468,16 @@ public partial class BoardScript : MonoBehaviour
 			}
 		}
 
-		bool bAllSufficient = true;
+		bool bAllInsufficient = true;
 		for (int i = 0; i < aColorCount.Length; ++i) 
 		{
 			if (aColorCount[i] >= 4 ) 
 			{
-				bAllSufficient = false;
+				bAllInsufficient = false;
 			}
 		}
 
-		if (bAllSufficient) 
+		if (bAllInsufficient) 
 		{
 			if(paperBallonCountSufficient)
 			{
@@ -499,7 +499,7 @@ public partial class BoardScript : MonoBehaviour
 		if(!balloonsAttribs[_y, _x]._RendererBalloon.enabled)
 			return false;
 
-		if(balloonsAttribs[_y, _x]._bonus ==  BoardScript.STATE_HAPPY_MOMENTS)
+		if(balloonsAttribs[_y, _x]._bonus ==  KeyParameters._K_BONUS_PAPER)
 			return false;
 		if(balloonsAttribs[_y, _x]._bonus ==  9)
 			return false;
@@ -525,7 +525,7 @@ public partial class BoardScript : MonoBehaviour
 					{
 						_controllerGame.DisableUIInput();
 						_disableControls = true;
-						if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
+						if (!updateBalloonsMovements() && noBalloonFalling()) 
 						{
 							_iActualState = STATE_HAPPY_MOMENTS;
 							editTotalColors();
@@ -558,9 +558,7 @@ public partial class BoardScript : MonoBehaviour
 		//TIMED
 		case 1:
 			//TIMED OBJECTIVE
-			TimedObjective timedObjective = _timedObjective;
-			
-			if(timedObjective.TimeIsUp && !_ExtraTimeScript._Enable)
+			if(_timedObjective.TimeIsUp && !_ExtraTimeScript._Enable)
 			{
 				if(pGameData.ActualScore >= LevelData.GetScoreForStars(pGameData.ActualLevel, 1, pGameData.ActualLevelIsBonus))
 				{
@@ -569,7 +567,7 @@ public partial class BoardScript : MonoBehaviour
 					{
 						_controllerGame.DisableUIInput();
 						_disableControls = true;
-						if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
+						if (!updateBalloonsMovements() && noBalloonFalling()) 
 						{
 							_iActualState = STATE_HAPPY_MOMENTS;
 							editTotalColors();
@@ -606,7 +604,7 @@ public partial class BoardScript : MonoBehaviour
 				//Check Limit Fly Ends
 				if(pGameData.ActualMoves <=  0)
 				{
-					if(!updateBalloonsMovements() && !someBalloonAnimatedFall()) 
+					if(!updateBalloonsMovements() && !noBalloonFalling()) 
 					{
 						return false;
 					}
@@ -630,7 +628,7 @@ public partial class BoardScript : MonoBehaviour
 						{
 							_controllerGame.DisableUIInput();
 							_disableControls = true;
-							if (!updateBalloonsMovements() && someBalloonAnimated()) 
+							if (!updateBalloonsMovements() && noBalloonAnimated()) 
 							{
 								_iActualState = STATE_HAPPY_MOMENTS;
 								editTotalColors();
@@ -698,7 +696,7 @@ public partial class BoardScript : MonoBehaviour
 						{
 							_controllerGame.DisableUIInput();
 							_disableControls = true;
-							if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
+							if (!updateBalloonsMovements() && noBalloonFalling()) 
 							{
 								editTotalColors();
 								_iActualState = STATE_HAPPY_MOMENTS;
@@ -735,7 +733,7 @@ public partial class BoardScript : MonoBehaviour
 				//Check Limit Fly Ends
 				if(pGameData.ActualMoves <=  0)
 				{
-					if(!updateBalloonsMovements() && someBalloonAnimated() && getFallObj()) 
+					if(!updateBalloonsMovements() && noBalloonAnimated() && getFallObj()) 
 					{
 						return false;
 					}
@@ -759,7 +757,7 @@ public partial class BoardScript : MonoBehaviour
 						{
 							_controllerGame.DisableUIInput();
 							_disableControls = true;
-							if (!updateBalloonsMovements() && someBalloonAnimatedFall()) 
+							if (!updateBalloonsMovements() && noBalloonFalling()) 
 							{
 								_iActualState = STATE_HAPPY_MOMENTS;
 								editTotalColors();
@@ -887,7 +885,7 @@ public partial class BoardScript : MonoBehaviour
 					
 					if(!b.animation.IsPlaying("jumpBalloon")) 
 					{
-						b.animation.Play(AnimationController.getAnimationName(0));						
+						b.animation.Play(AnimationController.getAnimationName(AnimationController._AUTO_HINT_ANIMATION));						
 					}
 				}
 			}
@@ -908,10 +906,10 @@ public partial class BoardScript : MonoBehaviour
 
 		if (!isPossibleMove(true)) 
 		{
-			if(isSufficientColorCount())
+			if(isInsufficientColorCount())
 				return;
 	
-			if(testPossibleMove.Count == 0 && !updateBalloonsMovements() && someBalloonAnimated()) 
+			if(testPossibleMove.Count == 0 && !updateBalloonsMovements() && noBalloonAnimated()) 
 			{
 				if(updateBalloonsMovements())
 					return;

@@ -91,7 +91,7 @@ public partial class BoardScript : MonoBehaviour
 	{
 		if (updateBalloonsMovements()) return false;
 		
-		if (!someBalloonAnimatedFall())
+		if (!noBalloonFalling())
 		{
 			_bComboCheckNeeded = true;
 			return false;
@@ -152,7 +152,7 @@ public partial class BoardScript : MonoBehaviour
 	
 	public bool UpdateMexicanWave()
 	{
-		if (!someBalloonAnimated() && !mexicanWasStart)
+		if (!noBalloonAnimated() && !mexicanWasStart)
 		{
 			if (autoplay()) return false;
 			_audioEffectsManager._playOtherSound(_audioEffectsManager._SFX_MEXICAN_WAVE);
@@ -167,22 +167,22 @@ public partial class BoardScript : MonoBehaviour
 			return false;
 		}
 		
-		for (int xxx=x; xxx<_TOTAL_COLS; xxx++)
+		for (int col=_mexicanWaveCol; col<_TOTAL_COLS; col++)
 		{
-		    for (int yyy=y; yyy<_TOTAL_ROWS; yyy++)
+		    for (int row=_mexicanWaveRow; row<_TOTAL_ROWS; row++)
 		    {
 				if (updateBalloonsMovements()) return false;
-		    	if (agoFruit[yyy, xxx] != null) 
+		    	if (agoFruit[row, col] != null) 
 		    	{
-		    		if (balloonsAttribs[yyy,xxx]._bonus!=9 && balloonsAttribs[yyy,xxx]._bonus!=BoardScript.STATE_HAPPY_MOMENTS && 
-		    		    balloonsAttribs[yyy,xxx]._bonus!=BoardScript.STATE_USE_BONUS && 
-		    		    balloonsAttribs[yyy,xxx]._extra!=1 && balloonsAttribs[yyy,xxx]._extra!=2)
+		    		if (balloonsAttribs[row,col]._bonus!=9 && balloonsAttribs[row,col]._bonus!=KeyParameters._K_BONUS_PAPER && 
+		    		    balloonsAttribs[row,col]._bonus!=BoardScript.STATE_USE_BONUS && 
+		    		    balloonsAttribs[row,col]._extra!=1 && balloonsAttribs[row,col]._extra!=2)
 		    		{
-						agoFruit[yyy, xxx].animation.wrapMode = WrapMode.Once;
-						agoFruit[yyy, xxx].animation.Play(AnimationController.getAnimationName(9));		    			
+						agoFruit[row, col].animation.wrapMode = WrapMode.Once;
+						agoFruit[row, col].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));		    			
 		    		}
 					
-					if (x==_TOTAL_COLS && y==0)
+					if (_mexicanWaveCol==_TOTAL_COLS && _mexicanWaveRow==0)
 					{
 						_bmexicanWaveCheck = true;
 					}
@@ -191,7 +191,7 @@ public partial class BoardScript : MonoBehaviour
 		    }
 		    
 		    if (!spectrumTimer()) return false;
-		    x++;
+		    _mexicanWaveCol++;
 		}
 		_bmexicanWaveCheck = true;
 		return _bmexicanWaveCheck;		
@@ -209,11 +209,11 @@ public partial class BoardScript : MonoBehaviour
 			
 			if (i<=0)
 			{
-				if (agoFruit[y,x] != null) agoFruit[y,x].animation.Play(AnimationController.getAnimationName(9));
+				if (agoFruit[y,x] != null) agoFruit[y,x].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));
 			}
 			else
 			{
-				if (agoFruit[i,x] != null) agoFruit[i,x].animation.Play(AnimationController.getAnimationName(9));
+				if (agoFruit[i,x] != null) agoFruit[i,x].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));
 				
 				x = 0;
 				y = 0;
@@ -227,11 +227,11 @@ public partial class BoardScript : MonoBehaviour
 					if (y<0) 
 					{
 						y = 0;
-						agoFruit[y, x].animation.Play(AnimationController.getAnimationName(9));
+						agoFruit[y, x].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));
 						break;
 					}
 					
-					if (agoFruit[y, x] != null) agoFruit[y, x].animation.Play(AnimationController.getAnimationName(9));
+					if (agoFruit[y, x] != null) agoFruit[y, x].animation.Play(AnimationController.getAnimationName(AnimationController._MEXICAN_WAVE_ANIMATION));
 					y--;
 				}		
 			}
@@ -358,7 +358,7 @@ public partial class BoardScript : MonoBehaviour
 					}
 						
 					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
-					    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS))
+					    && (balloonsAttribs[y,x]._bonus==KeyParameters._K_BONUS_PAPER))
 					{
 						validArea[y,x] = 1; 
 						newAgoBalloons[y,x] = agoFruit[y,x];
@@ -511,7 +511,7 @@ public partial class BoardScript : MonoBehaviour
 					}
 						
 					if ((gameWorld[y,x]!=null) && (agoFruit[y,x]!=null) 
-					    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS))
+					    && (balloonsAttribs[y,x]._bonus==KeyParameters._K_BONUS_PAPER))
 					{
 						validArea[y,x] = 1; 
 						newAgoBalloons[y,x] = agoFruit[y,x];
@@ -584,7 +584,7 @@ public partial class BoardScript : MonoBehaviour
 		if (balloonsAttribs[_iRow1,_iCol1]._bonus==9 || balloonsAttribs[_iRow2,_iCol2]._bonus==9)
 			return false;
 		
-		if (balloonsAttribs[_iRow1,_iCol1]._bonus==BoardScript.STATE_HAPPY_MOMENTS || balloonsAttribs[_iRow2,_iCol2]._bonus==BoardScript.STATE_HAPPY_MOMENTS)
+		if (balloonsAttribs[_iRow1,_iCol1]._bonus==KeyParameters._K_BONUS_PAPER || balloonsAttribs[_iRow2,_iCol2]._bonus==KeyParameters._K_BONUS_PAPER)
 			return false;			
 		
 		if (balloonsAttribs[_iRow1,_iCol1]._extra==1 || balloonsAttribs[_iRow2,_iCol2]._extra==1) 
@@ -602,8 +602,8 @@ public partial class BoardScript : MonoBehaviour
 		lObjMv1.startPos = agoFruit[_iRow1, _iCol1].transform.position;
 		lObjMv2.startPos = agoFruit[_iRow2, _iCol2].transform.position;
 		
-		lObjMv1.endPos = new Vector3(getWorldColPosX(_iCol2, true), getWorldRowPosY(_iRow2, true), 85.0f);
-		lObjMv2.endPos = new Vector3(getWorldColPosX(_iCol1, true), getWorldRowPosY(_iRow1, true), 85.0f);
+		lObjMv1.endPos = new Vector3(getWorldColPosX(_iCol2, true), getWorldRowPosY(_iRow2, true), KeyParameters._K_BALLOON_Z_POSITION);
+		lObjMv2.endPos = new Vector3(getWorldColPosX(_iCol1, true), getWorldRowPosY(_iRow1, true), KeyParameters._K_BALLOON_Z_POSITION);
 		
 		lObjMv1.startMove();
 		lObjMv2.startMove();
@@ -652,10 +652,10 @@ public partial class BoardScript : MonoBehaviour
 				{
 					if (!agoFruit[y, x].transform.FindChild("target").transform.FindChild("_targetBackground").GetComponent<MeshRenderer>().enabled)
 					{ 
-						if (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS)
+						if (balloonsAttribs[y,x]._bonus==KeyParameters._K_BONUS_PAPER)
 						{
 							_targetPaper.Add(agoFruit[y, x]);
-							showTarget(agoFruit[y, x], BoardScript.STATE_HAPPY_MOMENTS);
+							showTarget(agoFruit[y, x], KeyParameters._K_BONUS_PAPER);
 						}
 						else if (balloonsAttribs[y,x]._bonus==9)
 						{
@@ -700,7 +700,7 @@ public partial class BoardScript : MonoBehaviour
 			case 1 :  return new Color(1.0f, 1.0f, 0.0f); //denided fo moveable, yellow
 			case BoardScript.STATE_USE_BONUS : return new Color(1.0f, 0.0f, 0.0f); //red
 			case 9 :  return new Color(1.0f, 0.0f, 0.0f); //red
-			case BoardScript.STATE_HAPPY_MOMENTS : return new Color(1.0f, 1.0f, 1.0f); //white
+			case KeyParameters._K_BONUS_PAPER : return new Color(1.0f, 1.0f, 1.0f); //white
 			default : return new Color(1.0f, 1.0f, 1.0f); //white
 		}		
 	}
@@ -730,7 +730,7 @@ public partial class BoardScript : MonoBehaviour
 			destroyGroupedBalloons(_targetBox);
 			clearAllTargetArrays();
 		}
-		else if (balloonsAttribs[_y, _x]._bonus==BoardScript.STATE_HAPPY_MOMENTS)
+		else if (balloonsAttribs[_y, _x]._bonus==KeyParameters._K_BONUS_PAPER)
 		{
 			destroyGroupedBalloons(_targetPaper);
 			clearAllTargetArrays();
@@ -786,7 +786,7 @@ public partial class BoardScript : MonoBehaviour
 				
 		    	if ((gameWorld[y,x]!=null) && 
 				    (agoFruit[y,x]!=null) 
-				    && (balloonsAttribs[y,x]._bonus==BoardScript.STATE_HAPPY_MOMENTS))
+				    && (balloonsAttribs[y,x]._bonus==KeyParameters._K_BONUS_PAPER))
 				{
 						_tempObjectPos[y,x] = 1;
 				}

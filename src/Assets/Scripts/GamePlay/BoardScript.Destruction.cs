@@ -117,9 +117,9 @@ public partial class BoardScript : MonoBehaviour
 
 		if(_fa._extra == 1){
 			destroyGrid(_fa._row, _fa._col);
-			int scoreMultiplicator = 60;
-			_xExplosionAir[_fa._row, _fa._col].playExplosion(-1, 5, scoreMultiplicator, true, _fa._col);
-			_controllerGame.IncScore(scoreMultiplicator);
+			int tmpGridScore = 60;
+			_xExplosionAir[_fa._row, _fa._col].playExplosion(-1, 5, tmpGridScore, true, _fa._col);
+			_controllerGame.IncScore(tmpGridScore);
 			_WorldMappingScript._initGameWorld();
 			return false;
 		}
@@ -252,14 +252,14 @@ public partial class BoardScript : MonoBehaviour
 				// ohne Papierballons und was anderes
 				bool balloonExisting = true;
 
-				int iMaxState = _TOTAL_COLS*_TOTAL_ROWS;
+				int triesLeft = _TOTAL_COLS*_TOTAL_ROWS;
 				// Find a balloon to spectrum.
 
 				while(agoFruit[randRow, randCol] == null ||
 				      balloonsAttribs[randRow, randCol]._bonus == 7 ||  //aber bringt kein punkte
 				      balloonsAttribs[randRow, randCol]._bonus == 8 ||  //aber bringt kein punkte
 				      balloonsAttribs[randRow, randCol]._bonus == 9 ||
-				      balloonsAttribs[randRow, randCol]._bonus == 10 ||
+				      balloonsAttribs[randRow, randCol]._bonus == KeyParameters._K_BONUS_PAPER ||
 				      balloonsAttribs[randRow, randCol]._bonus == 11 ||
 				      balloonsAttribs[randRow, randCol]._bonus == 5    ||
 				      !balloonsAttribs[randRow, randCol]._RendererBalloon.enabled)
@@ -274,7 +274,7 @@ public partial class BoardScript : MonoBehaviour
 						balloonExisting = false;
 
 					}
-					if(--iMaxState < 0){
+					if(--triesLeft < 0){
 						balloonExisting = false;
 						break;
 					}
@@ -335,7 +335,7 @@ public partial class BoardScript : MonoBehaviour
 			_controllerGame.IncScore(_newScore);
 
 			destroySpecialBalloon(_fa._row, _fa._col, 9); // Boxes
-			destroySpecialBalloon(_fa._row, _fa._col, 10);
+			destroySpecialBalloon(_fa._row, _fa._col, KeyParameters._K_BONUS_PAPER);
 			destroySpecialBalloon(_fa._row, _fa._col, 11); // helipeller
 
 		}else if(_fa._bonus == 9){
@@ -357,7 +357,7 @@ public partial class BoardScript : MonoBehaviour
 			_xExplosionAir[_fa._row, _fa._col].playExplosion(-1, 4, tmpScore, true, _fa._col);
 			_controllerGame.IncScore(tmpScore);
 			_WorldMappingScript._initGameWorld();
-		}else if(_fa._bonus == 10){
+		}else if(_fa._bonus == KeyParameters._K_BONUS_PAPER){
 			allPaperBallon.Remove(agoFruit[_fa._row, _fa._col]);
 			allPaperBallon.Remove(_bubbleGO);
 	
@@ -529,9 +529,9 @@ public partial class BoardScript : MonoBehaviour
 	/// <param name="_y">Grid position.</param>
 	/// <param name="_x">Grid position.</param>
 	private void destroyGrid(int _y, int _x){
-		GameObject _gridGameobject = agoFruit[_y, _x];
+		GameObject _balloon = agoFruit[_y, _x];
 
-		if(_gridGameobject == null) 	return;
+		if(_balloon == null) 	return;
 
 		if(balloonsAttribs[_y,_x]._extra == 1){
 			GameStat.incGrids(1);
@@ -602,9 +602,9 @@ public partial class BoardScript : MonoBehaviour
 		if(balloon.animation.isPlaying)	return;
 		
 		balloon.transform.animation.wrapMode = WrapMode.Loop;
-		balloon.transform.animation.Play(AnimationController.getAnimationName(3));
+		balloon.transform.animation.Play(AnimationController.getAnimationName(AnimationController._BLUE_BAL_ANIMATION_2));
 		
-		GameObject fallObject = (GameObject)Instantiate(_balloonGameObject, new Vector3(getWorldColPosX(x, true),getWorldRowPosY(y, true), 85), transform.rotation);
+		GameObject fallObject = (GameObject)Instantiate(_balloonGameObject, new Vector3(getWorldColPosX(x, true),getWorldRowPosY(y, true), KeyParameters._K_BALLOON_Z_POSITION), transform.rotation);
 		Destroy(fallObject.GetComponent<FruitAttribs>());
 		if(balloonsAttribs[y, x]._bonus  == 8){
 			fallObject.transform.FindChild("sprFruit").GetComponent<tk2dSprite>().SetSprite("SprFall2");
@@ -672,7 +672,7 @@ public partial class BoardScript : MonoBehaviour
 	{
 		if(agoFruit[_y,_x] == null)		return;
 		if(getBalloonComponent(_y,_x)._bonus != 6)		return;
-		GameObject lantern = (GameObject)Instantiate(_balloonGameObject, new Vector3(getWorldColPosX(_x, true),getWorldRowPosY(_y, true), 85), transform.rotation);
+		GameObject lantern = (GameObject)Instantiate(_balloonGameObject, new Vector3(getWorldColPosX(_x, true),getWorldRowPosY(_y, true), KeyParameters._K_BALLOON_Z_POSITION), transform.rotation);
 		Destroy(lantern.GetComponent<FruitAttribs>());
 
 		LanternAnimation animScript =  lantern.AddComponent("LanternAnimation") as LanternAnimation;

@@ -21,7 +21,7 @@ public partial class BoardScript : MonoBehaviour
         y = UnityEngine.Random.Range(0, _TOTAL_ROWS);
         while(agoFruit[y, x] == null ||  balloonsAttribs[y, x]._bonus == 1 || balloonsAttribs[y, x]._bonus == 2 ||
             balloonsAttribs[y, x]._bonus == 6 || balloonsAttribs[y, x]._bonus == 3 || balloonsAttribs[y, x]._bonus == 5 ||
-            balloonsAttribs[y, x]._bonus == 9 ||  balloonsAttribs[y, x]._bonus == 10 || balloonsAttribs[y, x]._bonus == -1 ||
+            balloonsAttribs[y, x]._bonus == 9 ||  balloonsAttribs[y, x]._bonus == KeyParameters._K_BONUS_PAPER || balloonsAttribs[y, x]._bonus == -1 ||
             balloonsAttribs[y, x]._extra == 1 || balloonsAttribs[y, x]._RendererBalloon.enabled == false){
             // as many random cells as the board has, then every cell in turn; no balloon left to take a bomb: set off those placed
             if (++tries >= 2 * agoFruit.Length)
@@ -35,16 +35,16 @@ public partial class BoardScript : MonoBehaviour
         balloonsAttribs[y, x]._bonus = -1;
         GameObject goSpecFlame = (GameObject)Instantiate(_spectrumFlame, new Vector3(0, 0, 1), transform.rotation);
         goSpecFlame.transform.eulerAngles = new Vector3(0, 0, 0);
-        CreateAutoPlayBomb go = goSpecFlame.AddComponent<CreateAutoPlayBomb>(); ;
-        go.startPos = GameObject.Find("SprMoves#") != null ? GameObject.Find("SprMoves#").transform.position : GameObject.Find("SprTimerBack#").transform.position;
-        go.endPos = new Vector3(gameWorld[y, x].transform.position.x, gameWorld[y, x].transform.position.y, 1);
-        go.balloon = agoFruit[y, x];
+        CreateAutoPlayBomb autoPlayBomb = goSpecFlame.AddComponent<CreateAutoPlayBomb>();
+        autoPlayBomb.startPos = GameObject.Find("SprMoves#") != null ? GameObject.Find("SprMoves#").transform.position : GameObject.Find("SprTimerBack#").transform.position;
+        autoPlayBomb.endPos = new Vector3(gameWorld[y, x].transform.position.x, gameWorld[y, x].transform.position.y, 1);
+        autoPlayBomb.balloon = agoFruit[y, x];
         if (_iPlaySpectrumFlame % 2 != 0)
-            go._playMusic = true;
+            autoPlayBomb._playMusic = true;
         _iPlaySpectrumFlame++;
-        go.enable = true;
-        go.x = x;
-        go.y = y;
+        autoPlayBomb.enable = true;
+        autoPlayBomb.x = x;
+        autoPlayBomb.y = y;
         _iMoveCount++;
         
         _controllerGame.UpdateMovesText(_iMoveC - _iMoveCount);
@@ -331,7 +331,7 @@ public partial class BoardScript : MonoBehaviour
             case 1:
                 _iActualTurorialState = 2;
                 _tutBoosterWasShow = STATE_HAPPY_MOMENTS;
-            if (balloonsAttribs[y, x]._bonus != 9 && balloonsAttribs[y, x]._bonus != STATE_HAPPY_MOMENTS &&
+            if (balloonsAttribs[y, x]._bonus != 9 && balloonsAttribs[y, x]._bonus != KeyParameters._K_BONUS_PAPER &&
             balloonsAttribs[y, x]._bonus != STATE_USE_BONUS && balloonsAttribs[y, x]._extra != 1)
                 {
                     alFruitsToDestroy.Add(goSelBalloon);
@@ -404,7 +404,7 @@ public partial class BoardScript : MonoBehaviour
             case 10:
                 _iActualTurorialState = 2;
                 _tutBoosterWasShow = STATE_HAPPY_MOMENTS;
-                if (balloonsAttribs[y, x]._bonus == 9 || balloonsAttribs[y, x]._bonus == STATE_HAPPY_MOMENTS ||
+                if (balloonsAttribs[y, x]._bonus == 9 || balloonsAttribs[y, x]._bonus == KeyParameters._K_BONUS_PAPER ||
                     balloonsAttribs[y, x]._bonus == STATE_USE_BONUS || balloonsAttribs[y, x]._extra == 1)
                 {
                     alFruitsToDestroy.Add(goSelBalloon);
@@ -521,7 +521,7 @@ public partial class BoardScript : MonoBehaviour
             if (specialBonus == 5)
             {
                 if (!agoFruit[row2, col2].animation.isPlaying)
-                    agoFruit[row2, col2].animation.Play(AnimationController.getAnimationName(7));
+                    agoFruit[row2, col2].animation.Play(AnimationController.getAnimationName(AnimationController._SELECT_BALLOON_ANIMATION));
 
                     _iAnimCounter = 0;
                     _bSelectorPressed = true;
@@ -543,7 +543,7 @@ public partial class BoardScript : MonoBehaviour
             {
                 if (specialBonus == 7)
                 {
-                    if (fruitselected._bonus != 9 && fruitselected._bonus != 10 && fruitselected._extra != 1)
+                    if (fruitselected._bonus != 9 && fruitselected._bonus != KeyParameters._K_BONUS_PAPER && fruitselected._extra != 1)
                         return;
                 }
                 useBonus(specialBonus, row2, col2);
@@ -576,7 +576,7 @@ public partial class BoardScript : MonoBehaviour
         if (selectedFruit2 == null)
             return;
         if(balloonsAttribs[row, col]._bonus != 5 && !agoFruit[row, col].animation.isPlaying)
-            agoFruit[row, col].animation.Play(AnimationController.getAnimationName(7));
+            agoFruit[row, col].animation.Play(AnimationController.getAnimationName(AnimationController._SELECT_BALLOON_ANIMATION));
             _iAnimCounter = 0;
 
         v3SelectedTouch = v3Pos;
@@ -623,7 +623,7 @@ public partial class BoardScript : MonoBehaviour
             return;
         if (selectedFruit._bonus == 9)
             return;
-        if (selectedFruit._bonus == STATE_HAPPY_MOMENTS)
+        if (selectedFruit._bonus == KeyParameters._K_BONUS_PAPER)
             return;
         if (agoFruit[row, col].transform.localScale.x < 0.5f)
             return;
@@ -634,7 +634,7 @@ public partial class BoardScript : MonoBehaviour
                 return;
             if (balloonsAttribs[row, col + 1]._bonus == 9)
                 return;
-            if (balloonsAttribs[row, col + 1]._bonus == STATE_HAPPY_MOMENTS)
+            if (balloonsAttribs[row, col + 1]._bonus == KeyParameters._K_BONUS_PAPER)
                 return;
             if (agoFruit[row, col + 1].transform.localScale.x < 0.5f)
                 return;
@@ -666,7 +666,7 @@ public partial class BoardScript : MonoBehaviour
                 return;
             if (balloonsAttribs[row, col - 1]._bonus == 9)
                 return;
-            if (balloonsAttribs[row, col - 1]._bonus == STATE_HAPPY_MOMENTS)
+            if (balloonsAttribs[row, col - 1]._bonus == KeyParameters._K_BONUS_PAPER)
                 return;
             if (agoFruit[row, col - 1].transform.localScale.x < 0.5f)
                 return;
@@ -695,7 +695,7 @@ public partial class BoardScript : MonoBehaviour
                 return;
             if (balloonsAttribs[row - 1, col]._bonus == 9)
                 return;
-            if (balloonsAttribs[row - 1, col]._bonus == STATE_HAPPY_MOMENTS)
+            if (balloonsAttribs[row - 1, col]._bonus == KeyParameters._K_BONUS_PAPER)
                 return;
             if (agoFruit[row - 1, col].transform.localScale.x < 0.5f)
                 return;
@@ -724,7 +724,7 @@ public partial class BoardScript : MonoBehaviour
                 return;
              if (balloonsAttribs[row + 1, col]._bonus == 9)
                  return;
-             if (balloonsAttribs[row + 1, col]._bonus == STATE_HAPPY_MOMENTS)
+             if (balloonsAttribs[row + 1, col]._bonus == KeyParameters._K_BONUS_PAPER)
                  return;
              if (agoFruit[row + 1, col].transform.localScale.x < 0.5f)
                 return;

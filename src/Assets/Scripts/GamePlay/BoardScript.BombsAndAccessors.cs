@@ -83,7 +83,7 @@ public partial class BoardScript:MonoBehaviour
 		
 		if ( _spectrumAttribs != null)
 		{
-			destroySpecialBalloon( _spectrumAttribs._row, _spectrumAttribs._col, STATE_HAPPY_MOMENTS);
+			destroySpecialBalloon( _spectrumAttribs._row, _spectrumAttribs._col, KeyParameters._K_BONUS_PAPER);
 			destroySpecialBalloon( _spectrumAttribs._row, _spectrumAttribs._col, 9);
 			destroySpecialBalloon( _spectrumAttribs._row, _spectrumAttribs._col, STATE_USE_BONUS);
 		}
@@ -95,21 +95,21 @@ public partial class BoardScript:MonoBehaviour
 		return spectrumBombList;
 	}
 
-	public bool spectrumAnimation( ArrayList finalPos, ArrayList _baloonsArray, ArrayList spectrumBombAnimationList)
+	public bool spectrumAnimation( ArrayList flames, ArrayList _baloonsArray, ArrayList spectrumBombAnimationList)
 	{
 		int iSound = 0;
 		bool bFinish = false;
-		for( int i = 0; i < finalPos.Count; i++)
+		for( int i = 0; i < flames.Count; i++)
 		{
 			bFinish = true;
-			GameObject _tempBalloon = finalPos[i] as GameObject;
+			GameObject _tempBalloon = flames[i] as GameObject;
 			if( i < _baloonsArray.Count && _baloonsArray.Count >= 0)
 			{
 				_tempBalloon = _baloonsArray[i] as GameObject;
 			}
 			
-			GameObject _currentFruit = spectrumFlameAnim[i] as GameObject;			
-			SpectrumFlame _spectrumAnim = _currentFruit.AddComponent<SpectrumFlame>();
+			GameObject _flame = spectrumFlameAnim[i] as GameObject;			
+			SpectrumFlame _spectrumAnim = _flame.AddComponent<SpectrumFlame>();
 			_spectrumAnim.startPos = spectrumStartPos;
 			
 			if( i < spectrumBombAnimationList.Count)
@@ -137,7 +137,7 @@ public partial class BoardScript:MonoBehaviour
 				_spectrumAnim._y = _tempBalloon.GetComponent<FruitAttribs>()._row;
 			}
 			
-			if(finalPos.Count < 3)
+			if(flames.Count < 3)
 			{
 				setSpectrumSound(_spectrumAnim, iSound);
 				iSound++;
@@ -154,7 +154,7 @@ public partial class BoardScript:MonoBehaviour
 			
 			_spectrumAnim.enable = true;
 			
-			if(i == (finalPos.Count - 1))
+			if(i == (flames.Count - 1))
 			{
 				_spectrumAnim.startExplosion = true;
 			}
@@ -247,22 +247,22 @@ public partial class BoardScript:MonoBehaviour
 		spectrumStartPos = agoFruit[balloon._row, balloon._col].transform.position;		
 		_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS);			
 		_x = UnityEngine.Random.Range( 0, _TOTAL_COLS);
-		int _number = 0;
+		int _tries = 0;
 		bool bDouble = true;
 		
 		while( agoFruit[_y, _x] == null
 			|| balloonsAttribs[_y, _x]._bonus == 7
 			|| balloonsAttribs[_y, _x]._bonus == 8
 			|| balloonsAttribs[_y, _x]._bonus == 9
-			|| balloonsAttribs[_y, _x]._bonus == STATE_HAPPY_MOMENTS
+			|| balloonsAttribs[_y, _x]._bonus == KeyParameters._K_BONUS_PAPER
 			|| balloonsAttribs[_y, _x]._bonus == STATE_USE_BONUS
 			|| balloonsAttribs[_y, _x]._bonus == 5
 			|| !balloonsAttribs[_y, _x]._RendererBalloon.enabled)
 		{			
 			_y = UnityEngine.Random.Range( 0, _TOTAL_ROWS);			
 			_x = UnityEngine.Random.Range( 0, _TOTAL_COLS);
-			_number++;		
-			if( _number >= agoFruit.Length)
+			_tries++;		
+			if( _tries >= agoFruit.Length)
 			{
 				bDouble = false;
 				break;
@@ -294,10 +294,10 @@ public partial class BoardScript:MonoBehaviour
 			return;
 		}
 		
-		bool bBool = false;
+		bool interuptScan = false;
 		for( int i = _x + 1; i < _TOTAL_COLS; i++)
 		{
-			if( bBool)
+			if( interuptScan)
 			{
 				return;
 			}
@@ -311,7 +311,7 @@ public partial class BoardScript:MonoBehaviour
 				if( balloonsAttribs[_y, i]._bonus == STATE_USE_BONUS)
 				{
 					alFruitsToDestroy.Add( agoFruit[_y, i]);
-					bBool = true;
+					interuptScan = true;
 					return;
 				}				
 				else if( balloonsAttribs[_y,i]._bonus != 5)
@@ -331,10 +331,10 @@ public partial class BoardScript:MonoBehaviour
 			return;
 		}
 		
-		bool bBool = false;
+		bool interuptScan = false;
 		for( int i = _x - 1; i >= 0; i--)
 		{
-			if( bBool)
+			if( interuptScan)
 			{
 				return;
 			}
@@ -347,7 +347,7 @@ public partial class BoardScript:MonoBehaviour
 				if( balloonsAttribs[_y, i]._bonus == STATE_USE_BONUS)
 				{
 					alFruitsToDestroy.Add( agoFruit[ _y, i]);
-					bBool = true;
+					interuptScan = true;
 					return;
 				}
 				else if( balloonsAttribs[_y,i]._bonus != 5)
@@ -367,10 +367,10 @@ public partial class BoardScript:MonoBehaviour
 			return;
 		}
 		
-		bool bBool = false;
+		bool interuptScan = false;
 		for( int i = _y + 1; i < _TOTAL_ROWS; i++)
 		{
-			if( bBool)
+			if( interuptScan)
 			{
 				return;
 			}
@@ -383,7 +383,7 @@ public partial class BoardScript:MonoBehaviour
 				if( balloonsAttribs[i, _x]._bonus == STATE_USE_BONUS)
 				{
 					alFruitsToDestroy.Add( agoFruit[i, _x]);
-					bBool = true;
+					interuptScan = true;
 					return;
 				}			
 				else if( balloonsAttribs[i,_x]._bonus != 5)
@@ -403,10 +403,10 @@ public partial class BoardScript:MonoBehaviour
 			return;
 		}
 		
-		bool bBool = false;
+		bool interuptScan = false;
 		for( int i = _y - 1; i >= 0; i--)
 		{
-			if( bBool)
+			if( interuptScan)
 			{
 				return;
 			}
@@ -421,7 +421,7 @@ public partial class BoardScript:MonoBehaviour
 				if( balloonsAttribs[i, _x]._bonus == STATE_USE_BONUS)
 				{
 					alFruitsToDestroy.Add( agoFruit[i, _x]);
-					bBool = true;
+					interuptScan = true;
 					return;
 				}
 				else if( balloonsAttribs[i,_x]._bonus != 5)
@@ -470,7 +470,7 @@ public partial class BoardScript:MonoBehaviour
 		}
 	}	
 	
-	public bool someBalloonAnimated()
+	public bool noBalloonAnimated()
 	{		
 		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{
@@ -486,7 +486,7 @@ public partial class BoardScript:MonoBehaviour
 		return true;
 	}
 	
-	public bool someBalloonAnimatedFall()
+	public bool noBalloonFalling()
 	{		
 		for( int i = 0; i < _TOTAL_ROWS; i++)
 		{
